@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SpriteAtlasManager : MonoBehaviour {
+
+    public List<Sprite> Atlas = new List<Sprite>();
+}

@@ -1,0 +1,99 @@
+using UnityEngine;
+
+/// <summary>
+/// Class which represents gems reward.
+/// </summary>
+public class GemsReward : NodeReward
+{
+	/// <summary>
+	/// Get reward description.
+	/// </summary>
+	/// <value>The reward description.</value>
+	public override string RewardDescription
+	{
+		get
+		{
+			return "+ " + Amount;
+		}
+	}
+
+	/// <summary>
+	/// Gets the position of the popup.
+	/// </summary>
+	/// <value>The position of the popup.</value>
+	public override Vector3 PopupPosition
+	{
+		get
+		{
+			return SingletonMonoBehaviour<DailyBonusManager>.Instance.GetRewardConfigForType(DailyRewardType.Gems).popupPosition;
+		}
+	}
+
+	/// <summary>
+	/// Gets the popup rotation.
+	/// </summary>
+	/// <value>The popup rotation.</value>
+	public override Quaternion PopupRotation
+	{
+		get
+		{
+			return Quaternion.Euler(SingletonMonoBehaviour<DailyBonusManager>.Instance.GetRewardConfigForType(DailyRewardType.Gems).popupRotation);
+		}
+	}
+
+	/// <summary>
+	/// Gets the camera fov.
+	/// </summary>
+	/// <value>The camera fov.</value>
+	public override float CameraFov
+	{
+		get
+		{
+			return SingletonMonoBehaviour<DailyBonusManager>.Instance.GetRewardConfigForType(DailyRewardType.Gems).modelRenderCameraFov;
+		}
+	}
+
+	/// <summary>
+	/// Gets the reward object.
+	/// </summary>
+	/// <value>The reward object.</value>
+	public override GameObject RewardObject
+	{
+		get
+		{
+			rewardObject = base.RewardObject;
+
+			if (rewardObject == null)
+			{
+				rewardObject = CachedLevelsController.RewardsControl.GetObjectForType(NodeRewardType.Gems);
+				rewardObject = UIManager.Instance.NodeRewardPopupObject(NodeRewardType.Gems);
+			}
+
+			return rewardObject;
+		}
+	}
+
+	/// <summary>
+	/// Gets the node reward popup object.
+	/// </summary>
+	/// <value>The node reward popup object.</value>
+	public override GameObject NodeRewardPopupObject
+	{
+		get
+		{
+			return UIManager.Instance.NodeRewardPopupObject(NodeRewardType.Gems);
+		}
+	}
+
+	/// <summary>
+	/// Collects the reward.
+	/// </summary>
+	public override void CollectReward()
+	{
+		base.CollectReward();
+		Profile.Instance.Gems += Amount;
+
+		// Dlog
+		DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, Amount, Profile.Instance.Gems, 0, 3, DlogManager.CurrentSceneName);
+	}
+}

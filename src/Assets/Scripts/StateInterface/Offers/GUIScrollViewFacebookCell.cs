@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GUIScrollViewFacebookCell : GUIScrollViewFixedCell
+{
+    public override bool IsCellActive {
+        get {
+            return !FacebookManager.IsLoggedIn;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class GUILayoutNavigationBarCell : GUILayoutCell
+{
+    [SerializeField]
+    private UIScreenIDEnum screenID;
+
+
+    void Awake()
+    {
+
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace ResultScenes
+{
+	public class BossFightResultScene : MissionAccomplishedResultScene 
+	{	
+		protected override void PlayOneTimeFx ()
+		{
+			base.PlayOneTimeFx ();
+		}		
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LoadFrontUI : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RifleRig : BuddyRig
+{
+    [SerializeField]
+    private Animator hair;
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class AddGoldRushAndMagnetDuration : PerkImplementation
+{
+    #region Overrides of Perk
+    public override void ActivatePerk(ShootingGun gun)
+    {
+        base.ActivatePerk(gun);
+        SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.AdditionalDuration += perkCoef;
+        SingletonMonoBehaviour<AbilityManager>.Instance.MagnetAbility.AdditionalDuration += perkCoef;
+    }
+
+    public override void DeactivatePerk(ShootingGun gun)
+    {
+        base.DeactivatePerk(gun);
+        SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.AdditionalDuration -= perkCoef;
+        SingletonMonoBehaviour<AbilityManager>.Instance.MagnetAbility.AdditionalDuration -= perkCoef;
+    }
+
+    public override void ActivatePerk(HeroOutfit gun)
+    {
+        base.ActivatePerk(gun);
+        SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.AdditionalDuration += perkCoef;
+        SingletonMonoBehaviour<AbilityManager>.Instance.MagnetAbility.AdditionalDuration += perkCoef;
+    }
+
+    public override void DeactivatePerk(HeroOutfit gun)
+    {
+        base.DeactivatePerk(gun);
+        SingletonMonoBehaviour<AbilityManager>.Instance.GoldenRainAbility.AdditionalDuration -= perkCoef;
+        SingletonMonoBehaviour<AbilityManager>.Instance.MagnetAbility.AdditionalDuration -= perkCoef;
+    }
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using DbMissions;
+
+public class TaskData : Mission
+{
+	public int taskId;
+	public byte taskType;
+}

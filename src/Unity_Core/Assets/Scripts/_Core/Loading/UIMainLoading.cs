@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UIMainLoading : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

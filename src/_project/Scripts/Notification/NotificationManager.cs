@@ -1,0 +1,6 @@
+public class NotificationManager : SingletonMonoBehaviour<NotificationManager>
+{
+    void Update()
+    {
+    }
+}
