@@ -1,0 +1,1 @@
+// Stand-ins for outside libraries: see the folders beside this file.
