@@ -123,7 +123,7 @@ public class InGameMessageController : SingletonMonoBehaviour<InGameMessageContr
 
     public InGameMessageInfo CreateMessageWithType(InGameMessageType type)
     {
-        if (Profile.Instance.FirstLaunchState < FirstLaunchState.UserPassedFirstActivity)
+        if (Profile.Instance.FirstLaunchState < FirstLaunchStates.UserPassedFirstActivity)
         {
             return null;
         }

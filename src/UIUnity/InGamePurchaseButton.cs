@@ -252,7 +252,7 @@ public class InGamePurchaseButton : MonoBehaviour
                 break;
         }
 
-        if (Profile.Instance.FirstLaunchState < FirstLaunchState.TutorialPassed)
+        if (Profile.Instance.FirstLaunchState < FirstLaunchStates.TutorialPassed)
         {
             itemToPurchase.GetForFree();
             this.IsButtonActive = false;
@@ -347,7 +347,7 @@ public class InGamePurchaseButton : MonoBehaviour
         this.currentButtonTimeout = purchaseInfo.Timeout;
         this.currentPurchaseType = type;
 
-        if (Profile.Instance.FirstLaunchState < FirstLaunchState.TutorialPassed)
+        if (Profile.Instance.FirstLaunchState < FirstLaunchStates.TutorialPassed)
         {
             this.price.IsIconHidden = true;
             this.price.SetPrice(priceFree, false);

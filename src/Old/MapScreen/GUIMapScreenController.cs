@@ -300,7 +300,7 @@ public class GUIMapScreenController : GUIControl
 	
 	private void BeforeShowMap()
 	{
-		if(Profile.Instance.FirstLaunchState < ProfileFirstLaunchState.LeftPopupPassed)
+		if(Profile.Instance.FirstLaunchState < FirstLaunchStates.LeftPopupPassed)
 			Hide(null, false, false);
 		
 		ReturnToBuddyShowed = false;

@@ -48,12 +48,12 @@ public class MissionConditionMultiplayer : MissionCondition
 					attachedMission.CurrentValue = currentMultiplayer;
 				}
 			}
-			else if (GameModeManager.Instance.gameMode == GameMode.OUTFITS && attachedMission == SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission)
+			else if (GameModeManager.Instance.gameMode == GameModeManager.GameMode.mark && attachedMission == SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission)
 			{
 				attachedMission.CurrentValue = currentMultiplayer;
 			}
 		}
-		else if (GameModeManager.Instance.gameMode == GameMode.OUTFITS && attachedMission == SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission)
+		else if (GameModeManager.Instance.gameMode == GameModeManager.GameMode.mark && attachedMission == SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission)
 		{
 			attachedMission.CurrentValue = Mathf.Max(currentMultiplayer, attachedMission.CurrentValue);
 		}

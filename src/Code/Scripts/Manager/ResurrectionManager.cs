@@ -156,7 +156,7 @@ public class ResurrectionManager : SingletonMonoBehaviour<ResurrectionManager>
     {
         get
         {
-            return FirstLaunchSpawner.IsChunksShouldBeSpawned && !FirstFlowRessurectionAvailable || !FirstLaunchSpawner.IsChunksShouldBeSpawned && Profile.Instance.FirstLaunchState < Profile.LaunchState.TimeToRun;
+            return FirstLaunchSpawner.IsChunksShouldBeSpawned && !FirstFlowRessurectionAvailable || !FirstLaunchSpawner.IsChunksShouldBeSpawned && Profile.Instance.FirstLaunchState < FirstLaunchStates.TimeToRun;
         }
     }
 

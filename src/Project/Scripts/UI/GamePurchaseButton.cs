@@ -293,7 +293,7 @@ public class GamePurchaseButton : MonoBehaviour
                 break;
         }
 
-        if (Profile.Instance.FirstLaunchState < FirstLaunchState.TutorialCompleted)
+        if (Profile.Instance.FirstLaunchState < FirstLaunchStates.TutorialCompleted)
         {
             shopItem.GetForFree();
             IsButtonActive = false;
@@ -427,7 +427,7 @@ public class GamePurchaseButton : MonoBehaviour
 
             currentPurchaseType = type;
 
-            if (Profile.Instance.FirstLaunchState < FirstLaunchState.TutorialCompleted)
+            if (Profile.Instance.FirstLaunchState < FirstLaunchStates.TutorialCompleted)
             {
                 price.IsIconHidden = true;
                 price.SetPrice(priceFree, false);

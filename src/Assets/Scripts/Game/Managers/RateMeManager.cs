@@ -100,7 +100,7 @@ public class RateMeManager : SingletonMonoBehaviour<RateMeManager>
 
     public void IncreaseSuccessfulRuns()
     {
-        if ((int)Profile.Instance.FirstLaunchState < (int)FirstLaunchState.RateMe ||
+        if ((int)Profile.Instance.FirstLaunchState < (int)FirstLaunchStates.RateMe ||
             IsReviewWrited ||
             IsRunToShowPopup())
                 return;

@@ -22,7 +22,7 @@ public class TutorialLocomotionAction : MonoBehaviour
     private bool isMusicPaused = false;
     private float pausedMusicAudioTime = 0;
     private bool isCompleted = false;
-    private SoundObject musicAudioObject = null;
+    private AudioObject musicAudioObject = null;
 
     public static event System.Action<TutorialLocomotionAction> OnActivated;
     public static event System.Action OnTutorialCompleted;

@@ -267,7 +267,7 @@ public class MapPosConverter : MonoBehaviour
 		}
 		
         range = Mathf.Abs(CameraTransform.position.z - ConnectedToTransform.position.z);
-        if (CachedProfile.FirstLaunchState >= FirstLaunchState.Animation)
+        if (CachedProfile.FirstLaunchState >= FirstLaunchStates.Animation)
 	    {            
             if (!Showed && range < rangeToShow && range > minimumRange)
             {

@@ -99,7 +99,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
         }
         set
         {
-            if ((int)CachedProfile.FirstLaunchState < (int)EFirstLaunchState.PROGRESS_UNLOCKED_1_NODE)
+            if ((int)CachedProfile.FirstLaunchState < (int)FirstLaunchStates.PROGRESS_UNLOCKED_1_NODE)
             {
                 return;
             }
@@ -178,7 +178,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
     public void SetupMissionSet()
     {
-        if ((int)CachedProfile.FirstLaunchState < (int)EFirstLaunchState.PROGRESS_UNLOCKED_1_NODE)
+        if ((int)CachedProfile.FirstLaunchState < (int)FirstLaunchStates.PROGRESS_UNLOCKED_1_NODE)
         {
             return;
         }
@@ -335,7 +335,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
     public void CheckCurrentNode(Mission mission)
     {
-        if ((int)CachedProfile.FirstLaunchState < (int)EFirstLaunchState.CLICK_SKIP_MISSION)
+        if ((int)CachedProfile.FirstLaunchState < (int)FirstLaunchStates.CLICK_SKIP_MISSION)
         {
             return;
         }
@@ -369,7 +369,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
     public void MissionComplete()
     {
-        if ((int)CachedProfile.FirstLaunchState < (int)EFirstLaunchState.CLICK_SKIP_MISSION)
+        if ((int)CachedProfile.FirstLaunchState < (int)FirstLaunchStates.CLICK_SKIP_MISSION)
         {
             return;
         }
@@ -391,7 +391,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
     private void MissionEarnStar()
     {
-        if ((int)CachedProfile.FirstLaunchState < (int)EFirstLaunchState.CLICK_SKIP_MISSION)
+        if ((int)CachedProfile.FirstLaunchState < (int)FirstLaunchStates.CLICK_SKIP_MISSION)
         {
             return;
         }

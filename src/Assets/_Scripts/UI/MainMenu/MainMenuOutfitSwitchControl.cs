@@ -8,7 +8,7 @@ public class MainMenuOutfitSwitchControl : MonoBehaviour {
 	private const float ANIMATION_OFFSET = 4.1f;
 	private string paginationDot = "pagination_dot";
 	private string paginationDotBig = "pagination_dot_big";
-	[SerializeField] private UI.Extensions.HerosHorizontalScrollSnap horizontalScrollSnap;	// we keep track of guns order with this container
+	[SerializeField] private UnityEngine.UI.Extensions.HerosHorizontalScrollSnap horizontalScrollSnap;	// we keep track of guns order with this container
 	[SerializeField] public List<OutfitID> scrollOrder;  // reference to the array of order of guns representation
 	[SerializeField] private float switchTime = 0.075f;  // weapon switch animation time
 	[SerializeField] private Button scrollLeftButton;  // ref to scroll left button

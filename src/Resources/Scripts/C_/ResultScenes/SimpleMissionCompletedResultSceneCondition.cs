@@ -16,7 +16,7 @@ namespace ResultScenes
 
                 bool isAnEqual = false;
                 if (missionEventTypes != null && 
-                    GameModeManager.Instance.gameMode == GameMode.Normal && 
+                    GameModeManager.Instance.gameMode == GameModeManager.GameMode.mark && 
                     mission != null && mission.IsComplete)
                 {
                     foreach (var type in missionEventTypes)

@@ -8,7 +8,7 @@ public class NavigationButton : MonoBehaviour
     [SerializeField] private Transform centerPoint;
     [SerializeField] private Image icon;
     [SerializeField] private int num;
-    [SerializeField] private HorizontalScrollSnap  horizontalScrollSnap;
+    [SerializeField] private GunsHorizontalScrollSnap  horizontalScrollSnap;
     [SerializeField] private GunID gunid;
     [SerializeField] private Image tickObj;
     [SerializeField] private Image newRig;

@@ -283,7 +283,7 @@ public class MapScreenController : GUIControl
 
 	private void BeforeShowMap()
 	{
-		if (Profile.Instance.FirstLaunchState < FirstLaunchState.AfterFirstNode)
+		if (Profile.Instance.FirstLaunchState < FirstLaunchStates.AfterFirstNode)
 		{
 			Hide(null, false, false);
 		}

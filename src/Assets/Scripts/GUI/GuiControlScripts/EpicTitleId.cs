@@ -1,0 +1,7 @@
+public enum EpicTitleId
+{
+	Dash,
+	SecondWind,
+	GoalReached,
+	RunShootDestroy
+}

@@ -1,0 +1,24 @@
+public enum FirstLaunchStates
+{
+	FistLaunch,
+	Started,
+	Animation,
+	TimeToRun,
+	Story1Complete,
+	FirstMission,
+	UserPassedFirstActivity,
+	TutorialPassed,
+	TutorialCompleted,
+	MissionComplete,
+	PROGRESS_UNLOCKED_1_NODE,
+	CLICK_SKIP_MISSION,
+	Completed,
+	AfterFirstNode,
+	LeftPopupPassed,
+	RateMe,
+	MapOpened,
+	MapFirstHint,
+	MapSecondHint,
+	FirstUpgradeComplited,
+	FullyComplete
+}

@@ -1,0 +1,6 @@
+public enum Style
+{
+	Once,
+	Loop,
+	PingPong
+}

@@ -1,0 +1,157 @@
+using UnityEngine;
+
+public abstract class Tweener : MonoBehaviour, ITweener
+{
+	public Style style = Style.Once;
+	public float duration = 1f;
+
+	private float factor;
+	private float direction;
+	private float delay;
+	private float elapsed;
+	private TweenCallback onFinished;
+	private TweenCallback timedCallback;
+	private float timedCallbackTime = -1f;
+
+	public float Delay
+	{
+		get { return delay; }
+		set { delay = value; }
+	}
+
+	public bool IsRun
+	{
+		get { return enabled && direction != 0f; }
+	}
+
+	public static T InitGO<T>(GameObject go, float duration) where T : Tweener
+	{
+		T tweener = go.GetComponent<T>();
+		if (tweener == null)
+		{
+			tweener = go.AddComponent<T>();
+		}
+		tweener.duration = duration;
+		tweener.style = Style.Once;
+		tweener.factor = 0f;
+		tweener.direction = 0f;
+		tweener.delay = 0f;
+		tweener.enabled = true;
+		return tweener;
+	}
+
+	public void SetBeginState(float delay = 0f, TweenCallback del = null)
+	{
+		onFinished = del;
+		Run(-1f, delay);
+	}
+
+	public void SetEndState(float delay = 0f, TweenCallback del = null)
+	{
+		onFinished = del;
+		Run(1f, delay);
+	}
+
+	public void SetBeginStateImmediately()
+	{
+		direction = 0f;
+		factor = 0f;
+		Sample(0f);
+	}
+
+	public void SetEndStateImmediately()
+	{
+		direction = 0f;
+		factor = 1f;
+		Sample(1f);
+	}
+
+	public void Play(bool forward)
+	{
+		Run(forward ? 1f : -1f, delay);
+	}
+
+	public void ResetTween()
+	{
+		direction = 0f;
+		factor = 0f;
+		Sample(0f);
+	}
+
+	public void SetOnFinishedDelegate(TweenCallback del)
+	{
+		onFinished = del;
+	}
+
+	public void AddOnFinishedDelegate(TweenCallback del)
+	{
+		onFinished += del;
+	}
+
+	public void RemoveOnFinishedDelegate(TweenCallback del)
+	{
+		onFinished -= del;
+	}
+
+	public void SetTimedCallback(float time, TweenCallback del)
+	{
+		timedCallbackTime = time;
+		timedCallback = del;
+	}
+
+	private void Run(float dir, float startDelay)
+	{
+		direction = dir;
+		delay = startDelay;
+		elapsed = 0f;
+		enabled = true;
+	}
+
+	protected virtual void Update()
+	{
+		if (direction == 0f)
+		{
+			return;
+		}
+		float dt = Time.deltaTime;
+		elapsed += dt;
+		if (timedCallback != null && elapsed >= timedCallbackTime)
+		{
+			TweenCallback callback = timedCallback;
+			timedCallback = null;
+			callback(this);
+		}
+		if (elapsed < delay)
+		{
+			return;
+		}
+		dt = Mathf.Min(dt, elapsed - delay);
+		factor += direction * (duration > 0f ? dt / duration : 1f);
+		bool finished = false;
+		if (style == Style.Once)
+		{
+			finished = factor >= 1f || factor <= 0f;
+			factor = Mathf.Clamp01(factor);
+		}
+		else if (style == Style.Loop)
+		{
+			factor = Mathf.Repeat(factor, 1f);
+		}
+		else if (factor > 1f || factor < 0f)
+		{
+			factor = factor > 1f ? 2f - factor : -factor;
+			direction = -direction;
+		}
+		Sample(factor);
+		if (finished)
+		{
+			direction = 0f;
+			if (onFinished != null)
+			{
+				onFinished(this);
+			}
+		}
+	}
+
+	protected abstract void Sample(float factor);
+}

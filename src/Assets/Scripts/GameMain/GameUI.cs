@@ -1,0 +1,19 @@
+using System;
+
+public class GameUI : BaseUI
+{
+	public static event Action OnShown;
+
+	public override void Open(bool isClosePreScreen = false)
+	{
+		base.Open(isClosePreScreen);
+		if (OnShown != null)
+		{
+			OnShown();
+		}
+	}
+
+	public override void UpdateUI()
+	{
+	}
+}

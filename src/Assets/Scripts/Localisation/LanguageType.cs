@@ -1,0 +1,5 @@
+public enum LanguageType
+{
+    English,
+    Chinese
+}

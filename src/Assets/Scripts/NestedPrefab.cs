@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NestedPrefab : MonoBehaviour
+{
+	public string prefabGuid;
+}

@@ -1,0 +1,20 @@
+public enum ResultSceneType
+{
+    Default,
+    NewHighscore,
+    CollectCoinsLow,
+    CollectCoinsHigh,
+    DistanceMission,
+    DestructionMission,
+    CubesDeath,
+    SawDeath,
+    ChestDeath,
+    BearDeath,
+    MonsterTruckDeath,
+    HelicopterDeath,
+    BossfightSuperBuddy,
+    BossfightBuddyGirl,
+    BossfightSensei,
+    BossfightBot,
+    BossfightBear
+}

@@ -1,0 +1,10 @@
+public interface IPoolCallback
+{
+	void OnCreateFromPool();
+
+	void OnReturnToPool();
+
+	void OnPop();
+
+	void OnPush();
+}

@@ -1,0 +1,6 @@
+public enum tmBatchingType
+{
+	None,
+	Static,
+	Dynamic
+}

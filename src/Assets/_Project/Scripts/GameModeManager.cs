@@ -1,0 +1,13 @@
+public class GameModeManager : SingletonMonoBehaviour<GameModeManager>
+{
+	public enum GameMode
+	{
+		mark,
+		endless,
+		challenge,
+		classic,
+		campaign
+	}
+
+	public GameMode gameMode = GameMode.mark;
+}

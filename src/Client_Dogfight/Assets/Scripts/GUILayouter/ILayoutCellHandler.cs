@@ -1,0 +1,4 @@
+public interface ILayoutCellHandler
+{
+	void RepositionForCell(LayoutCellInfo info);
+}

@@ -1,0 +1,5 @@
+public enum TextureDataSource
+{
+	StreamingAssets,
+	WWW
+}

@@ -1,0 +1,9 @@
+public enum DebugGroup
+{
+    All,
+    UI,
+    Chunks,
+    Social,
+    Purchases,
+    Missions
+}

@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Moves the world towards the actor: each frame the world objects step back by the distance the actor has passed.
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+	public static event Action OnUpdate;
+	public static event Action OnFixedUpdate;
+	public static event Action OnPlaceNewChunks;
+
+	public static float updateDelta;
+	public static float fixedUpdateDelta;
+
+	private static float pendingUpdateShift;
+	private static float pendingFixedShift;
+
+	private float lastUpdateDistance;
+	private float lastFixedDistance;
+
+	public static void MoveWorld(Vector3 offset)
+	{
+		pendingUpdateShift -= offset.z;
+		pendingFixedShift -= offset.z;
+	}
+
+	private static float PassedDistance
+	{
+		get
+		{
+			Actor actor = Actor.InstanceIfExist;
+			return actor != null ? actor.PassedDistance : 0f;
+		}
+	}
+
+	private void Update()
+	{
+		updateDelta = StepDistance(ref lastUpdateDistance) + pendingUpdateShift;
+		pendingUpdateShift = 0f;
+		if (OnUpdate != null)
+		{
+			OnUpdate();
+		}
+		if (OnPlaceNewChunks != null)
+		{
+			OnPlaceNewChunks();
+		}
+	}
+
+	private void FixedUpdate()
+	{
+		fixedUpdateDelta = StepDistance(ref lastFixedDistance) + pendingFixedShift;
+		pendingFixedShift = 0f;
+		if (OnFixedUpdate != null)
+		{
+			OnFixedUpdate();
+		}
+	}
+
+	private static float StepDistance(ref float lastDistance)
+	{
+		float distance = PassedDistance;
+		float step = Mathf.Max(0f, distance - lastDistance);
+		lastDistance = distance;
+		return step;
+	}
+}

@@ -1,0 +1,6 @@
+public enum InGameMessageType
+{
+	NULL,
+	DailyBonus,
+	Achievement
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+	Launched,
+	Menu,
+	IsRunning,
+	IsPaused
+}

@@ -1,0 +1,4 @@
+public interface IPausableComponent
+{
+	void SetPause(bool isPause);
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Screen, ScreenOrientation, SleepTimeout and QualitySettings. The screen is a fixed
+// 1136x640 landscape display unless the host (or a script) calls SetResolution.
+namespace UnityEngine
+{
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+
+	public sealed class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1136;
+		public static int height { get; private set; } = 640;
+		public static float dpi { get; set; } = 326f;
+		public static bool fullScreen { get; set; } = true;
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			fullScreen = fullscreen;
+		}
+	}
+
+	public static class QualitySettings
+	{
+		public static int antiAliasing;
+	}
+}
