@@ -207,7 +207,7 @@ public class BuyGunPopup : BaseUI {
             buyButton.gameObject.SetActive(false);
             UpdateFreeGiveButtonUI();
         }else{
-            if (priceTier.Currency == InGameCurrencyType.Soft){
+            if (priceTier.Currency == InGameCurrencyType.Coins){
                 priceWithIcon.IsIconHidden = false;
                 var priceImg = disPriceWithIcon.PriceIcon;
                 var sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Currency, "coins_store");

@@ -6,6 +6,7 @@ public class VoiceoverManager : SingletonMonoBehaviour<VoiceoverManager>
 {
     public const string HERO_SPEECH_CATEGORY = "HeroSpeech";
     private const string BOT_EVENT_PREFIX = "bot-";
+    private const string SECOND_CHANCE_EVENT = "revive-open";
 
     [SerializeField]
     private TextAsset eventsData;
@@ -72,7 +73,7 @@ public class VoiceoverManager : SingletonMonoBehaviour<VoiceoverManager>
 
     public void PlaySecondChanceAudioClip()
     {
-        Play(SoundKeys.HeroSpeechEvent.POPUP_REVIVE_OPEN, false);
+        Play(SECOND_CHANCE_EVENT, false);
     }
 
     public float GetTimeToWaitBeforePlayEvent(string eventId)

@@ -51,7 +51,7 @@ public class PreGameBoosterPrice : MonoBehaviour
 			}
 			else
 			{
-				string icon_name = BoosterInfo.InGameCurrencyType == InGameCurrency.Coins ? "coins_store" : "gems_store";
+				string icon_name = BoosterInfo.InGameCurrencyType == InGameCurrencyType.Coins ? "coins_store" : "gems_store";
 				icon.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Currency, icon_name);
 				price.text = BoosterInfo.Price.ToString();
 			}

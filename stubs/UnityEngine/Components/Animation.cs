@@ -21,12 +21,10 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 60f;
-		public bool legacy;
 		public WrapMode wrapMode;
 		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 
-		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
+		public AnimationEvent[] events { get { return eventList.ToArray(); } }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
 	}
 
@@ -35,7 +33,6 @@ namespace UnityEngine
 		public string name;
 		public AnimationClip clip;
 		public float speed = 1f;
-		public float weight = 1f;
 		public int layer;
 		public WrapMode wrapMode;
 
@@ -45,9 +42,13 @@ namespace UnityEngine
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
 
+		float Raw { get { return on ? baseTime + (Time.time - since) * speed : baseTime; } }
+		bool Finished { get { return on && !Loops && Raw >= length; } }
+
+		// A state that does not loop stops at its clip's end and goes back to the start, as WrapMode.Once does.
 		public float time
 		{
-			get { return on ? baseTime + (Time.time - since) * speed : baseTime; }
+			get { return Finished ? 0f : Raw; }
 			set { baseTime = value; since = Time.time; }
 		}
 
@@ -57,10 +58,10 @@ namespace UnityEngine
 			set { time = value * length; }
 		}
 
-		// Disabling freezes the time; a state that does not loop is disabled once its clip has run out.
+		// Disabling freezes the time.
 		public bool enabled
 		{
-			get { return on && (Loops || time < length); }
+			get { return on && !Finished; }
 			set { baseTime = time; since = Time.time; on = value; }
 		}
 	}
@@ -68,7 +69,6 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		readonly List<AnimationState> states = new List<AnimationState>();
 
@@ -88,13 +88,10 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			RemoveClip(newName);
+			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
 		}
 
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-		public AnimationClip GetClip(string name) { AnimationState s = states.Find(x => x.name == name); return s != null ? s.clip : null; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = states.Find(x => x.name == name); return s != null && s.enabled; }
@@ -117,7 +114,6 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = states.Find(x => x.name == name); if (s != null) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
 		public void Rewind(string name) { AnimationState s = states.Find(x => x.name == name); if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 	}

@@ -9,12 +9,16 @@ namespace UnityEngine
 
 	public class AnimatorControllerParameter
 	{
-		public string name = "";
+		string m_Name = "";
+		int hash = Animator.StringToHash("");
+		internal object value;
+
+		public string name { get { return m_Name; } set { m_Name = value; hash = Animator.StringToHash(value); } }
+		public int nameHash { get { return hash; } internal set { hash = value; } }
 		public AnimatorControllerParameterType type;
 		public float defaultFloat;
 		public int defaultInt;
 		public bool defaultBool;
-		public int nameHash { get { return Animator.StringToHash(name); } }
 	}
 
 	public struct AnimatorStateInfo
@@ -24,14 +28,16 @@ namespace UnityEngine
 
 		public int fullPathHash { get { return full; } }
 		public int shortNameHash { get { return shortHash; } }
-		public int nameHash { get { return full; } }
 		public float normalizedTime { get { return time; } }
 		public float length { get { return 0f; } }
-		public float speed { get { return 1f; } }
-		public int tagHash { get { return 0; } }
-		public bool loop { get { return false; } }
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
-		public bool IsTag(string tag) { return false; }
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -39,25 +45,20 @@ namespace UnityEngine
 		public AnimationClip[] animationClips = new AnimationClip[0];
 	}
 
-	public class Avatar : Object
-	{
-		public bool isValid { get { return true; } }
-		public bool isHuman;
-	}
+	public class Avatar : Object { }
 
 	public class Animator : Behaviour
 	{
 		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
 		public float speed = 1f;
-		public bool applyRootMotion;
 		public Avatar avatar;
 		public RuntimeAnimatorController runtimeAnimatorController;
 
+		// Lists, not dictionaries, so that Instantiate gives the copy its own state.
 		readonly List<AnimatorControllerParameter> parameterList = new List<AnimatorControllerParameter>();
-		readonly Dictionary<int, object> values = new Dictionary<int, object>();
-		readonly Dictionary<int, AnimatorStateInfo> layerStates = new Dictionary<int, AnimatorStateInfo>();
-		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+		readonly List<AnimatorStateInfo> layerStates = new List<AnimatorStateInfo>();
+		readonly List<float> layerWeights = new List<float>();
 
 		// CRC-32 of the name, as Unity's hashes are.
 		public static int StringToHash(string name)
@@ -74,20 +75,27 @@ namespace UnityEngine
 		}
 
 		public AnimatorControllerParameter[] parameters { get { return parameterList.ToArray(); } }
-		public int parameterCount { get { return parameterList.Count; } }
 
 		void Set(int id, object value, AnimatorControllerParameterType type)
 		{
-			if (!values.ContainsKey(id))
+			AnimatorControllerParameter p = parameterList.Find(x => x.nameHash == id);
+			if (p == null)
 			{
 				string n;
 				lock (names) names.TryGetValue(id, out n);
-				parameterList.Add(new AnimatorControllerParameter { name = n ?? "", type = type });
+				parameterList.Add(p = new AnimatorControllerParameter { name = n ?? "", type = type });
+				p.nameHash = id;
 			}
-			values[id] = value;
+			p.value = value;
 		}
 
-		T Get<T>(int id) { object v; return values.TryGetValue(id, out v) && v is T t ? t : default(T); }
+		T Get<T>(int id) { AnimatorControllerParameter p = parameterList.Find(x => x.nameHash == id); return p != null && p.value is T t ? t : default(T); }
+
+		static void Put<T>(List<T> list, int index, T value, T fill)
+		{
+			while (list.Count <= index) list.Add(fill);
+			list[index] = value;
+		}
 
 		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { Set(id, value, AnimatorControllerParameterType.Float); }
@@ -113,26 +121,25 @@ namespace UnityEngine
 		{
 			int dot = stateName.LastIndexOf('.');
 			string full = dot >= 0 ? stateName : (layer <= 0 ? "Base Layer" : "Layer " + layer) + "." + stateName;
-			layerStates[layer < 0 ? 0 : layer] = new AnimatorStateInfo { full = StringToHash(full), shortHash = StringToHash(stateName.Substring(dot + 1)), time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime };
+			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = StringToHash(full), shortHash = StringToHash(stateName.Substring(dot + 1)), time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
 		}
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			layerStates[layer < 0 ? 0 : layer] = new AnimatorStateInfo { full = stateNameHash, shortHash = stateNameHash, time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime };
+			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = stateNameHash, shortHash = stateNameHash, time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
 		}
 
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer); }
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1) { Play(stateNameHash, layer); }
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { AnimatorStateInfo s; layerStates.TryGetValue(layerIndex, out s); return s; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return layerIndex < layerStates.Count ? layerStates[layerIndex] : default(AnimatorStateInfo); }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
 		public bool IsInTransition(int layerIndex) { return false; }
 
-		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1f : 0f; }
+		public void SetLayerWeight(int layerIndex, float weight) { while (layerWeights.Count <= layerIndex) layerWeights.Add(layerWeights.Count == 0 ? 1f : 0f); layerWeights[layerIndex] = weight; }
+		public float GetLayerWeight(int layerIndex) { return layerIndex < layerWeights.Count ? layerWeights[layerIndex] : layerIndex == 0 ? 1f : 0f; }
+
+		// No state machine runs here, so no state carries behaviours.
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
 
 		public void Update(float deltaTime) { }
-		public void Rebind() { }
 	}
 
 	public enum HumanBodyBones

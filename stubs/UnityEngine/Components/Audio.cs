@@ -10,40 +10,33 @@ namespace UnityEngine
 		public int samples { get { return (int)(length * frequency); } }
 	}
 
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
+	public sealed class AudioListener : Behaviour { }
 
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
 		public float volume = 1f;
 		public float pitch = 1f;
 
 		bool playing, paused;
 		float playedBefore, startedAt;
 
+		float Raw { get { return playing ? playedBefore + (Time.unscaledTime - startedAt) * pitch : playedBefore; } }
+		bool Finished { get { return clip == null || !loop && Raw >= clip.length; } }
+
 		public float time
 		{
-			get
-			{
-				float t = playing ? playedBefore + (Time.unscaledTime - startedAt) * pitch : playedBefore;
-				return loop && clip != null && clip.length > 0f ? t % clip.length : t;
-			}
+			get { return playing && Finished ? 0f : loop && clip != null && clip.length > 0f ? Raw % clip.length : Raw; }
 			set { playedBefore = value; startedAt = Time.unscaledTime; }
 		}
 
-		public bool isPlaying { get { return playing && clip != null && (loop || time < clip.length); } }
+		public bool isPlaying { get { return playing && !Finished; } }
 
 		public void Play() { playedBefore = 0f; startedAt = Time.unscaledTime; playing = true; paused = false; }
-		public void Pause() { if (!playing) return; playedBefore = time; playing = false; paused = true; }
+		public void Pause() { if (!isPlaying) return; playedBefore = time; playing = false; paused = true; }
 		public void UnPause() { if (!paused) return; startedAt = Time.unscaledTime; playing = true; paused = false; }
 		public void Stop() { playing = paused = false; playedBefore = 0f; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
 
+		static Camera() { EngineHost.OnReset += cameras.Clear; }
 		public Camera() { cameras.Add(this); }
 
 		public static Camera main

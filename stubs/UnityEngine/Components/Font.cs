@@ -12,8 +12,6 @@ namespace UnityEngine
 		public int size;
 		public FontStyle style;
 		public int advance;
-		public int glyphWidth;
-		public int glyphHeight;
 	}
 
 	public sealed class Font : Object
@@ -29,7 +27,7 @@ namespace UnityEngine
 		{
 			if (size <= 0) size = fontSize;
 			int advance = Mathf.CeilToInt(size * (ch == ' ' ? 0.33f : 0.5f) * (style == FontStyle.Bold || style == FontStyle.BoldAndItalic ? 1.1f : 1f));
-			info = new CharacterInfo { index = ch, size = size, style = style, advance = advance, glyphWidth = advance, glyphHeight = size };
+			info = new CharacterInfo { index = ch, size = size, style = style, advance = advance };
 			return true;
 		}
 	}

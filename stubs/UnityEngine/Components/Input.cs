@@ -30,9 +30,6 @@ namespace UnityEngine
 	{
 		public bool enabled;
 		public Quaternion attitude = Quaternion.identity;
-		public Vector3 gravity = new Vector3(0f, -1f, 0f);
-		public Vector3 rotationRate;
-		public Vector3 userAcceleration;
 	}
 
 	public static class Input
@@ -43,6 +40,11 @@ namespace UnityEngine
 		static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
 		static Touch[] current = new Touch[0];
 		static readonly Gyroscope gyroscope = new Gyroscope();
+
+		static Input()
+		{
+			EngineHost.OnReset += () => { held.Clear(); downFrame.Clear(); upFrame.Clear(); current = new Touch[0]; mousePosition = acceleration = Vector3.zero; };
+		}
 
 		public static bool multiTouchEnabled = true;
 		public static Vector3 mousePosition { get; private set; }

@@ -17,6 +17,12 @@ namespace UnityEngine
 
 		public int vertexCount { get { return vertices.Length; } }
 
+		public void GetUVs(int channel, List<Vector2> uvs)
+		{
+			uvs.Clear();
+			uvs.AddRange(channel == 0 ? uv : channel == 1 ? uv2 : channel == 2 ? uv3 : uv4);
+		}
+
 		public void SetUVs(int channel, List<Vector2> uvs)
 		{
 			Vector2[] a = uvs.ToArray();
@@ -31,31 +37,40 @@ namespace UnityEngine
 			bounds = b;
 		}
 
+		public void Clear()
+		{
+			vertices = new Vector3[0]; normals = new Vector3[0]; colors = new Color[0]; triangles = new int[0];
+			uv = new Vector2[0]; uv2 = new Vector2[0]; uv3 = new Vector2[0]; uv4 = new Vector2[0];
+			bounds = new Bounds(Vector3.zero, Vector3.zero);
+		}
+
 		public void MarkDynamic() { }
 		public void Optimize() { }
 	}
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
+		Mesh m_Mesh;
+		int meshOwner; // the instance id of the filter whose own copy m_Mesh is (a clone is not it)
+
+		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; meshOwner = 0; } }
 
 		// As in Unity, reading mesh gives this filter its own copy of the shared mesh.
-		bool ownMesh;
 		public Mesh mesh
 		{
 			get
 			{
-				if (!ownMesh && sharedMesh != null)
+				if (meshOwner != GetInstanceID() && m_Mesh != null)
 				{
-					Mesh m = sharedMesh;
-					sharedMesh = new Mesh { name = m.name + " Instance", vertices = (Vector3[])m.vertices.Clone(), normals = (Vector3[])m.normals.Clone(),
+					Mesh m = m_Mesh;
+					m_Mesh = new Mesh { name = m.name + " Instance", vertices = (Vector3[])m.vertices.Clone(), normals = (Vector3[])m.normals.Clone(),
 						uv = (Vector2[])m.uv.Clone(), uv2 = (Vector2[])m.uv2.Clone(), uv3 = (Vector2[])m.uv3.Clone(), uv4 = (Vector2[])m.uv4.Clone(),
 						colors = (Color[])m.colors.Clone(), triangles = (int[])m.triangles.Clone(), bounds = m.bounds };
-					ownMesh = true;
+					meshOwner = GetInstanceID();
 				}
-				return sharedMesh;
+				return m_Mesh;
 			}
-			set { sharedMesh = value; ownMesh = true; }
+			set { m_Mesh = value; meshOwner = GetInstanceID(); }
 		}
 	}
 }

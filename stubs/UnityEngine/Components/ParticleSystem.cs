@@ -4,17 +4,11 @@ namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
-		public bool playOnAwake = true;
-		public bool loop = true;
 		public bool enableEmission = true;
-		public float emissionRate = 10f;
-		public float duration = 5f;
 		public float time;
 		public float playbackSpeed = 1f;
 		public float startSize = 1f;
 		public float startSpeed = 5f;
-		public float startLifetime = 5f;
-		public Color startColor = Color.white;
 
 		enum State { Stopped, Playing, Paused }
 		State state = State.Playing;
@@ -22,7 +16,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return state == State.Playing; } }
 		public bool isPaused { get { return state == State.Paused; } }
 		public bool isStopped { get { return state == State.Stopped; } }
-		public int particleCount { get { return 0; } }
 
 		ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 
@@ -30,6 +23,5 @@ namespace UnityEngine
 		public void Pause(bool withChildren = true) { foreach (var p in Systems(withChildren)) if (p.state == State.Playing) p.state = State.Paused; }
 		public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.state = State.Stopped; p.time = 0f; } }
 		public void Clear(bool withChildren = true) { }
-		public bool IsAlive(bool withChildren = true) { foreach (var p in Systems(withChildren)) if (!p.isStopped) return true; return false; }
 	}
 }

@@ -7,34 +7,40 @@ namespace UnityEngine
 		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public Material[] sharedMaterials = new Material[0];
-		bool ownMaterials;
+		Material[] m_Materials = new Material[0];
+		int materialsOwner; // the instance id of the renderer whose own copies m_Materials are (a clone is not it)
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = (Material[])value.Clone(); materialsOwner = 0; }
+		}
 
 		public Material sharedMaterial
 		{
-			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-			set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
+			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			set { Material[] m = m_Materials.Length > 0 ? sharedMaterials : new Material[1]; m[0] = value; sharedMaterials = m; }
 		}
 
 		public Material[] materials
 		{
 			get
 			{
-				if (!ownMaterials)
+				if (materialsOwner != GetInstanceID())
 				{
-					for (int i = 0; i < sharedMaterials.Length; i++)
-						if (sharedMaterials[i] != null) sharedMaterials[i] = new Material(sharedMaterials[i]) { name = sharedMaterials[i].name + " (Instance)" };
-					ownMaterials = true;
+					for (int i = 0; i < m_Materials.Length; i++)
+						if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+					materialsOwner = GetInstanceID();
 				}
-				return (Material[])sharedMaterials.Clone();
+				return (Material[])m_Materials.Clone();
 			}
-			set { sharedMaterials = (Material[])value.Clone(); ownMaterials = true; }
+			set { m_Materials = (Material[])value.Clone(); materialsOwner = GetInstanceID(); }
 		}
 
 		public Material material
 		{
 			get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
-			set { sharedMaterial = value; ownMaterials = true; }
+			set { materials = new[] { value }; }
 		}
 
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
@@ -71,7 +77,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 		internal override Mesh LocalMesh() { return sharedMesh; }
 	}
 
@@ -79,14 +84,11 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public sealed class TrailRenderer : Renderer
 	{
-		public float time = 5f;
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-		public void Clear() { }
 	}
 }

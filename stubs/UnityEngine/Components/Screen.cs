@@ -12,6 +12,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
+		static Screen() { EngineHost.OnReset += () => SetResolution(1136, 640, true); }
+
 		public static int width { get; private set; } = 1136;
 		public static int height { get; private set; } = 640;
 		public static float dpi { get; set; } = 326f;

@@ -51,7 +51,6 @@ namespace UnityEngine
 		public static ILocalUser localUser { get { return user; } }
 		public static void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
-		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { if (callback != null) callback(new IUserProfile[0]); }
 		public static void ShowAchievementsUI() { }
 		public static void ShowLeaderboardUI() { }
 	}

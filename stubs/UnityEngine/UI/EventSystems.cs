@@ -17,6 +17,8 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
+		static EventSystem() { EngineHost.OnReset += () => current = null; }
+
 		public static EventSystem current { get; set; }
 		public GameObject currentSelectedGameObject { get; private set; }
 

@@ -1,5 +1,6 @@
 // Stand-in for uGUI's graphics (UnityEngine.UI.dll): Graphic, MaskableGraphic, Text, Image, RawImage.
 // They hold the state scripts set (text, sprite, color, fill...) and draw nothing.
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,16 +12,22 @@ namespace UnityEngine.UI
 		[SerializeField] protected Material m_Material;
 		[SerializeField] bool m_RaycastTarget = true;
 
-		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		[System.NonSerialized] UnityAction m_OnDirtyVertsCallback;
+
+		public virtual Color color { get { return m_Color; } set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
 		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public virtual Texture mainTexture { get { return m_Material != null ? m_Material.mainTexture : null; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		public virtual void SetNativeSize() { }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
+		public virtual void SetAllDirty() { SetVerticesDirty(); }
+		// Nothing is redrawn; the registered callbacks run as in Unity.
+		public virtual void SetVerticesDirty() { if (IsActive() && m_OnDirtyVertsCallback != null) m_OnDirtyVertsCallback(); }
 		public virtual void SetLayoutDirty() { }
+		public void RegisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback += action; }
+		public void UnregisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback -= action; }
+		protected virtual void OnEnable() { SetAllDirty(); }
 		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { m_Color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, m_Color.a); }
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { m_Color.a = alpha; }
 	}
@@ -42,11 +49,21 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_RichText = true;
 		[SerializeField] bool m_BestFit;
 
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public Font font { get { return m_Font; } set { m_Font = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
-		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
+		public virtual string text
+		{
+			get { return m_Text; }
+			set
+			{
+				value = value ?? "";
+				if (m_Text == value) return;
+				m_Text = value;
+				SetVerticesDirty();
+			}
+		}
+		public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
+		public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetAllDirty(); } }
+		public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; SetAllDirty(); } }
+		public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment == value) return; m_Alignment = value; SetAllDirty(); } }
 		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
 		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
 		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }

@@ -16,6 +16,10 @@ public class AssetLink : Asset
 	[System.NonSerialized]
 	private ResourceRequest request;
 
+	public AssetLink()
+	{
+	}
+
 	public AssetLink(Object asset)
 	{
 		if (asset != null)

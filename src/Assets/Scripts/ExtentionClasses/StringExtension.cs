@@ -1,6 +1,6 @@
 public static class StringExtension
 {
-	public static string FloatToString(float value)
+	public static string FloatToString(this float value)
 	{
 		return ((int)value).ToString();
 	}

@@ -49,6 +49,11 @@ public class GUIControl : MonoBehaviour
 		Hide(null, false, -1f, true);
 	}
 
+	public virtual void Hide(Action<GUIControl> onFinished, bool immediately, bool callInvokes = true)
+	{
+		Hide(onFinished, immediately, -1f, callInvokes);
+	}
+
 	public virtual void Hide(Action<GUIControl> onFinished = null, bool immediately = false, float delay = -1f, bool callInvokes = true)
 	{
 		isShown = false;

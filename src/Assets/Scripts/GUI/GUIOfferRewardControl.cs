@@ -408,7 +408,7 @@ public class GUIOfferRewardControl : MonoBehaviour
         }
         else
         {
-            DestroyOfferReward();
+            StartCoroutine(DestroyOfferReward());
         }
     }
 

@@ -782,12 +782,12 @@ public class GUIResultScreenControl : GUIScreenControl
 			
 			AbilityType nextPowerUpForMission = SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission.PowerupForMission;			
 			ShootingGun currentWeapon = SingletonMonoBehaviour<GunViewController>.Instance.CurrentWeapon;
-			PriceAmount gunUpgradePrice = currentWeapon.NextUpgradePriceAmount;
+			PriceTierManager.PriceTier gunUpgradePrice = currentWeapon.NextUpgradePriceAmount;
 			
 			if(
 				currentWeapon.Level < 3 
 				&& (
-					(gunUpgradePrice.Currency == InGameCurrencyType.SoftCurrency && Profile.Instance.Coins >= gunUpgradePrice.CurrencyAmoount)
+					(gunUpgradePrice.Currency == InGameCurrencyType.Coins && Profile.Instance.Coins >= gunUpgradePrice.CurrencyAmoount)
 					|| (gunUpgradePrice.Currency == InGameCurrencyType.Gems && Profile.Instance.Gems >= gunUpgradePrice.CurrencyAmoount)
 				)
 				)

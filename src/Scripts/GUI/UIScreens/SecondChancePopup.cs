@@ -467,7 +467,7 @@ public class SecondChancePopup : BaseUI
 
                 if (UIManager.Instance.CurrentScreen != null) DlogManager.CurrentSceneName = UIManager.Instance.CurrentScreen.ID.ToString();
 
-                if (shopItem.InGameCurrencyType == InGameCurrency.Coin)
+                if (shopItem.InGameCurrencyType == InGameCurrencyType.Coins)
                 {
                     DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, shopItem.Price, Profile.Instance.Coins, 1, 16, DlogManager.CurrentSceneName);
                 }

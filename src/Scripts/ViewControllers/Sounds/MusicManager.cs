@@ -6,7 +6,7 @@ public class MusicManager : SingletonMonoBehaviour<MusicManager>
     private const string SOUNDS_ENABLED_KEY = "MusicManager.SoundsEnabled";
 
     [SerializeField]
-    private string mainMusicKey = SoundKeys.Intro.BACKGROUND_THEME;
+    private string mainMusicKey = "BackgroundTheme";
 
     private bool isMainMusic = true;
     private bool isMutedByFatality;

@@ -47,6 +47,7 @@ public static class SoundsManager
             return null;
         }
 
+        playingObjects.RemoveAll(x => x == null);
         AudioClip clip = Resources.Load<AudioClip>(SOUNDS_PATH + audioID);
         GameObject go = new GameObject("Audio_" + audioID);
         if (parent != null)

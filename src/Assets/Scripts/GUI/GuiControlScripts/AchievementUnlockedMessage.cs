@@ -23,7 +23,7 @@ public class AchievementUnlockedMessage: UnityEngine.MonoBehaviour
 		string rewardMessage = LocalisationManager.Instance.GetTextByKey (REWARD_MESSAGE_KEY);
 		string replacedRewardMessage = rewardMessage.Replace("%tag_target%", achievement.Reward.ToString());
 
-		string spriteName = achievement.CurrencyType == ExchangeCurrencyType.COINS ? "coins_store" : "gems_store";
+		string spriteName = achievement.CurrencyType == InGameCurrencyType.Coins ? "coins_store" : "gems_store";
 		mes.PriceWithIcon.PriceIcon.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Currency ,spriteName);
 		if(mes.PriceWithIcon.PriceIcon.sprite == null)
 		{

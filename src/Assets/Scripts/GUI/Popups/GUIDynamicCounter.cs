@@ -9,7 +9,7 @@ public class GUIDynamicCounter : MonoBehaviour
 	[SerializeField]
 	private float countDuration = 0.5f;
 
-	private int targetValue;
+	private float targetValue;
 	private float currentValue;
 	private float countSpeed;
 
@@ -20,13 +20,13 @@ public class GUIDynamicCounter : MonoBehaviour
 		get { return counterLabel; }
 	}
 
-	public void SetValue(int value, bool immediately = false)
+	public void SetValue(float value, bool immediately = false)
 	{
 		targetValue = value;
 		if (immediately)
 		{
 			currentValue = value;
-			ShowValue(value);
+			ShowValue(Mathf.RoundToInt(value));
 		}
 		else
 		{
@@ -36,7 +36,7 @@ public class GUIDynamicCounter : MonoBehaviour
 
 	private void Update()
 	{
-		if (Mathf.RoundToInt(currentValue) != targetValue)
+		if (currentValue != targetValue)
 		{
 			currentValue = Mathf.MoveTowards(currentValue, targetValue, countSpeed * Time.deltaTime);
 			ShowValue(Mathf.RoundToInt(currentValue));

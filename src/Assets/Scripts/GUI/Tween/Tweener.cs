@@ -19,6 +19,11 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		set { delay = value; }
 	}
 
+	public bool IsBeginStateSet
+	{
+		get { return factor <= 0f; }
+	}
+
 	public bool IsRun
 	{
 		get { return enabled && direction != 0f; }

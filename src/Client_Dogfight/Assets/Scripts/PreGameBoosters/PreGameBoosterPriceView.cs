@@ -87,7 +87,7 @@ public class PreGameBoosterPriceView : MonoBehaviour
             else
             {
                 //Update icon and price
-                icon.SetSprite(BoosterInfo.InGameCurrencyType == BoosterCurrencyType.Coin ? "coins_store" : "gems_store");
+                icon.SetSprite(BoosterInfo.InGameCurrencyType == InGameCurrencyType.Coins ? "coins_store" : "gems_store");
                 price.text = BoosterInfo.Price.ToString();
                 
                 UpdatePricePosition();
@@ -151,7 +151,7 @@ public class PreGameBoosterPriceView : MonoBehaviour
             title.text = LocalisationManager.Instance.GetTextByKey(HEADSTART_TITLE_KEY);
         }
         
-        else if (boosterType == BoosterType.Ammo)
+        else if (boosterType == BoosterType.AmmoBonus)
         {
             string localized = LocalisationManager.Instance.GetTextByKey(BONUS_AMMO_TITLE_KEY);
             GunViewController gun = GunViewController.Instance;

@@ -25,8 +25,9 @@ public static class TextureCache
 		Texture2D texture;
 		if (!textures.TryGetValue(path, out texture) && source == TextureDataSource.StreamingAssets && File.Exists(path))
 		{
+			// Pictures are not decoded: nothing is rendered here.
 			texture = new Texture2D(2, 2, format, mipmap);
-			texture.LoadImage(File.ReadAllBytes(path));
+			texture.name = Path.GetFileNameWithoutExtension(path);
 			textures[path] = texture;
 		}
 		onLoaded(texture);

@@ -40,7 +40,7 @@ public class PreGameBoosterView : MonoBehaviour {
         } else
         {
             DlogManager.DlogGameEvent(string.Format("{0}.{1}", DlogManager.USE_PROPS_TYPE, boosterType));
-            if (BoosterInfo.InGameCurrencyType == Currency.InGameCurrencyType.COINS)
+            if (BoosterInfo.InGameCurrencyType == InGameCurrencyType.Coins)
             {
                 DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, BoosterInfo.Price, Profile.Instance.Coins, 1,
                     15,

@@ -60,7 +60,7 @@ public class GUIMapHintsControl : GUIControl
             {
                 ShootingGun gun = SingletonMonoBehaviour<GunViewController>.Instance.CurrentWeapon;
 
-                if (gun.GetPerkByGunLevel(0).Currency == CurrencyType.Coins && gun.Level == 0 &&
+                if (gun.GetPerkByGunLevel(0).Currency == InGameCurrencyType.Coins && gun.Level == 0 &&
                     gun.GetPerkByGunLevel(0).Price < Profile.Instance.Coins)
                 {
                     SetupHintText();

@@ -116,7 +116,7 @@ public class GUIAchievementEntryNew : MonoBehaviour
 		if (!IsCompleted)
 		{
 			string rewardText = LocalisationManager.Instance.GetTextByKey(REWARD_MESSAGE_KEY).Replace("%tag_target%", reward.ToString());
-			string icon = currencyType == InGameCurrencyType.HardCurrency ? "gems_store" : "coins_store";
+			string icon = currencyType == InGameCurrencyType.Gems ? "gems_store" : "coins_store";
 			priceWithIcon.PriceIcon.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Game, icon);
 			priceWithIcon.IsIconHidden = false;
 			priceWithIcon.SetPrice(rewardText);

@@ -561,7 +561,7 @@ public class UIResultScreenControl : BaseUI
 			{
 				AbilityType powerupForMission = MissionManager.Instance.CurrentMission.PowerupForMission;
 				ShootingGun currentWeapon = GunViewController.Instance.CurrentWeapon;
-				PriceAmount priceAmount = currentWeapon.NextUpgradePriceAmount;
+				PriceTierManager.PriceTier priceAmount = currentWeapon.NextUpgradePriceAmount;
 				
 				if (currentWeapon.Level < 3
 				    && ((priceAmount.Currency == InGameCurrencyType.Coins && Profile.Instance.Coins >= priceAmount.CurrencyAmoount)

@@ -289,7 +289,7 @@ public partial class GiftManager
 		if (gun != null && gun.GunId == key)
 		{
 			//英文和当地货币不一样,所以都要更新
-			SingletonMonoBehaviour<TextParserManager>.Instance.SetGunPriceByOnLint(gun.GunParamskey, sPrices[1], sPrices[0]);
+			SingletonMonoBehaviour<TextParserManager>.Instance.SetGunPriceByOnLint(gun.GunParamsKey, sPrices[1], sPrices[0]);
 		}
 	}
 

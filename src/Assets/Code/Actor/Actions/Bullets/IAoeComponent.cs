@@ -1,0 +1,4 @@
+public interface IAoeComponent
+{
+    float AoeRange { get; }
+}

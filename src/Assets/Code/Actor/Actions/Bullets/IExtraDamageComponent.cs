@@ -1,0 +1,6 @@
+public interface IExtraDamageComponent
+{
+    bool IsExtraDamageEnabled { get; }
+
+    bool IsAoeExtraDamageEnabled { get; }
+}

@@ -1,0 +1,6 @@
+public interface IGunFxScale
+{
+    void SetMapScale();
+
+    void SetLobbyScale();
+}

@@ -1,0 +1,6 @@
+public enum EPayType
+{
+    ThirdPay,
+    MessagePay,
+    OtherPay
+}

@@ -1,0 +1,5 @@
+public enum BoosterDescriptionType
+{
+    CurrentLevel,
+    NextLevel
+}

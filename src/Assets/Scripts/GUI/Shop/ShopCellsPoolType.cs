@@ -1,0 +1,6 @@
+public enum ShopCellsPoolType
+{
+	Coins,
+	Gems,
+	Items
+}

@@ -1,0 +1,13 @@
+public class AstronautGun : ShootingGun
+{
+    public int AdditionalObstaclesToHit
+    {
+        get;
+        set;
+    }
+
+    protected override void InitializeShootingtSound()
+    {
+        normalShotSound = "RailgunShot";
+    }
+}

@@ -1,0 +1,6 @@
+public interface ITreasureChestCoinsMultiplier
+{
+    float TreasureChestCoinsMultiplier { get; set; }
+
+    bool IsTreasureChestCoinsMultiplierEnabled { get; set; }
+}

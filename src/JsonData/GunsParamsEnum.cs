@@ -1,0 +1,10 @@
+public enum GunsParamsEnum
+{
+    MaxAmmoCount,
+    ReloadDuration,
+    ClipSize,
+    ShootDistance,
+    HudAmmoBuyCount,
+    AmmoPickUpCount,
+    BoosterUpgradeCount
+}

@@ -1,0 +1,7 @@
+public class HitKillInfo
+{
+    public string key;
+    public int hitPoints;
+    public int killPoints;
+    public int mayhemPoints;
+}

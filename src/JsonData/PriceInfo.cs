@@ -1,0 +1,6 @@
+public class PriceInfo
+{
+    public string key;
+    public int tierPrice;
+    public InGameCurrencyType currencyType;
+}

@@ -1,0 +1,24 @@
+public enum PerkType
+{
+    AddGoldRushAndMagnetDuration,
+    AddGoldRushDuration,
+    AddMagnetDuration,
+    AdditionalCharger,
+    AdditionalMaxAmmo,
+    AirStrikeMultiplier,
+    AoeAnnihilation,
+    ChestCoinsMultiplier,
+    CoinsIncreaser,
+    DestroyPointsMultiplier,
+    FasterReload,
+    FreeRevive,
+    HigherBaseMultiplier,
+    HitObstaclesCount,
+    LongerBonusMultiplayer,
+    LongerBoostersDuration,
+    LongerSuperCrash,
+    MagicBallJumpRange,
+    MagicBallJumps,
+    MoreAmmoPickedUp,
+    ShootWithoutReloading
+}

@@ -1,0 +1,6 @@
+public enum GunSaleState
+{
+	NoneSale,
+	SimpleSale,
+	SuperSale
+}

@@ -1,0 +1,7 @@
+public enum InGameCurrencyType
+{
+	Coins,
+	Gems,
+	RMB,
+	Give
+}

@@ -1,0 +1,15 @@
+public enum GunID
+{
+    BuddyGun,
+    Rifle,
+    M16,
+    Shotgun,
+    Stick,
+    Chicken,
+    PirateCannon,
+    Railgun,
+    Sprite,
+    Teach,
+    Rambo,
+    SuperGun
+}

@@ -1,0 +1,8 @@
+public enum InGamePurchaseType
+{
+    None,
+    Ammo,
+    Magnet,
+    GoldenRush,
+    Airstrike
+}
