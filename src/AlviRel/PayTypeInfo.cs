@@ -1,3 +1,8 @@
+using System;
+
+[Serializable]
 public class PayTypeInfo
 {
+    public EPayType payType;
+    public string payTypeName;
 }

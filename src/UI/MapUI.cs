@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Newtonsoft.Json;
 
 public class MapUI : BaseUI
 {
@@ -422,7 +423,7 @@ public class MapUI : BaseUI
 		for (; i < num; i++)
 		{
 			string achievementID = GoogleAchievementID.GetAchievementID(SingletonMonoBehaviour<MissionManager>.Instance.achievements[i].AttachedMission.DescriptionID);
-			MissionWithCondition attachedMission = SingletonMonoBehaviour<MissionManager>.Instance.achievements[i].AttachedMission;
+			Mission attachedMission = SingletonMonoBehaviour<MissionManager>.Instance.achievements[i].AttachedMission;
 			if (!attachedMission.IsComplete)
 			{
 				continue;

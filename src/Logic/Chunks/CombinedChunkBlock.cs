@@ -9,7 +9,7 @@ public class CombinedChunksBlock : ChunksBlock
     [SerializeField]
     private CombinedChunksBlockData data;
 	[SerializeField] private List<ChunkBlockSpawner> spawners = new List<ChunkBlockSpawner>();
-	private List<ChunkResourceLink> forcedSpawnChunks = new List<ChunkResourceLink>();
+	private Queue<ChunkResourceLink> forcedSpawnChunks = new Queue<ChunkResourceLink>();
 
 	public CombinedChunksBlockData Data{get{ return data; }}
 

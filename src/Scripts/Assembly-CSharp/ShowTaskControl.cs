@@ -106,7 +106,7 @@ public class ShowTaskControl : MonoBehaviour
 		{
 			portraisArea.SetActive(false);
 		}
-		rewardSprite.gameObject.SetActive(true);
+		this.rewardSprite.gameObject.SetActive(true);
 		Mission currentMission = SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission;
 		string rewardSprite = SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.LevelEntries[Mathf.Max(0, Profile.Instance.CurrentNode - 1)].NodeReward.RewardSprite;
 		this.rewardSprite.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Task, rewardSprite);

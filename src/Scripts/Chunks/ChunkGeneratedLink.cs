@@ -329,7 +329,7 @@ public class ChunkGeneratedLink : ChunkObstacleLink
 
         if (linkList != null && linkList.Length > 0)
         {
-            this.CustomMask |= (long)ChunkCustomMask.RandomComponent;
+            this.CustomMask |= 1L << (int)ChunkCustomMask.RandomComponent;
         }
 
 		this.linksInfo = infoList.ToArray();

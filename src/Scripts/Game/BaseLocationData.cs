@@ -1,3 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
 public class BaseLocationData
 {
+    [SerializeField]
+    private DecorLocationType locationType;
+
+    public DecorLocationType LocationType
+    {
+        get { return locationType; }
+    }
 }

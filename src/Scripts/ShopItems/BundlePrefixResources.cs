@@ -1,3 +1,6 @@
+using UnityEngine;
+
 public class BundlePrefixResources : BundlePrefixAbstract<BundlePrefixResources>
 {
+    protected override string BundlePrefix { get { return Application.identifier; } }
 }

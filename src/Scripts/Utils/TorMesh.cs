@@ -18,6 +18,8 @@ public class TorMesh : MonoBehaviour
 	[SerializeField]
 	private float segmentAngle = 360f;
 
+	private Mesh mesh;
+
 	public float StartAngle
 	{
 		get { return startAngle; }
@@ -52,7 +54,11 @@ public class TorMesh : MonoBehaviour
 				triangles[t + 5] = i * 2 + 2;
 			}
 		}
-		Mesh mesh = GetComponent<MeshFilter>().mesh;
+		if (mesh == null)
+		{
+			mesh = new Mesh();
+			GetComponent<MeshFilter>().mesh = mesh;
+		}
 		mesh.Clear();
 		mesh.vertices = vertices;
 		mesh.triangles = triangles;

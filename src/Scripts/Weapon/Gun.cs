@@ -142,6 +142,16 @@ public abstract class Gun : MonoBehaviour
         SaleState = GunSaleState.NoneSale;
     }
 
+    /// <summary>
+    /// Clears the gun's saved state: not bought, not seen
+    /// </summary>
+    public void InitData()
+    {
+        Level = -1;
+        IsSee = false;
+        SaleState = GunSaleState.NoneSale;
+    }
+
     public virtual void Take()
     {
     }
@@ -189,7 +199,12 @@ public abstract class Gun : MonoBehaviour
             {
                 return false;
             }
+            PerkImplementation perk = GetPerkByGunLevel(Level);
             Level++;
+            if (this == SingletonMonoBehaviour<GunViewController>.Instance.CurrentWeapon && !perk.IsActive)
+            {
+                perk.ActivatePerk((ShootingGun)this);
+            }
         }
 
         if (OnLevelUpgraded != null)

@@ -16,9 +16,6 @@ namespace UnityEngine
 		public string name { get { return m_Name; } set { m_Name = value; hash = Animator.StringToHash(value); } }
 		public int nameHash { get { return hash; } internal set { hash = value; } }
 		public AnimatorControllerParameterType type;
-		public float defaultFloat;
-		public int defaultInt;
-		public bool defaultBool;
 	}
 
 	public struct AnimatorStateInfo

@@ -5,9 +5,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length;
-		public int frequency = 44100;
-		public int channels = 2;
-		public int samples { get { return (int)(length * frequency); } }
 	}
 
 	public sealed class AudioListener : Behaviour { }

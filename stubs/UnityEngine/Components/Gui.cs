@@ -18,8 +18,6 @@ namespace UnityEngine
 
 	public sealed class GUISkin : Object
 	{
-		public GUIStyle label = new GUIStyle { name = "label" };
-		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle verticalScrollbar = new GUIStyle { name = "verticalscrollbar", fixedWidth = 15f };
 	}
 

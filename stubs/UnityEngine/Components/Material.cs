@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-		internal static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
+		static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
 
 		public static int PropertyToID(string name)
 		{

@@ -7,8 +7,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int w, h;
-		public virtual int width { get { return w; } set { w = value; } }
-		public virtual int height { get { return h; } set { h = value; } }
+		public int width { get { return w; } }
+		public int height { get { return h; } }
 	}
 
 	public sealed class Texture2D : Texture

@@ -1,15 +1,14 @@
-// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle. There is no network here: a WWW request
-// is done at once with an error and no data. No asset bundles are built, so none loads.
+// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle. There is no network here: a WWW request is done at once with
+// an error and no data. No asset bundles are built, so none loads.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// nothing is ever sent, so a form keeps nothing
 	public class WWWForm
 	{
-		readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, System.Text.Encoding.UTF8.GetBytes(value))); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
+		public void AddField(string fieldName, string value) { }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { }
 	}
 
 	public class WWW : CustomYieldInstruction, IDisposable

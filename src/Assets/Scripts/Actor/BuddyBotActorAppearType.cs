@@ -1,3 +1,5 @@
 public enum BuddyBotActorAppearType
 {
+    SideStrafe,
+    Banner
 }

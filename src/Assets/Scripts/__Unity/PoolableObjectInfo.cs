@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PoolableObjectInfo : MonoBehaviour
 {
-	private const float DISTANCE_BEHIND_ACTOR = 50f;
+	private const float DISTANCE_BEHIND_CAMERA = 50f;
 
 	public bool checkZ = true;
 	public bool isDecorChunk;
@@ -11,8 +11,8 @@ public class PoolableObjectInfo : MonoBehaviour
 	{
 		if (checkZ)
 		{
-			Actor actor = SingletonMonoBehaviour<Actor>.InstanceIfExist;
-			if (actor != null && transform.position.z + DISTANCE_BEHIND_ACTOR < actor.transform.position.z)
+			Camera view = Camera.main;
+			if (view != null && transform.position.z + DISTANCE_BEHIND_CAMERA < view.transform.position.z)
 			{
 				ReturnToPool();
 			}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ScoreChallengeState = myScoreChallengeState;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -632,7 +633,7 @@ public class GUIResultScreenControl : GUIScreenControl
 			{
 				Challenge.SendOurChallengeCallbackNotification(challenge.uniqueID, false);
 				challenge.PickLooseReward();
-				DlogManager.DlogGameEvent(DlogManager.CHALLENGE_SUCCESS);
+				DlogManager.DlogGameEvent(DlogManager.CHALLENGE_FAILED);
 				scoreChallengeControl.CurrentState = ScoreChallengeState.ChallengeLost;					
 				
 			}
@@ -698,7 +699,7 @@ public class GUIResultScreenControl : GUIScreenControl
 			
 			if(newState != ScoreChallengeState.ScoreDefault)
 			{
-				scoreChallengeControl.SwitchState(newState);
+				scoreChallengeControl.SwitchState(newState, true);
 				improve = true;
 				SoundsManager.Play("Fireworks");
 			}

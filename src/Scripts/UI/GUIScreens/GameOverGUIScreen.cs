@@ -293,7 +293,7 @@ public class GameOverUI : BaseUI
 				Challenge.SendOurChallengeCallbackNotification(challenge.uniqueID, false);
 				challenge.PickLooseReward();
 
-				DlogManager.DlogGameEvent (DlogManager.CHALLENGE_SUCCESS);
+				DlogManager.DlogGameEvent (DlogManager.CHALLENGE_FAILED);
 				scoreChallengeControl.CurrentState = myScoreChallengeState.ChallengeLost;
 			}
         }

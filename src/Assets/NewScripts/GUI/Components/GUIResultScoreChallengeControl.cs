@@ -1,4 +1,5 @@
 using UnityEngine;
+using ScoreChallengeState = myScoreChallengeState;
 
 public class GUIResultScoreChallengeControl : GUIControl
 {

@@ -141,7 +141,7 @@ public class DlogManager: MonoBehaviour
                         DlogCustomEvent("DateData", string.Format("Guns:{0}", gun.GunId), string.Format("Levle:{0}", gun.Level));
                     }
                 }
-                foreach (var upgrade in ShopManager.Instance.ItemsPurchases)
+                foreach (UpgradableShopItem upgrade in ShopManager.Instance.ItemsPurchases)
                 {
                     DlogCustomEvent("DateData", string.Format("BoosterName:{0}", upgrade.ConnectedBooster.ToString()), string.Format("Level:{0}", upgrade.CurrentLevel.ToString()));
                 }

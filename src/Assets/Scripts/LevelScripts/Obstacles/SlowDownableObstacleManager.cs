@@ -1,5 +1,4 @@
-using UnityEngine;
-
-public class SlowDownableObstacleManager : SingletonMonoBehaviour<SlowDownableObstacleManager>
+public static class SlowDownableObstacleManager
 {
+  public const float MIN_TARGET_DISTANCE = 5f;
 }

@@ -177,7 +177,7 @@ public class PhotoWallUpgradeUI : BaseUI
 		} 
 		else 
 		{
-			var bank = UIManager.Instance.ShowMiniBank(PhotoWallManager.Instance.CurrentNeedCoins - Profile.Instance.TotalCoins, InGameCurrencyType.Coins);
+			var bank = UIManager.Instance.ShowMiniBank(PhotoWallManager.Instance.CurrentNeedCoins - Profile.Instance.TotalCoins, InGameCurrencyType.Coins, null);
 			SetBuyCallBack(bank);
 		}
 	}

@@ -1,3 +1,8 @@
 public enum PowerUpSwrveParams
 {
+	RoundStep,
+	MinTimeToSpawnPowerUp,
+	MaxTimeToSpawnPowerUp,
+	MinTimeToSpawnDailyLetter,
+	MaxTimeToSpawnDailyLetter
 }

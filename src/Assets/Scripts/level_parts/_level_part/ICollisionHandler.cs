@@ -1,3 +1,8 @@
+using UnityEngine;
+
 public interface ICollisionHandler
 {
+	void OnTriggerEntered(Collider my, Collider other);
+	void OnTriggerStayed(Collider my, Collider other);
+	void OnTriggerExited(Collider my, Collider other);
 }

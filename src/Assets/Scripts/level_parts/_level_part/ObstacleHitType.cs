@@ -1,3 +1,26 @@
 public enum ObstacleHitType
 {
+    None,
+    Strafe,
+    Wall,
+    GlassWall,
+    Bar,
+    FuelTank,
+    ExplosiveFuelTank,
+    HighStumble,
+    Stumble,
+    MarketCart,
+    PinkBear,
+    Rockets,
+    SawHigh,
+    SawLow,
+    ShootingTarget,
+    TreasureChest,
+    Truck,
+    Helicopter,
+    Trap,
+    Unicorn,
+    UpperObstacle,
+    LowerObstacle,
+    Pedestrian
 }

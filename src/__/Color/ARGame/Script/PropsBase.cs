@@ -2,4 +2,42 @@ using UnityEngine;
 
 public class PropsBase : MonoBehaviour
 {
+    public PropsBase.PropsTyps propsTyps;
+
+    [SerializeField]
+    private int score;
+
+    public void ShootDead()
+    {
+        switch (this.propsTyps)
+        {
+            case PropsTyps.Play:
+                ARGameController.Instance.OnStartGame();
+                break;
+            case PropsTyps.FrisbeeRed:
+                ARGameController.Instance.FrisbeeRedNum++;
+                break;
+            case PropsTyps.FrisbeeYellow:
+                ARGameController.Instance.FrisbeeYellowNum++;
+                break;
+            case PropsTyps.OilDrum:
+                ARGameController.Instance.OilDrumNum++;
+                break;
+            case PropsTyps.Helicopter:
+                ARGameController.Instance.HelicopterNum++;
+                break;
+        }
+
+        ARGameController.Instance.Score += this.score;
+        Destroy(this.gameObject);
+    }
+
+    public enum PropsTyps
+    {
+        Play,
+        FrisbeeRed,
+        FrisbeeYellow,
+        OilDrum,
+        Helicopter
+    }
 }

@@ -1,3 +1,6 @@
+[System.Serializable]
 public class BuddyGunInfo
 {
+	public GunID gunID;
+	public AssetLink gunRig;
 }

@@ -1,3 +1,6 @@
+[System.Serializable]
 public class BuddyOutfitInfo
 {
+	public OutfitID outfitID;
+	public AssetLink outfinRig;
 }

@@ -339,7 +339,7 @@ public class MapScreenController : GUIControl
 
 	private void ReturnToBuddyClicked()
 	{
-		cameraRootReference.SetNextPosition(SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.CurrentSelectedEntry.CachedTransform.localPosition.z);
+		cameraRootReference.SetNextPosition(SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.CurrentSelectedEntry.CachedTransform.localPosition.z, false);
 	}
 
 	private void LoginFacebook(GameObject obj)

@@ -457,7 +457,7 @@ public class UIResultScreenControl : BaseUI
 				{
 					Challenge.SendOurChallengeCallbackNotification(challenge.uniqueID, false);
 					challenge.PickLooseReward();
-					DlogManager.DlogGameEvent(DlogManager.CHALLENGE_SUCCESS);
+					DlogManager.DlogGameEvent(DlogManager.CHALLENGE_FAILED);
 					scoreChallengeControl.CurrentState = myScoreChallengeState.ChallengeLost;
 				}
 			}

@@ -1,3 +1,7 @@
 public enum HeroModelType
 {
+    Doll,
+    Gift,
+    PhotoWall,
+    Pack
 }

@@ -1,0 +1,10 @@
+public enum GiftEvent
+{
+    Coins,
+    Gems,
+    DoubleCoins,
+    DoubleBullet,
+    SuperResurrection,
+    InfiniteBullet,
+    Multiple15
+}

@@ -1,0 +1,10 @@
+public enum myScoreChallengeState
+{
+	ScoreDefault,
+	ChallengeWon,
+	ChallengeLost,
+	ImproveHighScore,
+	ImproveLevelComplete,
+	ImproveStarResult,
+	EndlessSatate
+}

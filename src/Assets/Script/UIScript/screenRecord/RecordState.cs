@@ -1,0 +1,7 @@
+public enum RecordState
+{
+    None,
+    idleRecord,
+    startRecord,
+    stopRecord
+}

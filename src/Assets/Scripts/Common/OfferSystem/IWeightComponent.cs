@@ -1,0 +1,4 @@
+public interface IWeightComponent
+{
+	float Weight { get; }
+}

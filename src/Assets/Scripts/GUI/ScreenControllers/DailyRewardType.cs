@@ -1,0 +1,10 @@
+public enum DailyRewardType
+{
+	Coins,
+	Gems,
+	AmmoBooster,
+	MultiplierBooster,
+	HeadstartBooster,
+	EnergyBooster,
+	Heroes_RamBo
+}

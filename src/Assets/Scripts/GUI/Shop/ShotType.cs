@@ -1,0 +1,5 @@
+public enum ShotType
+{
+    RunComplete,
+    ChallengeWon
+}

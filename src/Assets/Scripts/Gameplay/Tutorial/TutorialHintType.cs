@@ -1,0 +1,8 @@
+public enum TutorialHintType
+{
+    StrafeLeft,
+    StrafeRight,
+    Jump,
+    Slide,
+    CollectCoins
+}

@@ -1,0 +1,9 @@
+public enum MissionConditions
+{
+	Track,
+	Ability,
+	Decor,
+	Multiplier,
+	Outfit,
+	Score
+}

@@ -1,0 +1,8 @@
+public enum OfferEventType
+{
+    Video,
+    RateApp,
+    Login,
+    Invite,
+    Gift
+}

@@ -1,0 +1,9 @@
+public enum OfferState
+{
+    Proposal,
+    Timer,
+    Win,
+    Buy,
+    CanBuy,
+    Literal
+}

@@ -1,0 +1,7 @@
+public enum InfoPosition
+{
+	Left,
+	Right,
+	Up,
+	Down
+}

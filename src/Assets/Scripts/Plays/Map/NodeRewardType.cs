@@ -1,0 +1,10 @@
+public enum NodeRewardType
+{
+	Coins,
+	Gems,
+	Energy,
+	BoosterAmmo,
+	BoosterHeadstart,
+	BoosterMultiplier,
+	MysteryBox
+}

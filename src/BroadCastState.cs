@@ -1,0 +1,7 @@
+public enum BroadCastState
+{
+    idleBroadCast,
+    startBroadCast,
+    puaseBroadCast,
+    stopBroadCast
+}

@@ -1,0 +1,5 @@
+public enum CameraState
+{
+    close,
+    open
+}

@@ -1,0 +1,6 @@
+public class ResurrectionRunData
+{
+    public int currentUseCostsIndex;
+    public uint usedRessurectionCount;
+    public bool isFreeRessurectionUsed;
+}

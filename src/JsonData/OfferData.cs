@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class OfferData
+{
+    public float offerWeight;
+    public List<OfferReward> offerRewards;
+}

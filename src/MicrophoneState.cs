@@ -1,0 +1,5 @@
+public enum MicrophoneState
+{
+    close,
+    open
+}

@@ -1,0 +1,6 @@
+public enum SaveMeBonusType
+{
+    Coins,
+    Ammo,
+    Multiplier
+}

@@ -1,0 +1,5 @@
+public enum SaveMeControlTypes
+{
+    Coins,
+    Booster
+}

@@ -1,0 +1,8 @@
+public enum NodeTypes
+{
+	Lobby,
+	Girl,
+	Army,
+	Ditch,
+	Racks
+}

@@ -1,0 +1,5 @@
+public class LLParseCallbackError
+{
+    public int ErrorCode;
+    public string ErrorDescription;
+}

@@ -1,0 +1,8 @@
+public enum UserType
+{
+    Player,
+    Friend,
+    GcFriend,
+    Bot,
+    AI
+}

@@ -1,0 +1,5 @@
+public enum NodeState
+{
+    Default,
+    Animated
+}

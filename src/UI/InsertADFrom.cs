@@ -1,0 +1,5 @@
+public enum InsertADFrom
+{
+	MapUI,
+	GameoverUI
+}

@@ -1,0 +1,5 @@
+public enum VideoRequestFrom
+{
+	Offer,
+	MapVideo
+}

@@ -1,0 +1,8 @@
+public enum PlayerTpye
+{
+    FBLogin,
+    RankFriend,
+    InivteFriend,
+    NewFriend,
+    RecommendFriend
+}
