@@ -87,6 +87,7 @@ public class GuiFrameworkTests
 			fade.beginColor = new Color(1f, 1f, 1f, 0f);
 			fade.endColor = Color.white;
 			fade.duration = 0.5f;
+			fade.enabled = false;
 			SetField(activity, "view", view);
 			SetField(activity, "touchBlocker", blocker);
 			activity.viewTween = fade;
@@ -127,6 +128,7 @@ public class GuiFrameworkTests
 			TweenScale shrink = coin.gameObject.AddComponent<TweenScale>();
 			shrink.endScale = Vector3.zero;
 			shrink.duration = 0.3f;
+			shrink.enabled = false;
 			SetField(coin, "coinHideFx", new GameObject("CoinHideFx"));
 		});
 

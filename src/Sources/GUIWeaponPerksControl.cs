@@ -203,7 +203,7 @@ public class GUIWeaponPerksControl : GUIControl
 
     private void CenterButtonClicked()
     {
-        if (shopButtonsControl.CurrentState ==GUIGunShopButtonsControl.GunShopButtonState.BuyFree 
+        if (shopButtonsControl.CurrentState ==GUIGunShopButtonsControl.GunShopButtonState.Buy 
             && GunViewController.Instance.CurrentWeapon.Level < 0)
         {
             if (UIManager.Instance.CurrentScreen != null)

@@ -141,7 +141,7 @@ public class GameOverFriendItem : MonoBehaviour
                 case PlayerTpye.RecommendFriend:
                 textName.text = player.RecommendUser.FriendName;
                 textScore.text = player.RecommendUser.TopScore.ToString();
-                player.NewUser.LoadAvatar((Texture2D Texture) =>
+                player.RecommendUser.LoadAvatar((Texture2D Texture) =>
                 {
                     if (Texture != null)
                     {

@@ -38,7 +38,7 @@ public class RankItem : MonoBehaviour
         textName.text = rData.nick;
         textScore.text = rData.score.ToString();
 
-        String path = isSelf ? LLParseManagerOURS.Instance.Headimgurl : "http://203.0.113.10:18086/global/upload/" + rData.head;
+        String path = isSelf ? LLParseManagerOURS.Instance.Headimgurl : GenericNetworkManager.ServerUrl + "/global/upload/" + rData.head;
 
         Sprite sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Avatar, rData.head);
 

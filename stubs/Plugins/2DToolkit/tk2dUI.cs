@@ -96,6 +96,14 @@ public class tk2dUIScrollView : MonoBehaviour
 {
 	public Transform contentContainer;
 	public float contentLength;
+	// the background item that takes the drags; the studio's lists turn it off while all their entries fit
+	public tk2dUIItem backgroundUIItem;
+
+	public bool BackgroundBtnEnabled
+	{
+		get { return backgroundUIItem != null && backgroundUIItem.enabled; }
+		set { if (backgroundUIItem != null) backgroundUIItem.enabled = value; }
+	}
 
 	public event Action OnContentPositionChange;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Collections;
 using System.Linq;
+using ExtensionMethods;
 
 public class Actor : SingletonMonoBehaviour<Actor> {
 

@@ -12,14 +12,14 @@ public class EnergyManager : SingletonMonoBehaviour<EnergyManager>
 	public static event Action OnEnergyAmountWasAdded;
 	public static event Action OnEnergyFullAmountWasRegenerate;
 
-	[SerializeField] private int energyFullAmount = 5;
 	[SerializeField] private int energyAmountForPlay = 1;
 	[SerializeField] private float secondsForOneEnergy = 600f;
 
 	private EnergyTimer timer;
 	private float lastCallDownTime;
 
-	public float EnergyFullAmount { get { return energyFullAmount; } }
+	// the Energy booster's value at its level
+	public float EnergyFullAmount { get { return SingletonMonoBehaviour<BoosterManager>.Instance.GetBoosterByType(BoosterType.Energy).CurrentBoostValue; } }
 
 	public int EnergyAmountForPlay { get { return energyAmountForPlay; } }
 

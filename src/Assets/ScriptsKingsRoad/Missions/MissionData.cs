@@ -1,5 +1,6 @@
 using UnityEngine;
 using MiniJSON;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System;
 

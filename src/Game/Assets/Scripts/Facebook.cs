@@ -319,7 +319,7 @@ public class FacebookManager : MonoBehaviour
 			FacebookUser.SetCurrentUser(new FacebookUser(dict));
 		};
 
-		FB.API("me/friends", HttpMethod.GET, cb);
+		FB.API("me", HttpMethod.GET, cb);
 	}
 
 	/// <summary>

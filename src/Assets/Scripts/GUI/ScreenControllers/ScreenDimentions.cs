@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class ScreenDimentions
 {
-	public static float Width { get { return Screen.width; } }
+	public static int Width { get { return Screen.width; } }
 
-	public static float Height { get { return Screen.height; } }
+	public static int Height { get { return Screen.height; } }
 }

@@ -1,17 +1,18 @@
 using UnityEngine;
 
+// Plays while enabled, towards the end state (forward) or the begin state; a Once tween stops itself at the end.
 public abstract class Tweener : MonoBehaviour, ITweener
 {
 	public Style style = Style.Once;
 	public float duration = 1f;
 
 	private float factor;
-	private float direction;
+	private float direction = 1f;
 	private float delay;
 	private float elapsed;
 	private TweenCallback onFinished;
 	private TweenCallback timedCallback;
-	private float timedCallbackTime = -1f;
+	private float timedCallbackTime;
 
 	public float Delay
 	{
@@ -19,14 +20,14 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		set { delay = value; }
 	}
 
+	public bool IsRun
+	{
+		get { return enabled; }
+	}
+
 	public bool IsBeginStateSet
 	{
 		get { return factor <= 0f; }
-	}
-
-	public bool IsRun
-	{
-		get { return enabled && direction != 0f; }
 	}
 
 	public static T InitGO<T>(GameObject go, float duration) where T : Tweener
@@ -39,9 +40,8 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		tweener.duration = duration;
 		tweener.style = Style.Once;
 		tweener.factor = 0f;
-		tweener.direction = 0f;
 		tweener.delay = 0f;
-		tweener.enabled = true;
+		tweener.enabled = false;
 		return tweener;
 	}
 
@@ -59,16 +59,12 @@ public abstract class Tweener : MonoBehaviour, ITweener
 
 	public void SetBeginStateImmediately()
 	{
-		direction = 0f;
-		factor = 0f;
-		Sample(0f);
+		SetImmediately(0f);
 	}
 
 	public void SetEndStateImmediately()
 	{
-		direction = 0f;
-		factor = 1f;
-		Sample(1f);
+		SetImmediately(1f);
 	}
 
 	public void Play(bool forward)
@@ -78,9 +74,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 
 	public void ResetTween()
 	{
-		direction = 0f;
-		factor = 0f;
-		Sample(0f);
+		SetImmediately(0f);
 	}
 
 	public void SetOnFinishedDelegate(TweenCallback del)
@@ -100,7 +94,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 
 	public void SetTimedCallback(float time, TweenCallback del)
 	{
-		timedCallbackTime = time;
+		timedCallbackTime = elapsed + time;
 		timedCallback = del;
 	}
 
@@ -112,12 +106,15 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		enabled = true;
 	}
 
+	private void SetImmediately(float value)
+	{
+		factor = value;
+		Sample(value);
+		enabled = false;
+	}
+
 	protected virtual void Update()
 	{
-		if (direction == 0f)
-		{
-			return;
-		}
 		float dt = Time.deltaTime;
 		elapsed += dt;
 		if (timedCallback != null && elapsed >= timedCallbackTime)
@@ -126,7 +123,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 			timedCallback = null;
 			callback(this);
 		}
-		if (elapsed < delay)
+		if (elapsed < delay || !enabled)
 		{
 			return;
 		}
@@ -150,7 +147,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		Sample(factor);
 		if (finished)
 		{
-			direction = 0f;
+			enabled = false;
 			if (onFinished != null)
 			{
 				onFinished(this);

@@ -171,7 +171,12 @@ public class LevelComponentObstacle : LevelComponentCollided
 		}
 	}
 
-	protected virtual void DestroyObstacle(bool isAoeDamage = false)
+	protected void DestroyObstacle()
+	{
+		DestroyObstacle(false);
+	}
+
+	protected virtual void DestroyObstacle(bool isAoeDamage)
 	{
 		DestroyObstacle(isAoeDamage, true);
 	}

@@ -1,5 +1,4 @@
-using UnityEngine;
-
-public class ExcessiveBlack : MonoBehaviour
+// the black overlay behind popups: PlayForward fades it in, PlayReverse fades it out
+public class ExcessiveBlack : TweenAlpha
 {
 }

@@ -636,13 +636,13 @@ public class UIManager : MonoBehaviour
 	
 	private void OnEnable() 
 	{
-	    SplashLoader.SplashIntroFadeOut += SplashIntroFadeOut;
+	    NewSplashLoader.SplashIntroFadeOut += SplashIntroFadeOut;
 	}
 
 	private void OnDisable() 
 	{
         CancelInvoke(_UnLockScene);
-	    SplashLoader.SplashIntroFadeOut -= SplashIntroFadeOut;
+	    NewSplashLoader.SplashIntroFadeOut -= SplashIntroFadeOut;
 
 	}
 
@@ -654,6 +654,7 @@ public class UIManager : MonoBehaviour
     private void SplashIntroFadeOut()
     {
         isSplashIntroWasShowed = true;
+        StartScreen();
     }
 
 	private IEnumerator TryShowStartScreen()

@@ -100,7 +100,7 @@ public class PhotoWallItemPopup : BaseUI
 					Profile.Instance.SpendCoinsWithAmount (vNeedCoins);
 					StartCoroutine (OnKeyUpgrade ());
 				} else {
-					BaseUI vUI = UIManager.Instance.ShowMiniBank (vNeedCoins - Profile.Instance.TotalCoins, InGameCurrencyType.Coins);
+					BaseUI vUI = UIManager.Instance.ShowMiniBank (vNeedCoins - Profile.Instance.TotalCoins, InGameCurrencyType.Coins, null);
 					SetBuyCallBack (vUI);
 				}
 			}

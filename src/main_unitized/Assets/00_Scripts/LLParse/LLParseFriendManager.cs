@@ -47,7 +47,7 @@ public class LLParseFriendManager : MonoBehaviour
 		netRequest.WWWformData.Add("userType",LLParseManagerOURS.Instance.LanaguageVersionCode); 
 
 		Debug.LogError("LLParseManagerOURS.Instance.PlatformId:"+LLParseManagerOURS.Instance.PlatformId);
-		netRequest.url = "http://203.0.113.10:18086/game/readFriendsList";
+		netRequest.url = GenericNetworkManager.ServerUrl + "/game/readFriendsList";
 		netRequest.printResult = true;
 
 		GenericNetworkManager.Instance.GenericAPICall(netRequest,CallBackUserFriend);
@@ -66,7 +66,7 @@ public class LLParseFriendManager : MonoBehaviour
 		netRequest.WWWformData.Add("maxScore",_maxScore); 
 		netRequest.WWWformData.Add("minScore",_minScore); 
 		netRequest.WWWformData.Add("num",_num); 
-		netRequest.url = "http://203.0.113.10:18086/game/recommondFriends";
+		netRequest.url = GenericNetworkManager.ServerUrl + "/game/recommondFriends";
 		netRequest.printResult = true;
 		
 		GenericNetworkManager.Instance.GenericAPICall(netRequest,CallBackRecommendFriend);
@@ -86,7 +86,7 @@ public class LLParseFriendManager : MonoBehaviour
 		}
 		GenericNetworkManager.NetworkRequest netRequest =  new GenericNetworkManager.NetworkRequest();
 		netRequest.WWWformData.Add("availableNode",_availableNode.ToString()); 
-		netRequest.url = "http://203.0.113.10:18086/game/recommondNodeFriends";
+		netRequest.url = GenericNetworkManager.ServerUrl + "/game/recommondNodeFriends";
 		netRequest.printResult = true;
 
 		this.nodeFriendCallBack += action;
@@ -113,7 +113,7 @@ public class LLParseFriendManager : MonoBehaviour
 		netRequest.WWWformData.Add("friendId", strFriends); 
 		netRequest.WWWformData.Add("userType", LLParseManagerOURS.Instance.LanaguageVersionCode);
 
-		netRequest.url = "http://203.0.113.10:18086/game/friendList";
+		netRequest.url = GenericNetworkManager.ServerUrl + "/game/friendList";
 		netRequest.printResult = true;
 
 		GenericNetworkManager.Instance.GenericAPICall(netRequest,CallBackFacebookFriends);
@@ -341,7 +341,7 @@ public class LLParseFriendManager : MonoBehaviour
 			byte[] bytes2 = sss;
 			WWWForm form = new WWWForm ();
 			form.AddBinaryData ("fileData", bytes2);
-			string u = System.Uri.EscapeUriString("http://203.0.113.10:18086/game/upload");			
+			string u = System.Uri.EscapeUriString(GenericNetworkManager.ServerUrl + "/game/upload");			
 			WWW www = new WWW (u, form);
 			
 			yield return www;

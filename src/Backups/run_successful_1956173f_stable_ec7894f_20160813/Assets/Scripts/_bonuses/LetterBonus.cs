@@ -16,7 +16,7 @@ public class LetterBonus : BonusBase
 	{
 		base.OnCreateFromPool();
 		
-		letterCube.GenerateCharacterWithMaterial(SingletonMonoBehaviour<DailyBonusManager>.Instance.GetCurrentCharacter());
+		letterCube.GenerateCharacterWithMaterial(SingletonMonoBehaviour<DailyBonusManager>.Instance.GetCurrentCharacter(), null);
 		SingletonMonoBehaviour<DailyBonusManager>.Instance.LetterCreated(this);
 	}
 	

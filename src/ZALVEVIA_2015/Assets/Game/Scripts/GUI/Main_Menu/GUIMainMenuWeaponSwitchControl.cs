@@ -393,7 +393,7 @@ public class GUIMainMenuWeaponSwitchControl : GUIControl
                         TweenPosition.SetPosition(outfitNameRoot, new Vector3(0, 0, 0), switchTime * animationSpeedMultiplier);
                         TweenPosition.SetPosition(infoRoot, new Vector3(0, 0, 0), switchTime * animationSpeedMultiplier);
 
-                        tpShow.SetOnFinishedDelegate((tween) => {
+                        tpShow.SetOnFinishedDelegate((tw) => {
                             tpShow.SetOnFinishedDelegate(null);
                         });
 

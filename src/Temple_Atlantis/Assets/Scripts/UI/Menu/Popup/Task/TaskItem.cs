@@ -60,13 +60,13 @@ public class TaskItem : MonoBehaviour
 			IRonAD.instance.ShowRewardedVideo(
 				() => {
 					//1.修改 
-					string uprice = TaskManager.Instance.GetTaskUpdatePrice (taskIndex);
+					string vprice = TaskManager.Instance.GetTaskUpdatePrice (taskIndex);
 					MD = TaskManager.Instance.GetTaskMissionByIndex (taskIndex,true);
 					md.InitTaskMissionData(false);
 					//2.更新
 					TaskManager.Instance.TaskUpdate (taskIndex,false);
-					uprice = TaskManager.Instance.GetTaskUpdatePrice (taskIndex);
-					InitUpdatePrice (taskUpdatePrice, uprice);
+					vprice = TaskManager.Instance.GetTaskUpdatePrice (taskIndex);
+					InitUpdatePrice (taskUpdatePrice, vprice);
 
 
 				}

@@ -93,7 +93,7 @@ public class MessageRewardItem : MessageItemBase
 		}
 		else
 		{
-			LLParseFriendManager.Instance.StartGetTexture("http://203.0.113.10:18086/global/upload/" + this.FriendIconUrl, delegate (Texture2D texture)
+			LLParseFriendManager.Instance.StartGetTexture(GenericNetworkManager.ServerUrl + "/global/upload/" + this.FriendIconUrl, delegate (Texture2D texture)
 			{
 				if (texture == null)
 				{

@@ -1,0 +1,5 @@
+public enum LeaderboardType
+{
+    Friends,
+    TopScore
+}
