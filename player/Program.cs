@@ -18,12 +18,12 @@ public static class Program
 	// the splash scene is the first in the build; MainNew, the next, loads under it while the splash shows
 	public static bool Start(int maxFrames)
 	{
-		EngineHost.RegisterScene("Splash", Splash);
+		EngineHost.RegisterScene("SplashScene", SplashScene);
 		EngineHost.RegisterScene("MainNew", MainNew);
 		bool fadedOut = false;
 		Action onFadeOut = () => { fadedOut = true; Debug.Log("player: splash faded out"); };
 		NewSplashLoader.SplashIntroFadeOut += onFadeOut;
-		EngineHost.LoadScene("Splash");
+		EngineHost.LoadScene("SplashScene");
 		SceneManager.LoadScene("MainNew", LoadSceneMode.Additive);
 		bool done = EngineHost.RunUntil(() => fadedOut, maxFrames);
 		NewSplashLoader.SplashIntroFadeOut -= onFadeOut;
@@ -31,7 +31,7 @@ public static class Program
 	}
 
 	// HouseKeeper joins here when it builds
-	static void Splash()
+	static void SplashScene()
 	{
 		GameObject splash = new GameObject("NewSplashLoader");
 		splash.AddComponent<Image>();

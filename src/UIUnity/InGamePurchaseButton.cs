@@ -279,11 +279,11 @@ public class InGamePurchaseButton : MonoBehaviour
 
         if (itemToPurchase.InGameCurrencyType == InGameCurrencyType.Coins)
         {
-            DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, itemToPurchase.Price, Profile.Instance.Coins, 1, DlogManager.Channel.Shop, string.Format("{0}-{1}", DlogManager.CurrentSceneName, this.currentPurchaseType));
+            DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, itemToPurchase.Price, Profile.Instance.Coins, 1, (int)DlogManager.ReasonData.Buy, string.Format("{0}-{1}", DlogManager.CurrentSceneName, this.currentPurchaseType));
         }
         else 
         {
-            DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, itemToPurchase.Price, Profile.Instance.Gems, 1, DlogManager.Channel.Shop, string.Format("{0}-{1}", DlogManager.CurrentSceneName, this.currentPurchaseType));
+            DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, itemToPurchase.Price, Profile.Instance.Gems, 1, (int)DlogManager.ReasonData.Buy, string.Format("{0}-{1}", DlogManager.CurrentSceneName, this.currentPurchaseType));
         }
 
         this.IsButtonActive = false;

@@ -38,7 +38,7 @@ public class GUIOfferTimer : MonoBehaviour
 
     private void OnEnable()
     {
-        if (OfferManager.Instance.GiftOffer.CurrentState == Offer.State.InacitveUsed)
+        if (OfferManager.Instance.GiftOffer.CurrentState == OfferState.Timer)
         {
             timer2.text = null;
         }

@@ -68,6 +68,7 @@ namespace UnityEngine
 						colors = (Color[])m.colors.Clone(), triangles = (int[])m.triangles.Clone(), bounds = m.bounds };
 					meshOwner = GetInstanceID();
 				}
+				else if (m_Mesh == null) { m_Mesh = new Mesh(); meshOwner = GetInstanceID(); }
 				return m_Mesh;
 			}
 			set { m_Mesh = value; meshOwner = GetInstanceID(); }

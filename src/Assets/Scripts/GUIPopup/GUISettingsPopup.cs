@@ -253,7 +253,7 @@ public class GUISettingsPopup : GUIPopup
 	{
 		if (!FacebookManager.IsLoggedIn)
 		{
-			FacebookManager.Login(showPanel: false);
+			FacebookManager.Login(false);
 		}
 		else
 		{

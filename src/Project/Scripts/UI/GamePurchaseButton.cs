@@ -312,9 +312,9 @@ public class GamePurchaseButton : MonoBehaviour
             {
                 DlogManager.DlogGameEvent(String.Format("{0}.{1}", DlogManager.USE_PROPS_TYPE, currentPurchaseType));
                 if (shopItem.InGameCurrencyType == InGameCurrencyType.Coins)
-                    DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, shopItem.Price, Profile.Instance.Coins, 1, DlogManager.DlogReason.BUY, string.Format("{0}-{1}", DlogManager.CurrentSceneName, currentPurchaseType));
+                    DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, shopItem.Price, Profile.Instance.Coins, 1, (int)DlogManager.ReasonData.Buy, string.Format("{0}-{1}", DlogManager.CurrentSceneName, currentPurchaseType));
                 else
-                    DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, shopItem.Price, Profile.Instance.Gems, 1, DlogManager.DlogReason.BUY, string.Format("{0}-{1}", DlogManager.CurrentSceneName, currentPurchaseType));
+                    DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, shopItem.Price, Profile.Instance.Gems, 1, (int)DlogManager.ReasonData.Buy, string.Format("{0}-{1}", DlogManager.CurrentSceneName, currentPurchaseType));
 
 
                 IsButtonActive = false;

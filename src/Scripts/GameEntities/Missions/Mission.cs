@@ -387,6 +387,8 @@ public class Mission : MonoBehaviour
 
     public MissionEventType MissionEventType => CurrentImplementation.eventType;
 
+    public int NodeId => CachedMissionManager.GetMissionIndex(MissionID) + 1;
+
     private Dictionary<string, string> GetRunDataPayload
     {
         get

@@ -105,6 +105,13 @@ public class GUILevelEntryNew : MonoBehaviour
 
     public MapNodeKeyController KeysControl { get { return keysControl; } }
 
+    // one NodeReward per node
+    public bool[] RewardAvailability { get; } = new bool[1];
+    public bool[] IsRewardCollected { get; } = new bool[1];
+    public int RewardsCount { get { return RewardAvailability.Length; } }
+    public bool IsAvailable { get { return LevelNumber <= Profile.Instance.AvailableNode; } }
+    public List<GUILevelEntryNew> NextLevels { get; } = new List<GUILevelEntryNew>();
+
     static readonly Vector3 keysPos = new Vector3(0, 0.32f, -1.62f);
 
     static int vertical   = 0;
@@ -426,6 +433,29 @@ public class GUILevelEntryNew : MonoBehaviour
         }
     }
     
+    public void AddNextLevels(Transform node)
+    {
+        foreach (GUILevelEntryNew level in node.GetComponentsInChildren<GUILevelEntryNew>())
+        {
+            if (level != this && !NextLevels.Contains(level))
+            {
+                NextLevels.Add(level);
+            }
+        }
+    }
+
+    public void ReplaceWithNeighbour(bool isOpened)
+    {
+        if (isOpened)
+        {
+            CreateInfo();
+        }
+        else
+        {
+            DeleteInfo();
+        }
+    }
+
     public void DeleteNode()
     {
         if (nodeObject != null)

@@ -66,11 +66,11 @@ public class OfferRewardCurrency : OfferReward {
 	public override void Apply() {
 		if (CurrencyType == InGameCurrencyType.Coins) {
 			Profile.Instance.Coins += CurrencyAmount;
-			DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, CurrencyAmount, Profile.Instance.Coins, DlogManager.MoneySource.ADDITION, DlogManager.MoneyPurchaseItemType.OFFER_RESOURCE, DlogManager.CurrentSceneName);
+			DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Coins, CurrencyAmount, Profile.Instance.Coins, 0, (int)DlogManager.ReasonData.OfferReward, DlogManager.CurrentSceneName);
 		}
 		else {
 			Profile.Instance.Gems += CurrencyAmount;
-			DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, CurrencyAmount, Profile.Instance.Gems, DlogManager.MoneySource.ADDITION, DlogManager.MoneyPurchaseItemType.OFFER_RESOURCE, DlogManager.CurrentSceneName);
+			DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, CurrencyAmount, Profile.Instance.Gems, 0, (int)DlogManager.ReasonData.OfferReward, DlogManager.CurrentSceneName);
 		}
 	}
 

@@ -388,26 +388,26 @@ public class MapData
     /// </summary>
     public void UpdateMapProgress()
 	{
-		Dictionary<Transform, Mission> nodes = SingletonMonoBehaviour<MissionManager>.Instance.Nodes;
+		Dictionary<Transform, Mission> nodes = SingletonMonoBehaviour<MissionManager>.Instance.MissionsForNodes;
 		
 		// Reset availible node.
 		this.AvailableNode = 0;
 		int rewardIndex = 0;
 
 		// For each zone on the map.
-		foreach (GUIMapZoneController gUIMapZoneController in this.CachedMapController.GUIMapZonesController)
+		foreach (GUIMapZoneController gUIMapZoneController in this.CachedMapController.ZoneControllers)
 		{
 			// For each node node on the current zone.
-			for (int currentNode = 0; currentNode < gUIMapZoneController.MapEntries.Count; currentNode++)
+			for (int currentNode = 0; currentNode < gUIMapZoneController.ZoneEntries.Count; currentNode++)
 			{
-				GUILevelEntryNew entry = gUIMapZoneController.MapEntries[currentNode];
+				GUILevelEntryNew entry = gUIMapZoneController.ZoneEntries[currentNode];
 				
 				List<bool> collectedRewards = this.LoadRewardCollectedInfo(entry.RewardsCount);
 
 				int previousNodeNumber = currentNode - 1;
 				bool displayNodeMap = CheckNeedDisplayNode(gUIMapZoneController, previousNodeNumber);
 
-				if (1 == gUIMapZoneController.NodeNumber && 0 == currentNode)
+				if (1 == gUIMapZoneController.CurrentZone && 0 == currentNode)
 				{
 					displayNodeMap = true;
 				}
@@ -416,16 +416,16 @@ public class MapData
                 if (displayNodeMap)
 				{
 					// Zone is available.
-					AvailableZone = gUIMapZoneController.NodeNumber;
+					AvailableZone = gUIMapZoneController.CurrentZone;
 
                     // Update current node availability.
                     if (!entry.IsAvailable)
                     {
-						AvailableNode = (GameSettings.IsAllNodesOnMapOpened) ? MAX_NODE :  entry.NodeNumber;
+						AvailableNode = (GameSettings.IsAllNodesOnMapOpened) ? MAX_NODE :  entry.LevelNumber;
 
 						foreach (var item in nodes)
 						{
-							if (item.Value.NodeId == entry.NodeNumber)
+							if (item.Value.NodeId == entry.LevelNumber)
 							{
 								entry.AddNextLevels(item.Key);
 								break;
@@ -443,7 +443,7 @@ public class MapData
 
 						if (!isRewardCollected)
 						{
-							AvailableNode = (GameSettings.IsAllNodesOnMapOpened) ? MAX_NODE : entry.NodeNumber;
+							AvailableNode = (GameSettings.IsAllNodesOnMapOpened) ? MAX_NODE : entry.LevelNumber;
 							break;
 						}
 
@@ -465,33 +465,33 @@ public class MapData
 		}
 
 		List<GUILevelEntryNew> entries;
-		foreach (GUIMapZoneController gUIMapZoneController in this.CachedMapController.GUIMapZonesController)
+		foreach (GUIMapZoneController gUIMapZoneController in this.CachedMapController.ZoneControllers)
 		{
-			for (int currentNode = 0; currentNode < gUIMapZoneController.MapEntries.Count; currentNode++)
+			for (int currentNode = 0; currentNode < gUIMapZoneController.ZoneEntries.Count; currentNode++)
 			{
-				GUILevelEntryNew entry = gUIMapZoneController.MapEntries[currentNode];
+				GUILevelEntryNew entry = gUIMapZoneController.ZoneEntries[currentNode];
 				entries = entry.NextLevels;
 				if (entries != null && entries.Count > 0)
 				{
 					foreach (GUILevelEntryNew e in entries)
 					{
-						e.ReplaceWithNeighbour(e.NodeNumber <= AvailableNode);
+						e.ReplaceWithNeighbour(e.LevelNumber <= AvailableNode);
 					}
 				}
 			}
 		}
 		
 		// Update available node for all zones except the last one (if player in the last zone).
-		if (currentZone == this.CachedMapController.GUIMapZonesController.Count)
+		if (currentZone == this.CachedMapController.ZoneControllers.Count)
 		{
-			this.availableNode = this.CachedMapController.GUIMapZonesController.Count * this.CachedMapController.GUIMapZonesController[0].MapEntries.Count;
+			this.availableNode = this.CachedMapController.ZoneControllers.Count * this.CachedMapController.ZoneControllers[0].ZoneEntries.Count;
 		}
 		
 		// Update current node and zone (if player in the last zone and last node).
-		if (this.CurrentNode == this.CachedMapController.GUIMapZonesController[0].MapEntries.Count && this.AvailableNode == this.CachedMapController.GUIMapZonesController[this.CachedMapController.GUIMapZonesController.Count - 1].MapEntries[this.CachedMapController.GUIMapZonesController[this.currentZone - 1].MapEntries.Count - 1].NodeNumber)
+		if (this.CurrentNode == this.CachedMapController.ZoneControllers[0].ZoneEntries.Count && this.AvailableNode == this.CachedMapController.ZoneControllers[this.CachedMapController.ZoneControllers.Count - 1].ZoneEntries[this.CachedMapController.ZoneControllers[this.currentZone - 1].ZoneEntries.Count - 1].LevelNumber)
 		{
-			this.currentZone = this.CachedMapController.GUIMapZonesController.Count;
-			this.currentNode = this.CachedMapController.GUIMapZonesController[0].MapEntries.Count;
+			this.currentZone = this.CachedMapController.ZoneControllers.Count;
+			this.currentNode = this.CachedMapController.ZoneControllers[0].ZoneEntries.Count;
 			this.AvailableZone = this.currentZone;
 		}
 	}
@@ -512,14 +512,14 @@ public class MapData
 		bool result = false;
 		
 		//.. if first node - is unlocked by default
-		if (nodeNumber < 0 || nodeNumber >= nodeController.MapEntries.Count)
+		if (nodeNumber < 0 || nodeNumber >= nodeController.ZoneEntries.Count)
 		{
 			result = true;
 		}
         //.. is prev level was unlocked ?
 		else
 		{		
-			GUILevelEntryNew previousNode = nodeController.MapEntries[nodeNumber];
+			GUILevelEntryNew previousNode = nodeController.ZoneEntries[nodeNumber];
 			List<bool> collectedRewards = this.LoadRewardCollectedInfo(previousNode.RewardsCount);
 
 			if (collectedRewards.Count > 0)
