@@ -5,18 +5,6 @@ using Xunit;
 
 public class CoreTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		System.Type type = target.GetType();
-		FieldInfo field = null;
-		while (field == null && type != null)
-		{
-			field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			type = type.BaseType;
-		}
-		field.SetValue(target, value);
-	}
-
 	static void NewWorld()
 	{
 		EngineHost.Reset();
@@ -29,10 +17,10 @@ public class CoreTests
 		NewWorld();
 		GunBuyEffectControl effect = new GameObject("GunBuyEffect").AddComponent<GunBuyEffectControl>();
 		GameObject root = new GameObject("Root");
-		SetField(effect, "particleEffects", new ParticleSystem[0]);
-		SetField(effect, "animatiors", new Animator[0]);
-		SetField(effect, "root", root);
-		SetField(effect, "lifeTime", 1f);
+		TestScene.Set(effect, "particleEffects", new ParticleSystem[0]);
+		TestScene.Set(effect, "animatiors", new Animator[0]);
+		TestScene.Set(effect, "root", root);
+		TestScene.Set(effect, "lifeTime", 1f);
 
 		effect.ShowOneTime();
 		EngineHost.RunFrames(20);
@@ -52,9 +40,9 @@ public class CoreTests
 		EngineHost.RegisterScene("CoreTests.Splash", () =>
 		{
 			SceneLoadingManager scenes = new GameObject("SceneLoadingManager").AddComponent<SceneLoadingManager>();
-			SetField(scenes, "introSceneId", "CoreTests.Intro");
-			SetField(scenes, "bufferSceneId", "CoreTests.Next");
-			SetField(new GameObject("Splash").AddComponent<NewSplashLoader>(), "needshowNextScene", true);
+			TestScene.Set(scenes, "introSceneId", "CoreTests.Intro");
+			TestScene.Set(scenes, "bufferSceneId", "CoreTests.Next");
+			TestScene.Set(new GameObject("Splash").AddComponent<NewSplashLoader>(), "needshowNextScene", true);
 		});
 		EngineHost.RegisterScene("CoreTests.Intro", () => { });
 		EngineHost.RegisterScene("CoreTests.Next", () => { });
@@ -94,12 +82,12 @@ public class CoreTests
 		GameObject rifleBullet = new GameObject("RifleBullet");
 		GameObject shotgunBullet = new GameObject("ShotgunBullet");
 		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
-		SetField(bullets, "pairs", new List<GunBulletControl.OutfirInfoPair>
+		TestScene.Set(bullets, "pairs", new List<GunBulletControl.OutfirInfoPair>
 		{
 			new GunBulletControl.OutfirInfoPair { outfitID = GunID.Rifle, outfitBehaviour = rifleBullet },
 			new GunBulletControl.OutfirInfoPair { outfitID = GunID.Shotgun, outfitBehaviour = shotgunBullet }
 		});
-		SetField(control, "outfitBehInfoDic", bullets);
+		TestScene.Set(control, "outfitBehInfoDic", bullets);
 
 		Assert.Same(rifleBullet, control.GetObjectForType(GunID.Rifle));
 		Assert.Same(shotgunBullet, control.GetObjectForType(GunID.Shotgun));

@@ -4,26 +4,12 @@ using Xunit;
 
 public class GuiFrameworkTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-		}
-		throw new System.MissingFieldException(target.GetType().Name, name);
-	}
-
 	static GUILayoutCell Cell(Transform layouter, string name, GUILayoutCell.SizeType sizeType, float size)
 	{
 		GUILayoutCell cell = new GameObject(name).AddComponent<GUILayoutCell>();
 		cell.transform.parent = layouter;
-		SetField(cell, "sizeType", sizeType);
-		SetField(cell, "sizeValue", size);
+		TestScene.Set(cell, "sizeType", sizeType);
+		TestScene.Set(cell, "sizeValue", size);
 		return cell;
 	}
 
@@ -44,13 +30,13 @@ public class GuiFrameworkTests
 			iconCell = Cell(layouter.transform, "Icon", GUILayoutCell.SizeType.Fixed, 30f);
 			restCell = Cell(layouter.transform, "Rest", GUILayoutCell.SizeType.Relative, 1f);
 			icon = new GameObject("Icon").AddComponent<tk2dSprite>();
-			SetField(button, "upgradeButton", new GameObject("Upgrade").AddComponent<tk2dUIItem>());
-			SetField(button, "infoBackground", new GameObject("Info").AddComponent<tk2dSprite>());
-			SetField(button, "upgradePriceLabel", new GameObject("Price").AddComponent<tk2dTextMesh>());
-			SetField(button, "currencyIcon", icon);
-			SetField(button, "priceLabelCell", priceCell);
-			SetField(button, "currencyIconCell", iconCell);
-			SetField(button, "layouter", layouter);
+			TestScene.Set(button, "upgradeButton", new GameObject("Upgrade").AddComponent<tk2dUIItem>());
+			TestScene.Set(button, "infoBackground", new GameObject("Info").AddComponent<tk2dSprite>());
+			TestScene.Set(button, "upgradePriceLabel", new GameObject("Price").AddComponent<tk2dTextMesh>());
+			TestScene.Set(button, "currencyIcon", icon);
+			TestScene.Set(button, "priceLabelCell", priceCell);
+			TestScene.Set(button, "currencyIconCell", iconCell);
+			TestScene.Set(button, "layouter", layouter);
 		});
 		layouter.OccupiedPixels = new Rect(0f, 0f, 300f, 60f);
 
@@ -88,8 +74,8 @@ public class GuiFrameworkTests
 			fade.endColor = Color.white;
 			fade.duration = 0.5f;
 			fade.enabled = false;
-			SetField(activity, "view", view);
-			SetField(activity, "touchBlocker", blocker);
+			TestScene.Set(activity, "view", view);
+			TestScene.Set(activity, "touchBlocker", blocker);
 			activity.viewTween = fade;
 			activity.speed = 1f;
 		});
@@ -129,7 +115,7 @@ public class GuiFrameworkTests
 			shrink.endScale = Vector3.zero;
 			shrink.duration = 0.3f;
 			shrink.enabled = false;
-			SetField(coin, "coinHideFx", new GameObject("CoinHideFx"));
+			TestScene.Set(coin, "coinHideFx", new GameObject("CoinHideFx"));
 		});
 
 		coin.PlayHideAnimation(0.2f);

@@ -6,18 +6,13 @@ using Xunit;
 
 public class MissionsMapTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	[Fact]
 	public void Guide_OneStepGuideEndsWhenHidden_FirstGameGuideOnlyBySetFinish_AndIsSaved()
 	{
 		EngineHost.Reset();
 		PlayerPrefs.DeleteAll();
 		GuideManager guide = GuideManager.Instance;
-		SetField(guide, "handPrefab", new GameObject("Hand"));
+		TestScene.Set(guide, "handPrefab", new GameObject("Hand"));
 		GameObject screen = new GameObject("MapUI");
 		GameObject button = new GameObject("PhotoWall");
 
@@ -49,8 +44,8 @@ public class MissionsMapTests
 		TutorialHudManager hud = new GameObject("TutorialHud").AddComponent<TutorialHudManager>();
 		GameObject messageRoot = new GameObject("Message");
 		Text text = messageRoot.AddComponent<Text>();
-		SetField(hud, "messageRoot", messageRoot);
-		SetField(hud, "messageText", text);
+		TestScene.Set(hud, "messageRoot", messageRoot);
+		TestScene.Set(hud, "messageText", text);
 		List<TutorialMessageEventArgs> shown = new List<TutorialMessageEventArgs>();
 		System.Action<TutorialMessageEventArgs> listener = e => shown.Add(e);
 		TutorialHudManager.OnMessageShown += listener;

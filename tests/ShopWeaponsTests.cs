@@ -5,38 +5,24 @@ using Xunit;
 
 public class ShopWeaponsTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-		}
-		throw new System.ArgumentException(name);
-	}
-
 	static void LoadGameData()
 	{
 		EngineHost.Reset();
 		PlayerPrefs.DeleteAll();
 		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-		SetField(parser, "gunsData", Resources.Load<TextAsset>("Data/guns_data"));
-		SetField(parser, "gunParamsData", Resources.Load<TextAsset>("Data/guns_params"));
-		SetField(parser, "perksData", Resources.Load<TextAsset>("Data/perks_data"));
-		SetField(parser, "gunPriceDatas", Resources.Load<TextAsset>("Data/guns_prices"));
-		SetField(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-		SetField(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		TestScene.Set(parser, "gunsData", Resources.Load<TextAsset>("Data/guns_data"));
+		TestScene.Set(parser, "gunParamsData", Resources.Load<TextAsset>("Data/guns_params"));
+		TestScene.Set(parser, "perksData", Resources.Load<TextAsset>("Data/perks_data"));
+		TestScene.Set(parser, "gunPriceDatas", Resources.Load<TextAsset>("Data/guns_prices"));
+		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
+		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
 	}
 
 	static ShotgunGun CreateShotgun()
 	{
 		ShotgunGun gun = new GameObject("Shotgun").AddComponent<ShotgunGun>();
-		SetField(gun, "gunId", GunID.Shotgun);
-		SetField(gun, "gunParamsKey", "Shotgun");
+		TestScene.Set(gun, "gunId", GunID.Shotgun);
+		TestScene.Set(gun, "gunParamsKey", "Shotgun");
 		return gun;
 	}
 
@@ -134,8 +120,8 @@ public class ShopWeaponsTests
 		BoosterManager manager = BoosterManager.Instance;
 		BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
 		headstart.transform.parent = manager.transform;
-		SetField(headstart, "boosterType", BoosterType.Headstart);
-		SetField(headstart, "priceKey", "booster.headstart");
+		TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
+		TestScene.Set(headstart, "priceKey", "booster.headstart");
 
 		manager.AddCount(BoosterType.Headstart, 2);
 		manager.MinusCount(BoosterType.Headstart, 1);

@@ -5,16 +5,11 @@ using Xunit;
 
 public class SoundsLocalisationTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	static Text Label(string textID)
 	{
 		GameObject go = new GameObject("Label");
 		Text text = go.AddComponent<Text>();
-		SetField(go.AddComponent<LocalisationText>(), "textID", textID);
+		TestScene.Set(go.AddComponent<LocalisationText>(), "textID", textID);
 		return text;
 	}
 
@@ -113,8 +108,8 @@ public class SoundsLocalisationTests
 		EngineHost.Build(() =>
 		{
 			voice = new GameObject("VoiceoverManager").AddComponent<VoiceoverManager>();
-			SetField(voice, "eventsData", new TextAsset("pause-open,10,1,PauseGroup\n"));
-			SetField(voice, "groupsData", new TextAsset("PauseGroup,0,Pause_1,Pause_2\n"));
+			TestScene.Set(voice, "eventsData", new TextAsset("pause-open,10,1,PauseGroup\n"));
+			TestScene.Set(voice, "groupsData", new TextAsset("PauseGroup,0,Pause_1,Pause_2\n"));
 		});
 		Assert.Equal(10f, voice.GetTimeToWaitBeforePlayEvent("pause-open"));
 		Assert.Equal(0f, voice.GetTimeToWaitBeforePlayEvent("no-such-event"));
