@@ -1,6 +1,8 @@
 // The start: plays the engine's part. Builds the splash scene's root objects, runs frames,
 // and builds MainNew when the game loads it.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,13 +11,15 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		bool started = Start(900);
-		Console.WriteLine(started ? "player: splash done" : "player: the splash did not fade out");
+		bool open = Start(900);
+		Console.WriteLine(open ? "player: first screen open: " + UIManager.Instance.CurrentScreen.ID : "player: no screen opened");
 		EngineHost.Quit();
-		return started ? 0 : 1;
+		return open ? 0 : 1;
 	}
 
-	// the splash scene is the first in the build; MainNew, the next, loads under it while the splash shows
+	// the splash scene is the first in the build. Its NewSplashLoader (needshowNextScene off) loads no scene: it waits
+	// for MainNew's textures, fades out and raises SplashIntroFadeOut, on which UIManager opens the first screen; so
+	// MainNew, the next scene in the build, is loaded under the splash, as the engine would
 	public static bool Start(int maxFrames)
 	{
 		EngineHost.RegisterScene("SplashScene", SplashScene);
@@ -25,22 +29,89 @@ public static class Program
 		NewSplashLoader.SplashIntroFadeOut += onFadeOut;
 		EngineHost.LoadScene("SplashScene");
 		SceneManager.LoadScene("MainNew", LoadSceneMode.Additive);
-		bool done = EngineHost.RunUntil(() => fadedOut, maxFrames);
+		bool open = EngineHost.RunUntil(() => fadedOut && UIManager.Instance.CurrentScreen != null && UIManager.Instance.CurrentScreen.IsShow, maxFrames);
 		NewSplashLoader.SplashIntroFadeOut -= onFadeOut;
-		return done;
+		return open;
 	}
 
-	// HouseKeeper joins here when it builds
 	static void SplashScene()
 	{
+		new GameObject("HouseKeeper").AddComponent<HouseKeeper>();
 		GameObject splash = new GameObject("NewSplashLoader");
 		splash.AddComponent<Image>();
 		splash.AddComponent<UITweenColor>();
 		splash.AddComponent<NewSplashLoader>();
 	}
 
-	// UIManager, GameStateMachine, Profile and the managers of the first screens join here as they build
+	// the camera rig before UIManager: it hears the fade-out while the first launch is not yet Started
 	static void MainNew()
 	{
+		GameObject rig = new GameObject("ThirdPersonCamera");
+		rig.AddComponent<Animator>();
+		ThirdPersonCameraControl cameraControl = rig.AddComponent<ThirdPersonCameraControl>();
+		GameObject cameraParent = Child(rig, "CameraParent");
+		GameObject camera = Child(cameraParent, "Camera");
+		Set(cameraControl, "cameraParentTransform", cameraParent.transform);
+		Set(cameraControl, "cameraTransform", camera.transform);
+		Set(cameraControl, "cam", camera.AddComponent<Camera>());
+		Set(cameraControl, "aimTransform", Child(rig, "Aim").transform);
+		Set(cameraControl, "gyroControl", rig.AddComponent<GyroController>());
+		GameObject ui = new GameObject("UIManager");
+		ui.AddComponent<RectTransform>();
+		UIManager manager = ui.AddComponent<UIManager>();
+		Set(manager, "uiCamera", Child(ui, "UICamera").AddComponent<Camera>());
+		Set(manager, "touchButton", Child(ui, "TouchButton"));
+		Set(manager, "cameraConfigs", new List<ScreenCamerasConfig>());
+		GameObject bar = Child(ui, "NavigationBar");
+		bar.SetActive(false);
+		NavigationBarManager navigation = bar.AddComponent<NavigationBarManager>();
+		navigation.title = Child(bar, "Title").AddComponent<Text>();
+		navigation.upBackButton = Child(bar, "BackButton");
+		Set(navigation, "functionScreens", new UIScreens[0]);
+		Set(navigation, "functionMarks", new GameObject[0]);
+		Set(navigation, "function2Marks", new GameObject[0]);
+		manager.navigationBar = navigation;
+		new GameObject("GameStateMachine").AddComponent<GameStateMachine>();
+		new GameObject("Profile").AddComponent<Profile>();
+		Set(new GameObject("FullScreenFXManager").AddComponent<FullScreenFXManager>(), "renderCamera", new GameObject("FXCamera").AddComponent<Camera>());
+		TextParserManager data = new GameObject("TextParserManager").AddComponent<TextParserManager>();
+		Set(data, "pricesData", Resources.Load<TextAsset>("Data/prices"));
+		Set(data, "gunsData", Resources.Load<TextAsset>("Data/guns_data"));
+		Set(data, "gunParamsData", Resources.Load<TextAsset>("Data/guns_params"));
+		Set(data, "gunPriceDatas", Resources.Load<TextAsset>("Data/guns_prices"));
+		Set(data, "perksData", Resources.Load<TextAsset>("Data/perks_data"));
+		Set(data, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		GameObject boosters = new GameObject("BoosterManager");
+		boosters.AddComponent<BoosterManager>();
+		foreach (BoosterType type in new[] { BoosterType.Headstart, BoosterType.BonusMultiplier, BoosterType.AmmoBonus, BoosterType.BaseMultiplier, BoosterType.Energy })
+			Set(Child(boosters, type.ToString()).AddComponent<BoosterShopItem>(), "boosterType", type);
+		Set(new GameObject("GunViewController").AddComponent<GunViewController>(), "shootingGuns", new ShootingGun[0]);
+		MissionManager missions = new GameObject("MissionManager").AddComponent<MissionManager>();
+		missions.achievements = new Achievement[0];
+		missions.taskMission = new TaskMission[0];
+		GameObject map = new GameObject("GUIMapLevelsControllerNew");
+		GUIMapLevelsControllerNew mapControl = map.AddComponent<GUIMapLevelsControllerNew>();
+		MapScrollView mapScroll = Child(map, "MapScroll").AddComponent<MapScrollView>();
+		Set(mapScroll, "content", Child(mapScroll.gameObject, "Content").transform);
+		Set(mapControl, "mapScroll", mapScroll);
+		Set(mapControl, "nodesInfoRoot", Child(map, "NodesInfo").transform);
+		new GameObject("BuddyGameOverRenderControl").AddComponent<BuddyGameOverRenderControl>().renderCamera = new GameObject("ResultCamera").AddComponent<Camera>();
+		GameObject logo = Child(new GameObject("SuperRunLogoRoot"), "SuperRunLogo");
+		Material logoMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		logo.AddComponent<MeshRenderer>().sharedMaterial = logoMaterial;
+		Set(logo.AddComponent<SuperRunLogo>(), "material", logoMaterial);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// a serialized field, as the scene file sets it
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

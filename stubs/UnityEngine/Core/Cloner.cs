@@ -251,6 +251,29 @@ namespace UnityEngine
 			return has;
 		}
 
+		// As Unity's serializer does for a new script: serialized strings, arrays, lists and plain classes start empty, not null.
+		internal static void FillSerializedDefaults(object obj, int depth)
+		{
+			if (depth > 7) return;
+			for (Type t = obj.GetType(); t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f) || f.GetValue(obj) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(obj, "");
+					else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
+					else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft))
+					{
+						object v = New(ft);
+						FillSerializedDefaults(v, depth + 1);
+						f.SetValue(obj, v);
+					}
+				}
+			}
+		}
+
 		internal static object New(Type t)
 		{
 			if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)

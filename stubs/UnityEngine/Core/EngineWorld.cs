@@ -71,6 +71,9 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// As a scene unload: scripts hear OnDisable/OnDestroy, so static subscriptions end with them.
+			foreach (GameObject go in s_GameObjects.ToArray())
+				if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
 			foreach (GameObject go in s_GameObjects)
 			{
 				go.m_Destroyed = true;

@@ -79,6 +79,7 @@ namespace UnityEngine
 				if (GetComponent(required) == null) AddComponent(required);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Cloner.FillSerializedDefaults(c, 0);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;

@@ -63,6 +63,8 @@ namespace UnityEngine
 			}
 			Object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Cloner.New(type);
 			o.m_Name = name;
+			Sprite sprite = o as Sprite;
+			if (sprite != null) { sprite.texture = new Texture2D(8, 8) { name = name }; sprite.rect = new Rect(0f, 0f, 8f, 8f); }
 			return o;
 		}
 

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Cloner.FillSerializedDefaults(so, 0);
 			so.Wake();
 			return so;
 		}

@@ -583,7 +583,7 @@ public class ThirdPersonCameraControl : SingletonMonoBehaviour<ThirdPersonCamera
     #region Camera UI methods
     public void SetMapUICamera()
     {
-        cachedAnimator.enabled = false;
+        Animator.enabled = false;
         firstPos = aimTransform.localPosition;
         aimTransform.localPosition = new Vector3(-24.2f, 1.23f, -1f);
         cam.fieldOfView = 46f;
@@ -592,7 +592,7 @@ public class ThirdPersonCameraControl : SingletonMonoBehaviour<ThirdPersonCamera
     Vector3 firstPos;
     public void RestCamera()
     {
-        cachedAnimator.enabled = true;
+        Animator.enabled = true;
         aimTransform.localPosition = firstPos;
     }
     #endregion

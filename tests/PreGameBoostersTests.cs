@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PreGameBoostersTests
+{
+	[Fact]
+	public void BoosterButton_UsesAnOwnedOneFirst_ThenBuys_NoMoneyIsToldAndLeavesItUp_NoAdNoFreeOne()
+	{
+		EngineHost.Reset();
+		PlayerPrefs.DeleteAll();
+		BuyPropsButton button = null;
+		PreGameBooster booster = null;
+		GameObject pressedIcon = null, adButton = null;
+		EngineHost.Build(() =>
+		{
+			TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
+			TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
+			TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+			BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
+			headstart.transform.parent = BoosterManager.Instance.transform;
+			TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
+			TestScene.Set(headstart, "priceKey", "booster.headstart");
+
+			button = new GameObject("HeadstartButton").AddComponent<BuyPropsButton>();
+			pressedIcon = new GameObject("Pressed");
+			TestScene.Set(button, "topPanel", new GameObject("Top").AddComponent<Image>());
+			TestScene.Set(button, "bottomPanel", new GameObject("Bottom").AddComponent<Image>());
+			TestScene.Set(button, "labelText", new GameObject("Label").AddComponent<Text>());
+			TestScene.Set(button, "buttonClick", new GameObject("Click").AddComponent<Button>());
+			TestScene.Set(button, "pressedIcon", pressedIcon);
+			booster = new GameObject("HeadstartBooster").AddComponent<PreGameBooster>();
+			TestScene.Set(booster, "boosterType", BoosterType.Headstart);
+			TestScene.Set(booster, "button", button);
+			Transform panel = new GameObject("Boosters").transform;
+			booster.transform.parent = panel;
+			GameObject byAd = new GameObject("BoosterByAd");
+			byAd.transform.parent = panel;
+			adButton = new GameObject("Object");
+			adButton.transform.parent = byAd.transform;
+			byAd.AddComponent<PreGameBoosterByAd>();
+		});
+		EngineHost.RunFrames(1);
+		int noMoney = 0;
+		System.Action told = () => noMoney++;
+		PreGameBooster.OnNoMoney += told;
+		try
+		{
+			Profile.Instance.Coins = 100;
+			UIHost.Click(adButton);
+			Assert.False(button.IsPressed);
+			Assert.NotEqual(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+
+			UIHost.Click(button.button.gameObject);
+			Assert.Equal(1, noMoney);
+			Assert.False(button.IsPressed);
+			Assert.False(booster.BoosterInfo.IsBoosterActivated);
+			Assert.Equal(100, Profile.Instance.Coins);
+
+			BoosterManager.Instance.AddCount(BoosterType.Headstart, 1);
+			UIHost.Click(button.button.gameObject);
+			Assert.True(button.IsPressed);
+			Assert.True(pressedIcon.activeSelf);
+			Assert.False(button.button.enabled);
+			Assert.True(booster.BoosterInfo.IsBoosterActivated);
+			Assert.Equal(0, booster.BoosterInfo.AvailableCount);
+			UIHost.Click(button.button.gameObject);
+			Assert.Equal(100, Profile.Instance.Coins);
+
+			booster.ResetBoosterView();
+			Assert.False(button.IsPressed);
+			Assert.False(booster.BoosterInfo.IsBoosterActivated);
+
+			Profile.Instance.Coins = 600;
+			UIHost.Click(button.button.gameObject);
+			Assert.True(button.IsPressed);
+			Assert.True(booster.BoosterInfo.IsBoosterActivated);
+			Assert.Equal(100, Profile.Instance.Coins);
+			Assert.Equal(1, noMoney);
+		}
+		finally
+		{
+			PreGameBooster.OnNoMoney -= told;
+		}
+	}
+}

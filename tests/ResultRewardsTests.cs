@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ResultRewardsTests
+{
+	static Sprite NewSprite()
+	{
+		return Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
+	}
+
+	[Fact]
+	public void ResultStars_AllGoDark_ThenTheEarnedOnesLightUpInTurnWithTheirEffect()
+	{
+		TestScene.New();
+		OverStarUI stars = null;
+		Image[] images = new Image[3];
+		Sprite[] dark = { NewSprite(), NewSprite(), NewSprite() };
+		Sprite[] light = { NewSprite(), NewSprite(), NewSprite() };
+		EngineHost.Build(() =>
+		{
+			stars = new GameObject("Stars").AddComponent<OverStarUI>();
+			GameObject[] group = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				images[i] = new GameObject("Star" + i).AddComponent<Image>();
+				images[i].sprite = light[i];
+				group[i] = images[i].gameObject;
+			}
+			GameObject effect = new GameObject("StarEffect");
+			GUIResultOneStarEffectControl effectControl = effect.AddComponent<GUIResultOneStarEffectControl>();
+			GameObject idle = new GameObject("Idle");
+			idle.transform.parent = effect.transform;
+			idle.SetActive(false);
+			TestScene.Set(effectControl, "idleEffectControl", idle.AddComponent<EffectControl>());
+			TestScene.Set(effectControl, "starEffectControls", new EffectControl[0]);
+			stars.StarGroup = group;
+			stars.StartEffect = effect;
+			stars.DarkStar = dark;
+			stars.LightStar = light;
+		});
+		EngineHost.RunFrames(1);
+
+		Assert.Equal(0.35f, stars.UpdateStarUI(2), 3);
+		Assert.Same(dark[0], images[0].sprite);
+		Assert.Same(dark[2], images[2].sprite);
+
+		EngineHost.RunFrames(2);
+		Assert.Same(light[0], images[0].sprite);
+		Assert.Same(dark[1], images[1].sprite);
+		Transform fx = images[0].transform.GetChild(0);
+		Assert.Equal(new Vector3(0f, 0f, 30f), fx.localPosition);
+		Assert.True(fx.GetChild(0).gameObject.activeSelf);
+
+		EngineHost.RunFrames(12);
+		Assert.Same(light[1], images[1].sprite);
+		Assert.Same(dark[2], images[2].sprite);
+		Assert.Equal(0, images[2].transform.childCount);
+	}
+
+	[Fact]
+	public void TutorialReward_DefaultsToTenGemsFromTheNodeTable_CollectingAddsThem()
+	{
+		TestScene.New();
+		TutorialReward tutorial = null;
+		EngineHost.Build(() =>
+		{
+			TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
+			TestScene.Set(parser, "nodeRewardsData", new TextAsset(
+				"Tutorial_Coins,\"{\"\"type\"\":\"\"Coins\"\",\"\"amount\"\":5}\"\n" +
+				"Tutorial_Gems,\"{\"\"type\"\":\"\"Gems\"\",\"\"amount\"\":3,\"\"icon\"\":\"\"gem\"\"}\"\n"));
+			tutorial = new GameObject("TutorialReward").AddComponent<TutorialReward>();
+		});
+		EngineHost.RunFrames(1);
+
+		GemsReward reward = Assert.IsType<GemsReward>(tutorial.ActiveReward);
+		Assert.Equal(10, reward.Amount);
+		Assert.Equal("gem", reward.RewardSprite);
+		Assert.Equal("+ 10", reward.RewardDescription);
+		int gems = Profile.Instance.Gems;
+		reward.CollectReward();
+		Assert.Equal(gems + 10, Profile.Instance.Gems);
+
+		NodeReward coins = GUILevelEntryNew.GenerateRewardForNode(new CompleteNodeRewardData { type = NodeRewardType.Coins, amount = 40 });
+		int before = Profile.Instance.Coins;
+		coins.CollectReward();
+		Assert.Equal("+ 40", coins.RewardDescription);
+		Assert.Equal(before + 40, Profile.Instance.Coins);
+	}
+
+	[Fact]
+	public void RateMe_ShowsOnceAtAListedRun_SavesWhatWasShown_NeverAfterAReview()
+	{
+		TestScene.New();
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.RateMe;
+		RateMeManager rate = NewRateMe();
+		EngineHost.RunFrames(1);
+
+		rate.IncreaseSuccessfulRuns();
+		Assert.False(rate.CheckSuccessfulRuns());
+		rate.IncreaseSuccessfulRuns();
+		rate.IncreaseSuccessfulRuns();
+		Assert.Equal(2, PlayerPrefs.GetInt("successfulRuns"));
+		Assert.True(rate.CheckSuccessfulRuns());
+		Assert.False(rate.CheckSuccessfulRuns());
+		Assert.Equal("{\"2\":true}", PlayerPrefs.GetString("ratedOnRuns"));
+
+		EngineHost.Reset();
+		rate = NewRateMe();
+		EngineHost.RunFrames(1);
+		Assert.False(rate.CheckSuccessfulRuns());
+		rate.IncreaseSuccessfulRuns();
+		rate.IncreaseSuccessfulRuns();
+		rate.IncreaseSuccessfulRuns();
+		Assert.Equal(4, PlayerPrefs.GetInt("successfulRuns"));
+		Assert.True(rate.CheckSuccessfulRuns());
+
+		rate.IsReviewWrited = true;
+		rate.IncreaseSuccessfulRuns();
+		Assert.Equal(4, PlayerPrefs.GetInt("successfulRuns"));
+		Assert.False(rate.CheckSuccessfulRuns());
+	}
+
+	static RateMeManager NewRateMe()
+	{
+		RateMeManager rate = null;
+		EngineHost.Build(() =>
+		{
+			rate = new GameObject("RateMeManager").AddComponent<RateMeManager>();
+			TestScene.Set(rate, "successfulRunsForShow", new List<int> { 2, 4, 9 });
+		});
+		return rate;
+	}
+}

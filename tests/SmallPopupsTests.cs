@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SmallPopupsTests
+{
+	static UIManager NewUIManager()
+	{
+		TestScene.New();
+		UIManager.mPreWindowStack.Clear();
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		TestScene.Get<LinkedList<BaseUI>>(manager, "openedUIs").Clear();
+		TestScene.Set(manager, "touchButton", new GameObject("TouchButton"));
+		return manager;
+	}
+
+	static Text Label(string name)
+	{
+		return new GameObject(name).AddComponent<Text>();
+	}
+
+	[Fact]
+	public void Dialog_YesNoAnswersTheCallbackOnce_OkShowsOnlyOk_AndTheMoodFace()
+	{
+		UIManager manager = NewUIManager();
+		TestPopup dialog = new GameObject("TestPopup").AddComponent<TestPopup>();
+		dialog.title = Label("Title");
+		dialog.content = Label("Content");
+		dialog.yesLabel = Label("Yes");
+		dialog.noLabel = Label("No");
+		dialog.okLabel = Label("Ok");
+		dialog.okBtn = new GameObject("OkBtn");
+		dialog.yesBtn = new GameObject("YesBtn");
+		dialog.noBtn = new GameObject("NoBtn");
+		dialog.DialogBtn = new GameObject("DialogBtn");
+		dialog.moods = new[] { new GameObject("Common"), new GameObject("Happy"), new GameObject("Dizzy") };
+
+		List<bool> answers = new List<bool>();
+		dialog.OpenYesNo("Quit the run?", "Quit", "Yes!", "No!", answers.Add, DialogMood.Dizzy);
+		Assert.Same(dialog, manager.CurrentScreen);
+		Assert.Equal("Quit the run?", dialog.content.text);
+		Assert.Equal("Yes!", dialog.yesLabel.text);
+		Assert.False(dialog.okBtn.activeSelf);
+		Assert.True(dialog.yesBtn.activeSelf && dialog.noBtn.activeSelf);
+		Assert.True(dialog.moods[2].activeSelf);
+		Assert.False(dialog.moods[0].activeSelf);
+		dialog.OnClickNoBtn();
+		dialog.OnClickYesBtn();
+		Assert.Equal(new List<bool> { false }, answers);
+		Assert.False(dialog.IsShow);
+
+		dialog.OpenOK("Saved", "Info", "Fine", answers.Add, DialogMood.Happy);
+		Assert.Equal("Fine", dialog.okLabel.text);
+		Assert.True(dialog.okBtn.activeSelf);
+		Assert.False(dialog.yesBtn.activeSelf || dialog.noBtn.activeSelf);
+		Assert.True(dialog.moods[1].activeSelf);
+		Assert.False(dialog.moods[2].activeSelf);
+		dialog.OnClickYesBtn();
+		Assert.Equal(new List<bool> { false, true }, answers);
+	}
+
+	[Fact]
+	public void PayTypeSelector_ClickSetsThePayTypeAndHighlightsIt_VivoHiddenOutsideItsVersion()
+	{
+		TestScene.New();
+		GameObject[] buttons = { new GameObject("Sms"), new GameObject("WeChat"), new GameObject("Vivo") };
+		foreach (GameObject button in buttons) button.AddComponent<Image>();
+		EngineHost.Build(() =>
+		{
+			PayTypeItem selector = new GameObject("PayType").AddComponent<PayTypeItem>();
+			TestScene.Set(selector, "m_selectColor", Color.green);
+			TestScene.Set(selector, "m_normalColor", Color.white);
+			TestScene.Set(selector, "m_payTypeButton", buttons);
+		});
+		ShopManager.Instance.SettingsPayType = EPayType.MessagePay;
+		EngineHost.RunFrames(1);
+		Assert.False(buttons[2].activeSelf);
+
+		UIHost.Click(buttons[1]);
+		Assert.Equal(EPayType.OtherPay, ShopManager.Instance.SettingsPayType);
+		Assert.Equal(Color.green, buttons[1].GetComponent<Image>().color);
+		Assert.Equal(Color.white, buttons[0].GetComponent<Image>().color);
+		UIHost.Click(buttons[0]);
+		Assert.Equal(EPayType.MessagePay, ShopManager.Instance.SettingsPayType);
+		Assert.Equal(Color.green, buttons[0].GetComponent<Image>().color);
+		Assert.Equal(Color.white, buttons[1].GetComponent<Image>().color);
+	}
+
+	[Fact]
+	public void NewRigBadge_OnlyTheTeachRigIsNew_UntilSeen()
+	{
+		TestScene.New();
+		NewRigControl rigs = NewRigControl.Instance;
+		Assert.True(rigs.IsNewRig(GunID.Teach));
+		Assert.False(rigs.IsNewRig(GunID.Shotgun));
+		Assert.Equal(GunID.Teach, rigs.GetFirstNewRig());
+		rigs.SetNewRig();
+		Assert.False(rigs.IsNewRig(GunID.Teach));
+		EngineHost.Reset();
+		Assert.False(NewRigControl.Instance.IsNewRig(GunID.Teach));
+	}
+
+	[Fact]
+	public void ScreenRecord_ButtonHiddenWithoutTheSdk_StartedRecordingIsStoppedAndDiscarded()
+	{
+		TestScene.New();
+		ScreenRecordManager record = ScreenRecordManager.Instance;
+		Assert.False(record.ShowScreenRecordButton);
+
+		record.CurrentState = RecordState.startRecord;
+		record.OverScreenRecord();
+		Assert.Equal(RecordState.stopRecord, record.CurrentState);
+		Assert.True(record.ShowPlayButton());
+		record.IniteScreenRecord();
+		Assert.Equal(RecordState.idleRecord, record.CurrentState);
+		Assert.False(record.ShowPlayButton());
+
+		record.CurrentState = RecordState.startRecord;
+		record.IniteScreenRecord();
+		Assert.Equal(RecordState.idleRecord, record.CurrentState);
+	}
+}
