@@ -85,7 +85,12 @@ public static class Program
 		boosters.AddComponent<BoosterManager>();
 		foreach (BoosterType type in new[] { BoosterType.Headstart, BoosterType.BonusMultiplier, BoosterType.AmmoBonus, BoosterType.BaseMultiplier, BoosterType.Energy })
 			Set(Child(boosters, type.ToString()).AddComponent<BoosterShopItem>(), "boosterType", type);
-		Set(new GameObject("GunViewController").AddComponent<GunViewController>(), "shootingGuns", new ShootingGun[0]);
+		GunViewController guns = new GameObject("GunViewController").AddComponent<GunViewController>();
+		RifleGun buddyGun = Child(guns.gameObject, "BuddyGun").AddComponent<RifleGun>();
+		Set(buddyGun, "gunParamsKey", "BuddyGun");
+		Set(guns, "shootingGuns", new ShootingGun[] { buddyGun });
+		Set(guns, "targetLock", Child(guns.gameObject, "TargetLock").transform);
+		Set(guns, "shootingController", guns.gameObject.AddComponent<ShootingController>());
 		MissionManager missions = new GameObject("MissionManager").AddComponent<MissionManager>();
 		missions.achievements = new Achievement[0];
 		missions.taskMission = new TaskMission[0];
@@ -100,6 +105,35 @@ public static class Program
 		Material logoMaterial = new Material(Shader.Find("Unlit/Transparent"));
 		logo.AddComponent<MeshRenderer>().sharedMaterial = logoMaterial;
 		Set(logo.AddComponent<SuperRunLogo>(), "material", logoMaterial);
+		GameObject intro = new GameObject("Intro");
+		Set(intro.AddComponent<Intro>(), "gunBuyEffect", Child(intro, "GunBuyEffect"));
+		GameObject layers = new GameObject("GameLayerController");
+		layers.SetActive(false);
+		GameLayerController layerControl = layers.AddComponent<GameLayerController>();
+		layerControl.floorChunkSpawner = Child(layers, "FloorChunkSpawner").AddComponent<ChunkSpawner>();
+		Set(layerControl.floorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
+		Set(layerControl, "globalGroundCollider", Child(layers, "GlobalGround").AddComponent<BoxCollider>());
+		layers.SetActive(true);
+		GameObject outfits = new GameObject("OutfitViewController");
+		Set(outfits.AddComponent<OutfitViewController>(), "heroOutfits", new[] { Child(outfits, "BuddyGun").AddComponent<HeroOutfit>() });
+		new GameObject("HeroModelManager").AddComponent<HeroModelManager>();
+		GameObject actorObject = new GameObject("Actor");
+		actorObject.SetActive(false);
+		Actor actor = actorObject.AddComponent<Actor>();
+		CharacterRigController rigs = Child(actorObject, "Rig").AddComponent<CharacterRigController>();
+		Set(rigs, "outfitCreator", Resources.Load<BuddyOutfitCreator>("Prefabs/Buddies/BuddyOutfits"));
+		Set(rigs, "rigRoot", rigs.transform);
+		Set(actor, "rigController", rigs);
+		Set(actor, "gunsCreator", Resources.Load<BuddyGunCreator>("Prefabs/Buddies/BuddyGuns"));
+		Set(actor, "slowMotion", actorObject.AddComponent<SlowMotion>());
+		MarketCart cart = Child(actorObject, "MarketCart").AddComponent<MarketCart>();
+		Set(cart, "marketCartAnimator", cart.gameObject.AddComponent<Animator>());
+		Set(actor, "marketCart", cart);
+		GameObject bot = new GameObject("BuddyBotActor");
+		Set(bot.AddComponent<BuddyBotActor>(), "animator", bot.AddComponent<Animator>());
+		actor.downAnimation = actorObject.AddComponent<Animation>();
+		actor.shadow = Child(actorObject, "Shadow").AddComponent<Shadow>();
+		actorObject.SetActive(true);
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -112,6 +146,9 @@ public static class Program
 	// a serialized field, as the scene file sets it
 	static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		Type type = target.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+			type = type.BaseType;
+		type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -106,14 +106,13 @@ public class ArGameTests
 		Build();
 		EngineHost.RunFrames(1);
 		Assert.True(helpUI.activeSelf);
-		PropsBase leftover = Ui<PropsBase>("Leftover", launcher.propsParent);
+		Ui<PropsBase>("Leftover", launcher.propsParent);
 
 		game.OnStartGame();
 		EngineHost.RunFrames(1);
 		Assert.Equal(ARGameController.ARGameState.Run, game.arGameState);
 		Assert.Equal(10, game.HP);
 		PropsBase flying = launcher.propsParent.GetComponentInChildren<PropsBase>();
-		foreach (Transform c in launcher.propsParent) System.Console.WriteLine("CHILD " + c.name + " " + (c == null) + " " + ((object)c == (object)leftover.transform) + " " + (leftover == null) + " " + c.GetType());
 		Assert.Equal(1, launcher.propsParent.childCount);
 		Assert.Equal("FrisbeeRed(Clone)", flying.name);
 

@@ -2,8 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class MissionRulesTests
+public class MissionRulesTests : System.IDisposable
 {
+	public void Dispose()
+	{
+		foreach (Actor actor in Object.FindObjectsOfType<Actor>()) Object.DestroyImmediate(actor.gameObject);
+	}
+
 	[Fact]
 	public void MissionConditions_MadeFromTheirShortForm_ScoreMustBeBeaten_TrackMustMatch_UnknownMakesNone()
 	{

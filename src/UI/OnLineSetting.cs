@@ -6,6 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Remote switches of the game. The values downloaded last are kept in the prefs; without them the defaults below stand.
+/// There is no settings server here: a download fails and the current settings stay.
 /// </summary>
 public class OnLineSetting
 {

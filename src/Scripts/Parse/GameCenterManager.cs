@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-// Game Center through UnityEngine.Social: ids, names and friends only while the local user is signed in
+// Game Center through UnityEngine.Social: ids, names and friends only while the local user is signed in;
+// the Social stand-in never signs in, so here there are none.
 public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 {
     public bool GameCenterSuccess { get; private set; }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
+// a user of the Parse server; the server is not reachable here, so fetching its prefs answers with an error
 public class LLParseUser : LLParseObject
 {
     public string username;

@@ -663,6 +663,10 @@ public class Actor : SingletonMonoBehaviour<Actor> {
         isGunLayerActivated = true;
     }
 
+    void Start() {
+        Initialize();
+    }
+
     public Transform CachedTransform {
         get {
             if (cachedTransform == null) {
@@ -1038,6 +1042,7 @@ public class Actor : SingletonMonoBehaviour<Actor> {
     void Update() {
 
         if (CachedGameStateMachine.CurrentState == GameState.IsRunning) {
+            SpeedController.UpdateSpeed();
             UpdatePassedDistance();
             UpdateHipsRotation();
             rigController.CurrentRig.SetFloatAnimatorParam(BuddyRig.RunTimeHash, Animator.GetFloat(BuddyRig.RunTimeHash));

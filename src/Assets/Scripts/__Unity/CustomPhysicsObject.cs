@@ -92,7 +92,7 @@ public class CustomPhysicsObject : CachingMonoBehaviour
         Vector3 tangent = Vector3.Project(mainVelocity, normal);
         Vector3 normalToSurface = mainVelocity - tangent;
 
-        tangent = new Vector3(tangent.x * reducingParams.x, tangent.y * reducingParams.y, tangent.y * reducingParams.y);
+        tangent = new Vector3(tangent.x * reducingParams.x, tangent.y * reducingParams.y, tangent.z * reducingParams.z);
         mainVelocity = tangent + normalToSurface;
 
         mainAngularVelocity = matrix.MultiplyPoint(normalToSurface) * PhysicsManager.Instance.AngularVelocityReducingParam;

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 // The player's scoreboard: the player and the Parse friends that have progress (LLParseManager.ParseFriends).
+// The Parse server is not reachable here, so no friend comes and the player stands alone.
 public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
 {
     public class GoalUser

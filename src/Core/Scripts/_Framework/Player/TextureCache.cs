@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
+// Textures by path: a StreamingAssets file found on disk gives a texture; WWW (remote) pictures answer with none, as
+// there is no network here.
 public static class TextureCache
 {
 	private static readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+// The AR game's ranking server: not reached here, a submitted score stays local.
 public class ARMessageManager : MonoBehaviour
 {
     private static ARMessageManager instance;

@@ -7,6 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Posts form requests to the game server and hands the JSON answer to a callback. The server address is a setting
 /// (environment variable GAME_SERVER_URL, else PlayerPrefs key "GameServerUrl", else this machine).
+/// The WWW stand-in has no network, so here every request answers its failure callback.
 /// </summary>
 public class GenericNetworkManager : SingletonMonoBehaviour<GenericNetworkManager>
 {

@@ -4,6 +4,7 @@ using MiniJSON;
 /// <summary>
 /// The photo wall on the game server: the grades of the photos are kept there, and the reward of a finished photo is
 /// given once its waiting time is over.
+/// The server is not reachable here: requests fail, no grade loads and no reward is given.
 /// </summary>
 public class LLParsePhotoManager : SingletonMonoBehaviour<LLParsePhotoManager>
 {

@@ -5,6 +5,7 @@ using MiniJSON;
 /// <summary>
 /// The player's inbox on the game server: friend rewards, friend invites and notices (RewardItem). Which messages were
 /// opened is kept in the prefs.
+/// The server is not reachable here: requests fail and the inbox stays empty.
 /// </summary>
 public class LLparseMessageManager : SingletonMonoBehaviour<LLparseMessageManager>
 {

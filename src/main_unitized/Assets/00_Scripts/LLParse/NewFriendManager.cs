@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The friends lists that the game server sends (LLParseFriendManager): the player's friends of the platform, the
 /// recommended players and the best players of each node.
+/// The server is not reachable here, so no list comes and they stay empty.
 /// </summary>
 public class NewFriendManager : SingletonMonoBehaviour<NewFriendManager>
 {
