@@ -7,13 +7,12 @@ public class PopupsAndLevelPartsTests
 	[Fact]
 	public void Popup_ShowBlocksTouchesAndTellsItsListeners_CloseHidesIt_InARunItWaits()
 	{
-		TestScene.New();
+		TestScene.NewUIManager();
 		GUIPopup popup = null;
 		tk2dUIItem close = null;
 		GameObject blocker = null;
 		EngineHost.Build(() =>
 		{
-			new GameObject("UIManager").AddComponent<UIManager>();
 			SRPopupTouchBlocker touch = new GameObject("SRPopupTouchBlocker").AddComponent<SRPopupTouchBlocker>();
 			blocker = new GameObject("Blocker");
 			TestScene.Set(touch, "blocker", blocker);

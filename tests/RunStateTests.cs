@@ -17,12 +17,9 @@ public class RunStateTests
 			TestScene.Set(pauser, "particleSystems", new[] { sparks });
 		});
 		sparks.Play();
-		EngineHost.RunFrames(1);
-		Assert.Equal(GameState.Launched, machine.CurrentState);
-		Assert.Equal(60, Application.targetFrameRate);
-
+		machine.CurrentState = GameState.Menu;
 		machine.Pause();
-		Assert.Equal(GameState.Launched, machine.CurrentState);
+		Assert.Equal(GameState.Menu, machine.CurrentState);
 		Assert.Equal(1f, hero.speed);
 
 		machine.CurrentState = GameState.IsRunning;
@@ -35,6 +32,10 @@ public class RunStateTests
 		Assert.Equal(GameState.IsRunning, machine.CurrentState);
 		Assert.Equal(1f, hero.speed);
 		Assert.True(sparks.isPlaying);
+
+		EngineHost.RunFrames(1);
+		Assert.Equal(GameState.Launched, machine.CurrentState);
+		Assert.Equal(60, Application.targetFrameRate);
 	}
 
 	[Fact]

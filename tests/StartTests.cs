@@ -6,8 +6,7 @@ public class StartTests
 	[Fact]
 	public void Start_FirstRunOpensFirstLaunchUiAndSavesStarted_RunAfterTheFirstGameGuideOpensTheMap()
 	{
-		EngineHost.Reset();
-		PlayerPrefs.DeleteAll();
+		TestScene.New();
 		Assert.True(Program.Start(900));
 		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
 		EngineHost.Quit();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -14,10 +15,42 @@ public static class TestScene
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
 	}
 
+	// the game's static events, plain-class singletons and UIManager's open-screen lists outlive a scene; a test starts
+	// without those of earlier tests
 	public static void New()
 	{
 		EngineHost.Reset();
 		PlayerPrefs.DeleteAll();
+		foreach (Type type in typeof(Profile).Assembly.GetTypes())
+		{
+			if (type.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (field.IsInitOnly || field.IsLiteral) continue;
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) || (field.FieldType == type && !typeof(UnityEngine.Object).IsAssignableFrom(type)))
+					field.SetValue(null, null);
+			}
+		}
+		UIManager.mPreWindowStack.Clear();
+		((LinkedList<BaseUI>)typeof(UIManager).GetField("openedUIs", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		((Dictionary<UIScreens, BaseUI>)typeof(UIManager).GetField("opendUIMap", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+	}
+
+	// a fresh world with a UIManager
+	public static UIManager NewUIManager()
+	{
+		New();
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		Set(manager, "touchButton", new GameObject("TouchButton"));
+		return manager;
+	}
+
+	// TaskManager builds its list from the scene's task missions; a test scene has none
+	public static void NoTaskMissions()
+	{
+		TaskManager tasks = new TaskManager();
+		tasks.taskMissions = new TaskMission[0];
+		Set(tasks, "instance", tasks);
 	}
 
 	public static void Set(object target, string name, object value)

@@ -23,7 +23,7 @@ public class TutorialRunTests
 	public void TutorialZone_OpensWithItsHintAtTheRunner_ClosesPastItsLength_FinalOneCompletesTheTutorial()
 	{
 		TestScene.New();
-		FirstLaunchSpawner.IsFirstLaunchFlowCompleted = true;
+		TestScene.NoTaskMissions();
 		TutorialLocomotionAction zone = null;
 		GameObject jumpHint = null, message = null;
 		EngineHost.Build(() =>

@@ -15,8 +15,8 @@ namespace UnityEngine
 		// other stand-ins clear their static state here
 		public static event Action OnReset;
 
-		// clears the world (objects are dropped without messages), time, pending destroys and loads, the prefs and
-		// Resources caches; registered scenes stay
+		// clears the world (scripts hear OnDisable/OnDestroy, as in a scene unload), time, pending destroys and loads, the
+		// prefs and Resources caches, and seeds Random the same each time, so a run is repeatable; registered scenes stay
 		public static void Reset()
 		{
 			EngineWorld.Reset();
@@ -24,6 +24,7 @@ namespace UnityEngine
 			PlayerPrefs.ClearCache();
 			Resources.Reset();
 			ResourceFiles.Reset();
+			Random.InitState(0);
 			HasQuit = false;
 			Action cb = OnReset;
 			if (cb != null) cb();

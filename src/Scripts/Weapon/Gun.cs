@@ -71,7 +71,7 @@ public abstract class Gun : MonoBehaviour
 
     public bool IsComingSoonGun { get { return Implementation.isComingSoonGun; } }
 
-    public bool AvailibleForBuy { get { return !IsComingSoonGun; } }
+    public bool AvailibleForBuy { get { return !IsComingSoonGun && !IsBought; } }
 
     /// <summary>
     /// -1 while the gun isn't bought, then the count of bought perks (up to 3)

@@ -54,7 +54,7 @@ public class HeroOutfit : MonoBehaviour
 
     public string GunDescription { get { return Implementation.gunDescriptionKey; } }
 
-    public bool AvailibleForBuy { get { return !Implementation.isComingSoonGun; } }
+    public bool AvailibleForBuy { get { return !Implementation.isComingSoonGun && !IsBought; } }
 
     public int Level
     {

@@ -402,7 +402,7 @@ public class MapData
 			{
 				GUILevelEntryNew entry = gUIMapZoneController.ZoneEntries[currentNode];
 				
-				List<bool> collectedRewards = this.LoadRewardCollectedInfo(entry.RewardsCount);
+				List<bool> collectedRewards = this.LoadRewardCollectedInfo(rewardIndex + entry.RewardsCount);
 
 				int previousNodeNumber = currentNode - 1;
 				bool displayNodeMap = CheckNeedDisplayNode(gUIMapZoneController, previousNodeNumber);
@@ -524,7 +524,7 @@ public class MapData
 
 			if (collectedRewards.Count > 0)
 			{
-				result = collectedRewards[collectedRewards.Count - 1];
+				result = previousNode.IsRewardCollected[previousNode.RewardsCount - 1];
 			}
 			else
 			{

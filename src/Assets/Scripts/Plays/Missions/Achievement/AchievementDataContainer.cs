@@ -130,7 +130,7 @@ public class AchievementDataContainer : MissionDataContainer
 
 			if(item.Key.Equals("TargetValue") || item.Value.Equals("HighScore"))
 			{
-				m.DataContainer.MissionData.HighScore = (int)item.Value;
+				m.DataContainer.MissionData.HighScore = System.Convert.ToInt32(item.Value);
 			}
 		}
 		m.DataContainer.MissionData.Save();
