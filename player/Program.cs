@@ -126,6 +126,7 @@ public static class Program
 		Set(actor, "rigController", rigs);
 		Set(actor, "gunsCreator", Resources.Load<BuddyGunCreator>("Prefabs/Buddies/BuddyGuns"));
 		Set(actor, "slowMotion", actorObject.AddComponent<SlowMotion>());
+		Set(actor, "speedController", actorObject.AddComponent<ActorSpeedController>());
 		MarketCart cart = Child(actorObject, "MarketCart").AddComponent<MarketCart>();
 		Set(cart, "marketCartAnimator", cart.gameObject.AddComponent<Animator>());
 		Set(actor, "marketCart", cart);

@@ -24,9 +24,7 @@ public class AbilitiesTests : System.IDisposable
 			missions.achievements = new Achievement[0];
 			missions.taskMission = new TaskMission[0];
 		});
-		TaskManager tasks = new TaskManager();
-		tasks.taskMissions = new TaskMission[0];
-		TestScene.Set(tasks, "instance", tasks);
+		TestScene.NoTaskMissions();
 		ability.AdditionalDuration = 1f;
 		return ability;
 	}

@@ -12,7 +12,7 @@ public class FacebookTests
 	[Fact]
 	public void Login_Offline_StaysLoggedOut_AndShowsTheNetworkDialog()
 	{
-		UIManager manager = ScreensPopupsTests.NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		FacebookManager.facebookInit();
 		FacebookManager.Login();
 

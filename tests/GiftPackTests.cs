@@ -80,7 +80,7 @@ public class GiftPackTests
 	[Fact]
 	public void PaidGift_GrantsItsItems_CountsTheBuy_AndIsSoldOut_UnknownProductGrantsNothing()
 	{
-		UIManager manager = ScreensPopupsTests.NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
 		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
 		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));

@@ -7,8 +7,7 @@ public class ResurrectionTests : IDisposable
 {
 	public void Dispose()
 	{
-		EngineHost.Quit();
-		TestScene.Set(new TaskManager(), "instance", null);
+		RunObstaclesTests.EndGame();
 	}
 
 	static LevelComponentObstacle Obstacle(float z)

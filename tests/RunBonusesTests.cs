@@ -28,9 +28,7 @@ public class RunBonusesTests : System.IDisposable
 			missions.achievements = new Achievement[0];
 			missions.taskMission = new TaskMission[0];
 		});
-		TaskManager tasks = new TaskManager();
-		tasks.taskMissions = new TaskMission[0];
-		TestScene.Set(tasks, "instance", tasks);
+		TestScene.NoTaskMissions();
 		GameObject coinPrefab = new GameObject("Coin");
 		coinPrefab.AddComponent<Coin>().anim = new GameObject("CoinAnim").AddComponent<Animation>();
 		coinPrefab.GetComponent<Coin>().anim.transform.parent = coinPrefab.transform;

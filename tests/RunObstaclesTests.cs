@@ -8,16 +8,27 @@ public class RunObstaclesTests : IDisposable
 {
 	public void Dispose()
 	{
+		EndGame();
+	}
+
+	static void ClearScreens()
+	{
+		UIManager.mPreWindowStack.Clear();
+		((LinkedList<BaseUI>)typeof(UIManager).GetField("openedUIs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((Dictionary<UIScreens, BaseUI>)typeof(UIManager).GetField("opendUIMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+	}
+
+	public static void EndGame()
+	{
 		EngineHost.Quit();
+		ClearScreens();
 		TestScene.Set(new TaskManager(), "instance", null);
 	}
 
 	public static Actor Game()
 	{
 		TestScene.New();
-		UIManager.mPreWindowStack.Clear();
-		((LinkedList<BaseUI>)typeof(UIManager).GetField("openedUIs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		((Dictionary<UIScreens, BaseUI>)typeof(UIManager).GetField("opendUIMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		ClearScreens();
 		Assert.True(Program.Start(900));
 		TestScene.NoTaskMissions();
 		EngineHost.Build(() =>

@@ -8,8 +8,7 @@ public class RunPowerUpsTests : IDisposable
 {
 	public void Dispose()
 	{
-		EngineHost.Quit();
-		TestScene.Set(new TaskManager(), "instance", null);
+		RunObstaclesTests.EndGame();
 	}
 
 	static BonusBase PowerUp(LevelComponentType type, MissionEventKey key)

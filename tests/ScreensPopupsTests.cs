@@ -5,21 +5,10 @@ using Xunit;
 
 public class ScreensPopupsTests
 {
-	public static UIManager NewUIManager()
-	{
-		TestScene.New();
-		UIManager.mPreWindowStack.Clear();
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		TestScene.Get<LinkedList<BaseUI>>(manager, "openedUIs").Clear();
-		TestScene.Get<Dictionary<UIScreens, BaseUI>>(manager, "opendUIMap").Clear();
-		TestScene.Set(manager, "touchButton", new GameObject("TouchButton"));
-		return manager;
-	}
-
 	[Fact]
 	public void Dialog_OpenedByTheManager_ShowsLocalisedTexts_ClickAnswersOnceAndCloses()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		List<bool> answers = new List<bool>();
 		manager.OpenDialogYesNO("gui.DialogPopup.content", "gui.DialogPopup.title", "gui.button.ok", "gui.button.no", answers.Add, DialogMood.Dizzy);
 		DialogPopup dialog = (DialogPopup)UIManager.GetByOpen(UIScreens.DialogPopup);

@@ -5,17 +5,6 @@ using Xunit;
 
 public class ServicePopupsTests
 {
-	static UIManager NewUIManager()
-	{
-		TestScene.New();
-		UIManager.mPreWindowStack.Clear();
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		TestScene.Get<LinkedList<BaseUI>>(manager, "openedUIs").Clear();
-		TestScene.Get<Dictionary<UIScreens, BaseUI>>(manager, "opendUIMap").Clear();
-		TestScene.Set(manager, "touchButton", new GameObject("TouchButton"));
-		return manager;
-	}
-
 	static DialogPopup Dialog(UIManager manager)
 	{
 		DialogPopup dialog = new GameObject("DialogPopup").AddComponent<DialogPopup>();
@@ -39,7 +28,7 @@ public class ServicePopupsTests
 	[Fact]
 	public void PhoneNumber_ShortNumberRefused_ElevenDigitsGoToTheServer_FailureIsShown()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		DialogPopup dialog = Dialog(manager);
 		InputPhoneNumberPopup popup = new GameObject("InputPhoneNumberPopup").AddComponent<InputPhoneNumberPopup>();
 		InputField input = Field("Number");
@@ -68,7 +57,7 @@ public class ServicePopupsTests
 	[Fact]
 	public void Feedback_EmptyFieldsAskForAll_OfflineSendShowsTheNetworkDialog()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		DialogPopup dialog = Dialog(manager);
 		FeedbackPopup popup = new GameObject("FeedbackPopup").AddComponent<FeedbackPopup>();
 		GameObject send = new GameObject("Send");
@@ -110,7 +99,7 @@ public class ServicePopupsTests
 	[Fact]
 	public void EnergyRefill_ClosingTheFirstAlertStepsTheState_ThenItCountsRunsToThree()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		EnergyRefillPopup popup = new GameObject("EnergyRefillPopup").AddComponent<EnergyRefillPopup>();
 		GameObject close = new GameObject("Close");
 		TestScene.Set(popup, "getButton", new GameObject("Get"));
@@ -143,7 +132,7 @@ public class ServicePopupsTests
 	[Fact]
 	public void HelpAndLiveAbout_CloseButtonsCloseBackToTheScreenBelow_LiveAboutStartsTheBroadcast()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		HelpPopup help = new GameObject("HelpPopup").AddComponent<HelpPopup>();
 		help.ID = UIScreens.HelpPopup;
 		GameObject helpClose = new GameObject("HelpClose");

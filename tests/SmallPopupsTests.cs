@@ -5,16 +5,6 @@ using Xunit;
 
 public class SmallPopupsTests
 {
-	static UIManager NewUIManager()
-	{
-		TestScene.New();
-		UIManager.mPreWindowStack.Clear();
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		TestScene.Get<LinkedList<BaseUI>>(manager, "openedUIs").Clear();
-		TestScene.Set(manager, "touchButton", new GameObject("TouchButton"));
-		return manager;
-	}
-
 	static Text Label(string name)
 	{
 		return new GameObject(name).AddComponent<Text>();
@@ -23,7 +13,7 @@ public class SmallPopupsTests
 	[Fact]
 	public void Dialog_YesNoAnswersTheCallbackOnce_OkShowsOnlyOk_AndTheMoodFace()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		TestPopup dialog = new GameObject("TestPopup").AddComponent<TestPopup>();
 		dialog.title = Label("Title");
 		dialog.content = Label("Content");

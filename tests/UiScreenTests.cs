@@ -5,20 +5,10 @@ using Xunit;
 
 public class UiScreenTests
 {
-	static UIManager NewUIManager()
-	{
-		TestScene.New();
-		UIManager.mPreWindowStack.Clear();
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		TestScene.Get<LinkedList<BaseUI>>(manager, "openedUIs").Clear();
-		TestScene.Set(manager, "touchButton", new GameObject("TouchButton"));
-		return manager;
-	}
-
 	[Fact]
 	public void FlashPopup_OpensOverTheScreen_ClosesItselfWhenTheFlashEnds_PreviousScreenIsCurrentAgain()
 	{
-		UIManager manager = NewUIManager();
+		UIManager manager = TestScene.NewUIManager();
 		HelpPopup help = new GameObject("HelpPopup").AddComponent<HelpPopup>();
 		help.ID = UIScreens.HelpPopup;
 		TestScene.Set(help, "buttonClose", new GameObject("Close"));

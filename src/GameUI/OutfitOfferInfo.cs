@@ -16,6 +16,7 @@ public class OutfitOfferInfo : MonoBehaviour
         if (!outfitOfferInfoDic.TryGetValue(gunID, out result))
         {
             CustomDebug.LogError("Missing key!!!    " + gunID);
+            result = string.Empty;
         }
         return result;
     }

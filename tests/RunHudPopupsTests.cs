@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RunHudPopupsTests : IDisposable
+{
+	public void Dispose()
+	{
+		RunObstaclesTests.EndGame();
+	}
+
+	static void Fire(Type type, string name)
+	{
+		((Action)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))();
+	}
+
+	static tk2dUIItem Button(GameObject parent, string name)
+	{
+		tk2dUIItem item = new GameObject(name).AddComponent<tk2dUIItem>();
+		item.transform.parent = parent.transform;
+		return item;
+	}
+
+	[Fact]
+	public void Outfit_RunStartTakesTheProfilesOutfitAndTellsItsListeners_UnknownOutfitFallsBackToBuddyGun()
+	{
+		RunObstaclesTests.Game();
+		OutfitViewController outfits = OutfitViewController.Instance;
+		HeroOutfit buddy = outfits.HeroOutfits[0];
+		HeroOutfit rifle = null;
+		EngineHost.Build(() =>
+		{
+			rifle = new GameObject("Rifle").AddComponent<HeroOutfit>();
+			rifle.outfitId = OutfitID.Rifle;
+		});
+		TestScene.Set(outfits, "heroOutfits", new[] { buddy, rifle });
+		Assert.Same(buddy, outfits.CurrentOutfit);
+		List<OutfitID> changed = new List<OutfitID>();
+		List<HeroOutfit> heroes = new List<HeroOutfit>();
+		OutfitViewController.OnOutfitChanged += changed.Add;
+		OutfitViewController.OnHeroOutfitChanged += heroes.Add;
+
+		Profile.Instance.SetCurrentOutfitID(OutfitID.Rifle);
+		Fire(typeof(Actor), "RunStartedEvent");
+		Assert.Equal(OutfitID.Rifle, outfits.CurrentOutfitID);
+		Assert.Equal(OutfitID.Rifle, outfits.ResultScreenGunID);
+		Assert.Same(rifle, outfits.CurrentOutfit);
+		Assert.Equal(new List<OutfitID> { OutfitID.Rifle }, changed);
+		Assert.Contains(rifle, heroes);
+
+		Fire(typeof(Actor), "RunStartedEvent");
+		Assert.Single(changed);
+		Assert.Same(buddy, outfits.GetHeroOutfitByID(OutfitID.Stick));
+	}
+
+	[Fact]
+	public void FlippedView_ShowsTheMirroredChildOnlyWhenItsComponentCoversTheLeftTrack()
+	{
+		Actor actor = RunObstaclesTests.Game();
+		actor.trackWidth = 3f;
+		foreach (float x in new[] { -actor.trackWidth, actor.trackWidth })
+		{
+			GameObject normal = null, flipped = null;
+			EngineHost.Build(() =>
+			{
+				GameObject go = new GameObject("Trap");
+				go.transform.position = new Vector3(x, 0f, 30f);
+				go.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+				go.AddComponent<Trap>();
+				GameObject view = new GameObject("View");
+				view.transform.SetParent(go.transform, false);
+				normal = new GameObject("Normal");
+				flipped = new GameObject("Flipped");
+				normal.transform.parent = flipped.transform.parent = view.transform;
+				view.SetActive(false);
+				FlippedLevelComponentView flip = view.AddComponent<FlippedLevelComponentView>();
+				TestScene.Set(flip, "normalView", normal);
+				TestScene.Set(flip, "flippedView", flipped);
+				view.SetActive(true);
+			});
+			Assert.Equal(x > 0f, normal.activeSelf);
+			Assert.Equal(x < 0f, flipped.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ForceUpgradePopup_NamesTheGun_SelectResetsTheResultScreenCountAndHides_CloseRaisesIt()
+	{
+		RunObstaclesTests.Game();
+		GUIForceUpgradePerkPopup popup = null;
+		tk2dUIItem select = null, close = null;
+		tk2dTextMesh description = null;
+		EngineHost.Build(() =>
+		{
+			new GameObject("SRPopupTouchBlocker").AddComponent<SRPopupTouchBlocker>();
+			GameObject go = new GameObject("ForceUpgradePopup");
+			go.SetActive(false);
+			popup = go.AddComponent<GUIForceUpgradePerkPopup>();
+			description = new GameObject("Description").AddComponent<tk2dTextMesh>();
+			GUICustomizableButton button = new GameObject("Select").AddComponent<GUICustomizableButton>();
+			select = Button(button.gameObject, "Button");
+			TestScene.Set(button, "button", select);
+			TestScene.Set(button, "labelTextMesh", new GameObject("Label").AddComponent<tk2dTextMesh>());
+			close = Button(go, "Close");
+			TestScene.Set(popup, "description", description);
+			TestScene.Set(popup, "selectButton", button);
+			TestScene.Set(popup, "closeButton", close);
+			popup.GunID = GunID.BuddyGun;
+		});
+		Gun gun = GunViewController.Instance.GetGunByID(GunID.BuddyGun);
+
+		popup.Show();
+		Assert.True(popup.gameObject.activeSelf);
+		Assert.Contains(LocalisationManager.Instance.GetTextByKey(gun.GunName), description.text);
+		Assert.Equal(gun.PopupIconName, TestScene.Get<string>(popup, "iconToPreloadName"));
+		int least = GUIResultScreenControl.GameOverOpenedTimes;
+
+		close.SimulateClick();
+		EngineHost.RunFrames(15);
+		Assert.Equal(least + 1, GUIResultScreenControl.GameOverOpenedTimes);
+		Assert.False(popup.gameObject.activeSelf);
+
+		popup.Show();
+		select.SimulateClick();
+		EngineHost.RunFrames(15);
+		Assert.Equal(least, GUIResultScreenControl.GameOverOpenedTimes);
+		Assert.False(popup.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FingerHint_ShownAtTheSecondMapHintWhenTheFirstPerkIsAffordable_AnUpgradeHidesIt_AnUpgradedGunEndsTheFlow()
+	{
+		RunObstaclesTests.Game();
+		GUIFingerControl finger = null;
+		TweenPosition tween = null;
+		EngineHost.Build(() =>
+		{
+			finger = new GameObject("Finger").AddComponent<GUIFingerControl>();
+			tween = new GameObject("FingerTween").AddComponent<TweenPosition>();
+			tween.transform.parent = finger.transform;
+			TestScene.Set(finger, "fingerTween", tween);
+		});
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		gun.Level = 0;
+		PerkImplementation perk = gun.GetPerkByGunLevel(0);
+		Assert.Equal(InGameCurrencyType.Coins, perk.Currency);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.MapSecondHint;
+
+		Profile.Instance.Coins = perk.Price;
+		finger.Show(null);
+		Assert.False(tween.gameObject.activeSelf);
+
+		Profile.Instance.Coins = perk.Price + 1;
+		finger.Show(null);
+		Assert.True(tween.gameObject.activeSelf);
+		Assert.Equal(FirstLaunchStates.MapSecondHint, Profile.Instance.FirstLaunchState);
+
+		Assert.True(gun.TryToUpgradeLevel());
+		Assert.False(tween.gameObject.activeSelf);
+		finger.Show(null);
+		Assert.False(tween.gameObject.activeSelf);
+		Assert.Equal(FirstLaunchStates.FullyComplete, Profile.Instance.FirstLaunchState);
+	}
+
+	static GUIDynamicCounter Counter(string name, out tk2dTextMesh label)
+	{
+		GUIDynamicCounter counter = new GameObject(name).AddComponent<GUIDynamicCounter>();
+		label = new GameObject(name + "Label").AddComponent<tk2dTextMesh>();
+		TestScene.Set(counter, "counterLabel", label);
+		TestScene.Set(counter, "countDuration", 0.2f);
+		return counter;
+	}
+
+	static TweenScale Bounce(string name)
+	{
+		TweenScale bounce = new GameObject(name).AddComponent<TweenScale>();
+		bounce.beginScale = Vector3.one * 2f;
+		bounce.duration = 0.2f;
+		bounce.enabled = false;
+		return bounce;
+	}
+
+	[Fact]
+	public void HudCounters_StartFromZeroAndTheProfilesGems_FollowTheProfile_ScoreBouncesOnDashAndMultikill()
+	{
+		TestScene.New();
+		Profile.Instance.Gems = 7;
+		Profile.Instance.CurrentScore = 50;
+		tk2dTextMesh score = null, coins = null, gems = null;
+		TweenScale scoreBounce = null, coinsBounce = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("GameScreen");
+			go.SetActive(false);
+			GUIGameScreenController hud = go.AddComponent<GUIGameScreenController>();
+			TestScene.Set(hud, "scoreCounter", Counter("Score", out score));
+			TestScene.Set(hud, "coinsCounter", Counter("Coins", out coins));
+			TestScene.Set(hud, "gemsCounter", Counter("Gems", out gems));
+			TestScene.Set(hud, "scoreBounce", scoreBounce = Bounce("ScoreBounce"));
+			TestScene.Set(hud, "coinsBounce", coinsBounce = Bounce("CoinsBounce"));
+			go.SetActive(true);
+		});
+		Assert.Equal("0", score.text);
+		Assert.Equal("0", coins.text);
+		Assert.Equal("7", gems.text);
+
+		Profile.Instance.CurrentScore = 120;
+		Profile.Instance.CurrentCoins = 30;
+		Profile.Instance.Gems = 9;
+		EngineHost.RunFrames(2);
+		Assert.True(coinsBounce.transform.localScale.x > 1.5f);
+		EngineHost.RunFrames(30);
+		Assert.Equal("120", score.text);
+		Assert.Equal("30", coins.text);
+		Assert.Equal("9", gems.text);
+		Assert.Equal(Vector3.one, scoreBounce.transform.localScale);
+
+		NotificationCenter.Invoke("OnActivated_" + AbilityType.Dash);
+		Assert.Equal(Vector3.one * 2f, scoreBounce.transform.localScale);
+		EngineHost.RunFrames(30);
+		Assert.Equal(Vector3.one, scoreBounce.transform.localScale);
+		Fire(typeof(ExplosiveLevelComponent), "OnMultikillEvent");
+		Assert.Equal(Vector3.one * 2f, scoreBounce.transform.localScale);
+	}
+
+	class RunShootDestroySequence : GUIEpicSequence
+	{
+		public int runs;
+
+		public override void Run(bool ignoreGameState = false)
+		{
+			runs++;
+		}
+	}
+
+	[Fact]
+	public void Pause_OnlyWhileRunning_FreezesShowsTheShotAndMutes_ResumeCountsDownOnAMissionRunElseResumesAtOnce()
+	{
+		Actor actor = RunObstaclesTests.Game();
+		GUIPauseControl pause = null;
+		RunShootDestroySequence countdown = null;
+		MusicManager music = null;
+		EngineHost.Build(() =>
+		{
+			pause = new GameObject("GUIPauseControl").AddComponent<GUIPauseControl>();
+			new GameObject("ScreenShotManager").AddComponent<ScreenShotManager>();
+			music = new GameObject("MusicManager").AddComponent<MusicManager>();
+			GameObject epics = new GameObject("EpicTitlesContainer");
+			epics.SetActive(false);
+			countdown = new GameObject("RunShootDestroy").AddComponent<RunShootDestroySequence>();
+			countdown.transform.parent = epics.transform;
+			TestScene.Set(countdown, "epicTitleId", EpicTitleId.RunShootDestroy);
+			epics.AddComponent<EpicTitlesContainer>();
+			epics.SetActive(true);
+		});
+		pause.PauseGame();
+		Assert.NotEqual(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+
+		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
+		pause.PauseGame();
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+		Assert.True(TestScene.Get<bool>(music, "isMutedByPausePopUp"));
+		EngineHost.RunFrames(2);
+		Assert.True(ScreenShotManager.Instance.isVisible);
+
+		pause.ResumeGame();
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.False(ScreenShotManager.Instance.isVisible);
+		Assert.Equal(0, countdown.runs);
+
+		Mission mission = null;
+		string logic = "\"{\"\"eventType\"\":\"\"Collect\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
+		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("mission_magnets," + logic));
+		EngineHost.Build(() =>
+		{
+			GameObject node = new GameObject("Mission");
+			node.AddComponent<MissionDataContainer>();
+			mission = node.AddComponent<Mission>();
+			TestScene.Set(mission, "description", "mission_magnets");
+		});
+		TestScene.Set(MissionManager.Instance, "currentMission", mission);
+		pause.SetNeedCountdown();
+		pause.PauseGame();
+		pause.ResumeGame();
+		Assert.Equal(1, countdown.runs);
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+
+		TestScene.Set(actor, "isFullCollided", true);
+		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
+		pause.PauseGame();
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+	}
+}
