@@ -16,7 +16,22 @@ public class RunHudPopupsTests : IDisposable
 		((Action)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))();
 	}
 
-	static tk2dUIItem Button(GameObject parent, string name)
+	internal static Mission NewMission(string eventType)
+	{
+		string logic = "\"{\"\"eventType\"\":\"\"" + eventType + "\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[\"\"Any\"\"],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
+		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("mission_test," + logic));
+		Mission mission = null;
+		EngineHost.Build(() =>
+		{
+			GameObject node = new GameObject("Mission");
+			node.AddComponent<MissionDataContainer>();
+			mission = node.AddComponent<Mission>();
+			TestScene.Set(mission, "description", "mission_test");
+		});
+		return mission;
+	}
+
+	internal static tk2dUIItem Button(GameObject parent, string name)
 	{
 		tk2dUIItem item = new GameObject(name).AddComponent<tk2dUIItem>();
 		item.transform.parent = parent.transform;
@@ -270,16 +285,7 @@ public class RunHudPopupsTests : IDisposable
 		Assert.False(ScreenShotManager.Instance.isVisible);
 		Assert.Equal(0, countdown.runs);
 
-		Mission mission = null;
-		string logic = "\"{\"\"eventType\"\":\"\"Collect\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
-		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("mission_magnets," + logic));
-		EngineHost.Build(() =>
-		{
-			GameObject node = new GameObject("Mission");
-			node.AddComponent<MissionDataContainer>();
-			mission = node.AddComponent<Mission>();
-			TestScene.Set(mission, "description", "mission_magnets");
-		});
+		Mission mission = NewMission("Collect");
 		TestScene.Set(MissionManager.Instance, "currentMission", mission);
 		pause.SetNeedCountdown();
 		pause.PauseGame();
@@ -291,5 +297,106 @@ public class RunHudPopupsTests : IDisposable
 		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
 		pause.PauseGame();
 		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+	}
+
+	[Fact]
+	public void CurrencyBars_EnergyLabelsShowCurrentOverMax_BarsCountToTheNewEnergyAndGems()
+	{
+		RunObstaclesTests.Game();
+		tk2dTextMesh current = null, max = null, energy = null, gems = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("EnergyCounter");
+			go.SetActive(false);
+			GUIEnergyCounter counter = go.AddComponent<GUIEnergyCounter>();
+			TestScene.Set(counter, "currentValeLabel", current = new GameObject("Current").AddComponent<tk2dTextMesh>());
+			TestScene.Set(counter, "maxValeLabel", max = new GameObject("Max").AddComponent<tk2dTextMesh>());
+			go.SetActive(true);
+			GameObject energyBar = new GameObject("EnergyBar");
+			energyBar.SetActive(false);
+			TestScene.Set(energyBar.AddComponent<GUIEnergyInfoBar>(), "counter", Counter("EnergyCounter", out energy));
+			GameObject gemsBar = new GameObject("GemsBar");
+			gemsBar.SetActive(false);
+			TestScene.Set(gemsBar.AddComponent<GUIGemsInfoBar>(), "counter", Counter("GemsCounter", out gems));
+			energyBar.SetActive(true);
+			gemsBar.SetActive(true);
+		});
+		EnergyManager energyManager = EnergyManager.Instance;
+		int full = Mathf.FloorToInt(energyManager.EnergyFullAmount);
+		Assert.True(full > 2);
+		Assert.Equal(full.ToString(), current.text);
+		Assert.Equal("/" + full, max.text);
+
+		energyManager.SubEnergyAmount(2);
+		Profile.Instance.Gems = 25;
+		Assert.Equal((full - 2).ToString(), current.text);
+		Assert.Equal("/" + full, max.text);
+		EngineHost.RunFrames(40);
+		Assert.Equal((full - 2).ToString(), energy.text);
+		Assert.Equal("25", gems.text);
+
+		BoosterShopItem booster = BoosterManager.Instance.GetBoosterByType(BoosterType.Energy);
+		booster.BoosterLevel = 1;
+		Assert.Equal("/" + booster.CurrentBoostValue, max.text);
+	}
+
+	[Fact]
+	public void FinishFloor_TheRunnersBottomLandingOnAPlatformCountsOncePerEnable()
+	{
+		RunObstaclesTests.Game();
+		Mission mission = NewMission("LandOn");
+		TestScene.Set(MissionManager.Instance, "currentMission", mission);
+		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
+		Floor platform = null, zero = null;
+		EngineHost.Build(() =>
+		{
+			platform = new GameObject("Platform").AddComponent<Floor>();
+			zero = new GameObject("ZeroFloor").AddComponent<Floor>();
+			zero.type = Floor.FloorType.ZeroFloor;
+		});
+		GameObject bottom = new GameObject("Bottom"), body = new GameObject("Body");
+		bottom.tag = body.tag = Tags.PlayerTag;
+		Collider bottomCollider = bottom.AddComponent<BoxCollider>(), bodyCollider = body.AddComponent<BoxCollider>();
+
+		platform.OnTriggerEnter(bodyCollider);
+		zero.OnTriggerEnter(bottomCollider);
+		Assert.Equal(0f, mission.CurrentValue);
+		platform.OnTriggerEnter(bottomCollider);
+		platform.OnTriggerEnter(bottomCollider);
+		Assert.Equal(1f, mission.CurrentValue);
+		platform.gameObject.SetActive(false);
+		platform.gameObject.SetActive(true);
+		platform.OnTriggerEnter(bottomCollider);
+		Assert.Equal(2f, mission.CurrentValue);
+	}
+
+	[Fact]
+	public void Opponent_NotSignedInTheRunStartsWithNoOneAhead_ShowsHighScore()
+	{
+		TestScene.New();
+		GUIOpponentControl opponent = null;
+		tk2dTextMesh score = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("Opponent");
+			go.SetActive(false);
+			opponent = go.AddComponent<GUIOpponentControl>();
+			TestScene.Set(opponent, "scoreText", score = new GameObject("Score").AddComponent<tk2dTextMesh>());
+			MeshRenderer avatar = new GameObject("Avatar").AddComponent<MeshRenderer>();
+			avatar.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+			TestScene.Set(opponent, "avatarRenderer", avatar);
+			TestScene.Set(opponent, "scoreTweenScale", Bounce("ScoreTween"));
+			TestScene.Set(opponent, "avatarTweenScale", Bounce("AvatarTween"));
+			TestScene.Set(opponent, "changeBounce", Bounce("ChangeBounce"));
+			TestScene.Set(opponent, "scaleDuration", 0.25f);
+			go.SetActive(true);
+		});
+		int changes = 0;
+		GUIOpponentControl.OnOpponentChanged += user => changes++;
+
+		Fire(typeof(Actor), "InitRunEvent");
+		Assert.Null(opponent.CurrentOpponent);
+		Assert.Equal("HIGH SCORE", score.text);
+		Assert.Equal(1, changes);
 	}
 }

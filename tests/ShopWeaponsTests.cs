@@ -107,8 +107,15 @@ public class ShopWeaponsTests
 		Assert.Equal(0, paid);
 		Assert.Equal(1, failed);
 
-		IAPManager.instance.answersPaid = true;
-		pack.TryBuy();
+		IAPManager.AnswersPaid = true;
+		try
+		{
+			pack.TryBuy();
+		}
+		finally
+		{
+			IAPManager.AnswersPaid = false;
+		}
 		Assert.Equal(1, paid);
 		Assert.Equal(1, failed);
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Wrapper of the in-app purchase store, an outside service that isn't rebuilt: no product list comes back and every
-/// purchase answers unpaid, unless a test's own call sets answersPaid.
+/// purchase answers unpaid, unless a test's own call sets AnswersPaid (static: no scene, prefab or setting reaches it).
 /// </summary>
 public class IAPManager : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class IAPManager : MonoBehaviour
 
     public event Action onUpdateUI;
 
-    public bool answersPaid;
+    public static bool AnswersPaid { get; set; }
 
     public static IAPManager instance
     {
@@ -50,7 +50,7 @@ public class IAPManager : MonoBehaviour
 
     public void Purchase(string productId, Action<bool> onResult)
     {
-        Debug.Log("IAPManager: purchase of " + productId + (answersPaid ? " paid" : " unpaid"));
-        onResult(answersPaid);
+        Debug.Log("IAPManager: purchase of " + productId + (AnswersPaid ? " paid" : " unpaid"));
+        onResult(AnswersPaid);
     }
 }

@@ -11,5 +11,10 @@ public class PriceTierManager
         public int CurrencyAmoount { get; private set; }
 
         public InGameCurrencyType Currency { get; private set; }
+
+        public override string ToString()
+        {
+            return CurrencyAmoount.ToString();
+        }
     }
 }

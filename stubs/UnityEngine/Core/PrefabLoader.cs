@@ -181,6 +181,7 @@ namespace UnityEngine
 			{
 				foreach (JsonProperty p in e.EnumerateObject()) SetMember(instance, p.Name, p.Value, root);
 			}
+			Cloner.FillSerializedDefaults(instance, 0);
 			return instance;
 		}
 
