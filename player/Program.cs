@@ -61,6 +61,7 @@ public static class Program
 		UIManager manager = ui.AddComponent<UIManager>();
 		Set(manager, "uiCamera", Child(ui, "UICamera").AddComponent<Camera>());
 		Set(manager, "touchButton", Child(ui, "TouchButton"));
+		manager.lockPlanel = Child(ui, "LockPanel");
 		Set(manager, "cameraConfigs", new List<ScreenCamerasConfig>());
 		GameObject bar = Child(ui, "NavigationBar");
 		bar.SetActive(false);
@@ -106,7 +107,9 @@ public static class Program
 		logo.AddComponent<MeshRenderer>().sharedMaterial = logoMaterial;
 		Set(logo.AddComponent<SuperRunLogo>(), "material", logoMaterial);
 		GameObject intro = new GameObject("Intro");
-		Set(intro.AddComponent<Intro>(), "gunBuyEffect", Child(intro, "GunBuyEffect"));
+		Intro introControl = intro.AddComponent<Intro>();
+		Set(introControl, "gunBuyEffect", Child(intro, "GunBuyEffect"));
+		Set(introControl, "root", Child(intro, "Root"));
 		GameObject layers = new GameObject("GameLayerController");
 		layers.SetActive(false);
 		GameLayerController layerControl = layers.AddComponent<GameLayerController>();
@@ -127,6 +130,7 @@ public static class Program
 		Set(actor, "gunsCreator", Resources.Load<BuddyGunCreator>("Prefabs/Buddies/BuddyGuns"));
 		Set(actor, "slowMotion", actorObject.AddComponent<SlowMotion>());
 		Set(actor, "speedController", actorObject.AddComponent<ActorSpeedController>());
+		actor.switchCharactersRoot = Child(actorObject, "SwitchCharacters");
 		MarketCart cart = Child(actorObject, "MarketCart").AddComponent<MarketCart>();
 		Set(cart, "marketCartAnimator", cart.gameObject.AddComponent<Animator>());
 		Set(actor, "marketCart", cart);

@@ -84,4 +84,99 @@ public class RunMeterMagnetTests : System.IDisposable
 		Assert.True(root.activeSelf);
 		Assert.Equal("gun.buddygun.name", label.text);
 	}
+
+	[Fact]
+	public void Magnet_PullsOnlyCoinsAheadInRange_ToTheBuddysChest_ForItsDuration()
+	{
+		Actor actor = RunObstaclesTests.Game();
+		Coin.AllCoins.Clear();
+		MagnetAbility magnet = Ability<MagnetAbility>(AbilityType.Magnet);
+		GameObject view = new GameObject("MagnetTemplate");
+		view.SetActive(false);
+		MagnetController template = view.AddComponent<MagnetController>();
+		TestScene.Set(template, "view", new GameObject("View"));
+		Animation idle = view.AddComponent<Animation>();
+		idle.clip = new AnimationClip { name = "Idle" };
+		TestScene.Set(template, "idleAnimation", idle);
+		TestScene.Set(template, "tweenScaleComponent", view.AddComponent<TweenScale>());
+		TestScene.Set(template, "fxRoot", new GameObject("Fx"));
+		TestScene.Set(template, "magnetAnimator", view.AddComponent<Animator>());
+		view.SetActive(true);
+		TestScene.Set(magnet, "magnet", template);
+		TestScene.Set(magnet, "duration", new[] { 1f });
+		TestScene.Set(magnet, "magnetizeDistance", 10f);
+		GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
+		GameObject coinPrefab = new GameObject("Coin");
+		coinPrefab.AddComponent<Coin>().anim = new GameObject("CoinAnim").AddComponent<Animation>();
+		Coin Put(float x, float z)
+		{
+			Coin coin = ObjectPoolHelper.Clone(coinPrefab).GetComponent<Coin>();
+			coin.transform.position = actor.CachedTransform.position + new Vector3(x, 0f, z);
+			return coin;
+		}
+		Coin near = Put(1f, 5f), far = Put(0f, 30f), behind = Put(0f, -2f);
+		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
+		EngineHost.RunFrames(1);
+		Assert.False(near.IsMagnetize);
+
+		magnet.IsActived = true;
+		EngineHost.RunFrames(1);
+		Assert.True(near.IsMagnetize);
+		Assert.False(far.IsMagnetize);
+		Assert.False(behind.IsMagnetize);
+		EngineHost.RunFrames(90);
+		Assert.False(magnet.IsActived);
+		far.transform.position = actor.CachedTransform.position + new Vector3(0f, 0f, 5f);
+		EngineHost.RunFrames(1);
+		Assert.False(far.IsMagnetize);
+	}
+
+	class Countdown : GUIEpicSequence
+	{
+	}
+
+	[Fact]
+	public void PausePopup_PausesOnlyARunningGame_DoneClosesUnmutesAndResumes()
+	{
+		Actor actor = RunObstaclesTests.Game();
+		MusicManager music = null;
+		GameObject done = new GameObject("Done");
+		PausePopup popup = null;
+		EngineHost.Build(() =>
+		{
+			new GameObject("GUIPauseControl").AddComponent<GUIPauseControl>();
+			new GameObject("ScreenShotManager").AddComponent<ScreenShotManager>();
+			music = new GameObject("MusicManager").AddComponent<MusicManager>();
+			GameObject epics = new GameObject("EpicTitlesContainer");
+			epics.SetActive(false);
+			Countdown countdown = new GameObject("RunShootDestroy").AddComponent<Countdown>();
+			countdown.transform.parent = epics.transform;
+			TestScene.Set(countdown, "epicTitleId", EpicTitleId.RunShootDestroy);
+			epics.AddComponent<EpicTitlesContainer>();
+			epics.SetActive(true);
+			popup = new GameObject("PausePopup").AddComponent<PausePopup>();
+			TestScene.Set(popup, "buttonDone", done);
+			TestScene.Set(popup, "quitButton", new GameObject("Quit"));
+			TestScene.Set(popup, "settingsButton", new GameObject("Settings"));
+		});
+		EngineHost.RunFrames(1);
+		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
+		Assert.False(popup.PauseGame());
+		GameObject game = new GameObject("GameUI");
+		game.SetActive(false);
+		BaseUI gameUI = game.AddComponent<GameUI>();
+		gameUI.ID = UIScreens.GameUI;
+		TestScene.Get<System.Collections.Generic.Dictionary<UIScreens, BaseUI>>(UIManager.Instance, "opendUIMap")[UIScreens.GameUI] = gameUI;
+		gameUI.Open(true);
+		popup.Open(false);
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+		Assert.True(TestScene.Get<bool>(music, "isMutedByPausePopUp"));
+		Assert.Same(popup, UIManager.Instance.CurrentScreen);
+
+		UIHost.Click(done);
+		Assert.False(popup.IsShow);
+		Assert.False(TestScene.Get<bool>(music, "isMutedByPausePopUp"));
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.True(TestScene.Get<bool>(GUIPauseControl.Instance, "needCountdown"));
+	}
 }

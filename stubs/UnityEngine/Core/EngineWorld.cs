@@ -262,15 +262,15 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb) Sync(mb);
 		}
 
-		// runs a scene builder: Awake/OnEnable of what it creates come after it returns, as at a scene load
+		// runs a scene builder: Awake/OnEnable (and OnDisable) of what it creates or switches come after it returns, as at
+		// a scene load
 		internal static void Build(Action build)
 		{
-			int first = s_Behaviours.Count;
 			s_HoldMessages++;
 			try { build(); }
 			finally { s_HoldMessages--; }
 			if (s_HoldMessages > 0) return;
-			for (int i = first; i < s_Behaviours.Count; i++) Sync(s_Behaviours[i]);
+			for (int i = 0; i < s_Behaviours.Count; i++) Sync(s_Behaviours[i]);
 		}
 
 		static bool Live(MonoBehaviour mb) { return !mb.m_Destroyed && mb.m_EnabledCalled; }

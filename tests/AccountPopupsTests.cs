@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuPopupsPart1Tests
+public class AccountPopupsTests
 {
 	[Fact]
 	public void RedeemCode_OpenClearsTheInput_OkSendsTheCode_UnpaidServerAnswerShowsInvalidCode()
