@@ -101,7 +101,9 @@ public static class Program
 		Set(mapScroll, "content", Child(mapScroll.gameObject, "Content").transform);
 		Set(mapControl, "mapScroll", mapScroll);
 		Set(mapControl, "nodesInfoRoot", Child(map, "NodesInfo").transform);
-		new GameObject("BuddyGameOverRenderControl").AddComponent<BuddyGameOverRenderControl>().renderCamera = new GameObject("ResultCamera").AddComponent<Camera>();
+		BuddyGameOverRenderControl resultRender = new GameObject("BuddyGameOverRenderControl").AddComponent<BuddyGameOverRenderControl>();
+		resultRender.renderCamera = new GameObject("ResultCamera").AddComponent<Camera>();
+		Set(resultRender, "chunksScroller", Child(resultRender.gameObject, "DecorChunksScroller").AddComponent<DecorChunksScroller>());
 		GameObject logo = Child(new GameObject("SuperRunLogoRoot"), "SuperRunLogo");
 		Material logoMaterial = new Material(Shader.Find("Unlit/Transparent"));
 		logo.AddComponent<MeshRenderer>().sharedMaterial = logoMaterial;
@@ -115,6 +117,7 @@ public static class Program
 		GameLayerController layerControl = layers.AddComponent<GameLayerController>();
 		layerControl.floorChunkSpawner = Child(layers, "FloorChunkSpawner").AddComponent<ChunkSpawner>();
 		Set(layerControl.floorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
+		layerControl.decorChunkSpawner = Child(layers, "DecorChunkSpawner").AddComponent<DecorChunkSpawner>();
 		Set(layerControl, "globalGroundCollider", Child(layers, "GlobalGround").AddComponent<BoxCollider>());
 		layers.SetActive(true);
 		GameObject outfits = new GameObject("OutfitViewController");
