@@ -118,6 +118,7 @@ public static class Program
 		layerControl.floorChunkSpawner = Child(layers, "FloorChunkSpawner").AddComponent<ChunkSpawner>();
 		Set(layerControl.floorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
 		layerControl.decorChunkSpawner = Child(layers, "DecorChunkSpawner").AddComponent<DecorChunkSpawner>();
+		Set(layerControl.decorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
 		Set(layerControl, "globalGroundCollider", Child(layers, "GlobalGround").AddComponent<BoxCollider>());
 		layers.SetActive(true);
 		GameObject outfits = new GameObject("OutfitViewController");
