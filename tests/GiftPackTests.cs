@@ -81,9 +81,7 @@ public class GiftPackTests
 	public void PaidGift_GrantsItsItems_CountsTheBuy_AndIsSoldOut_UnknownProductGrantsNothing()
 	{
 		UIManager manager = TestScene.NewUIManager();
-		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		TestScene.BoosterData();
 		BoosterManager boosters = BoosterManager.Instance;
 		foreach (BoosterType type in new[] { BoosterType.Headstart, BoosterType.BonusMultiplier })
 		{

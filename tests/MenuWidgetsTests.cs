@@ -7,9 +7,7 @@ public class MenuWidgetsTests
 {
 	static void Boosters()
 	{
-		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		TestScene.BoosterData();
 		foreach (BoosterType type in new[] { BoosterType.BaseMultiplier, BoosterType.Energy })
 		{
 			BoosterShopItem booster = new GameObject(type.ToString()).AddComponent<BoosterShopItem>();

@@ -83,10 +83,7 @@ public class OffersGiftsTests
 	public void OfferRewards_CurrencyAddsToTheProfile_BoosterToItsStock()
 	{
 		OfferData();
-		BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
-		headstart.transform.parent = BoosterManager.Instance.transform;
-		TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
-		TestScene.Set(headstart, "priceKey", "booster.headstart");
+		BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart, "booster.headstart");
 		Offer gift = NewOffer(OfferType.Gift, false);
 		Offer like = NewOffer(OfferType.LikeApp, false);
 		Profile.Instance.Gems = 3;

@@ -12,13 +12,8 @@ public class PreGameBoosterViewTests
 		GameObject normal = null, pressed = null;
 		EngineHost.Build(() =>
 		{
-			TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-			TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-			TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
-			BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
-			headstart.transform.parent = BoosterManager.Instance.transform;
-			TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
-			TestScene.Set(headstart, "priceKey", "booster.headstart");
+			TestScene.BoosterData();
+			BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart, "booster.headstart");
 			button = new GameObject("Panel").AddComponent<GUICustomizablePanelButton>();
 			normal = new GameObject("Normal");
 			pressed = new GameObject("Pressed");

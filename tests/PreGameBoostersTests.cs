@@ -14,13 +14,8 @@ public class PreGameBoostersTests
 		GameObject pressedIcon = null, adButton = null;
 		EngineHost.Build(() =>
 		{
-			TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-			TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-			TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
-			BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
-			headstart.transform.parent = BoosterManager.Instance.transform;
-			TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
-			TestScene.Set(headstart, "priceKey", "booster.headstart");
+			TestScene.BoosterData();
+			BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart, "booster.headstart");
 
 			button = new GameObject("HeadstartButton").AddComponent<BuyPropsButton>();
 			pressedIcon = new GameObject("Pressed");

@@ -7,12 +7,8 @@ public class RedeemCodeTests
 	public void RedeemedGift_GivesItsCoinsGemsAndBoosters_UnknownCodeGivesNothing()
 	{
 		TestScene.New();
-		BoosterShopItem headstart = new GameObject("Headstart").AddComponent<BoosterShopItem>();
-		headstart.transform.parent = BoosterManager.Instance.transform;
-		TestScene.Set(headstart, "boosterType", BoosterType.Headstart);
-		BoosterShopItem multiplier = new GameObject("BonusMultiplier").AddComponent<BoosterShopItem>();
-		multiplier.transform.parent = BoosterManager.Instance.transform;
-		TestScene.Set(multiplier, "boosterType", BoosterType.BonusMultiplier);
+		BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart);
+		BoosterShopItem multiplier = TestScene.Booster(BoosterType.BonusMultiplier);
 		Profile.Instance.Coins = 100;
 
 		RedeemCodeManager.Instance.RedeemSuccess(BundlePrefixResources.InAppPurchaseIDPrefix() + "20Gift");

@@ -6,12 +6,8 @@ public class ShopOfferTests
 	static void LoadBoosters()
 	{
 		TestScene.New();
-		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
-		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-		BoosterShopItem booster = new GameObject("BaseMultiplier").AddComponent<BoosterShopItem>();
-		booster.transform.parent = BoosterManager.Instance.transform;
-		TestScene.Set(booster, "boosterType", BoosterType.BaseMultiplier);
+		TestScene.BoosterData();
+		TestScene.Booster(BoosterType.BaseMultiplier);
 		UpgradableShopItem upgrade = new GameObject("BaseMultiplierUpgrade").AddComponent<UpgradableShopItem>();
 		upgrade.transform.parent = ShopManager.Instance.transform;
 		TestScene.Set(upgrade, "connectedBooster", BoosterType.BaseMultiplier);

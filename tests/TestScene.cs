@@ -53,6 +53,25 @@ public static class TestScene
 		Set(tasks, "instance", tasks);
 	}
 
+	// the scene's TextParserManager with the shipped price and booster tables
+	public static TextParserManager BoosterData()
+	{
+		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
+		Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
+		Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		return parser;
+	}
+
+	// a booster item under the BoosterManager, as the scene places them
+	public static BoosterShopItem Booster(BoosterType type, string priceKey = null)
+	{
+		BoosterShopItem booster = new GameObject(type.ToString()).AddComponent<BoosterShopItem>();
+		booster.transform.parent = BoosterManager.Instance.transform;
+		Set(booster, "boosterType", type);
+		if (priceKey != null) Set(booster, "priceKey", priceKey);
+		return booster;
+	}
+
 	public static void Set(object target, string name, object value)
 	{
 		Field(target.GetType(), name).SetValue(target, value);
