@@ -1,5 +1,4 @@
 public class LLParseCallbackError
 {
-    public int ErrorCode;
     public string ErrorDescription;
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine physics: Collider, BoxCollider, Rigidbody and its enums, and Physics. Nothing is simulated:
 // components keep their settings, a Rigidbody keeps what is set on it (forces only change its velocity as the force
-// mode says), and Physics casts hit nothing.
+// mode says), and Physics casts test the ray against each active collider's world bounds.
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -54,11 +54,65 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
-		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { RaycastHit hit; return Raycast(origin, direction, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = default(RaycastHit);
+			bool found = false;
+			foreach (RaycastHit hit in Cast(origin, direction, maxDistance, layerMask, 0f))
+			{
+				if (!found || hit.distance < hitInfo.distance) hitInfo = hit;
+				found = true;
+			}
+			return found;
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Cast(origin, direction, maxDistance, layerMask, 0f).ToArray(); }
+		// the capsule as its middle point, each collider's bounds grown by the capsule's half length and radius
+		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Cast((point1 + point2) * 0.5f, direction, maxDistance, layerMask, radius + Vector3.Distance(point1, point2) * 0.5f).ToArray();
+		}
+
+		static System.Collections.Generic.List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, float grow)
+		{
+			System.Collections.Generic.List<RaycastHit> hits = new System.Collections.Generic.List<RaycastHit>();
+			Vector3 dir = direction.normalized;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || ((1 << c.gameObject.layer) & layerMask) == 0) continue;
+				Bounds b = c.bounds;
+				if (b.size == Vector3.zero) continue;
+				b.Expand(grow * 2f);
+				float enter;
+				Vector3 normal;
+				if (!Enter(b, origin, dir, out enter, out normal) || enter > maxDistance) continue;
+				hits.Add(new RaycastHit { m_Collider = c, point = origin + dir * enter, normal = normal, distance = enter });
+			}
+			return hits;
+		}
+
+		// the slab test: where the ray enters the box (0 when it starts inside) and the face it enters by
+		static bool Enter(Bounds b, Vector3 origin, Vector3 dir, out float enter, out Vector3 normal)
+		{
+			enter = 0f;
+			float exit = float.PositiveInfinity;
+			normal = -dir;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				if (Mathf.Abs(dir[axis]) < 1e-8f)
+				{
+					if (origin[axis] < b.min[axis] || origin[axis] > b.max[axis]) return false;
+					continue;
+				}
+				float t1 = (b.min[axis] - origin[axis]) / dir[axis], t2 = (b.max[axis] - origin[axis]) / dir[axis];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > enter) { enter = t1; normal = Vector3.zero; normal[axis] = dir[axis] > 0f ? -1f : 1f; }
+				exit = Mathf.Min(exit, t2);
+				if (enter > exit) return false;
+			}
+			return true;
+		}
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
 	}
 }
