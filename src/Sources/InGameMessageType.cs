@@ -1,6 +1,6 @@
 public enum InGameMessageType
 {
-	NULL,
-	DailyBonus,
-	Achievement
+    NULL,
+    DailyBonus,
+    Achievement
 }

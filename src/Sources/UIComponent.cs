@@ -1,4 +1,4 @@
 public enum UIComponent
 {
-	GoalReachedEffect
+    GoalReachedEffect
 }

@@ -1,11 +1,11 @@
 public enum DecorLocationType
 {
-    None,
-    Undefined,
-    Joint,
-    Final,
-    Lobby,
-    Girl,
-    Racks,
-    Ditch
+	None,
+	Undefined,
+	Joint,
+	Final,
+	Lobby,
+	Girl,
+	Racks,
+	Ditch
 }

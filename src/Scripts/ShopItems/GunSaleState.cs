@@ -1,6 +1,6 @@
 public enum GunSaleState
 {
-	NoneSale,
-	SimpleSale,
-	SuperSale
+    NoneSale,
+    SimpleSale,
+    SuperSale
 }

@@ -1,7 +1,7 @@
 public enum InGameCurrencyType
 {
-	Coins,
-	Gems,
-	RMB,
-	Give
+    Coins,
+    Gems,
+    RMB,
+    Give
 }

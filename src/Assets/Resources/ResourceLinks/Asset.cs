@@ -1,8 +1,8 @@
 [System.Serializable]
 public abstract class Asset
 {
-	public virtual Asset Copy()
-	{
-		return (Asset)MemberwiseClone();
-	}
+    public virtual Asset Copy()
+    {
+        return (Asset)MemberwiseClone();
+    }
 }

@@ -4,14 +4,14 @@ using System;
 [AttributeUsage(AttributeTargets.Field)]
 public class ResourceLinkAttribute : Attribute
 {
-	public readonly Type type;
+    public readonly Type type;
 
-	public ResourceLinkAttribute() : this(typeof(UnityEngine.Object))
-	{
-	}
+    public ResourceLinkAttribute() : this(typeof(UnityEngine.Object))
+    {
+    }
 
-	public ResourceLinkAttribute(Type type)
-	{
-		this.type = type;
-	}
+    public ResourceLinkAttribute(Type type)
+    {
+        this.type = type;
+    }
 }

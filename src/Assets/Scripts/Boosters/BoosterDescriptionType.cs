@@ -1,5 +1,5 @@
 public enum BoosterDescriptionType
 {
-    CurrentLevel,
-    NextLevel
+	CurrentLevel,
+	NextLevel
 }

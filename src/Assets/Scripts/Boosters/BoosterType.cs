@@ -1,12 +1,12 @@
 public enum BoosterType
 {
-    None,
-    Headstart,
-    BonusMultiplier,
-    AmmoBonus,
-    Energy,
-    BaseMultiplier,
-    Heroes_RamBo,
-    Coins,
-    Gems
+	None,
+	Headstart,
+	BonusMultiplier,
+	AmmoBonus,
+	Energy,
+	BaseMultiplier,
+	Heroes_RamBo,
+	Coins,
+	Gems
 }

@@ -1,4 +1,4 @@
 public enum UIPopupIDEnum
 {
-	NULL
+    NULL
 }

@@ -1,10 +1,10 @@
 public interface IPoolCallback
 {
-	void OnCreateFromPool();
+    void OnCreateFromPool();
 
-	void OnReturnToPool();
+    void OnReturnToPool();
 
-	void OnPop();
+    void OnPop();
 
-	void OnPush();
+    void OnPush();
 }

@@ -1,6 +1,6 @@
 public enum tmBatchingType
 {
-	None,
-	Static,
-	Dynamic
+    None,
+    Static,
+    Dynamic
 }

@@ -1,12 +1,12 @@
 public enum OfferType
 {
-    Advertisement,
-    Gift,
-    LikeApp,
-    FacebookInvite,
-    FacebookLogin,
-    DoubleCoins,
-    OutfitTest,
-    OutfitBuy,
-    OutfitSupperBuy
+	Advertisement,
+	Gift,
+	LikeApp,
+	FacebookInvite,
+	FacebookLogin,
+	DoubleCoins,
+	OutfitTest,
+	OutfitBuy,
+	OutfitSupperBuy
 }

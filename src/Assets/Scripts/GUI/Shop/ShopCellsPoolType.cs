@@ -1,6 +1,6 @@
 public enum ShopCellsPoolType
 {
-	Coins,
-	Gems,
-	Items
+    Coins,
+    Gems,
+    Items
 }

@@ -1,4 +1,4 @@
 public interface ILayoutCellHandler
 {
-	void RepositionForCell(LayoutCellInfo info);
+    void RepositionForCell(LayoutCellInfo info);
 }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class LayoutCellInfo
 {
-	public Rect cellRect;
+    public Rect cellRect;
 
-	public LayoutCellInfo(Rect cellRect)
-	{
-		this.cellRect = cellRect;
-	}
+    public LayoutCellInfo(Rect cellRect)
+    {
+        this.cellRect = cellRect;
+    }
 }

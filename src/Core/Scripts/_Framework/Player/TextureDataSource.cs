@@ -1,5 +1,5 @@
 public enum TextureDataSource
 {
-	StreamingAssets,
-	WWW
+    StreamingAssets,
+    WWW
 }

@@ -1,4 +1,4 @@
 public interface IAoeComponent
 {
-    float AoeRange { get; }
+	float AoeRange { get; }
 }

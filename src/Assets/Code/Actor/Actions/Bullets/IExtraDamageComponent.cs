@@ -1,6 +1,6 @@
 public interface IExtraDamageComponent
 {
-    bool IsExtraDamageEnabled { get; }
+	bool IsExtraDamageEnabled { get; }
 
-    bool IsAoeExtraDamageEnabled { get; }
+	bool IsAoeExtraDamageEnabled { get; }
 }

@@ -1,6 +1,6 @@
 public enum EPayType
 {
-    ThirdPay,
-    MessagePay,
-    OtherPay
+	ThirdPay,
+	MessagePay,
+	OtherPay
 }

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class GUIMainGoalHudControl : MonoBehaviour
 {
-	[SerializeField]
-	private GUICustomizableBar progressBar;
+    [SerializeField]
+    private GUICustomizableBar progressBar;
 
-	public void UpdateBarState()
-	{
-		Mission mission = MissionManager.Instance.CurrentMission;
-		progressBar.Progress = mission != null ? mission.ProgressValue : 0f;
-	}
+    public void UpdateBarState()
+    {
+        Mission mission = MissionManager.Instance.CurrentMission;
+        progressBar.Progress = mission != null ? mission.ProgressValue : 0f;
+    }
 }
