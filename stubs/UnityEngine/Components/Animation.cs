@@ -11,9 +11,6 @@ namespace UnityEngine
 	public sealed class AnimationEvent
 	{
 		public string functionName = "";
-		public string stringParameter = "";
-		public float floatParameter;
-		public int intParameter;
 		public Object objectReferenceParameter;
 		public float time;
 	}

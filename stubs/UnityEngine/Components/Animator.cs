@@ -24,7 +24,6 @@ namespace UnityEngine
 		internal float time;
 
 		public int fullPathHash { get { return full; } }
-		public int shortNameHash { get { return shortHash; } }
 		public float normalizedTime { get { return time; } }
 		public float length { get { return 0f; } }
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
@@ -32,8 +31,6 @@ namespace UnityEngine
 
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
@@ -131,7 +128,6 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex) { return false; }
 
 		public void SetLayerWeight(int layerIndex, float weight) { while (layerWeights.Count <= layerIndex) layerWeights.Add(layerWeights.Count == 0 ? 1f : 0f); layerWeights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) { return layerIndex < layerWeights.Count ? layerWeights[layerIndex] : layerIndex == 0 ? 1f : 0f; }
 
 		// No state machine runs here, so no state carries behaviours.
 		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }

@@ -52,7 +52,5 @@ namespace UnityEngine.Profiling
 {
 	public static class Profiler
 	{
-		public static void BeginSample(string name) { }
-		public static void EndSample() { }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public float fixedWidth;
-		public float fixedHeight;
 	}
 
 	public sealed class GUISkin : Object

@@ -18,11 +18,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -66,10 +64,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return InFrame(downFrame, key); }
 		public static bool GetKeyUp(KeyCode key) { return InFrame(upFrame, key); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static float GetAxis(string axisName) { return 0f; }
 
 		// Host side (not Unity API).
 		public static void SetKey(KeyCode key, bool down)
@@ -85,6 +80,5 @@ namespace UnityEngine
 
 		// The touches stay as given until the host gives others; SetTouches() with none lifts every finger.
 		public static void SetTouches(params Touch[] touches) { current = (Touch[])touches.Clone(); }
-		public static void SetAcceleration(Vector3 value) { acceleration = value; }
 	}
 }

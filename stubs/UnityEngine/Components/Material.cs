@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
-		public static float GetGlobalFloat(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) && v is float f ? f : 0f; }
 		public static Vector4 GetGlobalVector(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) && v is Vector4 f ? f : Vector4.zero; }
 	}
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -26,14 +25,12 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public float mass = 1f;
-		public bool useGravity = true;
 		public bool isKinematic;
 		public CollisionDetectionMode collisionDetectionMode;
 		public RigidbodyInterpolation interpolation;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		public void MovePosition(Vector3 position) { this.position = position; }
 
 		// One physics step's worth of velocity change; a kinematic body ignores forces.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -113,6 +110,5 @@ namespace UnityEngine
 			}
 			return true;
 		}
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
 	}
 }

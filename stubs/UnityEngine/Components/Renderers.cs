@@ -5,8 +5,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		Material[] m_Materials = new Material[0];
 		int materialsOwner; // the instance id of the renderer whose own copies m_Materials are (a clone is not it)
 

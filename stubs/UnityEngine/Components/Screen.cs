@@ -6,7 +6,6 @@ namespace UnityEngine
 
 	public sealed class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -16,10 +15,8 @@ namespace UnityEngine
 
 		public static int width { get; private set; } = 1136;
 		public static int height { get; private set; } = 640;
-		public static float dpi { get; set; } = 326f;
 		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

@@ -8,8 +8,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
-		public static bool developerConsoleVisible { get; set; }
 
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
@@ -39,7 +37,6 @@ namespace UnityEngine
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Text(message), null); }
 		public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message, null); }
 		public static void Assert(bool condition, object message, Object context) { Assert(condition, message); }
-		public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, string.Format(format, args), null); }
 
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -49,6 +46,5 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-		public static void Break() { }
 	}
 }

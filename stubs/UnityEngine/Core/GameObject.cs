@@ -246,7 +246,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in EngineWorld.SceneObjects()) if (go.m_Tag == tag && go.activeInHierarchy) return go;

@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_EnabledCalled;   // OnEnable delivered and no OnDisable since
 		internal bool m_Registered;
 
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineWorld.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

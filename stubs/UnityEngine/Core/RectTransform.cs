@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
 		internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);

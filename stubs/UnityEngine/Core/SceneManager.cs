@@ -9,14 +9,12 @@ namespace UnityEngine.SceneManagement
 		readonly string m_Name;
 		internal Scene(string name) { m_Name = name; }
 		public string name { get { return m_Name; } }
-		public int buildIndex { get { return EngineWorld.SceneIndex(m_Name); } }
 		public bool isLoaded { get { return m_Name == EngineWorld.s_ActiveScene; } }
 		public bool IsValid() { return m_Name != null; }
 	}
 
 	public static class SceneManager
 	{
-		public static int sceneCountInBuildSettings { get { return EngineWorld.s_SceneOrder.Count; } }
 		public static Scene GetActiveScene() { return new Scene(EngineWorld.s_ActiveScene); }
 
 		static string NameOf(int index)

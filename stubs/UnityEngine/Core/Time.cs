@@ -13,12 +13,10 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime * s_TimeScale : s_DeltaTime; } }
 		public static float unscaledTime { get { return s_UnscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float fixedTime { get { return s_FixedTime; } }
 		public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
 		public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
 		public static float timeSinceLevelLoad { get { return s_TimeSinceLevelLoad; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 
 		internal static void Reset()

@@ -57,7 +57,6 @@ namespace UnityEngine
 			}
 			return i;
 		}
-		public int MoveKey(int index, Keyframe key) { RemoveKey(index); return AddKey(key); }
 		public void RemoveKey(int index) { var list = new List<Keyframe>(m_Keys); list.RemoveAt(index); m_Keys = list.ToArray(); }
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -67,6 +66,5 @@ namespace UnityEngine
 		}
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
 			new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
 		public static int NameToLayer(string layerName) { int i = string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName); return i; }
 		public static int GetMask(params string[] layerNames)
 		{

@@ -54,7 +54,6 @@ namespace UnityEngine
 		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 		public void ToAngleAxis(out float angle, out Vector3 axis)
 		{
 			Quaternion q = w < 0f ? new Quaternion(-x, -y, -z, -w) : Normalize(this);

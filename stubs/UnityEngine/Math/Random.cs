@@ -35,7 +35,6 @@ namespace UnityEngine
 				return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
 			}
 		}
-		public static Vector3 insideUnitSphere => onUnitSphere * (float)System.Math.Cbrt(value);
 		// Uniform over all rotations (Shoemake's method).
 		public static Quaternion rotation
 		{
@@ -46,6 +45,5 @@ namespace UnityEngine
 				return new Quaternion((float)(a * System.Math.Sin(u2)), (float)(a * System.Math.Cos(u2)), (float)(b * System.Math.Sin(u3)), (float)(b * System.Math.Cos(u3)));
 			}
 		}
-		public static Quaternion rotationUniform => rotation;
 	}
 }

@@ -36,8 +36,6 @@ namespace UnityEngine
 		public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
 		public bool Overlaps(Rect other, bool allowInverse) => allowInverse ? OrderMinMax(this).Overlaps(OrderMinMax(other)) : Overlaps(other);
 		static Rect OrderMinMax(Rect r) => MinMaxRect(Math.Min(r.xMin, r.xMax), Math.Min(r.yMin, r.yMax), Math.Max(r.xMin, r.xMax), Math.Max(r.yMin, r.yMax));
-		public static Vector2 NormalizedToPoint(Rect r, Vector2 normalized) => new Vector2(Mathf.Lerp(r.x, r.xMax, normalized.x), Mathf.Lerp(r.y, r.yMax, normalized.y));
-		public static Vector2 PointToNormalized(Rect r, Vector2 point) => new Vector2(Mathf.InverseLerp(r.x, r.xMax, point.x), Mathf.InverseLerp(r.y, r.yMax, point.y));
 
 		public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
 		public static bool operator !=(Rect a, Rect b) => !(a == b);

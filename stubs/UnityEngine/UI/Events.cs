@@ -19,7 +19,6 @@ namespace UnityEngine.Events
 		protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
 		protected void Remove(Delegate call) { Calls.RemoveAll(d => d.Equals(call)); }
 		public void RemoveAllListeners() { Calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 		protected Delegate[] Snapshot() { return Calls.ToArray(); }
 	}
 

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		[SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
-		public TextAnchor childAlignment { get { return m_ChildAlignment; } set { m_ChildAlignment = value; } }
 	}
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -16,12 +15,9 @@ namespace UnityEngine.UI
 		[SerializeField] protected bool m_ChildForceExpandWidth = true;
 		[SerializeField] protected bool m_ChildForceExpandHeight = true;
 		public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-		public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
-		public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
 	}
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class GridLayoutGroup : LayoutGroup
 	{
@@ -36,12 +32,7 @@ namespace UnityEngine.UI
 		[SerializeField] protected Constraint m_Constraint;
 		[SerializeField] protected int m_ConstraintCount = 2;
 
-		public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
 		public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-		public Corner startCorner { get { return m_StartCorner; } set { m_StartCorner = value; } }
-		public Axis startAxis { get { return m_StartAxis; } set { m_StartAxis = value; } }
-		public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-		public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
 	}
 
 	[RequireComponent(typeof(RectTransform))]
@@ -51,7 +42,6 @@ namespace UnityEngine.UI
 
 		[SerializeField] protected FitMode m_HorizontalFit;
 		[SerializeField] protected FitMode m_VerticalFit;
-		public FitMode horizontalFit { get { return m_HorizontalFit; } set { m_HorizontalFit = value; } }
 		public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; } }
 	}
 }
