@@ -7,12 +7,18 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Program
+public static partial class Program
 {
 	public static int Main(string[] args)
 	{
 		bool open = Start(900);
 		Console.WriteLine(open ? "player: first screen open: " + UIManager.Instance.CurrentScreen.ID : "player: no screen opened");
+		if (open && Console.IsInputRedirected)
+		{
+			string line;
+			while (!EngineHost.HasQuit && (line = Console.ReadLine()) != null)
+				Console.WriteLine(Command(line));
+		}
 		EngineHost.Quit();
 		return open ? 0 : 1;
 	}
