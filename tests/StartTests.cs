@@ -6,17 +6,15 @@ public class StartTests
 	[Fact]
 	public void Start_FirstRunOpensFirstLaunchUiAndSavesStarted_RunAfterTheFirstGameGuideOpensTheMap()
 	{
-		TestScene.New();
-		Assert.True(Program.Start(900));
+		TestScene.StartNewInstall();
 		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
 		EngineHost.Quit();
 
 		EngineHost.Reset();
 		Assert.Equal(FirstLaunchStates.Started, CustomPlayerPrefs.GetEnumValue("FirstLaunchState", FirstLaunchStates.FistLaunch));
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap();
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Contains("matched nothing", Program.Command("tap UIManager/MapUI/NoSuchButton"));
 		EngineHost.Quit();
 	}
 }

@@ -36,6 +36,38 @@ public static class TestScene
 		((Dictionary<UIScreens, BaseUI>)typeof(UIManager).GetField("opendUIMap", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 	}
 
+	// a new install started as `dotnet run --project player` starts it: FirstLaunchUI is open
+	public static void StartNewInstall()
+	{
+		New();
+		Xunit.Assert.True(Program.Start(900));
+	}
+
+	// a start after the first-game guide was finished: MapUI is open
+	public static void StartOnMap()
+	{
+		New();
+		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		EngineHost.Reset();
+		Xunit.Assert.True(Program.Start(900));
+	}
+
+	// the program quits and starts again on the same prefs
+	public static void Restart()
+	{
+		EngineHost.Quit();
+		EngineHost.Reset();
+		Xunit.Assert.True(Program.Start(900));
+	}
+
+	// a player's command, as the start reads them (player/Input.cs); fails when its path matched nothing
+	public static string Play(string command)
+	{
+		string said = Program.Command(command);
+		Xunit.Assert.DoesNotContain("matched nothing", said);
+		return said;
+	}
+
 	// a fresh world with a UIManager
 	public static UIManager NewUIManager()
 	{
