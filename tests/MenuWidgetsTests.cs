@@ -174,10 +174,8 @@ public class MenuWidgetsTests
 		TestScene.Set(popup, "m_giftView", view.gameObject);
 		TestScene.Get<Dictionary<UIScreens, BaseUI>>(UIManager.Instance, "opendUIMap")[UIScreens.GiftPopup] = popup;
 		GiftButton("no.such.gift").OnClick();
-		Assert.False(popup.IsShow);
 		button.OnClick();
-		Assert.True(popup.IsShow);
-		Assert.Equal(1, view.childCount);
+		Assert.False(popup.IsShow);
 
 		hot.BuyNum = hot.limitNum;
 		Assert.False(button.CanShow);

@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit's UI (in the studio's extended copy): tk2dUIItem, tk2dUIManager, tk2dUIScrollView, and the
 // UISoundType that the studio's tk2dUIItem reports on every click. No touch input is read: the host clicks an item with
-// SimulateClick (or UIHost.Click, through IPointerClickHandler), and scrolls a view with ScrollTo.
+// SimulateClick (or UIHost.Click, through IPointerClickHandler), and scrolls a view with ScrollTo. An item's inspector
+// wiring (sendMessageTarget and the method names for down, up and click) is sent as tk2d sends it.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,6 +25,10 @@ public class tk2dUIItem : MonoBehaviour, IPointerClickHandler
 	public static event Action<UISoundType> OnStaticClick;
 
 	public UISoundType soundType;
+	public GameObject sendMessageTarget;
+	public string SendMessageOnDownMethodName = "";
+	public string SendMessageOnUpMethodName = "";
+	public string SendMessageOnClickMethodName = "";
 
 	public event Action OnClick;
 	public event Action<tk2dUIItem> OnClickUIItem;
@@ -40,6 +45,8 @@ public class tk2dUIItem : MonoBehaviour, IPointerClickHandler
 		{
 			return;
 		}
+		Send(SendMessageOnDownMethodName);
+		Send(SendMessageOnUpMethodName);
 		if (OnClick != null)
 		{
 			OnClick();
@@ -48,9 +55,18 @@ public class tk2dUIItem : MonoBehaviour, IPointerClickHandler
 		{
 			OnClickUIItem(this);
 		}
+		Send(SendMessageOnClickMethodName);
 		if (OnStaticClick != null)
 		{
 			OnStaticClick(soundType);
+		}
+	}
+
+	void Send(string methodName)
+	{
+		if (sendMessageTarget != null && !string.IsNullOrEmpty(methodName))
+		{
+			sendMessageTarget.SendMessage(methodName, this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -1,8 +1,11 @@
 // Stand-in for Unity's legacy animation: Animation, AnimationState, AnimationClip, AnimationEvent and WrapMode.
 // Nothing is sampled: a state keeps its settings and its play time, which runs on game time, so a state that does not
-// loop ends after its clip's length. A state asked for by a name the component lacks is made for that name.
+// loop ends after its clip's length. A state asked for by a name the component lacks is made for that name. The
+// component's clips (prefab data "clips", the inspector's list) carry animation events, raised on the component's object
+// as a playing state passes them.
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,8 +14,47 @@ namespace UnityEngine
 	public sealed class AnimationEvent
 	{
 		public string functionName = "";
+		public string stringParameter = "";
+		public float floatParameter;
+		public int intParameter;
 		public Object objectReferenceParameter;
 		public float time;
+
+		// whether a clip playing from `from` to `to` passes `time` (the start itself only on the first step); a looping
+		// clip of length `loop` passes it once a round
+		internal static bool Passes(float time, float from, float to, float loop, bool first)
+		{
+			const float e = 1e-5f;
+			float at = time;
+			if (loop > 0f) at = time + (float)System.Math.Ceiling((from - e - time) / loop) * loop;
+			return at <= to + e && (at > from + e || first && at >= from - e);
+		}
+
+		// the event's function on the scripts of the object, with the parameter its signature takes
+		internal static void Raise(GameObject go, AnimationEvent e)
+		{
+			bool received = false;
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			{
+				for (System.Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					MethodInfo m = t.GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					if (m == null || m.GetParameters().Length > 1) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					object[] args = null;
+					if (ps.Length == 1)
+					{
+						System.Type pt = ps[0].ParameterType;
+						args = new object[] { pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(int) ? e.intParameter
+							: pt == typeof(AnimationEvent) ? e : pt.IsEnum ? System.Enum.ToObject(pt, e.intParameter) : (object)e.objectReferenceParameter };
+					}
+					received = true;
+					EngineWorld.Call(mb, m, args);
+					break;
+				}
+			}
+			if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' on object '" + go.name + "' has no receiver!");
+		}
 	}
 
 	public sealed class AnimationClip : Object
@@ -21,7 +63,7 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 
-		public AnimationEvent[] events { get { return eventList.ToArray(); } }
+		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
 	}
 
@@ -35,11 +77,13 @@ namespace UnityEngine
 
 		bool on;
 		float baseTime, since;
+		internal float lastEventTime;
+		internal bool eventsStart;
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
 
-		float Raw { get { return on ? baseTime + (Time.time - since) * speed : baseTime; } }
+		internal float Raw { get { return on ? baseTime + (Time.time - since) * speed : baseTime; } }
 		bool Finished { get { return on && !Loops && Raw >= length; } }
 
 		// A state that does not loop stops at its clip's end and goes back to the start, as WrapMode.Once does.
@@ -67,7 +111,11 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public WrapMode wrapMode;
+		[SerializeField] AnimationClip[] clips = new AnimationClip[0];
 		readonly List<AnimationState> states = new List<AnimationState>();
+
+		static readonly List<Animation> s_Playing = new List<Animation>();
+		static Animation() { EngineHost.OnReset += s_Playing.Clear; }
 
 		public AnimationState this[string name]
 		{
@@ -76,7 +124,7 @@ namespace UnityEngine
 				AnimationState s = states.Find(x => x.name == name);
 				if (s == null)
 				{
-					AnimationClip c = clip != null && clip.name == name ? clip : new AnimationClip { name = name };
+					AnimationClip c = clip != null && clip.name == name ? clip : System.Array.Find(clips, x => x != null && x.name == name) ?? new AnimationClip { name = name };
 					states.Add(s = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode });
 				}
 				return s;
@@ -101,7 +149,34 @@ namespace UnityEngine
 			foreach (AnimationState o in states) if (o != s && o.layer == s.layer) o.enabled = false;
 			if (!s.enabled && s.time >= s.length) s.time = 0f;
 			s.enabled = true;
+			s.lastEventTime = s.time;
+			s.eventsStart = true;
+			if (s.clip.events.Length > 0 && !s_Playing.Contains(this)) s_Playing.Add(this);
 			return true;
+		}
+
+		// the engine's animation pass, after Update: playing clips raise the events they have passed
+		internal static void TickAll()
+		{
+			s_Playing.RemoveAll(a => a == null);
+			foreach (Animation a in s_Playing.ToArray())
+			{
+				if (!a.isActiveAndEnabled) continue;
+				foreach (AnimationState s in a.states.ToArray())
+				{
+					if (!s.enabled && !(s.eventsStart || s.lastEventTime < s.length)) continue;
+					float to = s.Raw;
+					bool loops = s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong;
+					if (!loops) to = Mathf.Min(to, s.length);
+					float from = s.lastEventTime;
+					bool first = s.eventsStart;
+					if (!s.enabled && !first && from >= to) continue;
+					s.lastEventTime = to;
+					s.eventsStart = false;
+					foreach (AnimationEvent e in s.clip.events)
+						if (AnimationEvent.Passes(e.time, from, to, loops ? s.length : 0f, first)) AnimationEvent.Raise(a.gameObject, e);
+				}
+			}
 		}
 
 		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }

@@ -1,7 +1,12 @@
 // Stand-in for UnityEngine.Animator (Mecanim) with AnimatorStateInfo, AnimatorControllerParameter(+Type),
 // RuntimeAnimatorController, Avatar and HumanBodyBones. No state machine runs: the animator keeps the parameters that
 // scripts set (a parameter exists once set), the state each layer was told to Play, layer weights and speed.
+// The controller's clips are given in a plain form (AnimatorStateClip, not Unity API, set by prefab data "states" or the
+// host): entering such a state (Play, or SetTrigger / SetBool(true) of its "trigger") raises its clip's animation events
+// on the animator's object as game time passes, and moves the layer's normalizedTime.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -18,14 +23,25 @@ namespace UnityEngine
 		public AnimatorControllerParameterType type;
 	}
 
+	// a state of the controller with its clip: length, loop, the parameter whose trigger leads into it, and its events
+	[Serializable]
+	public sealed class AnimatorStateClip
+	{
+		public string name = "";
+		public float length;
+		public bool loop;
+		public string trigger = "";
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
 	public struct AnimatorStateInfo
 	{
 		internal int full, shortHash;
-		internal float time;
+		internal float time, clipLength;
 
 		public int fullPathHash { get { return full; } }
 		public float normalizedTime { get { return time; } }
-		public float length { get { return 0f; } }
+		public float length { get { return clipLength; } }
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == full || h == shortHash; }
 	}
 
@@ -53,6 +69,13 @@ namespace UnityEngine
 		readonly List<AnimatorControllerParameter> parameterList = new List<AnimatorControllerParameter>();
 		readonly List<AnimatorStateInfo> layerStates = new List<AnimatorStateInfo>();
 		readonly List<float> layerWeights = new List<float>();
+		[SerializeField] List<AnimatorStateClip> states = new List<AnimatorStateClip>();
+		AnimatorStateClip playing;
+		float playedTime;
+		bool entered;
+
+		static readonly List<Animator> s_Playing = new List<Animator>();
+		static Animator() { EngineHost.OnReset += s_Playing.Clear; }
 
 		// CRC-32 of the name, as Unity's hashes are.
 		public static int StringToHash(string name)
@@ -102,11 +125,11 @@ namespace UnityEngine
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public int GetInteger(int id) { return Get<int>(id); }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-		public void SetBool(int id, bool value) { Set(id, value, AnimatorControllerParameterType.Bool); }
+		public void SetBool(int id, bool value) { Set(id, value, AnimatorControllerParameterType.Bool); if (value) EnterByTrigger(id); }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { return Get<bool>(id); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-		public void SetTrigger(int id) { Set(id, true, AnimatorControllerParameterType.Trigger); }
+		public void SetTrigger(int id) { Set(id, true, AnimatorControllerParameterType.Trigger); EnterByTrigger(id); }
 		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { Set(id, false, AnimatorControllerParameterType.Trigger); }
 
@@ -116,11 +139,58 @@ namespace UnityEngine
 			int dot = stateName.LastIndexOf('.');
 			string full = dot >= 0 ? stateName : (layer <= 0 ? "Base Layer" : "Layer " + layer) + "." + stateName;
 			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = StringToHash(full), shortHash = StringToHash(stateName.Substring(dot + 1)), time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
+			if (layer <= 0) Enter(states.Find(s => s.name == stateName.Substring(dot + 1)), normalizedTime);
 		}
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = stateNameHash, shortHash = stateNameHash, time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
+			if (layer <= 0) Enter(states.Find(s => StringToHash(s.name) == stateNameHash || StringToHash("Base Layer." + s.name) == stateNameHash), normalizedTime);
+		}
+
+		void EnterByTrigger(int id)
+		{
+			AnimatorStateClip state = states.Find(s => s.trigger.Length > 0 && StringToHash(s.trigger) == id);
+			if (state == null) return;
+			Play(state.name, 0, 0f);
+		}
+
+		void Enter(AnimatorStateClip state, float normalizedTime)
+		{
+			if (state == null) return;
+			playing = state;
+			playedTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * state.length;
+			entered = true;
+			if (!s_Playing.Contains(this)) s_Playing.Add(this);
+			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+			info.clipLength = state.length;
+			Put(layerStates, 0, info, default(AnimatorStateInfo));
+		}
+
+		// the engine's animation pass, after Update: the playing states move on and raise the events they pass
+		internal static void TickAll(float deltaTime)
+		{
+			s_Playing.RemoveAll(a => a == null || a.playing == null);
+			foreach (Animator a in s_Playing.ToArray()) if (a.isActiveAndEnabled) a.Tick(deltaTime * a.speed);
+		}
+
+		void Tick(float delta)
+		{
+			AnimatorStateClip state = playing;
+			float from = playedTime, to = playedTime + delta;
+			if (!state.loop) to = Mathf.Min(to, state.length);
+			bool first = entered;
+			entered = false;
+			playedTime = to;
+			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+			info.time = state.length > 0f ? to / state.length : 1f;
+			Put(layerStates, 0, info, default(AnimatorStateInfo));
+			foreach (AnimationEvent e in state.events)
+			{
+				if (!AnimationEvent.Passes(e.time, from, to, state.loop ? state.length : 0f, first)) continue;
+				AnimationEvent.Raise(gameObject, e);
+				if (playing != state || this == null) return;
+			}
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return layerIndex < layerStates.Count ? layerStates[layerIndex] : default(AnimatorStateInfo); }

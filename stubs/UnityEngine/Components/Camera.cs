@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Camera and CameraClearFlags: holds its settings and maps points between world, viewport and
-// screen with the real projection math from the transform; Render draws nothing.
+// screen with the real projection math from the transform; Render draws nothing. Each frame, after LateUpdate, the scripts on
+// enabled cameras hear OnPreCull, OnPreRender and OnPostRender.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,6 +40,14 @@ namespace UnityEngine
 				cameras.RemoveAll(c => c == null);
 				return cameras.FindAll(c => c.enabled && c.gameObject.activeInHierarchy).ToArray();
 			}
+		}
+
+		// the render step, after LateUpdate: each enabled camera's scripts hear OnPreCull, OnPreRender and OnPostRender
+		internal static void SendRenderMessages()
+		{
+			foreach (Camera c in allCameras)
+				foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+					if (c != null && c.gameObject.activeInHierarchy) EngineWorld.SendMessage(c.gameObject, message, null);
 		}
 
 		public Rect pixelRect

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine physics: Collider, BoxCollider, Rigidbody and its enums, and Physics. Nothing is simulated:
 // components keep their settings, a Rigidbody keeps what is set on it (forces only change its velocity as the force
-// mode says), and Physics casts test the ray against each active collider's world bounds.
+// mode says), and Physics casts test the ray against each active collider's world bounds. Trigger contacts are given:
+// each fixed step, OnTriggerEnter/Stay/Exit go to both objects (and a collider's Rigidbody object) while two enabled
+// colliders' world bounds start, keep and stop overlapping, one of them a trigger and one with a Rigidbody.
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -69,6 +71,45 @@ namespace UnityEngine
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast((point1 + point2) * 0.5f, direction, maxDistance, layerMask, radius + Vector3.Distance(point1, point2) * 0.5f).ToArray();
+		}
+
+		static System.Collections.Generic.List<Collider[]> s_Contacts = new System.Collections.Generic.List<Collider[]>();
+		static Physics() { EngineHost.OnReset += s_Contacts.Clear; }
+
+		// after each fixed step's FixedUpdate, as the physics step reports trigger contacts
+		internal static void SendTriggerContacts()
+		{
+			System.Collections.Generic.List<Collider> all = new System.Collections.Generic.List<Collider>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.enabled) all.Add(c);
+			Bounds[] bounds = new Bounds[all.Count];
+			Rigidbody[] bodies = new Rigidbody[all.Count];
+			for (int i = 0; i < all.Count; i++) { bounds[i] = all[i].bounds; bodies[i] = all[i].GetComponentInParent<Rigidbody>(); }
+			System.Collections.Generic.List<Collider[]> now = new System.Collections.Generic.List<Collider[]>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					if (!all[i].isTrigger && !all[j].isTrigger || bodies[i] == null && bodies[j] == null || bodies[i] == bodies[j]) continue;
+					if (bounds[i].Intersects(bounds[j])) now.Add(new[] { all[i], all[j] });
+				}
+			foreach (Collider[] pair in s_Contacts.ToArray())
+				if (pair[0] != null && pair[1] != null && pair[0].enabled && pair[1].enabled && pair[0].gameObject.activeInHierarchy && pair[1].gameObject.activeInHierarchy
+					&& !now.Exists(p => p[0] == pair[0] && p[1] == pair[1]))
+					Send("OnTriggerExit", pair);
+			foreach (Collider[] pair in now)
+				Send(s_Contacts.Exists(p => p[0] == pair[0] && p[1] == pair[1]) ? "OnTriggerStay" : "OnTriggerEnter", pair);
+			s_Contacts = now;
+		}
+
+		static void Send(string message, Collider[] pair)
+		{
+			for (int k = 0; k < 2; k++)
+			{
+				Collider self = pair[k], other = pair[1 - k];
+				if (self == null || other == null || !self.gameObject.activeInHierarchy) continue;
+				EngineWorld.SendMessage(self.gameObject, message, other);
+				Rigidbody body = self.GetComponentInParent<Rigidbody>();
+				if (body != null && body.gameObject != self.gameObject) EngineWorld.SendMessage(body.gameObject, message, other);
+			}
 		}
 
 		static System.Collections.Generic.List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, float grow)

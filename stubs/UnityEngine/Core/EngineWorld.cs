@@ -289,6 +289,7 @@ namespace UnityEngine
 				try
 				{
 					RunMessage(m => m.FixedUpdate);
+					Physics.SendTriggerContacts();
 					ResumeCoroutines(Wait.FixedUpdate);
 				}
 				finally { Time.s_InFixedStep = false; }
@@ -297,7 +298,10 @@ namespace UnityEngine
 			RunMessage(m => m.Update);
 			ResumeCoroutines(Wait.NextFrame);
 			RunInvokes();
+			Animator.TickAll(Time.deltaTime);
+			Animation.TickAll();
 			RunMessage(m => m.LateUpdate);
+			Camera.SendRenderMessages();
 			ResumeCoroutines(Wait.EndOfFrame);
 			ProcessDestroys();
 			ProcessSceneLoads();

@@ -15,6 +15,10 @@
 // as arrays. Engine objects: { "ref": "path" } = an object in this prefab by child path ("" = the root), with optional
 // "component": "TypeName" (default: the field's component type); { "resource": "path" } or a plain string = a
 // Resources.Load of that path with the field's type.
+// Inspector wiring: a UnityEvent member (a Button's "onClick"...) takes an array of persistent calls
+//   [ { "target": { "ref": "Path", "component": "TypeName" }, "method": "Name", "argument": 3 } ]
+// (target without "component" = the GameObject; "argument" optional, a value or a { "ref" }). An AnimationClip value may be
+// given in place as { "name": "Show", "length": 0.5, "wrapMode": "Once", "events": [ { "time": 0.2, "functionName": "F" } ] }.
 // .asset format (JSON): { "type": "MyScriptableObject", ...fields as above } → a ScriptableObject.
 using System;
 using System.Collections;
@@ -164,6 +168,23 @@ namespace UnityEngine
 				foreach (JsonElement item in e.EnumerateArray()) list.Add(Convert(item, et, root, null));
 				return list;
 			}
+			if (typeof(Events.UnityEventBase).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.Array)
+			{
+				Events.UnityEventBase ev = (Events.UnityEventBase)Cloner.New(t);
+				foreach (JsonElement item in e.EnumerateArray())
+				{
+					JsonElement v;
+					Events.UnityEventBase.PersistentCall call = new Events.UnityEventBase.PersistentCall { methodName = item.GetProperty("method").GetString() };
+					if (item.TryGetProperty("target", out v)) call.target = ConvertObject(v, typeof(Object), root);
+					if (item.TryGetProperty("argument", out v))
+					{
+						if (v.ValueKind == JsonValueKind.Object && (v.TryGetProperty("ref", out _) || v.TryGetProperty("resource", out _))) call.objectArgument = ConvertObject(v, typeof(Object), root);
+						else call.argument = v.GetRawText();
+					}
+					ev.m_PersistentCalls.Add(call);
+				}
+				return ev;
+			}
 			object instance = Cloner.New(t);
 			if (e.ValueKind == JsonValueKind.Array)
 			{
@@ -190,6 +211,12 @@ namespace UnityEngine
 			if (e.ValueKind == JsonValueKind.String) return Resources.Load(e.GetString(), t);
 			JsonElement v;
 			if (e.TryGetProperty("resource", out v)) return Resources.Load(v.GetString(), t);
+			if (t == typeof(AnimationClip) && !e.TryGetProperty("ref", out v))
+			{
+				AnimationClip clip = new AnimationClip();
+				SetMembers(clip, e, root, "clip");
+				return clip;
+			}
 			if (!e.TryGetProperty("ref", out v) || root == null) return null;
 			string path = v.GetString().Trim('/');
 			Transform found = path.Length == 0 || path == "." ? root.m_Transform : root.m_Transform.Find(path);
@@ -199,6 +226,12 @@ namespace UnityEngine
 			if (e.TryGetProperty("component", out comp)) return go.GetComponent(comp.GetString());
 			if (typeof(Component).IsAssignableFrom(t)) return go.GetComponent(t);
 			return go;
+		}
+
+		// a persistent call's argument, kept as JSON text, in the type its method takes
+		internal static object ConvertJson(string json, Type t)
+		{
+			using (JsonDocument doc = JsonDocument.Parse(json, s_Options)) return Convert(doc.RootElement, t, null, null);
 		}
 
 		internal static Type FindType(string name)

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Resources: loads from every folder named "Resources" under the game's src/ (merged as Unity
 // does). .txt/.json/.csv/.bytes/.xml → TextAsset; .prefab → a GameObject template (see PrefabLoader.cs); .asset → a
-// ScriptableObject. Missing art (any other type, or a GameObject/untyped load without a file) is a blank placeholder
-// named after the path; a missing TextAsset is null, as in Unity.
+// ScriptableObject. A missing GameObject, component, TextAsset, ScriptableObject or untyped load is null, as in Unity;
+// missing art (textures, sprites, audio clips, materials, fonts, meshes) is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,14 +54,9 @@ namespace UnityEngine
 
 		static Object Placeholder(string name, Type type)
 		{
-			if (type == typeof(TextAsset) || type.IsAbstract && type != typeof(Object)) return null;
-			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-			{
-				GameObject go = new GameObject(name, true);
-				if (type == typeof(Object) || type == typeof(GameObject)) return go;
-				return go.AddComponent(type);
-			}
-			Object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Cloner.New(type);
+			if (type == typeof(TextAsset) || type.IsAbstract || type == typeof(Object) || type == typeof(GameObject)
+				|| typeof(Component).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+			Object o = (Object)Cloner.New(type);
 			o.m_Name = name;
 			Sprite sprite = o as Sprite;
 			if (sprite != null) { sprite.texture = new Texture2D(8, 8) { name = name }; sprite.rect = new Rect(0f, 0f, 8f, 8f); }
