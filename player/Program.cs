@@ -81,13 +81,7 @@ public static partial class Program
 		new GameObject("GameStateMachine").AddComponent<GameStateMachine>();
 		new GameObject("Profile").AddComponent<Profile>();
 		Set(new GameObject("FullScreenFXManager").AddComponent<FullScreenFXManager>(), "renderCamera", new GameObject("FXCamera").AddComponent<Camera>());
-		TextParserManager data = new GameObject("TextParserManager").AddComponent<TextParserManager>();
-		Set(data, "pricesData", Resources.Load<TextAsset>("Data/prices"));
-		Set(data, "gunsData", Resources.Load<TextAsset>("Data/guns_data"));
-		Set(data, "gunParamsData", Resources.Load<TextAsset>("Data/guns_params"));
-		Set(data, "gunPriceDatas", Resources.Load<TextAsset>("Data/guns_prices"));
-		Set(data, "perksData", Resources.Load<TextAsset>("Data/perks_data"));
-		Set(data, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		Data();
 		GameObject boosters = new GameObject("BoosterManager");
 		boosters.AddComponent<BoosterManager>();
 		foreach (BoosterType type in new[] { BoosterType.Headstart, BoosterType.BonusMultiplier, BoosterType.AmmoBonus, BoosterType.BaseMultiplier, BoosterType.Energy })
