@@ -149,6 +149,7 @@ public static partial class Program
 		actor.downAnimation = actorObject.AddComponent<Animation>();
 		actor.shadow = Child(actorObject, "Shadow").AddComponent<Shadow>();
 		actorObject.SetActive(true);
+		MapScreens();
 	}
 
 	static GameObject Child(GameObject parent, string name)

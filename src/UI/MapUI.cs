@@ -263,6 +263,7 @@ public class MapUI : BaseUI
 		}
 		events.SetActive(OnLineSetting.instance.DaillyState);
 		AutoLogin();
+		GetQuestionaireType();
 		mapButtonManager.CheckButtonState();
 		if (null != ActivityManager.Instance)
 		{

@@ -144,7 +144,7 @@ namespace UnityEngine.UI
 			m_OnEndEdit.Invoke(m_Text);
 		}
 
-		protected virtual void Start() { UpdateLabel(); }
+		protected virtual void OnEnable() { UpdateLabel(); }
 
 		void UpdateLabel()
 		{

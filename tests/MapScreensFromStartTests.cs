@@ -1,0 +1,154 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The screens and popups opened from the map, played from the start (first-game guide finished).
+public class MapScreensFromStartTests
+{
+	static GameObject On(string path)
+	{
+		return Program.Find("UIManager/" + path);
+	}
+
+	static string Label(string path)
+	{
+		return On(path).GetComponent<Text>().text;
+	}
+
+	static UIScreens Current()
+	{
+		return UIManager.Instance.CurrentScreen.ID;
+	}
+
+	static void OnMap()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("frames 1");
+	}
+
+	[Fact]
+	public void Settings_SoundToggleSurvivesASecondStart_AboutAndCloseGoBackToTheScreenUnder()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
+		Assert.Equal(UIScreens.SettingsPopup_new, Current());
+		Assert.Equal("Voice on", Label("SettingsPopup_new/Buttons/SoundButton/Label"));
+		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/SoundButton");
+		Assert.False(MusicManager.Instance.IsSoundsEnabled);
+		Assert.False(MusicManager.Instance.IsMusicEnabled);
+		Assert.Equal("Voice off", Label("SettingsPopup_new/Buttons/SoundButton/Label"));
+
+		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/AboutButton");
+		Assert.Equal(UIScreens.HelpPopup, Current());
+		TestScene.Play("tap UIManager/HelpPopup/CloseButton");
+		Assert.Equal(UIScreens.SettingsPopup_new, Current());
+		Assert.Null(On("HelpPopup"));
+		TestScene.Play("tap UIManager/SettingsPopup_new/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Null(On("SettingsPopup_new"));
+
+		TestScene.Restart();
+		TestScene.Play("frames 1");
+		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
+		Assert.NotNull(On("SettingsPopup_new/Buttons/SoundButton/Off"));
+		Assert.Null(On("SettingsPopup_new/Buttons/SoundButton/On"));
+		Assert.Equal("Voice off", Label("SettingsPopup_new/Buttons/SoundButton/Label"));
+		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/SoundButton");
+		Assert.True(MusicManager.Instance.IsSoundsEnabled);
+	}
+
+	[Fact]
+	public void Account_ShowsTheName_EmptyOrSameNameAsks_ANewNameGoesToTheServerWhichFailsSoTheNameStays()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
+		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/AccountButton");
+		Assert.Equal(UIScreens.AccountPopup, Current());
+		string name = LLParseManagerOURS.Instance.UserNameStr;
+		Assert.Equal(name, Label("AccountPopup/NameInput/Text"));
+
+		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
+		Assert.Equal("That is already your name.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.AccountPopup, Current());
+		TestScene.Play("type UIManager/AccountPopup/NameInput Bob");
+		TestScene.Play("type UIManager/AccountPopup/NameInput");
+		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
+		Assert.Equal("The name can't be empty.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+
+		TestScene.Play("type UIManager/AccountPopup/NameInput Bob");
+		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
+		Assert.Equal(UIScreens.SettingsPopup_new, Current());
+		Assert.Null(On("AccountPopup"));
+		Assert.Equal(name, LLParseManagerOURS.Instance.UserNameStr);
+		Assert.True(Profile.Instance.HasChangeName);
+	}
+
+	[Fact]
+	public void Mail_ListsWhatTheGameHolds_TheServerAnswersNothingSoTheInboxIsEmpty()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
+		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/MailButton");
+		Assert.Equal(UIScreens.MessageUIPopup, Current());
+		Assert.Empty(LLparseMessageManager.Instance.rewardItemData);
+		Assert.NotNull(On("MessageUIPopup/NoMessage"));
+		Assert.NotNull(On("MessageUIPopup/Tip"));
+		Assert.Null(On("MessageUIPopup/List/Content/MessageItem"));
+		TestScene.Play("tap UIManager/MessageUIPopup/ReturnButton");
+		Assert.Equal(UIScreens.SettingsPopup_new, Current());
+	}
+
+	[Fact]
+	public void Rank_TheServerGivesNoRankingSoThePlayerStandsAloneWithOwnNameAndBestScore()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/RankButton");
+		Assert.Equal(UIScreens.RankPopup, Current());
+		Assert.Empty(LLParseManagerOURS.Instance.RankDatas);
+		Assert.NotNull(On("RankPopup/NoRank"));
+		Assert.Equal(0, On("RankPopup/Scroll/Content").transform.childCount);
+		Assert.Equal(LLParseManagerOURS.Instance.UserNameStr, Label("RankPopup/SelfRank/Name"));
+		Assert.Equal(Profile.Instance.HighScore.ToString(), Label("RankPopup/SelfRank/Score"));
+		TestScene.Play("tap UIManager/RankPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Friends_ThePlayerAloneUnderTheLoginRow_InviteOpensTheInvitePopup_EachClosesBack()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/Social/FriendsButton");
+		Assert.Equal(UIScreens.FriendPopupUI, Current());
+		GameObject list = On("FriendPopupUI/Panel/FriendList/Viewport/Content");
+		int shown = 0;
+		foreach (Transform row in list.transform)
+			if (row.gameObject.activeSelf) shown++;
+		Assert.Equal(2, shown);
+		Assert.NotNull(On("FriendPopupUI/Panel/FriendList/Viewport/Content/FriendItem/FBLogin"));
+		Assert.Equal(LeaderboardManager.Instance.Player.Name, list.transform.GetChild(1).Find("Friend/RankName").GetComponent<Text>().text);
+
+		TestScene.Play("tap UIManager/FriendPopupUI/Panel/Button");
+		Assert.Equal(UIScreens.FriendInvitGiftPopup, Current());
+		TestScene.Play("tap UIManager/FriendInvitGiftPopup/CloseButton");
+		Assert.Equal(UIScreens.FriendPopupUI, Current());
+		TestScene.Play("tap UIManager/FriendPopupUI/Panel/ReturnButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Achievements_ARowPerAchievement_CloseGoesBackToTheMap()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/AchievementButton");
+		Assert.Equal(UIScreens.AchievementsPopup, Current());
+		Achievement[] achievements = MissionManager.Instance.achievements;
+		Transform rows = On("AchievementsPopup/Scroll/Content").transform;
+		Assert.Equal(achievements.Length, rows.childCount);
+		for (int i = 0; i < achievements.Length; i++)
+			Assert.Equal(achievements[i].IsCompleted, rows.GetChild(i).Find("CheckMark").gameObject.activeSelf);
+		TestScene.Play("tap UIManager/AchievementsPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+}
