@@ -60,6 +60,7 @@ public static partial class Program
 		Set(cameraControl, "cameraParentTransform", cameraParent.transform);
 		Set(cameraControl, "cameraTransform", camera.transform);
 		Set(cameraControl, "cam", camera.AddComponent<Camera>());
+		camera.AddComponent<AudioListener>();
 		Set(cameraControl, "aimTransform", Child(rig, "Aim").transform);
 		Set(cameraControl, "gyroControl", rig.AddComponent<GyroController>());
 		GameObject ui = new GameObject("UIManager");
@@ -149,6 +150,7 @@ public static partial class Program
 		actor.downAnimation = actorObject.AddComponent<Animation>();
 		actor.shadow = Child(actorObject, "Shadow").AddComponent<Shadow>();
 		actorObject.SetActive(true);
+		ArGame(manager);
 	}
 
 	static GameObject Child(GameObject parent, string name)

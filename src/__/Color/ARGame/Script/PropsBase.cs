@@ -7,6 +7,26 @@ public class PropsBase : MonoBehaviour
     [SerializeField]
     private int score;
 
+    [SerializeField]
+    private float lifeTime = 3f;
+
+    private float launchTime;
+
+    private void Start()
+    {
+        this.launchTime = Time.time;
+    }
+
+    // a launched prop that flies away unshot costs one HP
+    private void Update()
+    {
+        if (this.propsTyps != PropsTyps.Play && ARGameController.Instance.arGameState == ARGameController.ARGameState.Run && Time.time - this.launchTime >= this.lifeTime)
+        {
+            ARGameController.Instance.HP--;
+            Destroy(this.gameObject);
+        }
+    }
+
     public void ShootDead()
     {
         switch (this.propsTyps)

@@ -1,0 +1,17 @@
+// The AR mini-game: its scene is one root (Prefabs/ARGame/ARGame) that its exits to the map destroy. The main scene's
+// UI root holds the AR button, wired as the inspector wires it: the UI camera off (the exits switch it back on), then
+// the AR scene loaded over the main scene.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Program
+{
+	static void ArGame(UIManager manager)
+	{
+		EngineHost.RegisterScene("ARGame", () => Object.Instantiate(Resources.Load("Prefabs/ARGame/ARGame")).name = "ARGame");
+		Button button = Child(manager.gameObject, "ARGameButton").AddComponent<Button>();
+		button.onClick.AddListener(() => manager.UICamera.enabled = false);
+		button.onClick.AddListener(() => SceneManager.LoadScene("ARGame", LoadSceneMode.Additive));
+	}
+}
