@@ -17,10 +17,10 @@ public static class TestScene
 
 	// the game's static events, plain-class singletons and UIManager's open-screen lists outlive a scene; a test starts
 	// without those of earlier tests
-	public static void New()
+	public static void New(bool keepPrefs = false)
 	{
 		EngineHost.Reset();
-		PlayerPrefs.DeleteAll();
+		if (!keepPrefs) PlayerPrefs.DeleteAll();
 		foreach (Type type in typeof(Profile).Assembly.GetTypes())
 		{
 			if (type.IsGenericTypeDefinition) continue;
@@ -56,7 +56,7 @@ public static class TestScene
 	public static void Restart()
 	{
 		EngineHost.Quit();
-		EngineHost.Reset();
+		New(true);
 		Xunit.Assert.True(Program.Start(900));
 	}
 
