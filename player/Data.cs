@@ -1,4 +1,6 @@
-// The main scene's data: TextParserManager with its tables, as the scene file hands them over.
+// The main scene's data: TextParserManager with its tables, the missions, and the holders of the other data
+// (hits to kill, voiceovers, analytics, server sync, network time, the rank migration).
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Program
@@ -22,5 +24,72 @@ public static partial class Program
 			new[] { "outfitPriceDatas", "outfits_prices" }, new[] { "gunPriceDatas", "guns_prices" }, new[] { "offersData", "offers" },
 			new[] { "offerGiftTimerData", "offer_gift_timer" }, new[] { "gateData", "gates" }, new[] { "boosterData", "boosters" } })
 			Set(data, table[0], Resources.Load<TextAsset>("Data/" + table[1]));
+		Missions();
+		HTKManager htk = new GameObject("HTKManager").AddComponent<HTKManager>();
+		foreach (GunID gun in System.Enum.GetValues(typeof(GunID)))
+		{
+			GunDamageTable table = Child(htk.gameObject, gun.ToString()).AddComponent<GunDamageTable>();
+			table.gunID = gun;
+			table.gunHtkKey = gun.ToString();
+			htk.table.Add(table);
+		}
+		GameObject voiceovers = new GameObject("VoiceoverManager");
+		voiceovers.SetActive(false);
+		VoiceoverManager voiceover = voiceovers.AddComponent<VoiceoverManager>();
+		Set(voiceover, "eventsData", Resources.Load<TextAsset>("Data/voiceover_events"));
+		Set(voiceover, "groupsData", Resources.Load<TextAsset>("Data/voiceover_groups"));
+		voiceovers.SetActive(true);
+		new GameObject("DlogManager").AddComponent<DlogManager>();
+		new GameObject("ParseStatistics").AddComponent<ParseStatistics>();
+		new GameObject("NetworkTime").AddComponent<NetworkTime>();
+		new GameObject("RankToBaseMultiplierConverter").AddComponent<RankToBaseMultiplierConverter>();
+	}
+
+	// MissionManager holds a mission per map node, the first-launch mission, the achievements and the daily task
+	// missions, each keyed by its description into the mission logic table; the scene keeps the missions' ids
+	static void Missions()
+	{
+		GameObject root = new GameObject("MissionManager");
+		root.SetActive(false);
+		MissionManager missions = root.AddComponent<MissionManager>();
+		Transform[] nodes = new Transform[MapData.MAX_NODE];
+		for (int i = 0; i < nodes.Length; i++)
+		{
+			nodes[i] = MissionObject(root, "Node" + (i + 1), 1001 + i, "mission.node." + (i + 1)).transform;
+			nodes[i].gameObject.SetActive(false);
+		}
+		Set(missions, "nodes", nodes);
+		Set(missions, "firstLaunchNode", MissionObject(root, "FirstLaunchNode", 1000, "mission.tutorial").transform);
+		Set(missions, "zoneSkipPriceTierKeys", new[] { "mission.skip.1", "mission.skip.2", "mission.skip.3", "mission.skip.4", "mission.skip.5" });
+		string[] achievements = { "achievement.run.meters", "achievement.coins", "achievement.destroy", "achievement.jumps", "achievement.revive",
+			"achievement.upgrade.powerups", "achievement.zone.two", "achievement.levels", "achievement.six.outfits", "achievement.all" };
+		missions.achievements = new Achievement[achievements.Length];
+		GameObject achievementsRoot = Child(root, "Achievements");
+		for (int i = 0; i < achievements.Length; i++)
+			missions.achievements[i] = MissionObject(achievementsRoot, achievements[i], 2001 + i, achievements[i], false).AddComponent<Achievement>();
+		string[] tasks = { "task.run.meters", "task.coins", "task.destroy", "task.shoot", "task.jump", "task.switchline" };
+		missions.taskMission = new TaskMission[tasks.Length];
+		GameObject tasksRoot = Child(root, "Tasks");
+		for (int i = 0; i < tasks.Length; i++)
+		{
+			GameObject task = MissionObject(tasksRoot, tasks[i], 3001 + i, tasks[i], true);
+			task.AddComponent<Achievement>();
+			missions.taskMission[i] = task.AddComponent<TaskMission>();
+		}
+		root.SetActive(true);
+	}
+
+	// isTask: null for a map mission, else an achievement's (false) or a daily task's (true) data container
+	static GameObject MissionObject(GameObject parent, string name, int id, string description, bool? isTask = null)
+	{
+		GameObject node = Child(parent, name);
+		if (isTask == null)
+			node.AddComponent<MissionDataContainer>();
+		else
+			Set(node.AddComponent<AchievementDataContainer>(), "isTask", isTask.Value);
+		Mission mission = node.AddComponent<Mission>();
+		Set(mission, "missionID", id);
+		Set(mission, "description", description);
+		return node;
 	}
 }

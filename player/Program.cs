@@ -93,9 +93,6 @@ public static partial class Program
 		Set(guns, "shootingGuns", new ShootingGun[] { buddyGun });
 		Set(guns, "targetLock", Child(guns.gameObject, "TargetLock").transform);
 		Set(guns, "shootingController", guns.gameObject.AddComponent<ShootingController>());
-		MissionManager missions = new GameObject("MissionManager").AddComponent<MissionManager>();
-		missions.achievements = new Achievement[0];
-		missions.taskMission = new TaskMission[0];
 		GameObject map = new GameObject("GUIMapLevelsControllerNew");
 		GUIMapLevelsControllerNew mapControl = map.AddComponent<GUIMapLevelsControllerNew>();
 		MapScrollView mapScroll = Child(map, "MapScroll").AddComponent<MapScrollView>();
@@ -123,7 +120,9 @@ public static partial class Program
 		Set(layerControl, "globalGroundCollider", Child(layers, "GlobalGround").AddComponent<BoxCollider>());
 		layers.SetActive(true);
 		GameObject outfits = new GameObject("OutfitViewController");
-		Set(outfits.AddComponent<OutfitViewController>(), "heroOutfits", new[] { Child(outfits, "BuddyGun").AddComponent<HeroOutfit>() });
+		HeroOutfit buddyOutfit = Child(outfits, "BuddyGun").AddComponent<HeroOutfit>();
+		Set(buddyOutfit, "heroParamsKey", "BuddyGun");
+		Set(outfits.AddComponent<OutfitViewController>(), "heroOutfits", new[] { buddyOutfit });
 		new GameObject("HeroModelManager").AddComponent<HeroModelManager>();
 		GameObject actorObject = new GameObject("Actor");
 		actorObject.SetActive(false);

@@ -146,6 +146,7 @@ public class MapHubPopupsTests : IDisposable
 		RunObstaclesTests.Game();
 		string logic = "\"{\"\"eventType\"\":\"\"Collect\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
 		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("gui.daily.day," + logic));
+		TestScene.Set(TextParserManager.Instance, "missionsLogic", null);
 		Mission mission = null;
 		GUIMissionDescriptionControl control = null;
 		tk2dTextMesh description = null;

@@ -20,6 +20,7 @@ public class RunHudPopupsTests : IDisposable
 	{
 		string logic = "\"{\"\"eventType\"\":\"\"" + eventType + "\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[\"\"Any\"\"],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
 		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("mission_test," + logic));
+		TestScene.Set(TextParserManager.Instance, "missionsLogic", null);
 		Mission mission = null;
 		EngineHost.Build(() =>
 		{

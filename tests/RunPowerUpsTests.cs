@@ -51,6 +51,7 @@ public class RunPowerUpsTests : IDisposable
 		GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
 		string logic = "\"{\"\"eventType\"\":\"\"Collect\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[\"\"Magnet\"\"],\"\"dct\"\":[\"\"GoldenRain\"\"],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
 		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("mission_magnets," + logic));
+		TestScene.Set(TextParserManager.Instance, "missionsLogic", null);
 		PowerUpLink link = null;
 		Transform chunk = null;
 		EngineHost.Build(() =>

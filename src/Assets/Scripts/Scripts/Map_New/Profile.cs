@@ -282,6 +282,14 @@ public class Profile : SingletonMonoBehaviour<Profile>
 		firstLaunchState = CustomPlayerPrefs.GetEnumValue(FIRST_LAUNCH_STATE_KEY, FirstLaunchStates.FistLaunch);
 		isLocalNotificationsEnable = CustomPlayerPrefs.GetBool(LOCAL_NOTIFICATIONS_KEY, true);
 		totalGameActiveTime = PlayerPrefs.GetFloat(TOTAL_GAME_ACTIVE_TIME_KEY);
+		GUIMapLevelsControllerNew.OnMapDecorInitialize += LoadMissions;
+	}
+
+	// the missions load with the profile, once the map that holds their nodes is built (their progress reads its zones)
+	private void LoadMissions()
+	{
+		GUIMapLevelsControllerNew.OnMapDecorInitialize -= LoadMissions;
+		SingletonMonoBehaviour<MissionManager>.Instance.OnLoad();
 	}
 
 	private void Update()

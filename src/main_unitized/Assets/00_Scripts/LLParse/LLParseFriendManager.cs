@@ -225,6 +225,10 @@ public class LLParseFriendManager : MonoBehaviour
 		else
 		{
 			Globals.DebugError("==========网络异常==========");		
+			if (this.nodeFriendCallBack != null)
+			{
+				this.nodeFriendCallBack (NewFriendManager.Instance.GetGameStarFriends (this.friendNode, 4));
+			}
 		}	
 		
 	}
@@ -430,6 +434,10 @@ public class LLParseFriendManager : MonoBehaviour
 			}
 
 			resultDelegate(texture);
+		}
+		else
+		{
+			resultDelegate(null);
 		}
 
 	}
