@@ -1,6 +1,5 @@
 // The main scene's data: TextParserManager with its tables, the missions, and the holders of the other data
 // (hits to kill, voiceovers, analytics, server sync, network time, the rank migration).
-using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Program

@@ -125,4 +125,26 @@ public class DataFromStartTests : IDisposable
 		Assert.NotNull(answer);
 		Assert.Empty(answer);
 	}
+
+	[Fact]
+	public void PhotoWall_SumsTheGoldOfAllAndOfTheReachedGrades_ValueOfReachedOnes_RewardsOfAFinishedWall()
+	{
+		TestScene.StartOnMap();
+		PhotoWallManager photos = PhotoWallManager.Instance;
+		Assert.Equal(30000, photos.TotalUpGradeGold("100001"));
+		Assert.Equal(0, photos.UseUpGradeGold("100001"));
+		Assert.Equal(1000, photos.UpGradeGold("100001", 2, 1));
+
+		CustomPlayerPrefs.SetString(PhotoWallManager.PHOTO_DATAKEY, "{\"100001\":[2,1,0,3]}", true);
+		photos.GetPhotoGradeData();
+		Assert.Equal(14500, photos.UseUpGradeGold("100001"));
+		Assert.Equal(100, photos.UseUpGradeValue("100001"));
+		Assert.Equal("2,1,0,3", photos.GetGradeString("100001"));
+
+		Assert.Equal(0, photos.TotalRewardCoins);
+		photos.PhotoWallFinish.Add("100001");
+		Assert.Equal(2000, photos.TotalRewardCoins);
+		Assert.Equal(20, photos.TotalRewardGems);
+		Assert.Equal(86400, photos.PwRewardTime("100001"));
+	}
 }

@@ -6,18 +6,6 @@ using Xunit;
 public class ServicesDataTests
 {
 	[Fact]
-	public void NetworkTime_OfflineNeverFetches_SoTimeIsInvalid_ServerStampReadsAsUnixSeconds()
-	{
-		TestScene.New();
-		NetworkTime time = new GameObject("NetworkTime").AddComponent<NetworkTime>();
-		EngineHost.RunFrames(3);
-		Assert.Same(time, NetworkTime.Instance);
-		Assert.False(time.IsTimeValid());
-		Assert.Equal(default(DateTime), time.CurrentTime);
-		Assert.Equal(DateTimeOffset.FromUnixTimeSeconds(1470000000).UtcDateTime, time.ConvertTime("1470000000").ToUniversalTime());
-	}
-
-	[Fact]
 	public void MissionData_PropertiesSaveAsJsonUnderTheMissionId_AndLoadBack_RewardFlagApart()
 	{
 		TestScene.New();

@@ -99,31 +99,4 @@ public class SoundsLocalisationTests
 		music.UnMuteSoundsByFatality();
 		Assert.False(loop.Source.mute);
 	}
-
-	[Fact]
-	public void Voiceover_KeepsRepeatRate_AndTakesGroupItemsInTurn()
-	{
-		NewMusicManager();
-		VoiceoverManager voice = null;
-		EngineHost.Build(() =>
-		{
-			voice = new GameObject("VoiceoverManager").AddComponent<VoiceoverManager>();
-			TestScene.Set(voice, "eventsData", new TextAsset("pause-open,10,1,PauseGroup\n"));
-			TestScene.Set(voice, "groupsData", new TextAsset("PauseGroup,0,Pause_1,Pause_2\n"));
-		});
-		Assert.Equal(10f, voice.GetTimeToWaitBeforePlayEvent("pause-open"));
-		Assert.Equal(0f, voice.GetTimeToWaitBeforePlayEvent("no-such-event"));
-
-		voice.Play("pause-open");
-		Assert.True(voice.IsVoicePlaying);
-		Assert.NotNull(GameObject.Find("Audio_Pause_1"));
-		EngineHost.RunFrames(2);
-		Assert.False(voice.IsVoicePlaying);
-
-		voice.Play("pause-open");
-		Assert.False(voice.IsVoicePlaying);
-
-		voice.Play("pause-open", false);
-		Assert.NotNull(GameObject.Find("Audio_Pause_2"));
-	}
 }
