@@ -145,7 +145,7 @@ public class MapHubPopupsTests : IDisposable
 	{
 		RunObstaclesTests.Game();
 		string logic = "\"{\"\"eventType\"\":\"\"Collect\"\",\"\"icon\"\":\"\"MTRP\"\",\"\"tv\"\":[10,20,30],\"\"ct\"\":[],\"\"dct\"\":[],\"\"de\"\":[],\"\"c\"\":{}}\"\n";
-		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("gui.daily.day," + logic));
+		TestScene.Set(TextParserManager.Instance, "missionLogicData", new TextAsset("gui.unlockzone.message_unlock," + logic));
 		TestScene.Set(TextParserManager.Instance, "missionsLogic", null);
 		Mission mission = null;
 		GUIMissionDescriptionControl control = null;
@@ -156,7 +156,7 @@ public class MapHubPopupsTests : IDisposable
 			GameObject node = new GameObject("Node");
 			node.AddComponent<MissionDataContainer>();
 			mission = node.AddComponent<Mission>();
-			TestScene.Set(mission, "description", "gui.daily.day");
+			TestScene.Set(mission, "description", "gui.unlockzone.message_unlock");
 			control = new GameObject("MissionDescription").AddComponent<GUIMissionDescriptionControl>();
 			TestScene.Set(control, "description", description = new GameObject("Description").AddComponent<tk2dTextMesh>());
 			TestScene.Set(control, "missionPointerNode", pointer = new GameObject("Pointer"));
@@ -166,7 +166,7 @@ public class MapHubPopupsTests : IDisposable
 		MissionManager.Instance.CurrentMission = mission;
 
 		control.Show(null, true, 0f, true);
-		Assert.Equal("<COLOR=\"#666666FF\">DAY <COLOR=\"#439A04AA\">10", description.text);
+		Assert.Equal("<COLOR=\"#666666FF\">TO UNLOCK <COLOR=\"#439A04AA\">10", description.text);
 		Assert.True(pointer.activeSelf);
 		Assert.False(reached.activeSelf);
 

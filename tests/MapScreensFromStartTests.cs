@@ -151,4 +151,124 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/AchievementsPopup/CloseButton");
 		Assert.Equal(UIScreens.MapUI, Current());
 	}
+
+	[Fact]
+	public void DailyBonus_ShowsTodaysRewardAndTheDaysWord_TheCompleteWordGivesTheRewardOnce()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/EventsButton/Default");
+		Assert.Equal(UIScreens.DailyBonusPopup, Current());
+		Assert.Equal("Today", Label("DailyBonusPopup/Days/Day1/TodayTitle"));
+		Assert.Equal("200", Label("DailyBonusPopup/Days/Day1/Reward"));
+		Assert.Equal("Day 2", Label("DailyBonusPopup/Days/Day2/Title"));
+		Assert.Equal("X1", Label("DailyBonusPopup/Days/Day2/Reward"));
+		Assert.Null(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		string word = DailyBonusManager.Instance.CurrentWord;
+		Assert.NotNull(On("DailyBonusPopup/Letters/Cubes/Letter" + word.Length));
+		Assert.Null(On("DailyBonusPopup/Letters/Cubes/Letter" + (word.Length + 1)));
+		Assert.StartsWith("Time left: ", Label("DailyBonusPopup/Letters/Timer"));
+		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+
+		// the letters a run picks up, then the result screen's check, twice
+		foreach (char letter in word)
+			DailyBonusManager.Instance.CharacterCollected(letter);
+		int coins = Profile.Instance.Coins;
+		DailyBonusManager.Instance.CheckDailyReward(true);
+		TestScene.Play("frames 1");
+		Assert.Equal(coins + 200, Profile.Instance.Coins);
+		Assert.Equal(UIScreens.DailyBonusPopup, Current());
+		Assert.NotNull(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
+		DailyBonusManager.Instance.CheckDailyReward(true);
+		Assert.Equal(coins + 200, Profile.Instance.Coins);
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	// a popup whose opener a new player can't reach (old settings, a server answer, a purchase, live broadcast):
+	// the real prefab, opened over the map as its opener opens it
+	static void OpenOverMap(UIScreens popup)
+	{
+		OnMap();
+		UIManager.Get(popup).Open(false);
+		TestScene.Play("frames 1");
+		Assert.Equal(popup, Current());
+	}
+
+	static string Dialog()
+	{
+		return ((DialogPopup)UIManager.GetByOpen(UIScreens.DialogPopup)).content.text;
+	}
+
+	[Fact]
+	public void RedeemCode_TheCodeGoesToTheStoreWhichRefusesIt()
+	{
+		OpenOverMap(UIScreens.RedeemCodePopup);
+		TestScene.Play("type UIManager/RedeemCodePopup/CodeInput GIFT2020");
+		TestScene.Play("tap UIManager/RedeemCodePopup/OkButton");
+		Assert.Equal(UIScreens.DialogPopup, Current());
+		Assert.Equal("This code is not valid.", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void PhoneNumber_EmptyOrShortIsRefused_ElevenDigitsGoToTheServerWhichFails()
+	{
+		OpenOverMap(UIScreens.InputPhoneNumberPopup);
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/SureButton");
+		Assert.StartsWith("您输入的手机号码不正确", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("type UIManager/InputPhoneNumberPopup/PhoneInput 138 0013 8000");
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/SureButton");
+		Assert.Equal("提交手机号码失败!", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.InputPhoneNumberPopup, Current());
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Feedback_EmptyFieldsAskForBoth_FilledOnesFindNoNetwork()
+	{
+		OpenOverMap(UIScreens.FeedbackPopup);
+		TestScene.Play("tap UIManager/FeedbackPopup/SendButton");
+		Assert.Equal("Please fill in all fields.", Label("FeedbackPopup/Dialog/Text"));
+		TestScene.Play("frames 60");
+		Assert.Null(On("FeedbackPopup/Dialog"));
+		TestScene.Play("type UIManager/FeedbackPopup/EmailInput me@example.com");
+		TestScene.Play("type UIManager/FeedbackPopup/ContactInput The game is fun");
+		TestScene.Play("tap UIManager/FeedbackPopup/SendButton");
+		Assert.Equal("Please check your network connection and try again.", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("tap UIManager/FeedbackPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Questionnaire_DoneSendsTheAnswersWhichTheServerRefusesSoItCanSendAgain_CloseAsksThenQuitGoesToTheMap()
+	{
+		OpenOverMap(UIScreens.QuestionnaireUI);
+		Assert.Empty(QuestionnaireManager.Instance._datas);
+		TestScene.Play("tap UIManager/QuestionnaireUI/DoneButton");
+		Assert.True(TestScene.Get<bool>(UIManager.GetByOpen(UIScreens.QuestionnaireUI), "IsCanSend"));
+		TestScene.Play("tap UIManager/QuestionnaireUI/CloseButton");
+		Assert.Equal(0f, On("QuestionnaireUI/ClosePanel").transform.localPosition.y);
+		TestScene.Play("tap UIManager/QuestionnaireUI/ClosePanel/ContinueButton");
+		Assert.Equal(-600f, On("QuestionnaireUI/ClosePanel").transform.localPosition.y);
+		TestScene.Play("tap UIManager/QuestionnaireUI/CloseButton");
+		TestScene.Play("tap UIManager/QuestionnaireUI/ClosePanel/QuitButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void LiveAbout_BackStartsTheBroadcastAndCloses()
+	{
+		int started = 0;
+		OpenOverMap(UIScreens.LiveAboutPopup);
+		BroadCastManager.BroadCastStartEvent += () => started++;
+		TestScene.Play("tap UIManager/LiveAboutPopup/CloseButton");
+		Assert.Equal(1, started);
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
 }

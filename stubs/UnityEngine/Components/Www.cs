@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle. There is no network here: a WWW request is done at once with
-// an error and no data. No asset bundles are built, so none loads.
+// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle. There is no network here: a WWW request is done on the next
+// frame (as a request never ends within the frame that makes it) with an error and no data. No asset bundles are built, so none loads.
 using System;
 
 namespace UnityEngine
@@ -13,11 +13,13 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
+		readonly int m_Frame = Time.frameCount;
+
 		public WWW(string url) { this.url = url; }
 		public WWW(string url, WWWForm form) { this.url = url; }
 
 		public string url { get; private set; }
-		public override bool keepWaiting { get { return false; } }
+		public override bool keepWaiting { get { return Time.frameCount == m_Frame; } }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public string error { get { return "Cannot resolve destination host"; } }
