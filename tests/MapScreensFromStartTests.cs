@@ -271,4 +271,83 @@ public class MapScreensFromStartTests
 		Assert.Equal(1, started);
 		Assert.Equal(UIScreens.MapUI, Current());
 	}
+
+	[Fact]
+	public void EnergyAlert_ShowsTheRefillTimerAsItRuns_EnergyRefilledToFullClosesIt_TheMapBarShowsIt()
+	{
+		OnMap();
+		EnergyManager energy = EnergyManager.Instance;
+		int full = Mathf.FloorToInt(energy.EnergyFullAmount);
+		energy.ChangeEnergyAmountToValue(full - 2);
+		UIManager.Instance.ShowEnergyAlertPopup();
+		TestScene.Play("frames 1");
+		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
+		Assert.Matches("^(10:00|09:5\\d)$", Label("EnergyAlertPopup/Timer"));
+		Assert.Equal((full - 2).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+
+		// the time of one energy passes: its period is taken off the timer's start
+		System.DateTime start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
+		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
+		TestScene.Play("frames 40");
+		Assert.Equal(full - 1, Mathf.FloorToInt(energy.EnergyAmount));
+		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
+		Assert.Equal((full - 1).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+		start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
+		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
+		TestScene.Play("frames 40");
+		Assert.Equal(full, Mathf.FloorToInt(energy.EnergyAmount));
+		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Null(On("EnergyAlertPopup"));
+		Assert.Equal(full.ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+	}
+
+	[Fact]
+	public void FacebookLogin_TheInviteLoginAsksTheSignInWhichFindsNoNetwork_TheSpinnerStopsAfterItsWait_CloseGoesBack()
+	{
+		OnMap();
+		FacebookManager.openFacebookLogin(null);
+		TestScene.Play("frames 1");
+		Assert.Equal(UIScreens.FacebookLoginPopup, Current());
+		Assert.Equal("Invite rewards", Label("FacebookLoginPopup/Title"));
+		TestScene.Play("tap UIManager/FacebookLoginPopup/LoginButton");
+		Assert.Equal("Please check your network connection and try again.", Dialog());
+		Assert.NotNull(On("FacebookLoginPopup/LoginButton/Loading"));
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("frames 300");
+		Assert.Null(On("FacebookLoginPopup/LoginButton/Loading"));
+		Assert.False(FacebookManager.IsLoggedIn);
+		TestScene.Play("tap UIManager/FacebookLoginPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Neighbours_OfANodeListThePlayerAloneWhereItStands_OkClosesAndClearsTheRows()
+	{
+		OnMap();
+		User player = LeaderboardManager.Instance.Player;
+		NeighboursPopup popup = (NeighboursPopup)UIManager.Get(UIScreens.NeighboursPopup);
+		popup.IniteNeighPopup(player.MaxNode);
+		popup.Open(false);
+		TestScene.Play("frames 1");
+		Assert.Equal("Level " + player.MaxNode, Label("NeighboursPopup/Title"));
+		Assert.Equal(1, popup.content.childCount);
+		Assert.Equal(player.Name, popup.content.GetChild(0).Find("Friend/RankName").GetComponent<Text>().text);
+		TestScene.Play("tap UIManager/NeighboursPopup/OkButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Equal(0, popup.content.childCount);
+	}
+
+	[Fact]
+	public void FrontScreen_DialogButtonOpensTheTestPopupWhoseButtonAsksForPatience_OkClosesIt()
+	{
+		OpenOverMap(UIScreens.FrontUI);
+		TestScene.Play("tap UIManager/FrontUI/DialogButton");
+		Assert.Equal(UIScreens.TestPopup, Current());
+		TestScene.Play("tap UIManager/TestPopup/DialogButton");
+		Assert.Equal("敬请期待！", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.TestPopup, Current());
+		TestScene.Play("tap UIManager/TestPopup/OkButton");
+		Assert.Equal(UIScreens.FrontUI, Current());
+	}
 }
