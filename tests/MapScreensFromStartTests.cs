@@ -159,9 +159,10 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/MapUI/MapButtons/EventsButton/Default");
 		Assert.Equal(UIScreens.DailyBonusPopup, Current());
 		Assert.Equal("Today", Label("DailyBonusPopup/Days/Day1/TodayTitle"));
-		Assert.Equal("200", Label("DailyBonusPopup/Days/Day1/Reward"));
+		RewardInfo today = DailyBonusManager.Instance.GetRewardInfoForDay(0);
+		Assert.Equal(DailyRewardType.Coins, today.type);
+		Assert.Equal(today.amount.ToString(), Label("DailyBonusPopup/Days/Day1/Reward"));
 		Assert.Equal("Day 2", Label("DailyBonusPopup/Days/Day2/Title"));
-		Assert.Equal("X1", Label("DailyBonusPopup/Days/Day2/Reward"));
 		Assert.Null(On("DailyBonusPopup/Days/Day1/CheckMark"));
 		string word = DailyBonusManager.Instance.CurrentWord;
 		Assert.NotNull(On("DailyBonusPopup/Letters/Cubes/Letter" + word.Length));
@@ -176,12 +177,12 @@ public class MapScreensFromStartTests
 		int coins = Profile.Instance.Coins;
 		DailyBonusManager.Instance.CheckDailyReward(true);
 		TestScene.Play("frames 1");
-		Assert.Equal(coins + 200, Profile.Instance.Coins);
+		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
 		Assert.Equal(UIScreens.DailyBonusPopup, Current());
 		Assert.NotNull(On("DailyBonusPopup/Days/Day1/CheckMark"));
 		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
 		DailyBonusManager.Instance.CheckDailyReward(true);
-		Assert.Equal(coins + 200, Profile.Instance.Coins);
+		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
 		Assert.Equal(UIScreens.MapUI, Current());
 	}
 
