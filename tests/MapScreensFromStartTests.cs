@@ -58,7 +58,7 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void Account_ShowsTheName_EmptyOrSameNameAsks_ANewNameGoesToTheServerWhichFailsSoTheNameStays()
+	public void Account_ShowsTheName_EmptyOrSameNameAsks_ARandomNameGoesToTheServerWhichFailsSoTheNameStays()
 	{
 		OnMap();
 		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
@@ -77,7 +77,9 @@ public class MapScreensFromStartTests
 		Assert.Equal("The name can't be empty.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);
 		TestScene.Play("tap UIManager/DialogPopup/OkButton");
 
-		TestScene.Play("type UIManager/AccountPopup/NameInput Bob");
+		TestScene.Play("tap UIManager/AccountPopup/RandomButton");
+		string random = Label("AccountPopup/NameInput/Text");
+		Assert.Contains("," + random, Resources.Load<TextAsset>("Data/nicknames").text);
 		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
 		Assert.Equal(UIScreens.SettingsPopup_new, Current());
 		Assert.Null(On("AccountPopup"));
