@@ -36,6 +36,8 @@ public static partial class Program
 		EngineHost.LoadScene("SplashScene");
 		SceneManager.LoadScene("MainNew", LoadSceneMode.Additive);
 		bool open = EngineHost.RunUntil(() => fadedOut && UIManager.Instance.CurrentScreen != null && UIManager.Instance.CurrentScreen.IsShow, maxFrames);
+		// the screen's scripts start on the next frame, before a player can touch it
+		EngineHost.Frame();
 		NewSplashLoader.SplashIntroFadeOut -= onFadeOut;
 		return open;
 	}
