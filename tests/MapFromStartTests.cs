@@ -14,22 +14,29 @@ public class MapFromStartTests : IDisposable
 	public void Dispose() { Application.logMessageReceived -= Log; }
 	void Log(string condition, string stackTrace, LogType type) { log.Add(condition); }
 
-	// a start on the map with what earlier sessions saved: three stars on nodes 1 and 2 (rewards taken), one on node 3,
-	// the buddy on node 3
-	static void StartOnMapAfterThreeNodes()
+	// a start on the map with what earlier sessions saved
+	static void StartOnMapWith(Action<MapData> saved)
 	{
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		MapData saved = Profile.Instance.MapData;
-		saved.SetNodeCompletedStarsForNodeNumber(3, 1);
-		saved.SetNodeCompletedStarsForNodeNumber(3, 2);
-		saved.SetNodeCompletedStarsForNodeNumber(1, 3);
-		saved.SaveRewardCollectedInfo(new List<bool> { true, true });
-		saved.AvailableNode = 3;
-		saved.CurrentNode = 3;
+		saved(Profile.Instance.MapData);
 		EngineHost.Reset();
 		Assert.True(Program.Start(900));
 		TestScene.Play("frames 60");
+	}
+
+	// three stars on nodes 1 and 2 (rewards taken), one on node 3, the buddy on node 3
+	static void StartOnMapAfterThreeNodes()
+	{
+		StartOnMapWith(saved =>
+		{
+			saved.SetNodeCompletedStarsForNodeNumber(3, 1);
+			saved.SetNodeCompletedStarsForNodeNumber(3, 2);
+			saved.SetNodeCompletedStarsForNodeNumber(1, 3);
+			saved.SaveRewardCollectedInfo(new List<bool> { true, true });
+			saved.AvailableNode = 3;
+			saved.CurrentNode = 3;
+		});
 	}
 
 	// the screen opened, or UIManager asked for its prefab (one that no helper has shipped yet)
@@ -149,5 +156,33 @@ public class MapFromStartTests : IDisposable
 		Assert.Equal(29f / 30f, TestScene.Get<Image>(map, "activeBarSprite").fillAmount, 3);
 		Assert.True(TestScene.Get<GameObject>(map, "waitEnergyObject").activeSelf);
 		Assert.Matches("^(10:00|09:5[0-9])$", TestScene.Get<Text>(map, "timerText").text);
+	}
+
+	[Fact]
+	public void Gate_TheLastNodeOfTheZonePlayed_GemsOpenTheGateAndTheNextZone_ItStaysOpenAfterARestart()
+	{
+		StartOnMapWith(saved =>
+		{
+			for (int node = 1; node <= 6; node++)
+				saved.SetNodeCompletedStarsForNodeNumber(1, node);
+			saved.AvailableNode = 6;
+			saved.CurrentNode = 6;
+			Profile.Instance.Gems = 50;
+		});
+		TestScene.Play("tap UIManager/MapUI/KeysButton");
+		Assert.Null(Program.Find("UIManager/UnlockAreaPopup/NotReady"));
+		TestScene.Play("tap UIManager/UnlockAreaPopup/Ready/PayButton");
+		TestScene.Play("frames 150");
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		Assert.True(map.ZoneControllers[0].IsGateOpened);
+		Assert.Equal(30, Profile.Instance.Gems);
+		Assert.Equal(2, Profile.Instance.AvailableZone);
+		Assert.Equal(7, Profile.Instance.AvailableNode);
+
+		TestScene.Restart();
+		TestScene.Play("frames 150");
+		Assert.True(GUIMapLevelsControllerNew.Instance.ZoneControllers[0].IsGateOpened);
+		Assert.False(GUIMapLevelsControllerNew.Instance.ZoneControllers[1].IsGateOpened);
+		Assert.Equal(7, Profile.Instance.AvailableNode);
 	}
 }

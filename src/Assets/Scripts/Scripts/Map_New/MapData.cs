@@ -390,6 +390,8 @@ public class MapData
 	{
 		Dictionary<Transform, Mission> nodes = SingletonMonoBehaviour<MissionManager>.Instance.MissionsForNodes;
 		
+		int unlockedZone = this.AvailableZone;
+
 		// Reset availible node.
 		this.AvailableNode = 0;
 		int rewardIndex = 0;
@@ -414,7 +416,7 @@ public class MapData
 				else if (0 == currentNode)
 				{
 					List<GUILevelEntryNew> previousZoneEntries = this.CachedMapController.ZoneControllers[gUIMapZoneController.CurrentZone - 2].ZoneEntries;
-					displayNodeMap = previousZoneEntries[previousZoneEntries.Count - 1].IsRewardCollected[0];
+					displayNodeMap = previousZoneEntries[previousZoneEntries.Count - 1].IsRewardCollected[0] || gUIMapZoneController.CurrentZone <= unlockedZone;
 				}
 
                 // If previous node key is collected.
