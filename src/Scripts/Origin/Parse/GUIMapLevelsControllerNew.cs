@@ -870,11 +870,13 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 
 			buddyOnMap.LoadRig();
 
+			MapRoot.OnLoaded += () => InitializeMap(onComplete);
+
 			if (decorInstance == null) {
+				decorPrefab = Resources.Load("Prefabs/Map/MapRoot");
+				Instantiate(decorPrefab);
 				return;
 			}
-
-			MapRoot.OnLoaded += () => InitializeMap(onComplete);
 
 			decorInstance.gameObject.SetActive(true);
 		} else {
@@ -888,6 +890,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 	}
 
 	public void ShowMap() {
+		ShowDecor(true, MoveBuddyToMap);
 		if (OnMapOpen != null) {
 			OnMapOpen();
 		}
@@ -1187,6 +1190,11 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 			if (Profile.Instance.AvailableNode - (Profile.Instance.MapData.IsNewNodeOpened ? 1 : 0) > i) {
 				entry.ChangeNodeToActiveWithAnimation();
 				entry.CreateKeys();
+				if (i > 0) {
+					levelEntries[i - 1].IsUnlockedRoadOpened = levelEntries[i - 1].IsRoadOpened = true;
+					levelEntries[i - 1].RoadController.EndUnlockParams();
+					levelEntries[i - 1].RoadController.EndParams();
+				}
 			}
 
 			entry.onLevelSelected += LevelSelected;
