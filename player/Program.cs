@@ -139,6 +139,7 @@ public static partial class Program
 		MapScreens();
 		ArGame(manager);
 		Map(manager, introControl);
+		Shop();
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -6,7 +6,7 @@ public class PreGameBoosterViewTests
 	[Fact]
 	public void BoosterPanelClick_UsesAnOwnedOne_ElseBuysWithCoins_NoMoneyIsTold_PressedPanelIgnoresClicks()
 	{
-		TestScene.New();
+		TestScene.NewUIManager();
 		GUICustomizablePanelButton button = null;
 		PreGameBoosterView view = null;
 		GameObject normal = null, pressed = null;
@@ -14,6 +14,7 @@ public class PreGameBoosterViewTests
 		{
 			TestScene.BoosterData();
 			BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart, "booster.headstart");
+			new GameObject("coins.1").AddComponent<CoinShopItem>().transform.parent = ShopManager.Instance.transform;
 			button = new GameObject("Panel").AddComponent<GUICustomizablePanelButton>();
 			normal = new GameObject("Normal");
 			pressed = new GameObject("Pressed");

@@ -7,8 +7,7 @@ public class PreGameBoostersTests
 	[Fact]
 	public void BoosterButton_UsesAnOwnedOneFirst_ThenBuys_NoMoneyIsToldAndLeavesItUp_NoAdNoFreeOne()
 	{
-		EngineHost.Reset();
-		PlayerPrefs.DeleteAll();
+		TestScene.NewUIManager();
 		BuyPropsButton button = null;
 		PreGameBooster booster = null;
 		GameObject pressedIcon = null, adButton = null;
@@ -16,6 +15,7 @@ public class PreGameBoostersTests
 		{
 			TestScene.BoosterData();
 			BoosterShopItem headstart = TestScene.Booster(BoosterType.Headstart, "booster.headstart");
+			new GameObject("coins.1").AddComponent<CoinShopItem>().transform.parent = ShopManager.Instance.transform;
 
 			button = new GameObject("HeadstartButton").AddComponent<BuyPropsButton>();
 			pressedIcon = new GameObject("Pressed");

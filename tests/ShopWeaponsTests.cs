@@ -7,8 +7,9 @@ public class ShopWeaponsTests
 {
 	static void LoadGameData()
 	{
-		EngineHost.Reset();
-		PlayerPrefs.DeleteAll();
+		TestScene.NewUIManager();
+		new GameObject("coins.1").AddComponent<CoinShopItem>().transform.parent = ShopManager.Instance.transform;
+		new GameObject("gems.1").AddComponent<GemShopItem>().transform.parent = ShopManager.Instance.transform;
 		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
 		TestScene.Set(parser, "gunsData", Resources.Load<TextAsset>("Data/guns_data"));
 		TestScene.Set(parser, "gunParamsData", Resources.Load<TextAsset>("Data/guns_params"));

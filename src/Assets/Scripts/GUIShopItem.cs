@@ -45,6 +45,11 @@ public class GUIShopItem : GUIControl
 		buyButton.GetComponent<Button>().onClick.AddListener(onBuy);
 	}
 
+	protected virtual void OnDisable()
+	{
+		buyButton.GetComponent<Button>().onClick.RemoveListener(onBuy);
+	}
+
 	public void onBuy()
 	{
 		OnBuyButtonClicked(buyButton);

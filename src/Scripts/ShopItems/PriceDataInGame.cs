@@ -13,12 +13,21 @@ public class PriceDataInGame : PriceData
     public PriceTierManager.PriceTier PriceTier { get; private set; }
 
     /// <summary>
-    /// Spends the price from the profile; refuses when the profile is short of it
+    /// Spends the price from the profile; when the profile is short of it, refuses and offers the missing currency in
+    /// the mini-bank
     /// </summary>
     public override bool BuyProduct()
     {
         if (!IsPriceEnough)
         {
+            if (PriceTier.Currency == InGameCurrencyType.Coins)
+            {
+                UIManager.Instance.ShowNoCoinsPopup(PriceTier.CurrencyAmoount - Profile.Instance.Coins, null);
+            }
+            else if (PriceTier.Currency == InGameCurrencyType.Gems)
+            {
+                UIManager.Instance.ShowNoGemsPopup(PriceTier.CurrencyAmoount - Profile.Instance.Gems, null);
+            }
             return false;
         }
         if (PriceTier.Currency == InGameCurrencyType.Coins)

@@ -623,6 +623,15 @@ public class UIManager : MonoBehaviour
 			}
 		}
 		
+		List<StoreKitShopItem> packs = GetShopItems(currencyPurchases, needAmount);
+		if (SwrveCustomResourceManager.GetValue(SwrveCustomResourceManager.STORE_DATA_KEY, MINI_BANK_LEVEL, 1) > 1 && packs.Count > 1)
+		{
+			MiniBankDoublePopup doubleBank = Get(UIScreens.MiniBankDoublePopup) as MiniBankDoublePopup;
+			doubleBank.SetUpMiniBank(packs, item);
+			doubleBank.Open(false);
+			return doubleBank;
+		}
+
 		MiniBankPopup miniBank = Get(UIScreens.MiniBankPopup) as MiniBankPopup;
 		if (miniBank != null){
 			miniBank.SetUpMiniBank(miniBankItem, item);
