@@ -70,6 +70,42 @@ public static partial class Program
 		}
 		Set(guns, "shootingGuns", shootingGuns.ToArray());
 
+		// the offers DefineCurrentOffer chooses from, each with the conditions that make it valid
+		GameObject offersRoot = new GameObject("OfferManager");
+		OfferManager offerManager = offersRoot.AddComponent<OfferManager>();
+		Offer gift = Offer<Offer>(offersRoot, "Gift", OfferType.Gift, OfferEventType.Gift);
+		Set(gift.gameObject.AddComponent<OfferTimer>(), "linkedOffer", gift);
+		List<Offer> offers = new List<Offer> { gift,
+			Offer<Offer>(offersRoot, "Advertisement", OfferType.Advertisement, OfferEventType.Video, typeof(PreValidConditionVideo)),
+			Offer<Offer>(offersRoot, "LikeApp", OfferType.LikeApp, OfferEventType.RateApp, typeof(PreValidConditionRate)),
+			Offer<Offer>(offersRoot, "FacebookInvite", OfferType.FacebookInvite, OfferEventType.Invite, typeof(PreValidConditionInvite)),
+			Offer<Offer>(offersRoot, "FacebookLogin", OfferType.FacebookLogin, OfferEventType.Login, typeof(PreValidConditionFacebookLogin), typeof(PreValidConditionFacebookTimer)),
+			Offer<Offer>(offersRoot, "DoubleCoins", OfferType.DoubleCoins, OfferEventType.Video, typeof(PreValidConditionDoubleCoins)) };
+		OfferOutfit outfitBuy = Offer<OfferOutfit>(offersRoot, "OutfitBuy", OfferType.OutfitBuy, OfferEventType.Video, typeof(PreValidConditionBuyOutfit), typeof(PreValidConditionPayment));
+		OutfitOfferInfo icons = outfitBuy.gameObject.AddComponent<OutfitOfferInfo>();
+		OutfitOfferInfo.OutfitOfferInfoDictionary iconNames = new OutfitOfferInfo.OutfitOfferInfoDictionary();
+		Set(icons, "outfitOfferInfoDic", iconNames);
+		offers.Add(outfitBuy);
+		List<OfferOutfit> superOffers = new List<OfferOutfit>();
+		foreach (GunID id in Enum.GetValues(typeof(GunID)))
+		{
+			Get<List<OutfitOfferInfo.OutfirOfferInfoPair>>(iconNames, "pairs").Add(new OutfitOfferInfo.OutfirOfferInfoPair { outfitID = id, outfitIconName = "proposal_" + id.ToString().ToLower() });
+			OfferOutfit test = Offer<OfferOutfit>(offersRoot, "OutfitTest" + id, OfferType.OutfitTest, OfferEventType.Video, typeof(PreValidConditionNode));
+			Set(test, "offeredGunId", id);
+			test.gameObject.AddComponent<TapToReplayControl>();
+			offers.Add(test);
+			OfferOutfit sale = Offer<OfferOutfit>(offersRoot, "OutfitSupperBuy" + id, OfferType.OutfitSupperBuy, OfferEventType.Video, typeof(PreValidConditionBuyOutfit), typeof(PreValidConditionSuperSaleTimer));
+			Set(sale, "offeredGunId", id);
+			superOffers.Add(sale);
+		}
+		Set(offerManager, "offers", offers);
+		Set(offerManager, "superOutfitOffers", superOffers);
+
+		// the gift popup shows its pack's hero through HeroModelManager's camera; the map's offer button fades the black overlay
+		Set(UnityEngine.Object.FindObjectOfType<HeroModelManager>(), "CurrentCamera", new GameObject("HeroModelCamera").AddComponent<Camera>());
+		if (UIManager.Instance.excessiveBlack == null)
+			UIManager.Instance.excessiveBlack = Child(UIManager.Instance.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
+
 		// the map's Store button opens the bar's first function screen
 		NavigationBarManager navigation = UIManager.Instance.navigationBar;
 		if (Get<UIScreens[]>(navigation, "functionScreens").Length == 0)
@@ -93,7 +129,27 @@ public static partial class Program
 
 	static T Get<T>(object target, string field)
 	{
-		return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+		Type type = target.GetType();
+		while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
+			type = type.BaseType;
+		return (T)type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
+
+	static T Offer<T>(GameObject root, string name, OfferType type, OfferEventType eventType, params Type[] conditions) where T : Offer
+	{
+		GameObject go = Child(root, name);
+		T offer = go.AddComponent<T>();
+		string text = type == OfferType.Gift ? "prize" : type == OfferType.OutfitTest ? "outfit.try" : type == OfferType.OutfitBuy || type == OfferType.OutfitSupperBuy ? "outfit.buy" : type.ToString().ToLower();
+		Set(offer, "offerType", type);
+		Set(offer, "offerEventType", eventType);
+		Set(offer, "offerTextProposal", "offer.text.proposal." + text);
+		Set(offer, "offerTextWin", "offer.text.win." + text);
+		Set(offer, "offerIconProposal", "proposal_" + type.ToString().ToLower());
+		List<PreValidCondition> preValid = new List<PreValidCondition>();
+		foreach (Type condition in conditions)
+			preValid.Add((PreValidCondition)go.AddComponent(condition));
+		Set(offer, "preValidConditions", preValid);
+		return offer;
 	}
 
 	static T Pack<T>(GameObject shop, string id, int tier, int quantity) where T : StoreKitShopItem

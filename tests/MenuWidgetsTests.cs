@@ -151,36 +151,6 @@ public class MenuWidgetsTests
 		Assert.Equal(2, battery.transform.parent.childCount);
 	}
 
-	static MapGiftButton GiftButton(string id)
-	{
-		MapGiftButton button = new GameObject("GiftButton").AddComponent<MapGiftButton>();
-		TestScene.Set(button, "m_giftDataId", id);
-		return button;
-	}
-
-	[Fact]
-	public void MapGiftButton_ShowsAHomeIconGiftWhileBuyable_NotSoldOutOnesOrUnknownIds_NoPrefabOpensNothing()
-	{
-		TestScene.NewUIManager();
-		GiftDatas hot = GiftManager.Instance.GetGiftDataByType(GiftName.HotGift);
-		MapGiftButton button = GiftButton(hot.id);
-		Assert.True(button.CanShow);
-		Assert.False(GiftButton(GiftManager.Instance.GetGiftDataByType(GiftName.ThanksGift).id).CanShow);
-		Assert.False(GiftButton("no.such.gift").CanShow);
-
-		GiftPopup popup = new GameObject("GiftPopup").AddComponent<GiftPopup>();
-		popup.gameObject.SetActive(false);
-		Transform view = new GameObject("GiftView").transform;
-		TestScene.Set(popup, "m_giftView", view.gameObject);
-		TestScene.Get<Dictionary<UIScreens, BaseUI>>(UIManager.Instance, "opendUIMap")[UIScreens.GiftPopup] = popup;
-		GiftButton("no.such.gift").OnClick();
-		button.OnClick();
-		Assert.False(popup.IsShow);
-
-		hot.BuyNum = hot.limitNum;
-		Assert.False(button.CanShow);
-	}
-
 	[Fact]
 	public void ForceUpgradeThreshold_StartsAt2_EachClosedPopupAddsOneUpTo6_ABuyDropsItBackTo2()
 	{

@@ -202,7 +202,8 @@ public class LLParseManagerOURS : SingletonMonoBehaviour<LLParseManagerOURS>
 
     public void SendGiftRequest()
     {
-        Post("gift", Form(), null, null);
+        Post("gift", Form(), (object data) => GiftManager.Instance.GiftDataParsing(Json.Deserialize<object[]>(Json.Serialize(data))),
+            (int code) => GiftManager.Instance.LoadLocalConfigData());
     }
 
     public void GetDayAward()

@@ -33,7 +33,7 @@ public class MapOfferItem : MonoBehaviour
 
 	public void OnChick()
 	{
-		if (SingletonMonoBehaviour<OfferManager>.Instance.GiftOffer.CurrentState == OfferState.CanBuy)
+		if (SingletonMonoBehaviour<OfferManager>.Instance.GiftOffer.CurrentState == OfferState.Proposal)
 		{
 			if (UIManager.Instance.CurrentScreen.ID == UIScreens.MapUI)
 			{
