@@ -101,8 +101,7 @@ public static partial class Program
 		Set(offerManager, "offers", offers);
 		Set(offerManager, "superOutfitOffers", superOffers);
 
-		// the gift popup shows its pack's hero through HeroModelManager's camera; the map's offer button fades the black overlay
-		Set(UnityEngine.Object.FindObjectOfType<HeroModelManager>(), "CurrentCamera", new GameObject("HeroModelCamera").AddComponent<Camera>());
+		// the map's offer button fades the black overlay
 		if (UIManager.Instance.excessiveBlack == null)
 			UIManager.Instance.excessiveBlack = Child(UIManager.Instance.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
 

@@ -127,7 +127,6 @@ public class ShopFromStartTests
 	public void Guns_BuyingAGunTakesItsPriceOwnsAndSelectsIt_TheUpgradePopupRaisesItsLevelAndPerks()
 	{
 		OnMapWith(10000, 0);
-		NoTaskMissions();
 		Play("tap UIManager/MapUI/HeroesButton");
 		Play("tap UIManager/HeroesUI/Tabs/GunButton");
 		Play("tap UIManager/GunsUI/ScrollRight");
