@@ -105,25 +105,23 @@ public static partial class Program
 		if (UIManager.Instance.excessiveBlack == null)
 			UIManager.Instance.excessiveBlack = Child(UIManager.Instance.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
 
-		// the map's Store button opens the bar's first function screen
+		// until the map's scene part wires the navigation bar: the Store button opens the bar's first function screen,
+		// and the store's pay-type choice sits in the bar, where GemsUI_new and GiftUI look for it
 		NavigationBarManager navigation = UIManager.Instance.navigationBar;
 		if (Get<UIScreens[]>(navigation, "functionScreens").Length == 0)
 			Set(navigation, "functionScreens", new[] { UIScreens.StoreUI });
-
-		// the store's pay-type choice sits in the navigation bar, where GemsUI_new and GiftUI look for it
-		GameObject bar = navigation.gameObject;
-		GameObject panel = Child(bar, "PayTypeButtonPanel");
-		panel.AddComponent<RectTransform>();
-		GameObject[] payButtons = new GameObject[3];
-		for (int i = 0; i < payButtons.Length; i++)
+		if (navigation.transform.Find("PayTypeButtonPanel") == null)
 		{
-			payButtons[i] = Child(panel, ((PayTypeItem.PayType)i).ToString() + "Button");
-			payButtons[i].AddComponent<Image>();
+			GameObject panel = Child(navigation.gameObject, "PayTypeButtonPanel");
+			panel.AddComponent<RectTransform>();
+			GameObject[] payButtons = new GameObject[3];
+			for (int i = 0; i < payButtons.Length; i++)
+			{
+				payButtons[i] = Child(panel, ((PayTypeItem.PayType)i).ToString());
+				payButtons[i].AddComponent<Image>();
+			}
+			Set(panel.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
 		}
-		PayTypeItem payType = panel.AddComponent<PayTypeItem>();
-		Set(payType, "m_payTypeButton", payButtons);
-		Set(payType, "m_selectColor", Color.green);
-		Set(payType, "m_normalColor", Color.white);
 	}
 
 	static T Get<T>(object target, string field)

@@ -156,6 +156,8 @@ public class ShopFromStartTests
 		OnMapWith(0, 0);
 		Play("tap UIManager/MapUI/GiftButtons/HotGift");
 		Assert.Equal(UIScreens.GiftPopup, Current);
+		Play("frames 60");
+		Assert.True(Program.Find("UIManager/GiftPopup/GiftView/Gift-HotGift/BuyButton").GetComponent<UITweenPosition>().enabled);
 		Play("tap UIManager/GiftPopup/GiftView/Gift-HotGift/BuyButton");
 		Assert.Equal(0, GiftManager.Instance.GetGiftDataByType(GiftName.HotGift).BuyNum);
 		Assert.Equal(0, Profile.Instance.Coins);
