@@ -167,6 +167,19 @@ public class ShopFromStartTests
 	}
 
 	[Fact]
+	public void TheMapGiftPacks_PutTheFirstHomeIconGiftInTheFirstSlot_ItsButtonOpensThatPack()
+	{
+		OnMapWith(0, 0);
+		GiftDatas exclusive = GiftManager.Instance.GetGiftDataByType(GiftName.ExclusivePackage);
+		Play("frames 30");
+		Assert.NotNull(Program.Find("UIManager/MapUI/GiftPacks/Slot1/" + exclusive.id));
+		Play("tap UIManager/MapUI/GiftPacks/Slot1");
+		Assert.Equal(UIScreens.GiftPopup, Current);
+		Assert.NotNull(Program.Find("UIManager/GiftPopup/GiftView/Gift-ExclusivePackage"));
+		EngineHost.Quit();
+	}
+
+	[Fact]
 	public void TheMapOfferButton_GivesTheGiftOffer_TheRewardScreenGrantsIt_ThenTheButtonShowsItsTimer()
 	{
 		OnMapWith(0, 0);
