@@ -1,9 +1,8 @@
-// MainNew's shop: the ShopManager with the shop items the scene holds, the heroes and guns the data names, the offers,
-// and the pay-type panel of the navigation bar that the store's screens look up.
+// MainNew's shop: the ShopManager with the shop items the scene holds, the heroes and guns the data names, and the
+// offers.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Program
 {
@@ -104,24 +103,6 @@ public static partial class Program
 		// the map's offer button fades the black overlay
 		if (UIManager.Instance.excessiveBlack == null)
 			UIManager.Instance.excessiveBlack = Child(UIManager.Instance.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
-
-		// until the map's scene part wires the navigation bar: the Store button opens the bar's first function screen,
-		// and the store's pay-type choice sits in the bar, where GemsUI_new and GiftUI look for it
-		NavigationBarManager navigation = UIManager.Instance.navigationBar;
-		if (Get<UIScreens[]>(navigation, "functionScreens").Length == 0)
-			Set(navigation, "functionScreens", new[] { UIScreens.StoreUI });
-		if (navigation.transform.Find("PayTypeButtonPanel") == null)
-		{
-			GameObject panel = Child(navigation.gameObject, "PayTypeButtonPanel");
-			panel.AddComponent<RectTransform>();
-			GameObject[] payButtons = new GameObject[3];
-			for (int i = 0; i < payButtons.Length; i++)
-			{
-				payButtons[i] = Child(panel, ((PayTypeItem.PayType)i).ToString());
-				payButtons[i].AddComponent<Image>();
-			}
-			Set(panel.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
-		}
 	}
 
 	static T Get<T>(object target, string field)
