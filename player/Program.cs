@@ -140,6 +140,7 @@ public static partial class Program
 		ArGame(manager);
 		Map(manager, introControl);
 		Shop();
+		RunScreens();
 	}
 
 	static GameObject Child(GameObject parent, string name)
