@@ -1,6 +1,8 @@
 // The run screens' part of MainNew: the run's abilities under AbilityManager (a prefab: a child per ability, named as
-// its AbilityType) and UIManager's dark overlay behind the result screen.
+// its AbilityType), the pre-game boosters' price keys, the camera's bounds (the pre-game screens reset them), UIManager's
+// dark overlay behind the result screen and the 3D rewards that the node reward popup shows.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Program
@@ -11,7 +13,15 @@ public static partial class Program
 		abilities.name = "AbilityManager";
 		foreach (Ability ability in abilities.GetComponentsInChildren<Ability>(true))
 			Set(ability, "type", Enum.Parse(typeof(AbilityType), ability.name));
+		foreach (BoosterShopItem booster in UnityEngine.Object.FindObjectOfType<BoosterManager>().GetComponentsInChildren<BoosterShopItem>())
+			Set(booster, "priceKey", "booster." + booster.name.ToLower());
+		ThirdPersonCameraControl camera = UnityEngine.Object.FindObjectOfType<ThirdPersonCameraControl>();
+		Set(camera, "cameraBoundsController", camera.gameObject.AddComponent<CameraBoundsController>());
 		UIManager ui = UnityEngine.Object.FindObjectOfType<UIManager>();
 		ui.excessiveBlack = Child(ui.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
+		MapNodeRewardControl rewards = ui.gameObject.AddComponent<MapNodeRewardControl>();
+		GameObject reward = Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardItem");
+		Set(rewards, "rewardTypes", new List<NodeRewardType> { NodeRewardType.Coins, NodeRewardType.Gems, NodeRewardType.Energy });
+		Set(rewards, "rewardObjects", new List<GameObject> { reward, reward, reward });
 	}
 }

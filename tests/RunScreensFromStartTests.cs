@@ -105,5 +105,24 @@ public class RunScreensFromStartTests : System.IDisposable
 		TestScene.Play("tap UIManager/GameUI/BuyButton/Offset/Buy");
 		Assert.True(AbilityManager.Instance.MagnetAbility.IsActived);
 	}
+
+	[Fact]
+	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("frames 5");
+		Achievement achievement = MissionManager.Instance.achievements[0];
+		achievement.AttachedMission.IsComplete = true;
+		int coins = Profile.Instance.Coins;
+		TestScene.Play("tap UIManager/MapUI/MapButtons/AchievementButton");
+		TestScene.Play("tap UIManager/AchievementsPopup/Scroll/Content/" + Program.Find("UIManager/AchievementsPopup/Scroll/Content").transform.GetChild(0).name + "/GetButton");
+		Assert.Equal(UIScreens.NodeRewardPopup, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal("+ " + achievement.Reward, Label("UIManager/NodeRewardPopup/Reward/Label"));
+
+		TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
+		Assert.Equal(UIScreens.AchievementsPopup, UIManager.Instance.CurrentScreen.ID);
+		Assert.True(achievement.IsReward);
+		Assert.Equal(coins + achievement.Reward, Profile.Instance.Coins);
+	}
 }
 
