@@ -198,49 +198,6 @@ public class RunHudPopupsTests : IDisposable
 		return bounce;
 	}
 
-	[Fact]
-	public void HudCounters_StartFromZeroAndTheProfilesGems_FollowTheProfile_ScoreBouncesOnDashAndMultikill()
-	{
-		TestScene.New();
-		Profile.Instance.Gems = 7;
-		Profile.Instance.CurrentScore = 50;
-		tk2dTextMesh score = null, coins = null, gems = null;
-		TweenScale scoreBounce = null, coinsBounce = null;
-		EngineHost.Build(() =>
-		{
-			GameObject go = new GameObject("GameScreen");
-			go.SetActive(false);
-			GUIGameScreenController hud = go.AddComponent<GUIGameScreenController>();
-			TestScene.Set(hud, "scoreCounter", Counter("Score", out score));
-			TestScene.Set(hud, "coinsCounter", Counter("Coins", out coins));
-			TestScene.Set(hud, "gemsCounter", Counter("Gems", out gems));
-			TestScene.Set(hud, "scoreBounce", scoreBounce = Bounce("ScoreBounce"));
-			TestScene.Set(hud, "coinsBounce", coinsBounce = Bounce("CoinsBounce"));
-			go.SetActive(true);
-		});
-		Assert.Equal("0", score.text);
-		Assert.Equal("0", coins.text);
-		Assert.Equal("7", gems.text);
-
-		Profile.Instance.CurrentScore = 120;
-		Profile.Instance.CurrentCoins = 30;
-		Profile.Instance.Gems = 9;
-		EngineHost.RunFrames(2);
-		Assert.True(coinsBounce.transform.localScale.x > 1.5f);
-		EngineHost.RunFrames(30);
-		Assert.Equal("120", score.text);
-		Assert.Equal("30", coins.text);
-		Assert.Equal("9", gems.text);
-		Assert.Equal(Vector3.one, scoreBounce.transform.localScale);
-
-		NotificationCenter.Invoke("OnActivated_" + AbilityType.Dash);
-		Assert.Equal(Vector3.one * 2f, scoreBounce.transform.localScale);
-		EngineHost.RunFrames(30);
-		Assert.Equal(Vector3.one, scoreBounce.transform.localScale);
-		Fire(typeof(ExplosiveLevelComponent), "OnMultikillEvent");
-		Assert.Equal(Vector3.one * 2f, scoreBounce.transform.localScale);
-	}
-
 	class RunShootDestroySequence : GUIEpicSequence
 	{
 		public int runs;

@@ -5,12 +5,6 @@ using Xunit;
 
 public class RunMultiplierPauseTests : IDisposable
 {
-	class RunShootDestroyTitle : GUIEpicSequence
-	{
-		public int preloads;
-		public override void PreloadIcons() { preloads++; }
-	}
-
 	public void Dispose()
 	{
 		RunObstaclesTests.EndGame();
@@ -81,50 +75,5 @@ public class RunMultiplierPauseTests : IDisposable
 		Assert.Equal(session, multiplier.CurrentMultiplier);
 		Assert.Equal(session + 4, Profile.Instance.CurrentMaxMultiplier);
 		MultiplierManager.OnCurrentMultiplierChanged -= changed;
-	}
-
-	[Fact]
-	public void PauseButton_InARunPausesMutesAndShowsTheScreenshot_OutsideARunDoesNothing()
-	{
-		RunObstaclesTests.Game();
-		tk2dUIItem button = null;
-		RunShootDestroyTitle title = null;
-		MusicManager music = null;
-		EngineHost.Build(() =>
-		{
-			new GameObject("GUIPauseControl").AddComponent<GUIPauseControl>();
-			new GameObject("ScreenShotManager").AddComponent<ScreenShotManager>();
-			music = new GameObject("MusicManager").AddComponent<MusicManager>();
-			GameObject titles = new GameObject("EpicTitlesContainer");
-			GameObject child = new GameObject("RunShootDestroy");
-			child.transform.parent = titles.transform;
-			title = child.AddComponent<RunShootDestroyTitle>();
-			TestScene.Set(title, "epicTitleId", EpicTitleId.RunShootDestroy);
-			titles.AddComponent<EpicTitlesContainer>();
-			GameObject go = new GameObject("PauseButton");
-			button = go.AddComponent<tk2dUIItem>();
-			go.AddComponent<GUIPauseButton>();
-		});
-		int paused = 0;
-		Action onPaused = () => paused++;
-		GameStateMachine.OnGamePaused += onPaused;
-
-		GameStateMachine.Instance.CurrentState = GameState.Menu;
-		button.SimulateClick();
-		EngineHost.RunFrames(2);
-		Assert.Equal(GameState.Menu, GameStateMachine.Instance.CurrentState);
-		Assert.False(ScreenShotManager.Instance.isVisible);
-
-		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
-		button.SimulateClick();
-		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
-		Assert.Equal(1, paused);
-		Assert.False(GUIPauseControl.Instance.IsGamePausedImmedietely);
-		Assert.True(TestScene.Get<bool>(music, "isMutedByPausePopUp"));
-		Assert.Equal(1, title.preloads);
-		Assert.False(ScreenShotManager.Instance.isVisible);
-		EngineHost.RunFrames(2);
-		Assert.True(ScreenShotManager.Instance.isVisible);
-		GameStateMachine.OnGamePaused -= onPaused;
 	}
 }

@@ -124,5 +124,21 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.True(achievement.IsReward);
 		Assert.Equal(coins + achievement.Reward, Profile.Instance.Coins);
 	}
+
+	[Fact]
+	public void LetterPickup_ShowsTheDailyBonusMessage_UntilItsTimeIsUp()
+	{
+		PlayChallenge();
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		GameObject pickup = new GameObject("LetterPickup");
+		LetterBonus letter = pickup.AddComponent<LetterBonus>();
+		TestScene.Set(letter, "letterCube", pickup.AddComponent<Letter>());
+		letter.OnTriggerEntered(pickup.AddComponent<BoxCollider>(), Actor.Instance.gameObject.AddComponent<BoxCollider>());
+		TestScene.Play("frames 2");
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.hud.dailyBonus"), Label("UIManager/GameUI/Messages/DailyBonusMessage/Title"));
+
+		TestScene.Play("frames 200");
+		Assert.Null(Program.Find("UIManager/GameUI/Messages/DailyBonusMessage"));
+	}
 }
 
