@@ -50,7 +50,7 @@ public class FirstLaunchSpawner : ChunkBlockSpawner
 
                     GameOverUI.OnGameOverEvent += FirstLaunchDone;
                     GUIMergeProgressPopup.OnFacebookMergeComplete += FirstLaunchDone;
-                    GUIExitToMapPopup.OnLeavingTutorialAfterComplete += FirstLaunchDone;
+                    ExitToMapPopup.OnLeavingTutorialAfterComplete += FirstLaunchDone;
                 }
                 else
                 {
@@ -61,7 +61,7 @@ public class FirstLaunchSpawner : ChunkBlockSpawner
 
                     GameOverUI.OnGameOverEvent -= FirstLaunchDone;
                     GUIMergeProgressPopup.OnFacebookMergeComplete -= FirstLaunchDone;
-                    GUIExitToMapPopup.OnLeavingTutorialAfterComplete -= FirstLaunchDone;
+                    ExitToMapPopup.OnLeavingTutorialAfterComplete -= FirstLaunchDone;
                 }
             }
         }
