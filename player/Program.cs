@@ -110,15 +110,6 @@ public static partial class Program
 		Intro introControl = intro.AddComponent<Intro>();
 		Set(introControl, "gunBuyEffect", Child(intro, "GunBuyEffect"));
 		Set(introControl, "root", Child(intro, "Root"));
-		GameObject layers = new GameObject("GameLayerController");
-		layers.SetActive(false);
-		GameLayerController layerControl = layers.AddComponent<GameLayerController>();
-		layerControl.floorChunkSpawner = Child(layers, "FloorChunkSpawner").AddComponent<ChunkSpawner>();
-		Set(layerControl.floorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
-		layerControl.decorChunkSpawner = Child(layers, "DecorChunkSpawner").AddComponent<DecorChunkSpawner>();
-		Set(layerControl.decorChunkSpawner, "chunksBlocks", new ChunksBlock[0]);
-		Set(layerControl, "globalGroundCollider", Child(layers, "GlobalGround").AddComponent<BoxCollider>());
-		layers.SetActive(true);
 		GameObject outfits = new GameObject("OutfitViewController");
 		HeroOutfit buddyOutfit = Child(outfits, "BuddyGun").AddComponent<HeroOutfit>();
 		Set(buddyOutfit, "heroParamsKey", "BuddyGun");
@@ -133,18 +124,16 @@ public static partial class Program
 		Set(actor, "rigController", rigs);
 		Set(actor, "gunsCreator", Resources.Load<BuddyGunCreator>("Prefabs/Buddies/BuddyGuns"));
 		Set(actor, "slowMotion", actorObject.AddComponent<SlowMotion>());
-		Set(actor, "speedController", actorObject.AddComponent<ActorSpeedController>());
 		actor.switchCharactersRoot = Child(actorObject, "SwitchCharacters");
 		MarketCart cart = Child(actorObject, "MarketCart").AddComponent<MarketCart>();
 		Set(cart, "marketCartAnimator", cart.gameObject.AddComponent<Animator>());
 		Set(actor, "marketCart", cart);
-		GameObject bot = new GameObject("BuddyBotActor");
-		Set(bot.AddComponent<BuddyBotActor>(), "animator", bot.AddComponent<Animator>());
 		actor.downAnimation = actorObject.AddComponent<Animation>();
 		actor.shadow = Child(actorObject, "Shadow").AddComponent<Shadow>();
 		actorObject.SetActive(true);
 		MapScreens();
 		ArGame(manager);
+		Run();
 	}
 
 	static GameObject Child(GameObject parent, string name)

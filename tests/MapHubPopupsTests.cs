@@ -36,6 +36,7 @@ public class MapHubPopupsTests : IDisposable
 		});
 		label.transform.localPosition = new Vector3(1f, 2f, 0f);
 		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		gun.InitData();
 
 		header.UpdateState();
 		Assert.False(comingSoon.activeSelf);

@@ -23,6 +23,7 @@ public class RunGunsTests : System.IDisposable
 		TestScene.New();
 		TestScene.NoTaskMissions();
 		Profile.Instance.SetCurrentGunID(current);
+		CustomPlayerPrefs.SetInt("gun.level." + GunID.BuddyGun, 0, true);
 		GunViewController guns = null;
 		EngineHost.Build(() =>
 		{

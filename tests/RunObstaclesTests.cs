@@ -40,7 +40,6 @@ public class RunObstaclesTests : IDisposable
 			TestScene.Set(secondWind, "type", AbilityType.SecondWind);
 			dash.transform.parent = secondWind.transform.parent = abilities.transform;
 			TestScene.Set(abilities, "allPowerUps", new List<Ability> { dash, secondWind });
-			new GameObject("GameManager").AddComponent<GameManager>();
 		});
 		TestScene.Set(GunViewController.Instance, "targetLockAnimator", TestScene.Get<Transform>(GunViewController.Instance, "targetLock").gameObject.AddComponent<Animator>());
 		return Actor.Instance;
@@ -137,6 +136,7 @@ public class RunObstaclesTests : IDisposable
 			TestScene.Set(view, "originalView", new GameObject("Original"));
 			TestScene.Set(view, "fatalityView", new GameObject("Fatality"));
 		});
+		UnityEngine.Object.FindObjectOfType<PowerUpLinkManager>().enabled = false;
 		List<IPowerUpLink> requests = new List<IPowerUpLink>();
 		Action<IPowerUpLink> request = requests.Add;
 		TreasureChest.OnPowerUpCanBeSpawned += request;

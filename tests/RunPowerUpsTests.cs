@@ -61,7 +61,7 @@ public class RunPowerUpsTests : IDisposable
 			Mission mission = node.AddComponent<Mission>();
 			TestScene.Set(mission, "description", "mission_magnets");
 			TestScene.Set(MissionManager.Instance, "currentMission", mission);
-			PowerUpLinkManager manager = new GameObject("PowerUpLinkManager").AddComponent<PowerUpLinkManager>();
+			PowerUpLinkManager manager = UnityEngine.Object.FindObjectOfType<PowerUpLinkManager>();
 			TestScene.Set(manager, "powerUpsInfo", Infos(PowerUp(LevelComponentType.Portal, MissionEventKey.Magnet), PowerUp(LevelComponentType.Spring, MissionEventKey.GoldenRain), PowerUp(LevelComponentType.AirStrike, MissionEventKey.ShieldWithTimer)));
 			TestScene.Set(manager, "defaultPowerUpToSpawn", PowerUp(LevelComponentType.Cubes, MissionEventKey.CoinFromChest));
 			TestScene.Set(manager, "dailyLetter", PowerUp(LevelComponentType.Banner, MissionEventKey.Train));

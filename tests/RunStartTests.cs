@@ -40,6 +40,7 @@ public class RunStartTests : IDisposable
 		GameStateMachine.GameResetEvent += reset;
 		GameStateMachine.Instance.CurrentState = GameState.Menu;
 		EnergyManager.Instance.ChangeEnergyAmountToValue(3f);
+		GunViewController.Instance.CurrentWeapon.InitData();
 		tap.SimulateClick();
 		EngineHost.RunFrames(2);
 		Assert.Equal(3f, EnergyManager.Instance.EnergyAmount);

@@ -136,7 +136,7 @@ public class RunnerMovesTests : IDisposable
 		Text combo = null, player = null;
 		EngineHost.Build(() =>
 		{
-			multiplier = new GameObject("MultiplierManager").AddComponent<MultiplierManager>();
+			multiplier = MultiplierManager.Instance;
 			TestScene.Set(multiplier, "maxMultiplier", 30);
 			GameObject go = new GameObject("ComboView");
 			go.SetActive(false);

@@ -50,6 +50,7 @@ public class StoreHubTests : IDisposable
 			TestScene.Set(store, "weaponsText", count);
 		});
 		BaseUI gemsUI = Screen<TestScreen>(UIScreens.GemsUI_new);
+		GunViewController.Instance.CurrentWeapon.InitData();
 		int buyable = GunViewController.Instance.BuyableGunsCount;
 		Assert.True(buyable > 0);
 

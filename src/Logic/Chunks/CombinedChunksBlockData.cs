@@ -23,10 +23,30 @@ public class CombinedChunksBlockData : ScriptableObject
 		}
 	}
 
+	private ChunkCustomMaskParser maskFlow;
+
+	// the custom-mask flow of the current node (CSVData/ChunksData/CustomMaskFlow), its flow chosen anew for each chunk
+	private ChunkCustomMaskNodeInfo CurrentNodeInfo
+	{
+		get
+		{
+			if (maskFlow == null)
+			{
+				maskFlow = new ChunkCustomMaskParser();
+			}
+			ChunkCustomMaskNodeInfo nodeInfo;
+			if (maskFlow.NodesInfo.TryGetValue(Profile.Instance.CurrentNode, out nodeInfo))
+			{
+				nodeInfo.RandomizeWeight();
+			}
+			return nodeInfo;
+		}
+	}
+
 	public ChunkResourceLink GetChunkWithType(ChunkCustomMask chunkType)
 	{
 		ChunkGroup group = groups.Find(g => g.ChunkType == chunkType);
-		return group != null ? group.GetRandomChunk(GetChunksByMask(chunkType), (ChunkCustomMaskNodeInfo)null) : GetChunkByMask(chunkType);
+		return group != null ? group.GetRandomChunk(GetChunksByMask(chunkType), CurrentNodeInfo) : GetChunkByMask(chunkType);
 	}
 
 	public ChunkResourceLink GetChunkByMask(ChunkCustomMask mask)

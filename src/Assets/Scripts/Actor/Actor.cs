@@ -1023,6 +1023,7 @@ public class Actor : SingletonMonoBehaviour<Actor> {
 
     void GUIQuickPurchasesController_OnShown() {
         isBoostersShown = true;
+        touchActive = true;
         if (!IsHeadstartEnabled) {
             SingletonMonoBehaviour<GunViewController>.Instance.IsActive = true;
         }
@@ -1396,7 +1397,7 @@ public class Actor : SingletonMonoBehaviour<Actor> {
         {
             Profile.Instance.ActionsCount++;
             SingletonMonoBehaviour<ThirdPersonCameraControl>.Instance.MoveToLeftTrack();
-            StrafeLeftEvent();
+            FireStrafeLeft();
             currentTrack--;
             isResetOnLateUpdate = false;
 
@@ -1429,7 +1430,7 @@ public class Actor : SingletonMonoBehaviour<Actor> {
         {
             Profile.Instance.ActionsCount++;
             SingletonMonoBehaviour<ThirdPersonCameraControl>.Instance.MoveToRightTrack();
-            StrafeRightEvent();
+            FireStrafeRight();
             currentTrack++;
             isResetOnLateUpdate = false;
 
@@ -1477,12 +1478,16 @@ public class Actor : SingletonMonoBehaviour<Actor> {
 
     public static void FireStrafeLeft()
     {
-        StrafeLeftEvent();
+        if (StrafeLeftEvent != null) {
+            StrafeLeftEvent();
+        }
     }
 
     public static void FireStrafeRight()
     {
-        StrafeRightEvent();
+        if (StrafeRightEvent != null) {
+            StrafeRightEvent();
+        }
     }
 
     public void ForceStrifeLeft() {

@@ -108,12 +108,14 @@ public class MarketCarttPowerUp : MonoBehaviour
     {
         GameStateMachine.GameResetEvent += TimerStop;
         HeadStartStart += HeadStartGo;
+        GameUI.OnShown += GUIQuickPurchasesController_OnShown;
     }
 
     void OnDisable()
     {
         GameStateMachine.GameResetEvent -= TimerStop;
         HeadStartStart -= HeadStartGo;
+        GameUI.OnShown -= GUIQuickPurchasesController_OnShown;
     }
 
     void Update()

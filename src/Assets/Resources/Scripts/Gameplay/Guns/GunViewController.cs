@@ -203,6 +203,10 @@ public class GunViewController : SingletonMonoBehaviour<GunViewController>
         }
 
         currentGunID = lastSelectedGun = Profile.Instance.GetCurrentGunID();
+        if (!GetGunByID(GunID.BuddyGun).IsBought)
+        {
+            InitWeapon();
+        }
 
         ShowCurrentOutfits();
 

@@ -3,6 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves the world towards the actor: each frame the world objects step back by the distance the actor has passed.
+/// After the world's fixed step the actor and the camera follow (their PostFixedUpdate).
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -55,6 +56,20 @@ public class GameManager : MonoBehaviour
 		if (OnFixedUpdate != null)
 		{
 			OnFixedUpdate();
+		}
+		Actor actor = Actor.InstanceIfExist;
+		if (actor != null)
+		{
+			actor.PostFixedUpdate();
+			ThirdPersonCameraControl cameraControl = SingletonMonoBehaviour<ThirdPersonCameraControl>.Instance;
+			if (actor.IsTenkEnabled)
+			{
+				cameraControl.PostFixedUpdateByTankAbility();
+			}
+			else
+			{
+				cameraControl.PostFixedUpdate();
+			}
 		}
 	}
 

@@ -1,0 +1,88 @@
+// The run's part of MainNew: the track (GameManager, the game layer with its chunk spawners), the run's managers and
+// holders, the input (TouchManager, the touch button), and what the Actor, its rig and the gun need to run and shoot.
+// Its pieces are prefabs under Resources/Prefabs/Level and Prefabs/Run.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Program
+{
+	static void Run()
+	{
+		Place("Prefabs/Level/GameLayer");
+		Place("Prefabs/Run/RunManagers");
+		Place("Prefabs/Run/BuddyBot");
+		new GameObject("GameManager").AddComponent<GameManager>();
+		new GameObject("TouchManager").AddComponent<TouchManager>();
+		GameObject touch = GameObject.Find("UIManager/TouchButton");
+		Set(touch.AddComponent<TouchButton>(), "touchButton", touch);
+
+		GunViewController guns = Object.FindObjectOfType<GunViewController>();
+		Transform targetLock = guns.transform.Find("TargetLock");
+		Set(guns, "targetLockAnimator", targetLock.gameObject.AddComponent<Animator>());
+		Set(guns, "obstaclesForTargetLock", new List<ObstacleHitType> { ObstacleHitType.FuelTank, ObstacleHitType.Helicopter, ObstacleHitType.Truck });
+		Barrels(guns.transform.Find("BuddyGun").GetComponent<RifleGun>());
+		RifleGun superGun = new GameObject("SuperGun").AddComponent<RifleGun>();
+		superGun.transform.SetParent(guns.transform, false);
+		Set(superGun, "gunId", GunID.SuperGun);
+		Set(superGun, "gunParamsKey", "SuperGun");
+		Barrels(superGun);
+		Set(guns, "SuperGun", superGun);
+		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
+		List<GunBulletControl.OutfirInfoPair> pairs = new List<GunBulletControl.OutfirInfoPair>();
+		foreach (GunID id in new[] { GunID.BuddyGun, GunID.SuperGun })
+			pairs.Add(new GunBulletControl.OutfirInfoPair { outfitID = id, outfitBehaviour = Resources.Load<GameObject>("Prefabs/Run/Bullets/" + id + "Bullet") });
+		Set(bullets, "pairs", pairs);
+		Set(guns.gameObject.AddComponent<GunBulletControl>(), "outfitBehInfoDic", bullets);
+
+		// the runner's scene values: lanes, strafe and fall speeds; its speed controller, colliders and collision tracker
+		Actor actor = Object.FindObjectOfType<Actor>();
+		actor.trackWidth = 2f;
+		actor.horizontalSpeed = 20f;
+		actor.gravity = 60f;
+		actor.forceDownSpeed = 30f;
+		Transform runner = Place("Prefabs/Run/Runner", actor.transform).transform;
+		Set(actor, "speedController", runner.GetComponentInChildren<ActorSpeedController>());
+		actor.rootColliders = runner.Find("Colliders");
+		actor.collisionTracker = runner.GetComponentInChildren<BuddyCollisionTracker>();
+		actor.magnet = runner.Find("Magnet");
+		Animation moves = actor.GetComponent<Animation>();
+		Set(moves, "clips", new[] { Clip("Jump", 0.7f), Clip("Down", 0.8f), Clip("Down2", 0.8f) });
+		moves.clip = moves["Down"].clip;
+		CharacterRigController rigs = actor.RigController;
+		rigs.OnNewRigCreated += () => rigs.CurrentRig.gameObject.AddComponent<RunnerRigEvents>();
+	}
+
+	// a rifle's bullet root with one barrel on the muzzle's line
+	static void Barrels(RifleGun gun)
+	{
+		Transform root = new GameObject("BulletsRoot").transform;
+		root.SetParent(gun.transform, false);
+		Transform barrel = new GameObject("Barrel").transform;
+		barrel.SetParent(root, false);
+		Set(gun, "bulletsRoot", root);
+		Set(gun, "bulletsPositions", new[] { barrel });
+	}
+
+	static AnimationClip Clip(string name, float length)
+	{
+		return new AnimationClip { name = name, length = length, wrapMode = WrapMode.Once };
+	}
+
+	static GameObject Place(string path, Transform parent = null)
+	{
+		GameObject template = Resources.Load<GameObject>(path);
+		GameObject go = Object.Instantiate(template, parent);
+		go.name = template.name;
+		return go;
+	}
+}
+
+// Unity sends a clip's events to the scripts on its animator's object. The Actor's run clips play on its rig's animator
+// (Actor.Animator), one object below the Actor, so the rig hands the Actor's events on to it.
+public class RunnerRigEvents : MonoBehaviour
+{
+	void RunBegan()
+	{
+		Actor.Instance.SendMessage("RunBegan");
+	}
+}
