@@ -145,6 +145,7 @@ public static partial class Program
 		actorObject.SetActive(true);
 		MapScreens();
 		ArGame(manager);
+		RunScreens();
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -217,8 +217,9 @@ public class GameOverFlowTests : System.IDisposable
 		Assert.Equal(0, Profile.Instance.Gems);
 
 		Profile.Instance.Gems = 100;
+		int cost = ResurrectionManager.Instance.CurrentUseCost;
 		UIHost.Click(TestScene.Get<GameObject>(popup, "reviveButton"));
-		Assert.Equal(100 - ResurrectionManager.Instance.CurrentUseCost, Profile.Instance.Gems);
+		Assert.Equal(100 - cost, Profile.Instance.Gems);
 	}
 
 	static PreGameUI NewPreGameUI(UIManager manager)

@@ -120,7 +120,7 @@ public class PopupsAndLevelPartsTests
 		});
 		List<InGamePurchaseType> asked = new List<InGamePurchaseType>();
 		System.Action<InGamePurchaseType> listener = t => asked.Add(t);
-		InGamePurchaseButton.OnNeedShowInGamePurchaseButton += listener;
+		GamePurchaseButton.OnNeedShowInGamePurchaseButton += listener;
 		try
 		{
 			((ICollisionHandler)trigger).OnTriggerEntered(trigger.gameObject.AddComponent<BoxCollider>(), new GameObject("Player").AddComponent<BoxCollider>());
@@ -128,7 +128,7 @@ public class PopupsAndLevelPartsTests
 		}
 		finally
 		{
-			InGamePurchaseButton.OnNeedShowInGamePurchaseButton -= listener;
+			GamePurchaseButton.OnNeedShowInGamePurchaseButton -= listener;
 		}
 	}
 }

@@ -116,6 +116,7 @@ public class GUIPauseControl : SingletonMonoBehaviour<GUIPauseControl>
     private void ShopPausePopup(int screenId)
     {
         SingletonMonoBehaviour<ScreenShotManager>.Instance.Show();
+        UIManager.Get(UIManager.Instance.PauseScreens()).Open(false);
     }
 
     #endregion

@@ -296,6 +296,7 @@ public class GamePurchaseButton : MonoBehaviour
         if (Profile.Instance.FirstLaunchState < FirstLaunchStates.TutorialCompleted)
         {
             shopItem.GetForFree();
+            ApplyPurchase();
             IsButtonActive = false;
             DlogManager.DlogGameEvent(string.Format("{0}-{1}.{2}", DlogManager.USE_PROPS_TYPE, Profile.Instance.CurrentNode, currentPurchaseType));
         }
@@ -316,7 +317,7 @@ public class GamePurchaseButton : MonoBehaviour
                 else
                     DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, shopItem.Price, Profile.Instance.Gems, 1, (int)DlogManager.ReasonData.Buy, string.Format("{0}-{1}", DlogManager.CurrentSceneName, currentPurchaseType));
 
-
+                ApplyPurchase();
                 IsButtonActive = false;
             }
         }
@@ -367,7 +368,27 @@ public class GamePurchaseButton : MonoBehaviour
         }
 
         shopItem.GetForFree();
+        ApplyPurchase();
         IsButtonActive = false;
+    }
+
+    void ApplyPurchase()
+    {
+        switch (currentPurchaseType)
+        {
+            case InGamePurchaseType.Ammo:
+                GunViewController.Instance.CurrentWeapon.AddHUDPurchasedAmmo(true);
+                break;
+            case InGamePurchaseType.Airstrike:
+                AbilityManager.Instance.AirStrikeAbility.IsActived = true;
+                break;
+            case InGamePurchaseType.GoldenRush:
+                AbilityManager.Instance.GoldenRainAbility.IsActived = true;
+                break;
+            case InGamePurchaseType.Magnet:
+                AbilityManager.Instance.MagnetAbility.IsActived = true;
+                break;
+        }
     }
 
      private void UnPauseAndCloseBank(bool isPurchaseCompleted)

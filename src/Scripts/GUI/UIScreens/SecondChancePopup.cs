@@ -475,6 +475,7 @@ public class SecondChancePopup : BaseUI
                 {
                     DlogManager.DlogMoneyFlow(DlogManager.MoneyType.Gems, shopItem.Price, Profile.Instance.Gems, 1, 16, DlogManager.CurrentSceneName);
                 }
+                Confirmed(false);
             }
         }
     }

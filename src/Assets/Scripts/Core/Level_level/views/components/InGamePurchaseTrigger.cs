@@ -12,7 +12,7 @@ public class InGamePurchaseTrigger : LevelComponent, ICollisionHandler
 
     public void OnTriggerEntered(Collider my, Collider other)
     {
-        InGamePurchaseButton.FireNeedShowPurchaseButtonEvent(purchaseType);
+        GamePurchaseButton.FireNeedShowPurchaseButtonEvent(purchaseType);
     }
 
     public void OnTriggerStayed(Collider my, Collider other)
