@@ -6,8 +6,10 @@ using Xunit;
 // pause and exit, the result screen.
 public class RunScreensFromStartTests : System.IDisposable
 {
+	// a golden rain left running keeps the coins' global type raised for later tests
 	public void Dispose()
 	{
+		AbilityManager.Instance.StopAbilities();
 		EngineHost.Quit();
 	}
 
