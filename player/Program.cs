@@ -134,6 +134,7 @@ public static partial class Program
 		MapScreens();
 		ArGame(manager);
 		Run();
+		RunScreens();
 	}
 
 	static GameObject Child(GameObject parent, string name)
