@@ -75,9 +75,6 @@ public static partial class Program
 		NavigationBarManager navigation = bar.AddComponent<NavigationBarManager>();
 		navigation.title = Child(bar, "Title").AddComponent<Text>();
 		navigation.upBackButton = Child(bar, "BackButton");
-		Set(navigation, "functionScreens", new UIScreens[0]);
-		Set(navigation, "functionMarks", new GameObject[0]);
-		Set(navigation, "function2Marks", new GameObject[0]);
 		manager.navigationBar = navigation;
 		new GameObject("GameStateMachine").AddComponent<GameStateMachine>();
 		new GameObject("Profile").AddComponent<Profile>();
@@ -93,12 +90,6 @@ public static partial class Program
 		Set(guns, "shootingGuns", new ShootingGun[] { buddyGun });
 		Set(guns, "targetLock", Child(guns.gameObject, "TargetLock").transform);
 		Set(guns, "shootingController", guns.gameObject.AddComponent<ShootingController>());
-		GameObject map = new GameObject("GUIMapLevelsControllerNew");
-		GUIMapLevelsControllerNew mapControl = map.AddComponent<GUIMapLevelsControllerNew>();
-		MapScrollView mapScroll = Child(map, "MapScroll").AddComponent<MapScrollView>();
-		Set(mapScroll, "content", Child(mapScroll.gameObject, "Content").transform);
-		Set(mapControl, "mapScroll", mapScroll);
-		Set(mapControl, "nodesInfoRoot", Child(map, "NodesInfo").transform);
 		BuddyGameOverRenderControl resultRender = new GameObject("BuddyGameOverRenderControl").AddComponent<BuddyGameOverRenderControl>();
 		resultRender.renderCamera = new GameObject("ResultCamera").AddComponent<Camera>();
 		Set(resultRender, "chunksScroller", Child(resultRender.gameObject, "DecorChunksScroller").AddComponent<DecorChunksScroller>());
@@ -145,6 +136,7 @@ public static partial class Program
 		actorObject.SetActive(true);
 		MapScreens();
 		ArGame(manager);
+		Map(manager, introControl);
 	}
 
 	static GameObject Child(GameObject parent, string name)

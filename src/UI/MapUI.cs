@@ -868,6 +868,7 @@ public class MapUI : BaseUI
 			}
 			newRigObject.SetActive(NewRigControl.Instance.haveNewRig);
 			AfterShowMap();
+			SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.ShowMap();
 			if (OnMapUIOpen != null)
 			{
 				OnMapUIOpen();
@@ -983,6 +984,7 @@ public class MapUI : BaseUI
 			yield return null;
 		}
 		SingletonMonoBehaviour<MissionManager>.Instance.UpdateMissionsProgress();
+		SingletonMonoBehaviour<GUIMapLevelsControllerNew>.Instance.RecheckGates();
 		SingletonMonoBehaviour<MissionManager>.Instance.RecheckTotalAreasKing();
 		GameStateMachine.Instance.OpenMap();
 		ParseStatistics.SaveAsync(true);
@@ -1100,12 +1102,12 @@ public class MapUI : BaseUI
 
 	private void Handler_EnergyManager_OnEnergyFullAmountWasRegenerate()
 	{
-		waitEnergyObject.SetActive(true);
+		waitEnergyObject.SetActive(false);
 	}
 
 	private void Handler_EnergyTimer_OnTimerWasActivatedEvent()
 	{
-		waitEnergyObject.SetActive(false);
+		waitEnergyObject.SetActive(true);
 		currentValeLabel.text = Mathf.FloorToInt(SingletonMonoBehaviour<EnergyManager>.Instance.EnergyAmount).ToString();
 	}
 

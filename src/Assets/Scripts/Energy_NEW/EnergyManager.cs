@@ -33,11 +33,11 @@ public class EnergyManager : SingletonMonoBehaviour<EnergyManager>
 		private set
 		{
 			CustomPlayerPrefs.SetString(ENERGY_AMOUNT_KEY, value.ToString(CultureInfo.InvariantCulture), true);
-			UpdateTimerState();
 			if (OnEnergyAmountWasChanged != null)
 			{
 				OnEnergyAmountWasChanged();
 			}
+			UpdateTimerState();
 		}
 	}
 

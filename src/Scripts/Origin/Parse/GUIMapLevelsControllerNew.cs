@@ -870,11 +870,13 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 
 			buddyOnMap.LoadRig();
 
+			MapRoot.OnLoaded += () => InitializeMap(onComplete);
+
 			if (decorInstance == null) {
+				decorPrefab = Resources.Load("Prefabs/Map/MapRoot");
+				Instantiate(decorPrefab);
 				return;
 			}
-
-			MapRoot.OnLoaded += () => InitializeMap(onComplete);
 
 			decorInstance.gameObject.SetActive(true);
 		} else {
@@ -888,6 +890,8 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 	}
 
 	public void ShowMap() {
+		ShowDecor(true, MoveBuddyToMap);
+		ShadersControl.SetMapShaders();
 		if (OnMapOpen != null) {
 			OnMapOpen();
 		}

@@ -411,6 +411,11 @@ public class MapData
 				{
 					displayNodeMap = true;
 				}
+				else if (0 == currentNode)
+				{
+					List<GUILevelEntryNew> previousZoneEntries = this.CachedMapController.ZoneControllers[gUIMapZoneController.CurrentZone - 2].ZoneEntries;
+					displayNodeMap = previousZoneEntries[previousZoneEntries.Count - 1].IsRewardCollected[0];
+				}
 
                 // If previous node key is collected.
                 if (displayNodeMap)

@@ -1,0 +1,39 @@
+// The main scene's map: the map controller with its world, cameras and hints (Prefabs/Map; the decor it loads when the
+// map shows is Prefabs/Map/MapRoot), the node reward objects on UIManager, the navigation bar's store button and pay
+// types, and the lobby's doll house.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Program
+{
+	static void Map(UIManager manager, Intro intro)
+	{
+		GameObject map = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Map/GUIMapLevelsControllerNew"));
+		map.name = "GUIMapLevelsControllerNew";
+		MapNodeRewardControl mapRewards = map.GetComponent<MapNodeRewardControl>();
+		MapNodeRewardControl rewards = manager.gameObject.AddComponent<MapNodeRewardControl>();
+		Set(rewards, "rewardTypes", Get(mapRewards, "rewardTypes"));
+		Set(rewards, "rewardObjects", Get(mapRewards, "rewardObjects"));
+
+		NavigationBarManager bar = manager.navigationBar;
+		Set(bar, "functionScreens", new[] { UIScreens.StoreUI });
+		Set(bar, "functionMarks", new[] { Child(bar.gameObject, "StoreMark") });
+		Set(bar, "function2Marks", new GameObject[0]);
+		GameObject payTypes = Child(bar.gameObject, "PayTypeButtonPanel");
+		payTypes.AddComponent<RectTransform>();
+		GameObject[] payButtons = new GameObject[3];
+		for (int i = 0; i < payButtons.Length; i++)
+		{
+			payButtons[i] = Child(payTypes, ((PayTypeItem.PayType)i).ToString());
+			payButtons[i].AddComponent<Image>();
+		}
+		Set(payTypes.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
+
+		Set(intro, "dollHouseOpen", true);
+	}
+
+	static object Get(object target, string field)
+	{
+		return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
+}
