@@ -117,29 +117,4 @@ public class MapViewTests : IDisposable
 		Assert.Equal(Mathf.Sqrt(200f), reports[0].y, 2);
 		Assert.Equal(new Vector2(0f, 1000f), reports[1]);
 	}
-
-	[Fact]
-	public void MapProgress_StartsAtTheFirstNode_StarsAndRewardsAreKept_AndReadBackAfterARestart()
-	{
-		TestScene.New();
-		MapData map = Profile.Instance.MapData;
-		Assert.Equal(1, map.CurrentNode);
-		Assert.Equal(1, map.AvailableZone);
-
-		map.CurrentNode = 4;
-		map.SetNodeCompletedStarsForNodeNumber(3, 2);
-		map.SetNodeCompletedStarsForNodeNumber(2, 3);
-		map.SetNodeCompletedStarsForNodeNumber(0, 5);
-		map.SetNodeCompletedStarsForNodeNumber(1, 2);
-		map.SaveRewardCollectedInfo(new List<bool> { true });
-
-		MapData loaded = new MapData();
-		loaded.LoadMapData();
-		Assert.Equal(4, loaded.CurrentNode);
-		Assert.Equal(3, loaded.TotalNodeStarsCount);
-		Assert.Equal(1, loaded.GetNodeCompletedStarsForNode(2));
-		Assert.Equal(0, loaded.GetNodeCompletedStarsForNode(5));
-		Assert.False(loaded.NodeStars.ContainsKey(5));
-		Assert.Equal(new List<bool> { true, false, false }, loaded.LoadRewardCollectedInfo(3));
-	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// the buddy standing on the map's current node; its model is loaded only while the map is shown
+// the buddy standing on the map's current node; its model is loaded only while the map is shown, and its
+// MapBuddyRigController plays the appear, idle and disappear states
 public class BuddyOnMap : MonoBehaviour
 {
 	[SerializeField]
@@ -8,11 +9,16 @@ public class BuddyOnMap : MonoBehaviour
 
 	private GameObject rig;
 
+	private MapBuddyRigController controller;
+
 	public void LoadRig()
 	{
 		if (rig == null)
 		{
 			rig = (GameObject)Instantiate(Resources.Load<GameObject>(rigResourcePath), transform, false);
+			controller = rig.GetComponent<MapBuddyRigController>();
+			controller.Rig = rig.GetComponent<CharacterRig>();
+			controller.CollectAnimatedOutfits(rig);
 		}
 	}
 
@@ -28,10 +34,12 @@ public class BuddyOnMap : MonoBehaviour
 	public void BuddyAppear()
 	{
 		rig.SetActive(true);
+		controller.SetBuddyAppearState();
 	}
 
 	public void BuddyDisappear()
 	{
+		controller.SetBuddyDisappearState();
 		rig.SetActive(false);
 	}
 

@@ -1191,6 +1191,11 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 			if (Profile.Instance.AvailableNode - (Profile.Instance.MapData.IsNewNodeOpened ? 1 : 0) > i) {
 				entry.ChangeNodeToActiveWithAnimation();
 				entry.CreateKeys();
+				if (i > 0) {
+					levelEntries[i - 1].IsUnlockedRoadOpened = levelEntries[i - 1].IsRoadOpened = true;
+					levelEntries[i - 1].RoadController.EndUnlockParams();
+					levelEntries[i - 1].RoadController.EndParams();
+				}
 			}
 
 			entry.onLevelSelected += LevelSelected;

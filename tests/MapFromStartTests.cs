@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The map world and MapUI's hub buttons, from a start after the first-game guide.
+public class MapFromStartTests : IDisposable
+{
+	const string Decor = "GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/";
+	readonly List<string> log = new List<string>();
+
+	public MapFromStartTests() { Application.logMessageReceived += Log; }
+	public void Dispose() { Application.logMessageReceived -= Log; }
+	void Log(string condition, string stackTrace, LogType type) { log.Add(condition); }
+
+	// a start on the map with what earlier sessions saved: three stars on nodes 1 and 2 (rewards taken), one on node 3,
+	// the buddy on node 3
+	static void StartOnMapAfterThreeNodes()
+	{
+		TestScene.New();
+		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		MapData saved = Profile.Instance.MapData;
+		saved.SetNodeCompletedStarsForNodeNumber(3, 1);
+		saved.SetNodeCompletedStarsForNodeNumber(3, 2);
+		saved.SetNodeCompletedStarsForNodeNumber(1, 3);
+		saved.SaveRewardCollectedInfo(new List<bool> { true, true });
+		saved.AvailableNode = 3;
+		saved.CurrentNode = 3;
+		EngineHost.Reset();
+		Assert.True(Program.Start(900));
+		TestScene.Play("frames 60");
+	}
+
+	// the screen opened, or UIManager asked for its prefab (one that no helper has shipped yet)
+	bool Asked(UIScreens screen)
+	{
+		return UIManager.GetByOpen(screen) != null && UIManager.GetByOpen(screen).IsShow || log.Contains("not find path = " + UIManager.GetEnumDes(screen));
+	}
+
+	void Tap(string path)
+	{
+		Record.Exception(() => TestScene.Play("tap " + path));
+	}
+
+	[Fact]
+	public void Map_ShowsItsZonesAndNodesWithTheSavedProgress_TheBuddyStandsOnTheCurrentNode()
+	{
+		StartOnMapAfterThreeNodes();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		Assert.True(map.IsMapActive);
+		Assert.Equal(new[] { 6, 9, 11, 12, 15 }, map.NodesPerZone.ToArray());
+		Assert.Equal("Node53", map.LevelEntries[52].name);
+		Assert.Equal(3, Profile.Instance.AvailableNode);
+		Assert.Equal(1, Profile.Instance.AvailableZone);
+		Assert.Same(map.LevelEntries[2], map.CurrentSelectedEntry);
+		Assert.Equal(new[] { 3, 3, 1 }, map.LevelEntries.GetRange(0, 3).ConvertAll(n => n.KeysControl.CurrentKeys).ToArray());
+		Assert.Null(map.LevelEntries[3].KeysControl);
+		Assert.Equal("3", map.LevelEntries[2].GetComponentInChildren<NodeNumber>().Number.text);
+		Assert.Equal("7", Program.Find("UIManager/MapUI/KeysButton/Count").GetComponent<Text>().text);
+		Assert.All(map.ZoneControllers, zone => Assert.False(zone.IsGateOpened));
+		Assert.Equal(1, MapUI.CurrentZone);
+		Assert.True(map.CanJumpToAnotherNode);
+
+		MapBuddyRigController buddy = map.GetComponentInChildren<MapBuddyRigController>();
+		Assert.Equal(map.CurrentSelectedEntry.CachedTransform.position + new Vector3(2.9f, 0f, -15f), buddy.transform.parent.position);
+		Assert.True(buddy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+		TestScene.Play("frames 180");
+		Assert.True(buddy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Action"));
+	}
+
+	[Fact]
+	public void Nodes_ALockedNodePushesBack_TheCurrentNodesPlayTakesTheBuddyToTheLobby()
+	{
+		StartOnMapAfterThreeNodes();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		TestScene.Play("tap " + Decor + "Zone1/Node5/levelButton_XXXX");
+		Assert.True(map.LevelEntries[4].NodeAnimator.ContainsParam(Animator.StringToHash("NodePush")));
+		Assert.Equal(3, Profile.Instance.CurrentNode);
+
+		TestScene.Play("tap " + Decor + "Zone1/Node3/levelButton_XXXX");
+		Assert.False(map.GetComponentInChildren<MapBuddyRigController>(true).gameObject.activeSelf);
+		Assert.True(Asked(UIScreens.GameStarUI));
+	}
+
+	[Fact]
+	public void Nodes_AnOpenNodeBecomesTheCurrentOne_TheBuddyMovesThereAndOnToTheLobby()
+	{
+		StartOnMapAfterThreeNodes();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		TestScene.Play("tap " + Decor + "Zone1/Node2/levelButton_XXXX");
+		Assert.Equal(2, Profile.Instance.CurrentNode);
+		Assert.Same(map.LevelEntries[1], map.CurrentSelectedEntry);
+		Transform buddy = map.GetComponentInChildren<BuddyOnMap>().transform;
+		Assert.Equal(map.LevelEntries[1].CachedTransform.position + new Vector3(2.9f, 0f, -15f), buddy.position);
+		TestScene.Play("frames 10");
+		Assert.True(Asked(UIScreens.GameStarUI));
+	}
+
+	[Fact]
+	public void KeysButtonAndAClosedGate_OpenTheUnlockPopupOfTheCurrentZone()
+	{
+		StartOnMapAfterThreeNodes();
+		TestScene.Play("tap UIManager/MapUI/KeysButton");
+		UnlockAreaPopup popup = (UnlockAreaPopup)UIManager.Instance.CurrentScreen;
+		Assert.Equal(UIScreens.UnlockAreaPopup, popup.ID);
+		Assert.Contains("Area 1", TestScene.Get<Text>(popup, "titleText").text);
+		Assert.Contains("7", TestScene.Get<Text>(popup, "keyCount").text);
+		Assert.Contains("18", TestScene.Get<Text>(popup, "keyCount").text);
+		Assert.Equal("20", TestScene.Get<Text>(popup, "unlockForGems").text);
+		popup.CloseAndNoOpenPreWind(true);
+
+		TestScene.Play("tap " + Decor + "Zone1/Gate/Button");
+		Assert.Equal(UIScreens.UnlockAreaPopup, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
+	public void HubButtons_StoreAndPhotoWallAskForTheirScreens_ChallengeStartsAnEndlessRun_TheArrowFoldsTheColumn()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("frames 30");
+		Tap("UIManager/MapUI/StoreButton");
+		Assert.Equal(0, UIManager.Instance.navigationBar.FunctionIndex);
+		Assert.True(Asked(UIScreens.StoreUI));
+		Tap("UIManager/MapUI/PhotoWallButton");
+		Assert.True(Asked(UIScreens.PhotoWallUpgradeUI));
+
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		Assert.Equal(GameModeManager.GameMode.endless, GameModeManager.Instance.gameMode);
+
+		TestScene.Play("tap UIManager/MapUI/MapButtons/ArrowButton");
+		Assert.Null(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
+		TestScene.Play("tap UIManager/MapUI/MapButtons/ArrowButton");
+		Assert.NotNull(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
+	}
+
+	[Fact]
+	public void EnergyBar_APlaySpendsEnergy_TheBarAndTheRefillTimerShowIt()
+	{
+		TestScene.StartOnMap();
+		// the first gun, which the run's issue gives at the start
+		GunViewController.Instance.GetGunByID(GunID.BuddyGun).GunPurchased(null);
+		TestScene.Play("frames 30");
+		MapUI map = (MapUI)UIManager.Instance.CurrentScreen;
+		Assert.False(TestScene.Get<GameObject>(map, "waitEnergyObject").activeSelf);
+		Tap("UIManager/MapUI/ChallengeButton");
+		Assert.Equal(29f, EnergyManager.Instance.EnergyAmount);
+		Assert.Equal("29", TestScene.Get<Text>(map, "currentValeLabel").text);
+		Assert.Equal(29f / 30f, TestScene.Get<Image>(map, "activeBarSprite").fillAmount, 3);
+		Assert.True(TestScene.Get<GameObject>(map, "waitEnergyObject").activeSelf);
+		Assert.Matches("^(10:00|09:5[0-9])$", TestScene.Get<Text>(map, "timerText").text);
+	}
+}
