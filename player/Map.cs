@@ -30,6 +30,8 @@ public static partial class Program
 		Set(payTypes.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
 
 		Set(intro, "dollHouseOpen", true);
+		GameObject dollHouse = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Intro/DollhouseUI"), intro.Root.transform, false);
+		dollHouse.name = "DollhouseUI";
 	}
 
 	static object Get(object target, string field)

@@ -79,7 +79,7 @@ public class MapFromStartTests : IDisposable
 		Assert.Equal(3, Profile.Instance.CurrentNode);
 
 		TestScene.Play("tap " + Decor + "Zone1/Node3/levelButton_XXXX");
-		Assert.False(map.GetComponentInChildren<MapBuddyRigController>(true).gameObject.activeSelf);
+		Assert.Null(map.GetComponentInChildren<MapBuddyRigController>());
 		Assert.True(Asked(UIScreens.GameStarUI));
 	}
 

@@ -891,7 +891,6 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 
 	public void ShowMap() {
 		ShowDecor(true, MoveBuddyToMap);
-		ShadersControl.SetMapShaders();
 		if (OnMapOpen != null) {
 			OnMapOpen();
 		}
