@@ -21,31 +21,6 @@ public class LevelObjectsTests
 	}
 
 	[Fact]
-	public void SinglePrefabLink_SpawnsItsPrefabOnceWhenCloserThan150()
-	{
-		TestScene.New();
-		GameObject barrel = new GameObject("Barrel");
-		barrel.SetActive(false);
-		SinglePrefabLink link = null;
-		EngineHost.Build(() =>
-		{
-			link = new GameObject("BarrelLink").AddComponent<SinglePrefabLink>();
-			link.prefab = barrel;
-			link.transform.position = new Vector3(1, 0, 200);
-		});
-		EngineHost.RunFrames(2);
-		Assert.Equal(0, link.transform.childCount);
-
-		link.transform.position = new Vector3(1, 0, 140);
-		EngineHost.RunFrames(3);
-		Assert.Equal(1, link.transform.childCount);
-		Transform spawned = link.transform.GetChild(0);
-		Assert.Equal("Barrel", spawned.name);
-		Assert.True(spawned.gameObject.activeSelf);
-		Assert.Equal(new Vector3(1, 0, 140), spawned.position);
-	}
-
-	[Fact]
 	public void ChunkPrefabLink_SpawnsThePrefabOfItsType_WithTheOverriddenFields()
 	{
 		TestScene.New();

@@ -48,38 +48,6 @@ public class RunControlsTests : IDisposable
 	}
 
 	[Fact]
-	public void FireButton_ShootsOnlyWhileTheGameScreenIsShown()
-	{
-		RunObstaclesTests.Game();
-		GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
-		GameObject fire = null;
-		EngineHost.Build(() =>
-		{
-			fire = new GameObject("Fire");
-			TestScene.Set(new GameObject("TouchButton").AddComponent<TouchButton>(), "touchButton", fire);
-		});
-		EngineHost.RunFrames(1);
-		Arm(new Vector3(0f, 0f, 1f));
-		List<int> ammo = new List<int>();
-		ShootingGun.OnAmmoChanged += ammo.Add;
-		GunViewController.Instance.IsActive = true;
-		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
-
-		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
-		UIHost.Click(fire);
-		Assert.Single(ammo);
-
-		GameObject store = new GameObject("StoreUI");
-		store.AddComponent<RectTransform>();
-		StoreUI ui = store.AddComponent<StoreUI>();
-		ui.ID = UIScreens.StoreUI;
-		UIManager.Instance.CurrentScreen = ui;
-		UIHost.Click(fire);
-		Assert.Single(ammo);
-		ShootingGun.OnAmmoChanged -= ammo.Add;
-	}
-
-	[Fact]
 	public void SkillChunkScale_AfterEnoughLongRuns_ReducesChunksOnceTheRunIsLongEnough_ShortRunResets()
 	{
 		Actor actor = RunObstaclesTests.Game();

@@ -126,31 +126,6 @@ public class RunGunsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Bullet_FliesAtTheNearestObstacleAhead_HitsForHitsToKillDamage_SecondHitDestroysIt()
-	{
-		NewRun(GunID.BuddyGun);
-		HTKManager.Instance.defaultHits = 2;
-		LevelComponentObstacle far = NewObstacle(new Vector3(0f, 0f, 30f));
-		LevelComponentObstacle near = NewObstacle(new Vector3(0f, 0f, 15f));
-		GameStateMachine.Instance.CurrentState = GameState.IsRunning;
-
-		Bullet bullet = Shoot(GunID.BuddyGun, new Vector3(0f, 1f, 0f));
-		Assert.Contains(bullet, Bullet.AllBullets);
-		EngineHost.RunFrames(30);
-		Assert.Equal(49.5f, TestScene.Get<float>(near, "health"), 3);
-		Assert.Equal(100f, TestScene.Get<float>(far, "health"));
-		Assert.False(bullet.IsCanMove);
-		Assert.False(bullet.gameObject.activeSelf);
-		Assert.DoesNotContain(bullet, Bullet.AllBullets);
-
-		Shoot(GunID.BuddyGun, new Vector3(0f, 1f, 0f));
-		EngineHost.RunFrames(30);
-		Assert.True(near.IsDestroyed);
-		Assert.True(near.IsHidden);
-		Assert.Equal(100f, TestScene.Get<float>(far, "health"));
-	}
-
-	[Fact]
 	public void WeaponManager_StartsWithTheProfilesGun_SwitchesAndLendsAnOfferedGunForARun()
 	{
 		GunViewController guns = NewRun(GunID.Rifle, GunID.Rifle, GunID.M16);

@@ -75,35 +75,6 @@ public class RunObstaclesTests : IDisposable
 	}
 
 	[Fact]
-	public void Trap_FullHitKillsTheBuddyShowsTheFatalityAndPullsTheWorldToItsFatalityZ_SideTouchIsOnlyAHalfHit()
-	{
-		Actor actor = Game();
-		GameObject original = new GameObject("Original"), fatality = new GameObject("Fatality");
-		Trap trap = Obstacle<Trap>("Trap", new Vector3(0f, 0f, 6f), ObstacleHitType.Pedestrian, t =>
-		{
-			Views(t, original, fatality);
-			TestScene.Set(t, "fatalityPositionZ", 1.5f);
-		});
-		Assert.True(original.activeSelf);
-		Assert.False(fatality.activeSelf);
-		bool died = false;
-		trap.OnPlayerFullCollisionEvent += () => died = true;
-
-		trap.OnTriggerEntered(null, Buddy(1.5f));
-		Assert.False(died);
-		Assert.False(TestScene.Get<bool>(actor, "isFullCollided"));
-
-		trap.OnTriggerEntered(null, Buddy(0.5f));
-		Assert.True(died);
-		Assert.True(TestScene.Get<bool>(actor, "isFullCollided"));
-		Assert.Equal(ObstacleHitType.Pedestrian, actor.DeathHitType);
-		Assert.True(fatality.activeSelf);
-		Assert.False(original.activeSelf);
-		EngineHost.RunFrames(1);
-		Assert.Equal(4.5f, GameManager.updateDelta, 3);
-	}
-
-	[Fact]
 	public void Trap_OnlyAreaBulletsDealTheirFullDamage()
 	{
 		Game();

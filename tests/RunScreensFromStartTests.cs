@@ -23,6 +23,7 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Profile.Instance.Coins.ToString(), Label("UIManager/PreGameUI/Coins"));
 		TestScene.Play("frames 240");
+		TestScene.Play("swipe left");
 	}
 
 	static string Label(string path)
@@ -36,12 +37,12 @@ public class RunScreensFromStartTests : System.IDisposable
 		PlayChallenge();
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
-		Assert.Equal("0", Label("UIManager/GameUI/Score/Counter"));
 		Assert.Equal(Profile.Instance.Gems.ToString(), Label("UIManager/GameUI/Gems/Counter"));
 
 		Profile.Instance.CurrentCoins = 12;
 		TestScene.Play("frames 40");
 		Assert.Equal("12", Label("UIManager/GameUI/Coins/Counter"));
+		Assert.InRange(int.Parse(Label("UIManager/GameUI/Score/Counter")), 1, Profile.Instance.CurrentScore);
 	}
 
 	[Fact]

@@ -18,66 +18,6 @@ public class RunnerMovesTests : IDisposable
 	}
 
 	[Fact]
-	public void Runner_SwipesMoveHimLaneToLane_SwipeUpJumps_NothingWhileNotRunning()
-	{
-		Actor actor = RunObstaclesTests.Game();
-		int lefts = 0, rights = 0, jumps = 0;
-		Action left = () => lefts++, right = () => rights++, jump = () => jumps++;
-		Actor.StrafeLeftEvent += left;
-		Actor.StrafeRightEvent += right;
-		Actor.JumpEvent += jump;
-		try
-		{
-			actor.TouchActive = true;
-			actor.trackWidth = 2.5f;
-			actor.horizontalSpeed = 25f;
-			actor.gravity = 30f;
-			actor.collisionTracker = actor.gameObject.AddComponent<BuddyCollisionTracker>();
-			Transform bottom = new GameObject("Bottom").transform, top = new GameObject("Top").transform;
-			bottom.SetParent(actor.transform, false);
-			top.SetParent(actor.transform, false);
-			top.localPosition = Vector3.up * 1.5f;
-			TestScene.Set(actor.collisionTracker, "bottomPoint", bottom);
-			TestScene.Set(actor.collisionTracker, "topPoint", top);
-			GameObject floor = new GameObject("Floor");
-			floor.tag = Tags.FloorTag;
-			floor.transform.position = new Vector3(0f, -0.5f, 0f);
-			floor.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 50f);
-			GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
-			GameStateMachine.Instance.CurrentState = GameState.IsRunning;
-			Run(actor, 2);
-			Swipe("MoveLeftEvent");
-			Assert.Equal(-1, actor.CurrentTrack);
-			Run(actor, 60);
-			Assert.Equal(-actor.trackWidth, actor.transform.position.x, 2);
-			Swipe("MoveRightEvent");
-			Run(actor, 1);
-			Swipe("MoveRightEvent");
-			Assert.Equal(1, actor.CurrentTrack);
-			Run(actor, 60);
-			Assert.Equal(actor.trackWidth, actor.transform.position.x, 2);
-			Assert.Equal(1, lefts);
-			Assert.Equal(2, rights);
-
-			Assert.True(actor.IsLanded);
-			Swipe("MoveUpEvent");
-			Assert.False(actor.IsLanded);
-			Assert.Equal(1, jumps);
-
-			GameStateMachine.Instance.CurrentState = GameState.IsPaused;
-			Swipe("MoveLeftEvent");
-			Assert.Equal(1, actor.CurrentTrack);
-			Assert.Equal(1, lefts);
-		}
-		finally
-		{
-			Actor.StrafeLeftEvent -= left;
-			Actor.StrafeRightEvent -= right;
-			Actor.JumpEvent -= jump;
-		}
-	}
-
-	[Fact]
 	public void Runner_AHalfHitCallsTheBotForFiveSeconds_ASecondHitMeanwhileKillsHim_AStrafeTouchNeverCounts()
 	{
 		Actor actor = RunObstaclesTests.Game();

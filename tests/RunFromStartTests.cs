@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// A run from the map, played from the start: the first gun, the runner, its input, the track and its level objects.
+public class RunFromStartTests : IDisposable
+{
+	public void Dispose()
+	{
+		EngineHost.Quit();
+	}
+
+	// a start of a player past the first launch (its guide finished, the first launch complete): the map, and the
+	// current node's mission
+	static void StartAfterFirstLaunch()
+	{
+		TestScene.New();
+		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		EngineHost.Reset();
+		Assert.True(Program.Start(900));
+	}
+
+	// Challenge on the map, the pre-game screen, then the game screen as the runner sets off
+	static Actor Challenge()
+	{
+		TestScene.Play("frames 5");
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		return Actor.Instance;
+	}
+
+	static void RunUntil(Func<bool> done, int frames = 900)
+	{
+		for (int i = 0; i < frames && !done(); i += 5) TestScene.Play("frames 5");
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void FirstStart_OwnsTheFirstGun_ChallengeRunsWithIt_SpeedingUpOverChunksSpawnedAheadAndDroppedBehind()
+	{
+		StartAfterFirstLaunch();
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		Assert.Equal(GunID.BuddyGun, gun.GunId);
+		Assert.Equal(1, gun.Level);
+		TestScene.Play("frames 5");
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
+		RunUntil(() => floor.SpawnedChunks.Count > 0, 30);
+		Chunk first = floor.SpawnedChunks[0];
+		Assert.Equal(0f, Actor.Instance.SpeedController.CurrentSpeed);
+
+		TestScene.Play("frames 130");
+		float speed = Actor.Instance.SpeedController.CurrentSpeed;
+		Assert.True(speed >= Actor.Instance.SpeedController.StartSpeed);
+		RunUntil(() => first == null);
+		Assert.True(Actor.Instance.SpeedController.CurrentSpeed > speed);
+		Assert.True(floor.EndPositionLastSpawnChunk.z > 100f);
+		Assert.Equal(DecorLocationType.Lobby, GameLayerController.Instance.CurrentLocationType);
+	}
+
+	[Fact]
+	public void Running_PicksUpTheCoinsOnItsLane_ATrapInItsWayEndsTheRunInTheSaveMePopup()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		RunUntil(() => actor.isFullCollided);
+		Assert.Equal(ObstacleHitType.Trap, actor.DeathHitType);
+		Assert.Equal(0f, actor.SpeedController.CurrentSpeed);
+		Assert.True(Profile.Instance.CurrentCoins > 0);
+		Assert.Equal(0, Profile.Instance.CurrentCoins % CoinTypeControl.ValueByType(CoinType.TypeX1));
+		TestScene.Play("frames 120");
+		Assert.Equal(UIScreens.SecondChancePopup, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
+	public void Swipes_ChangeLaneJumpAndSlide_OnceTheGameScreenShows()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		TestScene.Play("swipe left");
+		Assert.Equal(-1, actor.CurrentTrack);
+		Assert.Equal(-actor.trackWidth, actor.Position.x, 3);
+		int actions = Profile.Instance.ActionsCount;
+		TestScene.Play("swipe up");
+		TestScene.Play("swipe down");
+		Assert.Equal(actions + 2, Profile.Instance.ActionsCount);
+		TestScene.Play("swipe right");
+		Assert.Equal(0, actor.CurrentTrack);
+		Assert.Equal(0f, actor.Position.x, 3);
+	}
+
+	[Fact]
+	public void Tap_ShootsTheFirstGun_ItsBulletDestroysTheTrapAhead_AndThePickupBeyondStartsItsPowerUp()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		int shots = gun.ShotsLeft;
+		TestScene.Play("tap UIManager/TouchButton");
+		Assert.Equal(shots - 1, gun.ShotsLeft);
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is Trap && o.IsDestroyed);
+		Assert.True(MultiplierManager.Instance.CurrentMultiplier > MultiplierManager.Instance.SessionMultiplier);
+
+		List<Ability> powerUps = new List<Ability>(AbilityManager.Instance.GetComponentsInChildren<Ability>());
+		RunUntil(() => powerUps.Exists(a => a.IsActived), 300);
+		Assert.False(actor.isFullCollided);
+	}
+}
