@@ -58,7 +58,7 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void Account_ShowsTheName_EmptyOrSameNameAsks_ANewNameGoesToTheServerWhichFailsSoTheNameStays()
+	public void Account_ShowsTheName_EmptyOrSameNameAsks_ARandomNameGoesToTheServerWhichFailsSoTheNameStays()
 	{
 		OnMap();
 		TestScene.Play("tap UIManager/MapUI/MapButtons/SettingsButton");
@@ -77,7 +77,9 @@ public class MapScreensFromStartTests
 		Assert.Equal("The name can't be empty.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);
 		TestScene.Play("tap UIManager/DialogPopup/OkButton");
 
-		TestScene.Play("type UIManager/AccountPopup/NameInput Bob");
+		TestScene.Play("tap UIManager/AccountPopup/RandomButton");
+		string random = Label("AccountPopup/NameInput/Text");
+		Assert.Contains("," + random, Resources.Load<TextAsset>("Data/nicknames").text);
 		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
 		Assert.Equal(UIScreens.SettingsPopup_new, Current());
 		Assert.Null(On("AccountPopup"));
@@ -150,5 +152,205 @@ public class MapScreensFromStartTests
 			Assert.Equal(achievements[i].IsCompleted, rows.GetChild(i).Find("CheckMark").gameObject.activeSelf);
 		TestScene.Play("tap UIManager/AchievementsPopup/CloseButton");
 		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void DailyBonus_ShowsTodaysRewardAndTheDaysWord_TheCompleteWordGivesTheRewardOnce()
+	{
+		OnMap();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/EventsButton/Default");
+		Assert.Equal(UIScreens.DailyBonusPopup, Current());
+		Assert.Equal("Today", Label("DailyBonusPopup/Days/Day1/TodayTitle"));
+		RewardInfo today = DailyBonusManager.Instance.GetRewardInfoForDay(0);
+		Assert.Equal(DailyRewardType.Coins, today.type);
+		Assert.Equal(today.amount.ToString(), Label("DailyBonusPopup/Days/Day1/Reward"));
+		Assert.Equal("Day 2", Label("DailyBonusPopup/Days/Day2/Title"));
+		Assert.Null(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		string word = DailyBonusManager.Instance.CurrentWord;
+		Assert.NotNull(On("DailyBonusPopup/Letters/Cubes/Letter" + word.Length));
+		Assert.Null(On("DailyBonusPopup/Letters/Cubes/Letter" + (word.Length + 1)));
+		Assert.StartsWith("Time left: ", Label("DailyBonusPopup/Letters/Timer"));
+		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+
+		// the letters a run picks up, then the result screen's check, twice
+		foreach (char letter in word)
+			DailyBonusManager.Instance.CharacterCollected(letter);
+		int coins = Profile.Instance.Coins;
+		DailyBonusManager.Instance.CheckDailyReward(true);
+		TestScene.Play("frames 1");
+		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
+		Assert.Equal(UIScreens.DailyBonusPopup, Current());
+		Assert.NotNull(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
+		DailyBonusManager.Instance.CheckDailyReward(true);
+		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	// a popup whose opener a new player can't reach (old settings, a server answer, a purchase, live broadcast):
+	// the real prefab, opened over the map as its opener opens it
+	static void OpenOverMap(UIScreens popup)
+	{
+		OnMap();
+		UIManager.Get(popup).Open(false);
+		TestScene.Play("frames 1");
+		Assert.Equal(popup, Current());
+	}
+
+	static string Dialog()
+	{
+		return ((DialogPopup)UIManager.GetByOpen(UIScreens.DialogPopup)).content.text;
+	}
+
+	[Fact]
+	public void RedeemCode_TheCodeGoesToTheStoreWhichRefusesIt()
+	{
+		OpenOverMap(UIScreens.RedeemCodePopup);
+		TestScene.Play("type UIManager/RedeemCodePopup/CodeInput GIFT2020");
+		TestScene.Play("tap UIManager/RedeemCodePopup/OkButton");
+		Assert.Equal(UIScreens.DialogPopup, Current());
+		Assert.Equal("This code is not valid.", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void PhoneNumber_EmptyOrShortIsRefused_ElevenDigitsGoToTheServerWhichFails()
+	{
+		OpenOverMap(UIScreens.InputPhoneNumberPopup);
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/SureButton");
+		Assert.StartsWith("您输入的手机号码不正确", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("type UIManager/InputPhoneNumberPopup/PhoneInput 138 0013 8000");
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/SureButton");
+		Assert.Equal("提交手机号码失败!", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.InputPhoneNumberPopup, Current());
+		TestScene.Play("tap UIManager/InputPhoneNumberPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Feedback_EmptyFieldsAskForBoth_FilledOnesFindNoNetwork()
+	{
+		OpenOverMap(UIScreens.FeedbackPopup);
+		TestScene.Play("tap UIManager/FeedbackPopup/SendButton");
+		Assert.Equal("Please fill in all fields.", Label("FeedbackPopup/Dialog/Text"));
+		TestScene.Play("frames 60");
+		Assert.Null(On("FeedbackPopup/Dialog"));
+		TestScene.Play("type UIManager/FeedbackPopup/EmailInput me@example.com");
+		TestScene.Play("type UIManager/FeedbackPopup/ContactInput The game is fun");
+		TestScene.Play("tap UIManager/FeedbackPopup/SendButton");
+		Assert.Equal("Please check your network connection and try again.", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("tap UIManager/FeedbackPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Questionnaire_DoneSendsTheAnswersWhichTheServerRefusesSoItCanSendAgain_CloseAsksThenQuitGoesToTheMap()
+	{
+		OpenOverMap(UIScreens.QuestionnaireUI);
+		Assert.Empty(QuestionnaireManager.Instance._datas);
+		TestScene.Play("tap UIManager/QuestionnaireUI/DoneButton");
+		Assert.True(TestScene.Get<bool>(UIManager.GetByOpen(UIScreens.QuestionnaireUI), "IsCanSend"));
+		TestScene.Play("tap UIManager/QuestionnaireUI/CloseButton");
+		Assert.Equal(0f, On("QuestionnaireUI/ClosePanel").transform.localPosition.y);
+		TestScene.Play("tap UIManager/QuestionnaireUI/ClosePanel/ContinueButton");
+		Assert.Equal(-600f, On("QuestionnaireUI/ClosePanel").transform.localPosition.y);
+		TestScene.Play("tap UIManager/QuestionnaireUI/CloseButton");
+		TestScene.Play("tap UIManager/QuestionnaireUI/ClosePanel/QuitButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void LiveAbout_BackStartsTheBroadcastAndCloses()
+	{
+		int started = 0;
+		OpenOverMap(UIScreens.LiveAboutPopup);
+		BroadCastManager.BroadCastStartEvent += () => started++;
+		TestScene.Play("tap UIManager/LiveAboutPopup/CloseButton");
+		Assert.Equal(1, started);
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void EnergyAlert_ShowsTheRefillTimerAsItRuns_EnergyRefilledToFullClosesIt_TheMapBarShowsIt()
+	{
+		OnMap();
+		EnergyManager energy = EnergyManager.Instance;
+		int full = Mathf.FloorToInt(energy.EnergyFullAmount);
+		energy.ChangeEnergyAmountToValue(full - 2);
+		UIManager.Instance.ShowEnergyAlertPopup();
+		TestScene.Play("frames 1");
+		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
+		Assert.Matches("^(10:00|09:5\\d)$", Label("EnergyAlertPopup/Timer"));
+		Assert.Equal((full - 2).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+
+		// the time of one energy passes: its period is taken off the timer's start
+		System.DateTime start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
+		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
+		TestScene.Play("frames 40");
+		Assert.Equal(full - 1, Mathf.FloorToInt(energy.EnergyAmount));
+		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
+		Assert.Equal((full - 1).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+		start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
+		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
+		TestScene.Play("frames 40");
+		Assert.Equal(full, Mathf.FloorToInt(energy.EnergyAmount));
+		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Null(On("EnergyAlertPopup"));
+		Assert.Equal(full.ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+	}
+
+	[Fact]
+	public void FacebookLogin_TheInviteLoginAsksTheSignInWhichFindsNoNetwork_TheSpinnerStopsAfterItsWait_CloseGoesBack()
+	{
+		OnMap();
+		FacebookManager.openFacebookLogin(null);
+		TestScene.Play("frames 1");
+		Assert.Equal(UIScreens.FacebookLoginPopup, Current());
+		Assert.Equal("Invite rewards", Label("FacebookLoginPopup/Title"));
+		TestScene.Play("tap UIManager/FacebookLoginPopup/LoginButton");
+		Assert.Equal("Please check your network connection and try again.", Dialog());
+		Assert.NotNull(On("FacebookLoginPopup/LoginButton/Loading"));
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		TestScene.Play("frames 300");
+		Assert.Null(On("FacebookLoginPopup/LoginButton/Loading"));
+		Assert.False(FacebookManager.IsLoggedIn);
+		TestScene.Play("tap UIManager/FacebookLoginPopup/CloseButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+	}
+
+	[Fact]
+	public void Neighbours_OfANodeListThePlayerAloneWhereItStands_OkClosesAndClearsTheRows()
+	{
+		OnMap();
+		User player = LeaderboardManager.Instance.Player;
+		NeighboursPopup popup = (NeighboursPopup)UIManager.Get(UIScreens.NeighboursPopup);
+		popup.IniteNeighPopup(player.MaxNode);
+		popup.Open(false);
+		TestScene.Play("frames 1");
+		Assert.Equal("Level " + player.MaxNode, Label("NeighboursPopup/Title"));
+		Assert.Equal(1, popup.content.childCount);
+		Assert.Equal(player.Name, popup.content.GetChild(0).Find("Friend/RankName").GetComponent<Text>().text);
+		TestScene.Play("tap UIManager/NeighboursPopup/OkButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Equal(0, popup.content.childCount);
+	}
+
+	[Fact]
+	public void FrontScreen_DialogButtonOpensTheTestPopupWhoseButtonAsksForPatience_OkClosesIt()
+	{
+		OpenOverMap(UIScreens.FrontUI);
+		TestScene.Play("tap UIManager/FrontUI/DialogButton");
+		Assert.Equal(UIScreens.TestPopup, Current());
+		TestScene.Play("tap UIManager/TestPopup/DialogButton");
+		Assert.Equal("敬请期待！", Dialog());
+		TestScene.Play("tap UIManager/DialogPopup/OkButton");
+		Assert.Equal(UIScreens.TestPopup, Current());
+		TestScene.Play("tap UIManager/TestPopup/OkButton");
+		Assert.Equal(UIScreens.FrontUI, Current());
 	}
 }
