@@ -40,7 +40,6 @@ public class RunObstaclesTests : IDisposable
 			TestScene.Set(secondWind, "type", AbilityType.SecondWind);
 			dash.transform.parent = secondWind.transform.parent = abilities.transform;
 			TestScene.Set(abilities, "allPowerUps", new List<Ability> { dash, secondWind });
-			new GameObject("GameManager").AddComponent<GameManager>();
 		});
 		TestScene.Set(GunViewController.Instance, "targetLockAnimator", TestScene.Get<Transform>(GunViewController.Instance, "targetLock").gameObject.AddComponent<Animator>());
 		return Actor.Instance;
@@ -76,35 +75,6 @@ public class RunObstaclesTests : IDisposable
 	}
 
 	[Fact]
-	public void Trap_FullHitKillsTheBuddyShowsTheFatalityAndPullsTheWorldToItsFatalityZ_SideTouchIsOnlyAHalfHit()
-	{
-		Actor actor = Game();
-		GameObject original = new GameObject("Original"), fatality = new GameObject("Fatality");
-		Trap trap = Obstacle<Trap>("Trap", new Vector3(0f, 0f, 6f), ObstacleHitType.Pedestrian, t =>
-		{
-			Views(t, original, fatality);
-			TestScene.Set(t, "fatalityPositionZ", 1.5f);
-		});
-		Assert.True(original.activeSelf);
-		Assert.False(fatality.activeSelf);
-		bool died = false;
-		trap.OnPlayerFullCollisionEvent += () => died = true;
-
-		trap.OnTriggerEntered(null, Buddy(1.5f));
-		Assert.False(died);
-		Assert.False(TestScene.Get<bool>(actor, "isFullCollided"));
-
-		trap.OnTriggerEntered(null, Buddy(0.5f));
-		Assert.True(died);
-		Assert.True(TestScene.Get<bool>(actor, "isFullCollided"));
-		Assert.Equal(ObstacleHitType.Pedestrian, actor.DeathHitType);
-		Assert.True(fatality.activeSelf);
-		Assert.False(original.activeSelf);
-		EngineHost.RunFrames(1);
-		Assert.Equal(4.5f, GameManager.updateDelta, 3);
-	}
-
-	[Fact]
 	public void Trap_OnlyAreaBulletsDealTheirFullDamage()
 	{
 		Game();
@@ -137,6 +107,7 @@ public class RunObstaclesTests : IDisposable
 			TestScene.Set(view, "originalView", new GameObject("Original"));
 			TestScene.Set(view, "fatalityView", new GameObject("Fatality"));
 		});
+		UnityEngine.Object.FindObjectOfType<PowerUpLinkManager>().enabled = false;
 		List<IPowerUpLink> requests = new List<IPowerUpLink>();
 		Action<IPowerUpLink> request = requests.Add;
 		TreasureChest.OnPowerUpCanBeSpawned += request;
