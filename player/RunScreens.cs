@@ -1,6 +1,7 @@
 // The run screens' part of MainNew: the run's abilities under AbilityManager (a prefab: a child per ability, named as
-// its AbilityType), the pre-game boosters' price keys, the camera's bounds (the pre-game screens reset them), UIManager's
-// dark overlay behind the result screen and the 3D rewards that the node reward popup shows.
+// its AbilityType), the result screen's 3D scene conditions under BuddyGameOverRenderControl, the revive's rainbow
+// effect, the pre-game boosters' price keys, the camera's bounds (the pre-game screens reset them), UIManager's dark
+// overlay behind the result screen and the 3D rewards that the node reward popup shows.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +14,11 @@ public static partial class Program
 		abilities.name = "AbilityManager";
 		foreach (Ability ability in abilities.GetComponentsInChildren<Ability>(true))
 			Set(ability, "type", Enum.Parse(typeof(AbilityType), ability.name));
+		BuddyGameOverRenderControl resultRender = UnityEngine.Object.FindObjectOfType<BuddyGameOverRenderControl>();
+		GameObject conditions = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/ResultScenes/ResultSceneConditions"), resultRender.transform);
+		Set(resultRender, "conditions", conditions.GetComponentsInChildren<ResultScenes.ResultSceneShowCondition>());
+		FullScreenFXManager fx = UnityEngine.Object.FindObjectOfType<FullScreenFXManager>();
+		Set(fx, "rainbowFx", Child(fx.gameObject, "RainbowFx").AddComponent<EffectControl>());
 		foreach (BoosterShopItem booster in UnityEngine.Object.FindObjectOfType<BoosterManager>().GetComponentsInChildren<BoosterShopItem>())
 			Set(booster, "priceKey", "booster." + booster.name.ToLower());
 		ThirdPersonCameraControl camera = UnityEngine.Object.FindObjectOfType<ThirdPersonCameraControl>();

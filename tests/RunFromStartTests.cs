@@ -8,6 +8,7 @@ public class RunFromStartTests : IDisposable
 {
 	public void Dispose()
 	{
+		AbilityManager.Instance.StopAbilities();
 		EngineHost.Quit();
 	}
 

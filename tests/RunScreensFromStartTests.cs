@@ -1,10 +1,11 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// A run's screens, from the start: the map's Challenge, the pre-game screen, the game screen's HUD and abilities,
-// pause and exit, the result screen.
-public class RunScreensFromStartTests : System.IDisposable
+// A run's screens, from the start: the pre-game screens, the game screen's HUD, abilities and messages, pause and
+// exit, save-me, the result screen and the node reward popup.
+public class RunScreensFromStartTests : IDisposable
 {
 	// a golden rain left running keeps the coins' global type raised for later tests
 	public void Dispose()
@@ -13,22 +14,53 @@ public class RunScreensFromStartTests : System.IDisposable
 		EngineHost.Quit();
 	}
 
-	// on the map, the first gun owned (until the run issue joins it), Challenge played through the pre-game screen
-	static void PlayChallenge()
+	// a start of a player past the first launch, with the gems earlier sessions left
+	static void StartOnMap(int gems = 0)
 	{
-		TestScene.StartOnMap();
-		CustomPlayerPrefs.SetInt("gun.level.BuddyGun", 0, true);
+		TestScene.New();
+		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		Profile.Instance.Gems = gems;
+		EngineHost.Reset();
+		Assert.True(Program.Start(900));
 		TestScene.Play("frames 5");
+	}
+
+	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap
+	static void PlayChallenge(int gems = 0)
+	{
+		StartOnMap(gems);
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Profile.Instance.Coins.ToString(), Label("UIManager/PreGameUI/Coins"));
-		TestScene.Play("frames 240");
+		TestScene.Play("frames 130");
 		TestScene.Play("swipe left");
+	}
+
+	static void RunUntil(Func<bool> done, int frames = 2000)
+	{
+		for (int i = 0; i < frames && !done(); i += 5) TestScene.Play("frames 5");
+		Assert.True(done());
+	}
+
+	// the run goes on until its next fatal hit opens the save-me popup
+	static void RunToSaveMe()
+	{
+		RunUntil(() => Actor.Instance.isFullCollided);
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.SecondChancePopup, 300);
+		TestScene.Play("frames 5");
 	}
 
 	static string Label(string path)
 	{
 		return Program.Find(path).GetComponent<Text>().text;
+	}
+
+	// a pickup of the level's, collected as the runner's colliders meet it
+	static void Collect(string bonus)
+	{
+		GameObject pickup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/" + bonus));
+		pickup.GetComponent<BonusBase>().OnTriggerEntered(pickup.GetComponentInChildren<Collider>(), Actor.Instance.rootColliders.GetComponentInChildren<Collider>());
 	}
 
 	[Fact]
@@ -39,10 +71,32 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
 		Assert.Equal(Profile.Instance.Gems.ToString(), Label("UIManager/GameUI/Gems/Counter"));
 
-		Profile.Instance.CurrentCoins = 12;
+		RunUntil(() => Profile.Instance.CurrentCoins > 0);
 		TestScene.Play("frames 40");
-		Assert.Equal("12", Label("UIManager/GameUI/Coins/Counter"));
+		Assert.Equal(Profile.Instance.CurrentCoins.ToString(), Label("UIManager/GameUI/Coins/Counter"));
 		Assert.InRange(int.Parse(Label("UIManager/GameUI/Score/Counter")), 1, Profile.Instance.CurrentScore);
+		Assert.Equal("X" + MultiplierManager.Instance.CurrentMultiplier, Label("UIManager/GameUI/Combo/Multiplier"));
+	}
+
+	[Fact]
+	public void Lobby_ANodesPlayGoesThroughItsBoostersAndThePreGameScreenIntoTheRun()
+	{
+		StartOnMap();
+		Profile.Instance.Coins = 1000;
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+		BoosterShopItem multiplier = BoosterManager.Instance.GetBoosterByType(BoosterType.BonusMultiplier);
+		Assert.Equal(multiplier.Price.ToString(), Label("UIManager/GameStarUI/Boosters/BonusMultiplier/Price"));
+		TestScene.Play("tap UIManager/GameStarUI/Boosters/BonusMultiplier/Button");
+		Assert.True(multiplier.IsBoosterActivated);
+		Assert.Equal(1000 - multiplier.Price, Profile.Instance.Coins);
+
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("frames 240");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameModeManager.GameMode.mark, GameModeManager.Instance.gameMode);
 	}
 
 	[Fact]
@@ -50,7 +104,7 @@ public class RunScreensFromStartTests : System.IDisposable
 	{
 		PlayChallenge();
 		Assert.Null(Program.Find("UIManager/GameUI/AbilityTimers/Slot1/Magnet"));
-		Collect(AbilityType.Magnet);
+		Collect("MagnetBonus");
 		Assert.True(AbilityManager.Instance.MagnetAbility.IsActived);
 		TestScene.Play("frames 1");
 		Image fill = Program.Find("UIManager/GameUI/AbilityTimers/Slot1/Magnet/Fill").GetComponent<Image>();
@@ -63,6 +117,31 @@ public class RunScreensFromStartTests : System.IDisposable
 	}
 
 	[Fact]
+	public void InRunPurchase_GoldenRainOffersAMagnet_BuyingItWithGemsStartsTheMagnet()
+	{
+		PlayChallenge(10);
+		Collect("GoldenRainBonus");
+		TestScene.Play("frames 1");
+		Assert.Equal(InGamePurchaseType.Magnet, TestScene.Get<InGamePurchaseType>(Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>(), "currentPurchaseType"));
+		Assert.False(AbilityManager.Instance.MagnetAbility.IsActived);
+		TestScene.Play("tap UIManager/GameUI/BuyButton/Offset/Buy");
+		Assert.True(AbilityManager.Instance.MagnetAbility.IsActived);
+		Assert.Equal(10 - TextParserManager.Instance.GetPriceTierByKey("price.buymagnet").CurrencyAmoount, Profile.Instance.Gems);
+	}
+
+	[Fact]
+	public void LetterPickup_ShowsTheDailyBonusMessage_UntilItsTimeIsUp()
+	{
+		PlayChallenge();
+		Collect("LetterBonus");
+		TestScene.Play("frames 2");
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.hud.dailyBonus"), Label("UIManager/GameUI/Messages/DailyBonusMessage/Title"));
+
+		TestScene.Play("frames 200");
+		Assert.Null(Program.Find("UIManager/GameUI/Messages/DailyBonusMessage"));
+	}
+
+	[Fact]
 	public void Pause_OpensThePausePopup_DoneResumes_QuitAsksThenEndsTheRun_HomeReturnsToTheMap()
 	{
 		PlayChallenge();
@@ -71,7 +150,10 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
 		TestScene.Play("tap UIManager/TaskPausePopup/DoneButton");
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
-		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+		Assert.Contains(new[] { "3", "2", "1" }, digit => Program.Find("UIManager/GameUI/EpicTitles/RunShootDestroy/" + digit) != null);
+		RunUntil(() => GameStateMachine.Instance.CurrentState == GameState.IsRunning, 150);
+		Assert.NotNull(Program.Find("UIManager/GameUI/EpicTitles/RunShootDestroy/Title"));
 
 		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
 		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
@@ -86,32 +168,56 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
 	}
 
-	static void Collect(AbilityType type)
+	[Fact]
+	public void FatalHit_OpensSaveMe_AFreeReviveAndThenAnAffordableGemReviveResumeTheRun()
 	{
-		GameObject pickup = new GameObject(type + "Pickup");
-		BonusBase bonus = pickup.AddComponent<BonusBase>();
-		TestScene.Set(bonus, "abilityType", type);
-		bonus.OnTriggerEntered(pickup.AddComponent<BoxCollider>(), Actor.Instance.gameObject.AddComponent<BoxCollider>());
+		PlayChallenge(10);
+		RunToSaveMe();
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.popup.secondchance.reviveforfree"), Label("UIManager/SecondChancePopup/Revive/Price/Label"));
+		TestScene.Play("tap UIManager/SecondChancePopup/Revive");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.False(Actor.Instance.isFullCollided);
+
+		RunToSaveMe();
+		int price = ResurrectionManager.Instance.CurrentUseCost;
+		Assert.Equal(price.ToString(), Label("UIManager/SecondChancePopup/Revive/Price/Label"));
+		TestScene.Play("tap UIManager/SecondChancePopup/Revive");
+		Assert.Equal(10 - price, Profile.Instance.Gems);
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.False(Actor.Instance.isFullCollided);
 	}
 
 	[Fact]
-	public void InRunPurchase_GoldenRainOffersAMagnet_BuyingItStartsTheMagnet()
+	public void SaveMeLeftToCloseEndsTheRun_TheResultScreenShowsAndSavesItsScoreAndCoins_NextReplays()
 	{
 		PlayChallenge();
-		TestScene.Set(ShopManager.Instance, "magnetShopItem", new GameObject("MagnetShopItem").AddComponent<ShopItem>());
-		Collect(AbilityType.GoldenRain);
-		TestScene.Play("frames 1");
-		Assert.Equal(InGamePurchaseType.Magnet, TestScene.Get<InGamePurchaseType>(Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>(), "currentPurchaseType"));
-		Assert.False(AbilityManager.Instance.MagnetAbility.IsActived);
-		TestScene.Play("tap UIManager/GameUI/BuyButton/Offset/Buy");
-		Assert.True(AbilityManager.Instance.MagnetAbility.IsActived);
+		RunToSaveMe();
+		int score = Profile.Instance.CurrentScore, coins = Profile.Instance.CurrentCoins, wallet = Profile.Instance.Coins;
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		Assert.False(UIManager.Get(UIScreens.SecondChancePopup).IsShow);
+		Assert.Equal(score.ToString(), Label("UIManager/GameOverUI/Score/Value"));
+		Assert.Equal(score, Profile.Instance.TopScore);
+		Assert.Equal(score, Profile.Instance.MapData.GetScoreForNode(Profile.Instance.CurrentNode));
+		int reward = coins + Mathf.CeilToInt(coins * Profile.Instance.CoinNodeBonus);
+		Assert.Equal(reward.ToString(), ((GameOverUI)UIManager.Get(UIScreens.GameOverUI)).CoinsRewardBlue.text);
+		Assert.Equal(wallet + reward, Profile.Instance.Coins);
+		Assert.NotNull(BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.DefaultResultScene>());
+
+		float energy = EnergyManager.Instance.EnergyAmount;
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Next");
+		Assert.Equal(UIScreens.PreGameChallgeReplayUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(energy - EnergyManager.Instance.EnergyAmountForPlay, EnergyManager.Instance.EnergyAmount);
+		TestScene.Play("frames 150");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
 	}
 
 	[Fact]
 	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward()
 	{
-		TestScene.StartOnMap();
-		TestScene.Play("frames 5");
+		StartOnMap();
 		Achievement achievement = MissionManager.Instance.achievements[0];
 		achievement.AttachedMission.IsComplete = true;
 		int coins = Profile.Instance.Coins;
@@ -125,21 +231,4 @@ public class RunScreensFromStartTests : System.IDisposable
 		Assert.True(achievement.IsReward);
 		Assert.Equal(coins + achievement.Reward, Profile.Instance.Coins);
 	}
-
-	[Fact]
-	public void LetterPickup_ShowsTheDailyBonusMessage_UntilItsTimeIsUp()
-	{
-		PlayChallenge();
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		GameObject pickup = new GameObject("LetterPickup");
-		LetterBonus letter = pickup.AddComponent<LetterBonus>();
-		TestScene.Set(letter, "letterCube", pickup.AddComponent<Letter>());
-		letter.OnTriggerEntered(pickup.AddComponent<BoxCollider>(), Actor.Instance.gameObject.AddComponent<BoxCollider>());
-		TestScene.Play("frames 2");
-		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.hud.dailyBonus"), Label("UIManager/GameUI/Messages/DailyBonusMessage/Title"));
-
-		TestScene.Play("frames 200");
-		Assert.Null(Program.Find("UIManager/GameUI/Messages/DailyBonusMessage"));
-	}
 }
-

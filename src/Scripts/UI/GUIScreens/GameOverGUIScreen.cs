@@ -398,6 +398,7 @@ public class GameOverUI : BaseUI
 
         CoinsRewardBlue.text = (currCoin + addCoin) + string.Empty;
 		CoinsRewardRed.text = (currCoin + addCoin) + string.Empty;
+		Profile.Instance.Coins += currCoin + addCoin;
     }
 
     public void ShowMission(Sprite _missionicon, string _missioncontent, string _price)
