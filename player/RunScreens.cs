@@ -1,7 +1,8 @@
 // The run screens' part of MainNew: the run's abilities under AbilityManager (a prefab: a child per ability, named as
 // its AbilityType), the result screen's 3D scene conditions under BuddyGameOverRenderControl, the revive's rainbow
-// effect, the pre-game boosters' price keys, the camera's bounds (the pre-game screens reset them), UIManager's dark
-// overlay behind the result screen and the 3D rewards that the node reward popup shows.
+// effect, the successful runs that ask for a rating, the pre-game boosters' price keys, the camera's bounds (the
+// pre-game screens reset them), UIManager's dark overlay behind the result screen and the 3D rewards that the node
+// reward popup shows.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,6 +18,7 @@ public static partial class Program
 		BuddyGameOverRenderControl resultRender = UnityEngine.Object.FindObjectOfType<BuddyGameOverRenderControl>();
 		GameObject conditions = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/ResultScenes/ResultSceneConditions"), resultRender.transform);
 		Set(resultRender, "conditions", conditions.GetComponentsInChildren<ResultScenes.ResultSceneShowCondition>());
+		Set(new GameObject("RateMeManager").AddComponent<RateMeManager>(), "successfulRunsForShow", new List<int> { 3, 10, 25 });
 		FullScreenFXManager fx = UnityEngine.Object.FindObjectOfType<FullScreenFXManager>();
 		Set(fx, "rainbowFx", Child(fx.gameObject, "RainbowFx").AddComponent<EffectControl>());
 		foreach (BoosterShopItem booster in UnityEngine.Object.FindObjectOfType<BoosterManager>().GetComponentsInChildren<BoosterShopItem>())

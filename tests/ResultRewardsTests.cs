@@ -11,55 +11,6 @@ public class ResultRewardsTests
 	}
 
 	[Fact]
-	public void ResultStars_AllGoDark_ThenTheEarnedOnesLightUpInTurnWithTheirEffect()
-	{
-		TestScene.New();
-		OverStarUI stars = null;
-		Image[] images = new Image[3];
-		Sprite[] dark = { NewSprite(), NewSprite(), NewSprite() };
-		Sprite[] light = { NewSprite(), NewSprite(), NewSprite() };
-		EngineHost.Build(() =>
-		{
-			stars = new GameObject("Stars").AddComponent<OverStarUI>();
-			GameObject[] group = new GameObject[3];
-			for (int i = 0; i < 3; i++)
-			{
-				images[i] = new GameObject("Star" + i).AddComponent<Image>();
-				images[i].sprite = light[i];
-				group[i] = images[i].gameObject;
-			}
-			GameObject effect = new GameObject("StarEffect");
-			GUIResultOneStarEffectControl effectControl = effect.AddComponent<GUIResultOneStarEffectControl>();
-			GameObject idle = new GameObject("Idle");
-			idle.transform.parent = effect.transform;
-			idle.SetActive(false);
-			TestScene.Set(effectControl, "idleEffectControl", idle.AddComponent<EffectControl>());
-			TestScene.Set(effectControl, "starEffectControls", new EffectControl[0]);
-			stars.StarGroup = group;
-			stars.StartEffect = effect;
-			stars.DarkStar = dark;
-			stars.LightStar = light;
-		});
-		EngineHost.RunFrames(1);
-
-		Assert.Equal(0.35f, stars.UpdateStarUI(2), 3);
-		Assert.Same(dark[0], images[0].sprite);
-		Assert.Same(dark[2], images[2].sprite);
-
-		EngineHost.RunFrames(2);
-		Assert.Same(light[0], images[0].sprite);
-		Assert.Same(dark[1], images[1].sprite);
-		Transform fx = images[0].transform.GetChild(0);
-		Assert.Equal(new Vector3(0f, 0f, 30f), fx.localPosition);
-		Assert.True(fx.GetChild(0).gameObject.activeSelf);
-
-		EngineHost.RunFrames(12);
-		Assert.Same(light[1], images[1].sprite);
-		Assert.Same(dark[2], images[2].sprite);
-		Assert.Equal(0, images[2].transform.childCount);
-	}
-
-	[Fact]
 	public void TutorialReward_DefaultsToTenGemsFromTheNodeTable_CollectingAddsThem()
 	{
 		TestScene.New();

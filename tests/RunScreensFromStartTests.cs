@@ -15,21 +15,22 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	// a start of a player past the first launch, with the gems earlier sessions left
-	static void StartOnMap(int gems = 0)
+	static void StartOnMap(int gems = 0, Action saved = null)
 	{
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
 		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
 		Profile.Instance.Gems = gems;
+		if (saved != null) saved();
 		EngineHost.Reset();
 		Assert.True(Program.Start(900));
 		TestScene.Play("frames 5");
 	}
 
 	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap
-	static void PlayChallenge(int gems = 0)
+	static void PlayChallenge(int gems = 0, Action saved = null)
 	{
-		StartOnMap(gems);
+		StartOnMap(gems, saved);
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Profile.Instance.Coins.ToString(), Label("UIManager/PreGameUI/Coins"));
@@ -231,4 +232,45 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.True(achievement.IsReward);
 		Assert.Equal(coins + achievement.Reward, Profile.Instance.Coins);
 	}
+
+	[Fact]
+	public void ARunEndingAtAListedSuccessfulRun_AsksForARating_YesWritesTheReview()
+	{
+		PlayChallenge(0, () => CustomPlayerPrefs.SetInt("successfulRuns", 3, true));
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.DialogPopup, 900);
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.rateme.text"), Label("UIManager/DialogPopup/Content"));
+		Assert.False(RateMeManager.Instance.IsReviewWrited);
+		TestScene.Play("tap UIManager/DialogPopup/YesButton");
+		Assert.True(RateMeManager.Instance.IsReviewWrited);
+		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
+	public void NodeRun_RevivedUntilItsFirstStar_TheResultLightsTheStarAndSavesIt_RetryReplaysTheNode()
+	{
+		StartOnMap(100);
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		TestScene.Play("swipe left");
+		Mission mission = MissionManager.Instance.CurrentMission;
+		for (RunToSaveMe(); mission.CurrentEarnStars == 0; RunToSaveMe())
+			TestScene.Play("tap UIManager/SecondChancePopup/Revive");
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 30");
+		OverStarUI stars = Program.Find("UIManager/GameOverUI/Stars").GetComponent<OverStarUI>();
+		Assert.Same(stars.LightStar[0], stars.StarGroup[0].GetComponent<Image>().sprite);
+		Assert.Same(stars.DarkStar[1], stars.StarGroup[1].GetComponent<Image>().sprite);
+		Assert.NotNull(stars.StarGroup[0].GetComponentInChildren<GUIResultOneStarEffectControl>());
+		Assert.Equal(1, Profile.Instance.MapData.GetNodeCompletedStarsForNode(1, null));
+
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Retry");
+		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("frames 240");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+	}
 }
+

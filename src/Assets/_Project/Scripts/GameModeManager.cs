@@ -5,8 +5,8 @@ public class GameModeManager : SingletonMonoBehaviour<GameModeManager>
 		mark,
 		endless,
 		challenge,
-		classic,
-		campaign
+		campaign,
+		classic = mark
 	}
 
 	public GameMode gameMode = GameMode.mark;

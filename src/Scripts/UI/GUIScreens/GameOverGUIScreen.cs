@@ -223,6 +223,10 @@ public class GameOverUI : BaseUI
         yield return new WaitForSeconds(waitSeconds);
 
         bool isWillSwitchState = UpdateImproveScore();
+        if (RateMeManager.Instance.CheckSuccessfulRuns())
+        {
+            UIManager.Instance.OpenDialogYesNO("gui.rateme.text", "gui.rateme.title", "gui.button.yes", "gui.button.no", rate => { if (rate) SwrveActionManager.RateAppAction(); });
+        }
 
         bool isChallengeWonState = (scoreChallengeControl.CurrentState == myScoreChallengeState.ChallengeWon);
         if (isWillSwitchState || isChallengeWonState)
