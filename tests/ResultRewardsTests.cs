@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ResultRewardsTests
 {
-	static Sprite NewSprite()
-	{
-		return Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-	}
-
 	[Fact]
 	public void TutorialReward_DefaultsToTenGemsFromTheNodeTable_CollectingAddsThem()
 	{
