@@ -29,10 +29,21 @@ public static partial class Program
 		Set(guns, "SuperGun", superGun);
 		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
 		List<GunBulletControl.OutfirInfoPair> pairs = new List<GunBulletControl.OutfirInfoPair>();
-		foreach (GunID id in new[] { GunID.BuddyGun, GunID.SuperGun })
+		foreach (GunID id in System.Enum.GetValues(typeof(GunID)))
 			pairs.Add(new GunBulletControl.OutfirInfoPair { outfitID = id, outfitBehaviour = Resources.Load<GameObject>("Prefabs/Run/Bullets/" + id + "Bullet") });
 		Set(bullets, "pairs", pairs);
 		Set(guns.gameObject.AddComponent<GunBulletControl>(), "outfitBehInfoDic", bullets);
+
+		ThirdPersonCameraControl cameraControl = Object.FindObjectOfType<ThirdPersonCameraControl>();
+		Transform cameraObject = cameraControl.GetCamera().transform;
+		cameraObject.gameObject.AddComponent<CameraMatrixSetter>();
+		Set(cameraControl, "cameraViewPortSetter", cameraObject.gameObject.AddComponent<CameraViewPortSetter>());
+		Set(cameraControl, "cameraBoundsController", cameraControl.gameObject.AddComponent<CameraBoundsController>());
+		GameObject effects = new GameObject("EffectsCamera");
+		effects.transform.SetParent(cameraObject, false);
+		Camera effectsCamera = effects.AddComponent<Camera>();
+		effectsCamera.enabled = false;
+		Set(cameraControl, "effectsCamera", effectsCamera);
 
 		// the runner's scene values: lanes, strafe and fall speeds; its speed controller, colliders and collision tracker
 		Actor actor = Object.FindObjectOfType<Actor>();
