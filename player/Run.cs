@@ -8,9 +8,9 @@ public static partial class Program
 {
 	static void Run()
 	{
-		Place("Prefabs/Level/GameLayer");
-		Place("Prefabs/Run/RunManagers");
-		Place("Prefabs/Run/BuddyBot");
+		RunPiece("Prefabs/Level/GameLayer");
+		RunPiece("Prefabs/Run/RunManagers");
+		RunPiece("Prefabs/Run/BuddyBot");
 		new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("TouchManager").AddComponent<TouchManager>();
 		GameObject touch = GameObject.Find("UIManager/TouchButton");
@@ -20,12 +20,12 @@ public static partial class Program
 		Transform targetLock = guns.transform.Find("TargetLock");
 		Set(guns, "targetLockAnimator", targetLock.gameObject.AddComponent<Animator>());
 		Set(guns, "obstaclesForTargetLock", new List<ObstacleHitType> { ObstacleHitType.FuelTank, ObstacleHitType.Helicopter, ObstacleHitType.Truck });
-		Barrels(guns.transform.Find("BuddyGun").GetComponent<RifleGun>());
+		RunBarrels(guns.transform.Find("BuddyGun").GetComponent<RifleGun>());
 		RifleGun superGun = new GameObject("SuperGun").AddComponent<RifleGun>();
 		superGun.transform.SetParent(guns.transform, false);
 		Set(superGun, "gunId", GunID.SuperGun);
 		Set(superGun, "gunParamsKey", "SuperGun");
-		Barrels(superGun);
+		RunBarrels(superGun);
 		Set(guns, "SuperGun", superGun);
 		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
 		List<GunBulletControl.OutfirInfoPair> pairs = new List<GunBulletControl.OutfirInfoPair>();
@@ -51,20 +51,20 @@ public static partial class Program
 		actor.horizontalSpeed = 20f;
 		actor.gravity = 60f;
 		actor.forceDownSpeed = 30f;
-		Transform runner = Place("Prefabs/Run/Runner", actor.transform).transform;
+		Transform runner = RunPiece("Prefabs/Run/Runner", actor.transform).transform;
 		Set(actor, "speedController", runner.GetComponentInChildren<ActorSpeedController>());
 		actor.rootColliders = runner.Find("Colliders");
 		actor.collisionTracker = runner.GetComponentInChildren<BuddyCollisionTracker>();
 		actor.magnet = runner.Find("Magnet");
 		Animation moves = actor.GetComponent<Animation>();
-		Set(moves, "clips", new[] { Clip("Jump", 0.7f), Clip("Down", 0.8f), Clip("Down2", 0.8f) });
+		Set(moves, "clips", new[] { RunClip("Jump", 0.7f), RunClip("Down", 0.8f), RunClip("Down2", 0.8f) });
 		moves.clip = moves["Down"].clip;
 		CharacterRigController rigs = actor.RigController;
 		rigs.OnNewRigCreated += () => rigs.CurrentRig.gameObject.AddComponent<RunnerRigEvents>();
 	}
 
 	// a rifle's bullet root with one barrel on the muzzle's line
-	static void Barrels(RifleGun gun)
+	static void RunBarrels(RifleGun gun)
 	{
 		Transform root = new GameObject("BulletsRoot").transform;
 		root.SetParent(gun.transform, false);
@@ -74,12 +74,12 @@ public static partial class Program
 		Set(gun, "bulletsPositions", new[] { barrel });
 	}
 
-	static AnimationClip Clip(string name, float length)
+	static AnimationClip RunClip(string name, float length)
 	{
 		return new AnimationClip { name = name, length = length, wrapMode = WrapMode.Once };
 	}
 
-	static GameObject Place(string path, Transform parent = null)
+	static GameObject RunPiece(string path, Transform parent = null)
 	{
 		GameObject template = Resources.Load<GameObject>(path);
 		GameObject go = Object.Instantiate(template, parent);
