@@ -129,6 +129,7 @@ public static partial class Program
 		Run();
 		RunScreens();
 		Map(manager, introControl);
+		Shop();
 	}
 
 	static GameObject Child(GameObject parent, string name)
