@@ -126,10 +126,10 @@ public static partial class Program
 		actorObject.SetActive(true);
 		MapScreens();
 		ArGame(manager);
-		Run();
 		RunScreens();
 		Map(manager, introControl);
 		Shop();
+		Run();
 	}
 
 	static GameObject Child(GameObject parent, string name)

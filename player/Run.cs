@@ -1,5 +1,5 @@
 // The run's part of MainNew: the track (GameManager, the game layer with its chunk spawners), the run's managers and
-// holders, the input (TouchManager, the touch button), and what the Actor, its rig and the gun need to run and shoot.
+// holders, the input (TouchManager, the touch button), and what the Actor, its rig and the guns need to run and shoot.
 // Its pieces are prefabs under Resources/Prefabs/Level and Prefabs/Run.
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,7 +20,8 @@ public static partial class Program
 		Transform targetLock = guns.transform.Find("TargetLock");
 		Set(guns, "targetLockAnimator", targetLock.gameObject.AddComponent<Animator>());
 		Set(guns, "obstaclesForTargetLock", new List<ObstacleHitType> { ObstacleHitType.FuelTank, ObstacleHitType.Helicopter, ObstacleHitType.Truck });
-		RunBarrels(guns.transform.Find("BuddyGun").GetComponent<RifleGun>());
+		foreach (ShootingGun gun in guns.ShootingGuns)
+			if (gun is RifleGun) RunBarrels((RifleGun)gun);
 		RifleGun superGun = new GameObject("SuperGun").AddComponent<RifleGun>();
 		superGun.transform.SetParent(guns.transform, false);
 		Set(superGun, "gunId", GunID.SuperGun);
