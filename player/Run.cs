@@ -58,7 +58,9 @@ public static partial class Program
 		actor.collisionTracker = runner.GetComponentInChildren<BuddyCollisionTracker>();
 		actor.magnet = runner.Find("Magnet");
 		Animation moves = actor.GetComponent<Animation>();
-		Set(moves, "clips", new[] { RunClip("Jump", 0.7f), RunClip("Down", 0.8f), RunClip("Down2", 0.8f) });
+		AnimationClip jump = RunClip("Jump", 0.7f);
+		jump.SetCurve("", typeof(Actor), "animatedHeightValue", new AnimationCurve(new Keyframe(0f, 0f, 8f, 8f), new Keyframe(0.35f, 1.5f), new Keyframe(0.7f, 0f, -8f, -8f)));
+		Set(moves, "clips", new[] { jump, RunClip("Down", 0.8f), RunClip("Down2", 0.8f) });
 		moves.clip = moves["Down"].clip;
 		CharacterRigController rigs = actor.RigController;
 		rigs.OnNewRigCreated += () => rigs.CurrentRig.gameObject.AddComponent<RunnerRigEvents>();

@@ -2,7 +2,7 @@
 // Nothing is sampled: a state keeps its settings and its play time, which runs on game time, so a state that does not
 // loop ends after its clip's length. A state asked for by a name the component lacks is made for that name. The
 // component's clips (prefab data "clips", the inspector's list) carry animation events, raised on the component's object
-// as a playing state passes them.
+// as a playing state passes them, and float curves (SetCurve) that set a script's field as the state plays.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -65,6 +65,40 @@ namespace UnityEngine
 
 		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); eventList.AddRange(value); } }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+
+		[System.Serializable]
+		internal sealed class Curve
+		{
+			public string relativePath = "";
+			public string type = "";
+			public string propertyName = "";
+			public AnimationCurve curve;
+		}
+
+		[SerializeField] List<Curve> curves = new List<Curve>();
+
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.RemoveAll(c => c.relativePath == relativePath && c.type == type.Name && c.propertyName == propertyName);
+			if (curve != null) curves.Add(new Curve { relativePath = relativePath, type = type.Name, propertyName = propertyName, curve = curve });
+		}
+
+		internal bool Animates { get { return eventList.Count > 0 || curves.Count > 0; } }
+
+		// the curves' values at `time` set on the scripts' fields or properties they name
+		internal void Sample(GameObject root, float time)
+		{
+			foreach (Curve c in curves)
+			{
+				Transform t = c.relativePath.Length == 0 ? root.transform : root.transform.Find(c.relativePath);
+				Component target = t != null ? t.GetComponent(c.type) : null;
+				if (target == null) continue;
+				object value = c.curve.Evaluate(time);
+				FieldInfo f = target.GetType().GetField(c.propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) f.SetValue(target, value);
+				else target.GetType().GetProperty(c.propertyName)?.SetValue(target, value);
+			}
+		}
 	}
 
 	public sealed class AnimationState
@@ -151,7 +185,7 @@ namespace UnityEngine
 			s.enabled = true;
 			s.lastEventTime = s.time;
 			s.eventsStart = true;
-			if (s.clip.events.Length > 0 && !s_Playing.Contains(this)) s_Playing.Add(this);
+			if (s.clip.Animates && !s_Playing.Contains(this)) s_Playing.Add(this);
 			return true;
 		}
 
@@ -173,6 +207,7 @@ namespace UnityEngine
 					if (!s.enabled && !first && from >= to) continue;
 					s.lastEventTime = to;
 					s.eventsStart = false;
+					s.clip.Sample(a.gameObject, loops && s.length > 0f ? to % s.length : to);
 					foreach (AnimationEvent e in s.clip.events)
 						if (AnimationEvent.Passes(e.time, from, to, loops ? s.length : 0f, first)) AnimationEvent.Raise(a.gameObject, e);
 				}
