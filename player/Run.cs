@@ -1,5 +1,5 @@
 // The run's part of MainNew: the track (GameManager, the game layer with its chunk spawners), the run's managers and
-// holders, the input (TouchManager, the touch button), and what the Actor, its rig and the gun need to run and shoot.
+// holders, the input (TouchManager, the touch button), and what the Actor, its rig and the guns need to run and shoot.
 // Its pieces are prefabs under Resources/Prefabs/Level and Prefabs/Run.
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,9 +8,9 @@ public static partial class Program
 {
 	static void Run()
 	{
-		Place("Prefabs/Level/GameLayer");
-		Place("Prefabs/Run/RunManagers");
-		Place("Prefabs/Run/BuddyBot");
+		RunPiece("Prefabs/Level/GameLayer");
+		RunPiece("Prefabs/Run/RunManagers");
+		RunPiece("Prefabs/Run/BuddyBot");
 		new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("TouchManager").AddComponent<TouchManager>();
 		GameObject touch = GameObject.Find("UIManager/TouchButton");
@@ -20,19 +20,31 @@ public static partial class Program
 		Transform targetLock = guns.transform.Find("TargetLock");
 		Set(guns, "targetLockAnimator", targetLock.gameObject.AddComponent<Animator>());
 		Set(guns, "obstaclesForTargetLock", new List<ObstacleHitType> { ObstacleHitType.FuelTank, ObstacleHitType.Helicopter, ObstacleHitType.Truck });
-		Barrels(guns.transform.Find("BuddyGun").GetComponent<RifleGun>());
+		foreach (ShootingGun gun in guns.ShootingGuns)
+			if (gun is RifleGun) RunBarrels((RifleGun)gun);
 		RifleGun superGun = new GameObject("SuperGun").AddComponent<RifleGun>();
 		superGun.transform.SetParent(guns.transform, false);
 		Set(superGun, "gunId", GunID.SuperGun);
 		Set(superGun, "gunParamsKey", "SuperGun");
-		Barrels(superGun);
+		RunBarrels(superGun);
 		Set(guns, "SuperGun", superGun);
 		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
 		List<GunBulletControl.OutfirInfoPair> pairs = new List<GunBulletControl.OutfirInfoPair>();
-		foreach (GunID id in new[] { GunID.BuddyGun, GunID.SuperGun })
+		foreach (GunID id in System.Enum.GetValues(typeof(GunID)))
 			pairs.Add(new GunBulletControl.OutfirInfoPair { outfitID = id, outfitBehaviour = Resources.Load<GameObject>("Prefabs/Run/Bullets/" + id + "Bullet") });
 		Set(bullets, "pairs", pairs);
 		Set(guns.gameObject.AddComponent<GunBulletControl>(), "outfitBehInfoDic", bullets);
+
+		ThirdPersonCameraControl cameraControl = Object.FindObjectOfType<ThirdPersonCameraControl>();
+		Transform cameraObject = cameraControl.GetCamera().transform;
+		cameraObject.gameObject.AddComponent<CameraMatrixSetter>();
+		Set(cameraControl, "cameraViewPortSetter", cameraObject.gameObject.AddComponent<CameraViewPortSetter>());
+		Set(cameraControl, "cameraBoundsController", cameraControl.gameObject.AddComponent<CameraBoundsController>());
+		GameObject effects = new GameObject("EffectsCamera");
+		effects.transform.SetParent(cameraObject, false);
+		Camera effectsCamera = effects.AddComponent<Camera>();
+		effectsCamera.enabled = false;
+		Set(cameraControl, "effectsCamera", effectsCamera);
 
 		// the runner's scene values: lanes, strafe and fall speeds; its speed controller, colliders and collision tracker
 		Actor actor = Object.FindObjectOfType<Actor>();
@@ -40,20 +52,22 @@ public static partial class Program
 		actor.horizontalSpeed = 20f;
 		actor.gravity = 60f;
 		actor.forceDownSpeed = 30f;
-		Transform runner = Place("Prefabs/Run/Runner", actor.transform).transform;
+		Transform runner = RunPiece("Prefabs/Run/Runner", actor.transform).transform;
 		Set(actor, "speedController", runner.GetComponentInChildren<ActorSpeedController>());
 		actor.rootColliders = runner.Find("Colliders");
 		actor.collisionTracker = runner.GetComponentInChildren<BuddyCollisionTracker>();
 		actor.magnet = runner.Find("Magnet");
 		Animation moves = actor.GetComponent<Animation>();
-		Set(moves, "clips", new[] { Clip("Jump", 0.7f), Clip("Down", 0.8f), Clip("Down2", 0.8f) });
+		AnimationClip jump = RunClip("Jump", 0.7f);
+		jump.SetCurve("", typeof(Actor), "animatedHeightValue", new AnimationCurve(new Keyframe(0f, 0f, 8f, 8f), new Keyframe(0.35f, 1.5f), new Keyframe(0.7f, 0f, -8f, -8f)));
+		Set(moves, "clips", new[] { jump, RunClip("Down", 0.8f), RunClip("Down2", 0.8f) });
 		moves.clip = moves["Down"].clip;
 		CharacterRigController rigs = actor.RigController;
 		rigs.OnNewRigCreated += () => rigs.CurrentRig.gameObject.AddComponent<RunnerRigEvents>();
 	}
 
 	// a rifle's bullet root with one barrel on the muzzle's line
-	static void Barrels(RifleGun gun)
+	static void RunBarrels(RifleGun gun)
 	{
 		Transform root = new GameObject("BulletsRoot").transform;
 		root.SetParent(gun.transform, false);
@@ -63,12 +77,12 @@ public static partial class Program
 		Set(gun, "bulletsPositions", new[] { barrel });
 	}
 
-	static AnimationClip Clip(string name, float length)
+	static AnimationClip RunClip(string name, float length)
 	{
 		return new AnimationClip { name = name, length = length, wrapMode = WrapMode.Once };
 	}
 
-	static GameObject Place(string path, Transform parent = null)
+	static GameObject RunPiece(string path, Transform parent = null)
 	{
 		GameObject template = Resources.Load<GameObject>(path);
 		GameObject go = Object.Instantiate(template, parent);
