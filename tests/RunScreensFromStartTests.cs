@@ -247,7 +247,7 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void NodeRun_RevivedUntilItsFirstStar_TheResultLightsTheStarAndSavesIt_RetryReplaysTheNode()
+	public void NodeRun_RevivedUntilItsFirstStar_TheResultLightsTheStarAndSavesIt_ReplayPlaysTheNodeAgain()
 	{
 		StartOnMap(100);
 		TestScene.Play("frames 55");
@@ -266,7 +266,7 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.NotNull(stars.StarGroup[0].GetComponentInChildren<GUIResultOneStarEffectControl>());
 		Assert.Equal(1, Profile.Instance.MapData.GetNodeCompletedStarsForNode(1, null));
 
-		TestScene.Play("tap UIManager/GameOverUI/Offers/Retry");
+		TestScene.Play("tap UIManager/GameOverUI/Buttons/Replay");
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		TestScene.Play("frames 240");
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
