@@ -9,7 +9,8 @@
 //     "children": [ { ...an object of the same shape... } ] }
 // A component entry: "type" (class name or full name), optional "enabled"; every other key sets the field (any
 // visibility) or settable property of that name. "Transform"/"RectTransform" entries set the object's transform
-// (e.g. { "type": "RectTransform", "sizeDelta": [200,50], "anchorMin": [0,0] }).
+// (e.g. { "type": "RectTransform", "sizeDelta": [200,50], "anchorMin": [0,0] }). A member itself named "type" or
+// "enabled" is written "$type" / "$enabled".
 // Values: numbers, strings, true/false; enums by name or number; structs (Vector3, Color, Rect...) as an array of their
 // fields in declaration order ([x,y,z], [r,g,b,a]) or an object { "x": 1 }; plain classes as objects; arrays and lists
 // as arrays. Engine objects: { "ref": "path" } = an object in this prefab by child path ("" = the root), with optional
@@ -106,9 +107,10 @@ namespace UnityEngine
 			foreach (JsonProperty p in e.EnumerateObject())
 			{
 				if (p.Name == "type" || p.Name == "enabled" && target is Behaviour) continue;
+				string name = p.Name.TrimStart('$');
 				try
 				{
-					if (!SetMember(target, p.Name, p.Value, root))
+					if (!SetMember(target, name, p.Value, root))
 						Debug.LogWarning(Path.GetFileName(file) + ": " + target.GetType().Name + " has no member '" + p.Name + "'");
 				}
 				catch (Exception ex) when (ex is FormatException || ex is InvalidOperationException || ex is ArgumentException || ex is InvalidCastException || ex is KeyNotFoundException)
