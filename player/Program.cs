@@ -25,13 +25,14 @@ public static partial class Program
 
 	// the splash scene is the first in the build. Its NewSplashLoader (needshowNextScene off) loads no scene: it waits
 	// for MainNew's textures, fades out and raises SplashIntroFadeOut, on which UIManager opens the first screen; so
-	// MainNew, the next scene in the build, is loaded under the splash, as the engine would
+	// MainNew, the next scene in the build, is loaded under the splash, as the engine would; as the splash fades out, the
+	// loaded scene's objects hear the game's "OnSceneLoaded"
 	public static bool Start(int maxFrames)
 	{
 		EngineHost.RegisterScene("SplashScene", SplashScene);
 		EngineHost.RegisterScene("MainNew", MainNew);
 		bool fadedOut = false;
-		Action onFadeOut = () => { fadedOut = true; Debug.Log("player: splash faded out"); };
+		Action onFadeOut = () => { fadedOut = true; Debug.Log("player: splash faded out"); SceneLoaded(); };
 		NewSplashLoader.SplashIntroFadeOut += onFadeOut;
 		EngineHost.LoadScene("SplashScene");
 		SceneManager.LoadScene("MainNew", LoadSceneMode.Additive);
@@ -130,6 +131,7 @@ public static partial class Program
 		Map(manager, introControl);
 		Shop();
 		Run();
+		FirstLaunch();
 	}
 
 	static GameObject Child(GameObject parent, string name)

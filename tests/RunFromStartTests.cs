@@ -19,6 +19,7 @@ public class RunFromStartTests : IDisposable
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
 		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		Profile.Instance.IsTutorialCompleted = true;
 		EngineHost.Reset();
 		Assert.True(Program.Start(900));
 	}
@@ -101,6 +102,7 @@ public class RunFromStartTests : IDisposable
 		Actor actor = Challenge();
 		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
 		int shots = gun.ShotsLeft;
+		RunUntil(() => LevelComponentObstacle.AllObstacles.Exists(o => o is Trap && o.ActualPosition.z < 20f), 300);
 		TestScene.Play("tap UIManager/TouchButton");
 		Assert.Equal(shots - 1, gun.ShotsLeft);
 		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is Trap && o.IsDestroyed);

@@ -212,6 +212,7 @@ public class RunHudPopupsTests : IDisposable
 	public void Pause_OnlyWhileRunning_FreezesShowsTheShotAndMutes_ResumeCountsDownOnAMissionRunElseResumesAtOnce()
 	{
 		Actor actor = RunObstaclesTests.Game();
+		TestScene.Set(MissionManager.Instance, "currentMission", null);
 		GUIPauseControl pause = null;
 		RunShootDestroySequence countdown = null;
 		MusicManager music = null;

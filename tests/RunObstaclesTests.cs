@@ -29,6 +29,7 @@ public class RunObstaclesTests : IDisposable
 	{
 		TestScene.New();
 		ClearScreens();
+		CustomPlayerPrefs.SetBool("IsTutorialCompleted", true, true);
 		Assert.True(Program.Start(900));
 		TestScene.NoTaskMissions();
 		EngineHost.Build(() =>

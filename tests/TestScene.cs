@@ -31,6 +31,7 @@ public static class TestScene
 					field.SetValue(null, null);
 			}
 		}
+		FirstLaunchSpawner.IsChunksShouldBeSpawned = false;
 		UIManager.mPreWindowStack.Clear();
 		((LinkedList<BaseUI>)typeof(UIManager).GetField("openedUIs", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 		((Dictionary<UIScreens, BaseUI>)typeof(UIManager).GetField("opendUIMap", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
@@ -48,6 +49,7 @@ public static class TestScene
 	{
 		New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.IsTutorialCompleted = true;
 		EngineHost.Reset();
 		Xunit.Assert.True(Program.Start(900));
 	}

@@ -23,7 +23,7 @@ public class GUIFirstLaunchControl : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				instance = new GUIFirstLaunchControl();
+				instance = FindObjectOfType<GUIFirstLaunchControl>();
 			}
 			return instance;
 		}
@@ -163,6 +163,7 @@ public class GUIFirstLaunchControl : MonoBehaviour
 	{
 		ThirdPersonCameraControl.Instance.GyroControl.IsGyroActive = false;
 		TutorialManager.Instance.IsActive = true;
+		UIManager.Get(UIScreens.GameUI).Open(true);
 		
 		if (GameStateMachine.Instance.CurrentState != GameState.IsRunning)
 		{

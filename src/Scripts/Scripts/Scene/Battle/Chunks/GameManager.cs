@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Moves the world towards the actor: each frame the world objects step back by the distance the actor has passed.
+/// Moves the world towards the actor: each frame the world objects step back by the distance the actor has passed (in the
+/// tutorial, which counts no distance, by its speed over the frame; a reversed tutorial speed steps them forward).
 /// After the world's fixed step the actor and the camera follow (their PostFixedUpdate).
 /// </summary>
 public class GameManager : MonoBehaviour
@@ -78,6 +79,10 @@ public class GameManager : MonoBehaviour
 		float distance = PassedDistance;
 		float step = Mathf.Max(0f, distance - lastDistance);
 		lastDistance = distance;
+		if (SingletonMonoBehaviour<TutorialManager>.Instance.IsActive)
+		{
+			step += SingletonMonoBehaviour<Actor>.Instance.SpeedController.CurrentSpeed * GameStateMachine.Instance.GameDeltaTime;
+		}
 		return step;
 	}
 }

@@ -1,0 +1,142 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The first launch, played from a new install: FirstLaunchUI, the tutorial run and its steps, the result screen, the
+// first-game guide on the map and the photo wall, and a second start.
+public class FirstLaunchFromStartTests : IDisposable
+{
+	public void Dispose()
+	{
+		EngineHost.Quit();
+	}
+
+	static void RunUntil(Func<bool> done, int frames = 600)
+	{
+		for (int i = 0; i < frames && !done(); i += 5) TestScene.Play("frames 5");
+		Assert.True(done());
+	}
+
+	// the tutorial HUD's message, as a step shows it
+	static string Message()
+	{
+		GameObject message = Program.Find("UIManager/TutorialHud/Message");
+		return message != null ? message.GetComponent<Text>().text : null;
+	}
+
+	// a step of the tutorial: its message shows as the runner reaches it, then the player answers
+	static void Step(string messageKey, string answer)
+	{
+		RunUntil(() => Message() == LocalisationManager.Instance.GetTextByKey(messageKey));
+		TestScene.Play(answer);
+	}
+
+	static Transform Hand()
+	{
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.name.StartsWith("GuideHand")) return t.parent;
+		return null;
+	}
+
+	static void StartTutorial()
+	{
+		TestScene.StartNewInstall();
+		TestScene.Play("tap GUIFirstLaunchControl/PlayButton");
+	}
+
+	[Fact]
+	public void FirstLaunch_ATapStartsTheTutorialRun_SwipesAndATapAnswerItsSteps_TheRunEndsInTheResultScreen_TheGuideLeadsToThePhotoWallUpgrade()
+	{
+		TestScene.StartNewInstall();
+		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(FirstLaunchStates.Started, Profile.Instance.FirstLaunchState);
+		Mission tutorialMission = MissionManager.Instance.FirstLaunchNode.GetComponent<Mission>();
+		Assert.Same(tutorialMission, MissionManager.Instance.CurrentMission);
+
+		TestScene.Play("tap GUIFirstLaunchControl/PlayButton");
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Assert.True(TutorialManager.Instance.IsActive);
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Null(Program.Find("UIManager/GameUI/Score"));
+		Actor actor = Actor.Instance;
+		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
+		Assert.Equal(new[] { "FirstLaunch1", "FirstLaunch2", "FirstLaunch3" }, floor.SpawnedChunks.GetRange(0, 3).ConvertAll(c => c.name));
+		Chunk first = floor.SpawnedChunks[0];
+		float start = first.transform.position.z;
+
+		RunUntil(() => Message() != null);
+		Assert.True(first.transform.position.z < start);
+		Assert.NotNull(Program.Find("UIManager/TutorialHud/StrafeLeft"));
+		Step("tutorial.left", "swipe left");
+		Assert.Equal(-1, actor.CurrentTrack);
+		Step("tutorial.right", "swipe right");
+		Assert.Equal(0, actor.CurrentTrack);
+		Assert.True(tutorialMission.IsComplete);
+		int jumps = Profile.Instance.ActionsCount;
+		Step("tutorial.jump", "swipe up");
+		Step("tutorial.slide", "swipe down");
+		Assert.Equal(jumps + 2, Profile.Instance.ActionsCount);
+		Step("tutorial.coins", "frames 1");
+		Assert.NotNull(Program.Find("UIManager/GameUI/Coins"));
+		int gems = Profile.Instance.Gems;
+		Step("tutorial.shoot", "tap UIManager/TouchButton");
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is Trap && o.IsDestroyed);
+		RunUntil(() => !TutorialManager.Instance.IsActive);
+		Assert.False(actor.isFullCollided);
+		Assert.Equal(FirstLaunchStates.MissionComplete, Profile.Instance.FirstLaunchState);
+		Assert.True(Profile.Instance.IsTutorialCompleted);
+		Assert.Equal(MissionManager.STARS_PER_NODE, MissionManager.Instance.GetNodeCompletedStars(1));
+		Assert.True(TutorialManager.IsStartBonusesGiven);
+		Assert.NotNull(Program.Find("UIManager/GameUI/Score"));
+
+		// the run goes on over the chunks that follow the first launch, until a trap ends it
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1500);
+		Assert.Equal(ObstacleHitType.Trap, actor.DeathHitType);
+		Assert.True(FirstLaunchSpawner.IsFirstLaunchFlowCompleted);
+		Assert.Equal(FirstLaunchStates.FullyComplete, Profile.Instance.FirstLaunchState);
+		Assert.Equal(Program.Find("UIManager/GameOverUI/Offers/Home").transform, Hand());
+
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		Assert.True(UIManager.Get(UIScreens.MapUI).IsShow);
+		if (UIManager.Instance.CurrentScreen.ID == UIScreens.NodeRewardPopup)
+			TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
+		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(Program.Find("UIManager/MapUI/PhotoWallButton").transform, Hand());
+		TestScene.Play("tap UIManager/MapUI/PhotoWallButton");
+		Assert.Equal(UIScreens.PhotoWallUpgradeUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(Program.Find("UIManager/PhotoWallUpgradeUI/GuideUpgrade").transform, Hand());
+		Assert.False(GuideManager.Instance.IsFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID));
+		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/GuideUpgrade");
+		Assert.True(GuideManager.Instance.IsFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID));
+		Assert.Null(Hand());
+
+		TestScene.Restart();
+		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(FirstLaunchStates.FullyComplete, Profile.Instance.FirstLaunchState);
+	}
+
+	[Fact]
+	public void Pause_HidesTheStepsHint_ResumingShowsItAgain()
+	{
+		StartTutorial();
+		RunUntil(() => Message() != null);
+		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+		Assert.Null(Message());
+		Assert.Null(Program.Find("UIManager/TutorialHud/StrafeLeft"));
+		TestScene.Play("tap UIManager/TaskPausePopup/DoneButton");
+		RunUntil(() => GameStateMachine.Instance.CurrentState == GameState.IsRunning);
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey("tutorial.left"), Message());
+		Assert.NotNull(Program.Find("UIManager/TutorialHud/StrafeLeft"));
+	}
+
+	[Fact]
+	public void TutorialReward_IsTheNodeRewardTablesTutorialGemsWithTheDefaultCount()
+	{
+		TestScene.StartNewInstall();
+		NodeReward reward = UnityEngine.Object.FindObjectOfType<TutorialReward>().ActiveReward;
+		Assert.IsType<GemsReward>(reward);
+		Assert.Equal(10, reward.Amount);
+	}
+}
