@@ -1,5 +1,6 @@
 // The first launch's part of MainNew: the first-launch flow (GUIFirstLaunchControl with its play button), the tutorial's
-// manager with its reward and hints, the tutorial HUD on UIManager, and the guides' manager with its hand.
+// manager with its reward and hints, the tutorial HUD on UIManager, the guides' manager with its hand, and the loading
+// overlay that covers the screen as the scene starts.
 using UnityEngine;
 
 public static partial class Program
@@ -10,6 +11,7 @@ public static partial class Program
 		FirstLaunchPiece("Prefabs/FirstLaunch/TutorialManager");
 		FirstLaunchPiece("Prefabs/UI/TutorialHud", Object.FindObjectOfType<UIManager>().transform);
 		FirstLaunchPiece("Prefabs/FirstLaunch/GuideManager");
+		FirstLaunchPiece("Prefabs/UI/LoadFrontUI", Object.FindObjectOfType<UIManager>().transform);
 	}
 
 	static void FirstLaunchPiece(string path, Transform parent = null)

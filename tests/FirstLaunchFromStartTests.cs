@@ -132,9 +132,10 @@ public class FirstLaunchFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void TutorialReward_IsTheNodeRewardTablesTutorialGemsWithTheDefaultCount()
+	public void Start_TheLoadingOverlayIsGone_TheTutorialRewardIsTheNodeRewardTablesTutorialGemsWithTheDefaultCount()
 	{
 		TestScene.StartNewInstall();
+		Assert.Null(Program.Find("UIManager/LoadFrontUI"));
 		NodeReward reward = UnityEngine.Object.FindObjectOfType<TutorialReward>().ActiveReward;
 		Assert.IsType<GemsReward>(reward);
 		Assert.Equal(10, reward.Amount);
