@@ -20,6 +20,7 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
 		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		Profile.Instance.IsTutorialCompleted = true;
 		Profile.Instance.Gems = gems;
 		if (saved != null) saved();
 		EngineHost.Reset();
