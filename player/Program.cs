@@ -132,6 +132,7 @@ public static partial class Program
 		Shop();
 		Run();
 		FirstLaunch();
+		Sweep();
 	}
 
 	static GameObject Child(GameObject parent, string name)

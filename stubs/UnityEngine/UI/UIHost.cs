@@ -5,21 +5,21 @@ namespace UnityEngine.UI
 {
 	public static class UIHost
 	{
-		// As a tap does: the first object from `target` up its parents with an enabled IPointerClickHandler gets the click.
+		// As a tap does: the first object from `target` up its parents with an enabled IPointerClickHandler gets the click;
+		// as ExecuteEvents does, its handlers are gathered before the first is called.
 		public static bool Click(GameObject target)
 		{
 			for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
 			{
-				bool handled = false;
+				var handlers = new System.Collections.Generic.List<IPointerClickHandler>();
 				foreach (var b in t.GetComponents<MonoBehaviour>())
 				{
 					if (b is IPointerClickHandler h && b.isActiveAndEnabled)
-					{
-						h.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPress = t.gameObject, clickCount = 1 });
-						handled = true;
-					}
+						handlers.Add(h);
 				}
-				if (handled) return true;
+				foreach (var h in handlers)
+					h.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPress = t.gameObject, clickCount = 1 });
+				if (handlers.Count > 0) return true;
 			}
 			return false;
 		}
