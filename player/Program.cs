@@ -133,6 +133,7 @@ public static partial class Program
 		Run();
 		FirstLaunch();
 		Sweep();
+		RunParts();
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -182,7 +182,7 @@ public class ChunkSpawningTests : System.IDisposable
 		Fire(typeof(Actor), "InitRunEvent");
 		Enqueue(floor, 3);
 		Fire(typeof(Actor), "InitRunEvent");
-		Fire(typeof(HeadstartPowerup), "HeadStartStart");
+		Fire(typeof(MarketCarttPowerUp), "HeadStartStart");
 		Enqueue(floor, 1);
 		Assert.Equal(new[] { "easy", "coins", "coins", "easy", "easy" }, spawned);
 	}

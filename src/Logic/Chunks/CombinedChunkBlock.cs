@@ -31,7 +31,7 @@ public class CombinedChunksBlock : ChunksBlock
 
 		FirstLaunchSpawner.OnFirstLaunchDone += ForseResetProgress;
 		SpawnerAfterFirstLaunch.OnSpawnerAfterFirstLaunchDone += ForseResetProgress;
-		HeadstartPowerup.HeadStartStart += HandlerResetProgress;
+		MarketCarttPowerUp.HeadStartStart += HandlerResetProgress;
 	}
 
 	private void OnDisable()
@@ -41,7 +41,7 @@ public class CombinedChunksBlock : ChunksBlock
 
 		FirstLaunchSpawner.OnFirstLaunchDone -= ForseResetProgress;
 		SpawnerAfterFirstLaunch.OnSpawnerAfterFirstLaunchDone -= ForseResetProgress;
-		HeadstartPowerup.HeadStartStart -= HandlerResetProgress;
+		MarketCarttPowerUp.HeadStartStart -= HandlerResetProgress;
 	}
 
 	public override float ChunkScale(Chunk chunk)

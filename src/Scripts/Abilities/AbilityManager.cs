@@ -222,7 +222,7 @@ public class AbilityManager : SingletonMonoBehaviour<AbilityManager>
             }
         }
 
-        SingletonMonoBehaviour<HeadstartPowerup>.Instance.TimerStop();
+        MarketCarttPowerUp.Instance.TimerStop();
     }
 
     public void PauseAbilities(AbilityType filter = AbilityType.None)

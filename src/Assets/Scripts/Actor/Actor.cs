@@ -910,9 +910,9 @@ public class Actor : SingletonMonoBehaviour<Actor> {
         
         GameStateMachine.GameResetEvent += GameStateMachine_GameResetEvent;
 
-        HeadstartPowerup.HeadStartStart += HeadstartPowerup_HeadStartStart;
-        HeadstartPowerup.HeadStartEnd += HeadstartPowerup_HeadStartEnd;
-        HeadstartPowerup.HeadStartBeforeEnd += HeadstartPowerup_HeadStartBeforeEnd;
+        MarketCarttPowerUp.HeadStartStart += HeadstartPowerup_HeadStartStart;
+        MarketCarttPowerUp.HeadStartEnd += HeadstartPowerup_HeadStartEnd;
+        MarketCarttPowerUp.HeadStartBeforeEnd += HeadstartPowerup_HeadStartBeforeEnd;
 
         MarketCarttPowerUp.HeadStartStart += MarketCartStart;
         MarketCarttPowerUp.HeadStartEnd += MarketCartEnd;
@@ -949,9 +949,9 @@ public class Actor : SingletonMonoBehaviour<Actor> {
         
         GameStateMachine.GameResetEvent -= GameStateMachine_GameResetEvent;
 
-        HeadstartPowerup.HeadStartStart -= HeadstartPowerup_HeadStartStart;
-        HeadstartPowerup.HeadStartEnd -= HeadstartPowerup_HeadStartEnd;
-        HeadstartPowerup.HeadStartBeforeEnd -= HeadstartPowerup_HeadStartBeforeEnd;
+        MarketCarttPowerUp.HeadStartStart -= HeadstartPowerup_HeadStartStart;
+        MarketCarttPowerUp.HeadStartEnd -= HeadstartPowerup_HeadStartEnd;
+        MarketCarttPowerUp.HeadStartBeforeEnd -= HeadstartPowerup_HeadStartBeforeEnd;
 
         MarketCarttPowerUp.HeadStartStart -= MarketCartStart;
         MarketCarttPowerUp.HeadStartEnd -= MarketCartEnd;

@@ -64,6 +64,10 @@ public class BoosterShopItem : ShopItem
 			{
 				OnQuickMultiplierActivated(CurrentBoostValue);
 			}
+			if (boosterType == BoosterType.Headstart)
+			{
+				MarketCarttPowerUp.Instance.IsBought = value;
+			}
 		}
 	}
 

@@ -198,8 +198,8 @@ public class GUIGameScreenControlsManager : SingletonMonoBehaviour<GUIGameScreen
         TutorialLocomotionAction.OnCollectCoinsActionOpened += TutorialLocomotionAction_OnCollectCoinsActionOpened;
         Actor.ResetToStartEvent += HideGameScreen;
         Actor.ResurrectEvent += EnableAllCustomControls;
-        HeadstartPowerup.HeadStartStart += HideGunContent;
-        HeadstartPowerup.HeadStartEnd += ShowGunContent;
+        MarketCarttPowerUp.HeadStartStart += HideGunContent;
+        MarketCarttPowerUp.HeadStartEnd += ShowGunContent;
         NotificationCenter.Add("OnActivated_" + AbilityType.Dash, HideGunContent);
         NotificationCenter.Add("OnStopped_" + AbilityType.Dash, ShowGunContent);
         TutorialLocomotionAction.OnTutorialCompleted += TutorialAction_OnTutorialCompleted;
@@ -211,8 +211,8 @@ public class GUIGameScreenControlsManager : SingletonMonoBehaviour<GUIGameScreen
         TutorialLocomotionAction.OnCollectCoinsActionOpened -= TutorialLocomotionAction_OnCollectCoinsActionOpened;
         Actor.ResetToStartEvent -= HideGameScreen;
         Actor.ResurrectEvent -= EnableAllCustomControls;
-        HeadstartPowerup.HeadStartStart -= HideGunContent;
-        HeadstartPowerup.HeadStartEnd -= ShowGunContent;
+        MarketCarttPowerUp.HeadStartStart -= HideGunContent;
+        MarketCarttPowerUp.HeadStartEnd -= ShowGunContent;
         NotificationCenter.Remove("OnActivated_" + AbilityType.Dash, HideGunContent);
         NotificationCenter.Remove("OnStopped_" + AbilityType.Dash, ShowGunContent);
         TutorialLocomotionAction.OnTutorialCompleted -= TutorialAction_OnTutorialCompleted;

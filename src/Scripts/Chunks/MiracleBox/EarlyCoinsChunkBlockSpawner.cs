@@ -22,13 +22,13 @@ public class EarlyCoinsChunkBlockSpawner : ChunkBlockSpawner
     void OnEnable()
     {
         Actor.InitRunEvent += HandlerActorInitRunEvent;
-        HeadstartPowerup.HeadStartStart += HandlerHeadstartPowerupStart;
+        MarketCarttPowerUp.HeadStartStart += HandlerHeadstartPowerupStart;
     }
 
     void OnDisable()
     {
         Actor.InitRunEvent -= HandlerActorInitRunEvent;
-        HeadstartPowerup.HeadStartStart -= HandlerHeadstartPowerupStart;
+        MarketCarttPowerUp.HeadStartStart -= HandlerHeadstartPowerupStart;
     }
 
     public override List<ChunkSpawnInfo> GetChunksToSpawn()

@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup.
+public class RunPartsFromStartTests : IDisposable
+{
+	public void Dispose()
+	{
+		AbilityManager.Instance.StopAbilities();
+		EngineHost.Quit();
+	}
+
+	// a start of a player past the first launch, with the coins earlier sessions left
+	static void StartOnMap(int coins)
+	{
+		TestScene.New();
+		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		Profile.Instance.Coins = coins;
+		EngineHost.Reset();
+		Assert.True(Program.Start(900));
+		TestScene.Play("frames 60");
+	}
+
+	[Fact]
+	public void HeadstartBoughtInTheLobby_StartsTheRunInTheCart_ThatRidesThroughTheTrack()
+	{
+		StartOnMap(1000);
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		BoosterShopItem headstart = BoosterManager.Instance.GetBoosterByType(BoosterType.Headstart);
+		TestScene.Play("tap UIManager/GameStarUI/Boosters/Headstart/Button");
+		Assert.Equal(1000 - headstart.Price, Profile.Instance.Coins);
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.True(MarketCarttPowerUp.Instance.IsActivated);
+		Assert.True(Program.Find("Actor/MarketCart/View").activeSelf);
+		Assert.False(GunViewController.Instance.IsActive);
+		float speed = Actor.Instance.SpeedController.CurrentSpeed;
+		Assert.True(speed > Actor.Instance.SpeedController.StartSpeed);
+
+		TestScene.Play("frames 600");
+		Assert.False(Actor.Instance.isFullCollided);
+		Assert.Equal(speed, Actor.Instance.SpeedController.CurrentSpeed);
+	}
+
+	[Fact]
+	public void AmmoPickup_GivesTheGunItsPickUpAmmo()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		int shots = gun.ShotsLeft;
+		GameObject ammo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Ammo"));
+		ammo.GetComponent<BonusBase>().OnTriggerEntered(ammo.GetComponent<Collider>(), Actor.Instance.rootColliders.GetComponentInChildren<Collider>());
+		Assert.Equal(shots + TextParserManager.Instance.GetAmmoParams("BuddyGun", GunsParamsEnum.AmmoPickUpCount) / gun.Implementation.ammoPerShot, gun.ShotsLeft);
+	}
+}
