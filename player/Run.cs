@@ -60,8 +60,12 @@ public static partial class Program
 		Animation moves = actor.GetComponent<Animation>();
 		AnimationClip jump = RunClip("Jump", 0.7f);
 		jump.SetCurve("", typeof(Actor), "animatedHeightValue", new AnimationCurve(new Keyframe(0f, 0f, 8f, 8f), new Keyframe(0.35f, 1.5f), new Keyframe(0.7f, 0f, -8f, -8f)));
-		Set(moves, "clips", new[] { jump, RunClip("Down", 0.8f), RunClip("Down2", 0.8f) });
-		moves.clip = moves["Down"].clip;
+		Set(moves, "clips", new[] { jump });
+		// the slide clips lower the runner's colliders under high obstacles
+		Animation slide = actor.rootColliders.gameObject.AddComponent<Animation>();
+		Set(slide, "clips", new[] { RunSlideClip("Down"), RunSlideClip("Down2") });
+		slide.clip = slide["Down"].clip;
+		actor.downAnimation = slide;
 		CharacterRigController rigs = actor.RigController;
 		rigs.OnNewRigCreated += () => rigs.CurrentRig.gameObject.AddComponent<RunnerRigEvents>();
 	}
@@ -80,6 +84,13 @@ public static partial class Program
 	static AnimationClip RunClip(string name, float length)
 	{
 		return new AnimationClip { name = name, length = length, wrapMode = WrapMode.Once };
+	}
+
+	static AnimationClip RunSlideClip(string name)
+	{
+		AnimationClip clip = RunClip(name, 0.8f);
+		clip.SetCurve("", typeof(Transform), "localScale.y", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.1f, 0.4f), new Keyframe(0.7f, 0.4f), new Keyframe(0.8f, 1f)));
+		return clip;
 	}
 
 	static GameObject RunPiece(string path, Transform parent = null)

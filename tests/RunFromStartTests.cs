@@ -79,7 +79,7 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void Swipes_ChangeLaneJumpAndSlide_OnceTheGameScreenShows()
+	public void Swipes_ChangeLaneJumpAndSlide_OnceTheGameScreenShows_AJumpClearsATrap()
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
@@ -93,6 +93,13 @@ public class RunFromStartTests : IDisposable
 		TestScene.Play("swipe right");
 		Assert.Equal(0, actor.CurrentTrack);
 		Assert.Equal(0f, actor.Position.x, 3);
+
+		// a jump as the lane's first trap comes close clears it
+		LevelComponentObstacle trap = LevelComponentObstacle.AllObstacles.Find(o => o is Trap && o.ActualPosition.x == 0f && o.ActualPosition.z > 0f);
+		for (int i = 0; i < 60 && trap.ActualPosition.z > 5f; i++) TestScene.Play("frames 1");
+		TestScene.Play("swipe up");
+		Assert.True(trap.ActualPosition.z < 0f);
+		Assert.False(actor.isFullCollided);
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup.
+// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup, the slide.
 public class RunPartsFromStartTests : IDisposable
 {
 	public void Dispose()
@@ -56,5 +56,23 @@ public class RunPartsFromStartTests : IDisposable
 		GameObject ammo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Ammo"));
 		ammo.GetComponent<BonusBase>().OnTriggerEntered(ammo.GetComponent<Collider>(), Actor.Instance.rootColliders.GetComponentInChildren<Collider>());
 		Assert.Equal(shots + TextParserManager.Instance.GetAmmoParams("BuddyGun", GunsParamsEnum.AmmoPickUpCount) / gun.Implementation.ammoPerShot, gun.ShotsLeft);
+	}
+
+	[Fact]
+	public void Slide_PassesUnderAHighSawOnTheTrack()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject saw = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/BuzzSawUp"), chunk.CachedTransform);
+		saw.transform.position = new Vector3(0f, 0f, 20f);
+		HighObstacle obstacle = saw.GetComponent<HighObstacle>();
+		obstacle.OnCreateFromPool();
+		obstacle.UpdateView();
+		for (int i = 0; i < 60 && obstacle.ActualPosition.z > 5f; i++) TestScene.Play("frames 1");
+		TestScene.Play("swipe down");
+		Assert.True(obstacle.ActualPosition.z < 0f);
+		Assert.False(Actor.Instance.isFullCollided);
 	}
 }

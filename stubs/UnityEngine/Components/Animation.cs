@@ -2,7 +2,8 @@
 // Nothing is sampled: a state keeps its settings and its play time, which runs on game time, so a state that does not
 // loop ends after its clip's length. A state asked for by a name the component lacks is made for that name. The
 // component's clips (prefab data "clips", the inspector's list) carry animation events, raised on the component's object
-// as a playing state passes them, and float curves (SetCurve) that set a script's field as the state plays.
+// as a playing state passes them, and float curves (SetCurve) that set a script's field or one axis of a vector member
+// ("localScale.y") as the state plays.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -94,9 +95,19 @@ namespace UnityEngine
 				Component target = t != null ? t.GetComponent(c.type) : null;
 				if (target == null) continue;
 				object value = c.curve.Evaluate(time);
-				FieldInfo f = target.GetType().GetField(c.propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				// "localScale.y": one axis of a vector member
+				string[] member = c.propertyName.Split('.');
+				FieldInfo f = target.GetType().GetField(member[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				PropertyInfo p = f == null ? target.GetType().GetProperty(member[0]) : null;
+				if (f == null && p == null) continue;
+				if (member.Length > 1)
+				{
+					Vector3 v = (Vector3)(f != null ? f.GetValue(target) : p.GetValue(target));
+					v["xyz".IndexOf(member[1])] = (float)value;
+					value = v;
+				}
 				if (f != null) f.SetValue(target, value);
-				else target.GetType().GetProperty(c.propertyName)?.SetValue(target, value);
+				else p.SetValue(target, value);
 			}
 		}
 	}
