@@ -81,13 +81,16 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void Lobby_ANodesPlayGoesThroughItsBoostersAndThePreGameScreenIntoTheRun()
+	public void Lobby_ShowsTheNodesMission_ItsPlayGoesThroughItsBoostersAndThePreGameScreenIntoTheRun()
 	{
 		StartOnMap();
 		Profile.Instance.Coins = 1000;
 		TestScene.Play("frames 55");
 		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
 		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+		Mission mission = MissionManager.Instance.CurrentMission;
+		Assert.Equal(mission.TargetValues[2].ToString(), Label("UIManager/GameStarUI/Mission/Stars/Star3/Target"));
+		Assert.Null(Program.Find("UIManager/GameStarUI/Mission/Tick"));
 		BoosterShopItem multiplier = BoosterManager.Instance.GetBoosterByType(BoosterType.BonusMultiplier);
 		Assert.Equal(multiplier.Price.ToString(), Label("UIManager/GameStarUI/Boosters/BonusMultiplier/Price"));
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/BonusMultiplier/Button");
