@@ -14,11 +14,12 @@ public class MapFromStartTests : IDisposable
 	public void Dispose() { Application.logMessageReceived -= Log; }
 	void Log(string condition, string stackTrace, LogType type) { log.Add(condition); }
 
-	// a start on the map with what earlier sessions saved
+	// a start on the map with what earlier sessions saved (the first game's result screen completed the first launch)
 	static void StartOnMapWith(Action<MapData> saved)
 	{
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
 		saved(Profile.Instance.MapData);
 		EngineHost.Reset();
 		Assert.True(Program.Start(900));
