@@ -96,7 +96,7 @@ public class RunFromStartTests : IDisposable
 
 		// a jump as the lane's first trap comes close clears it
 		LevelComponentObstacle trap = LevelComponentObstacle.AllObstacles.Find(o => o is Trap && o.ActualPosition.x == 0f && o.ActualPosition.z > 0f);
-		for (int i = 0; i < 60 && trap.ActualPosition.z > 5f; i++) TestScene.Play("frames 1");
+		for (int i = 0; i < 300 && trap.ActualPosition.z > 5f; i++) TestScene.Play("frames 1");
 		TestScene.Play("swipe up");
 		Assert.True(trap.ActualPosition.z < 0f);
 		Assert.False(actor.isFullCollided);

@@ -17,6 +17,7 @@ public class RunPartsFromStartTests : IDisposable
 		TestScene.New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
 		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
+		Profile.Instance.IsTutorialCompleted = true;
 		Profile.Instance.Coins = coins;
 		EngineHost.Reset();
 		Assert.True(Program.Start(900));
