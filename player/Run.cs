@@ -22,12 +22,7 @@ public static partial class Program
 		Set(guns, "obstaclesForTargetLock", new List<ObstacleHitType> { ObstacleHitType.FuelTank, ObstacleHitType.Helicopter, ObstacleHitType.Truck });
 		foreach (ShootingGun gun in guns.ShootingGuns)
 			if (gun is RifleGun) RunBarrels((RifleGun)gun);
-		RifleGun superGun = new GameObject("SuperGun").AddComponent<RifleGun>();
-		superGun.transform.SetParent(guns.transform, false);
-		Set(superGun, "gunId", GunID.SuperGun);
-		Set(superGun, "gunParamsKey", "SuperGun");
-		RunBarrels(superGun);
-		Set(guns, "SuperGun", superGun);
+		Set(guns, "SuperGun", guns.GetShootingGunByID(GunID.SuperGun));
 		GunBulletControl.OutfitInfoDictionary bullets = new GunBulletControl.OutfitInfoDictionary();
 		List<GunBulletControl.OutfirInfoPair> pairs = new List<GunBulletControl.OutfirInfoPair>();
 		foreach (GunID id in System.Enum.GetValues(typeof(GunID)))

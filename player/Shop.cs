@@ -59,10 +59,12 @@ public static partial class Program
 		Set(outfits, "heroOutfits", heroes.ToArray());
 		GunViewController guns = GunViewController.Instance;
 		List<ShootingGun> shootingGuns = new List<ShootingGun>(guns.ShootingGuns);
+		// each gun's class in GunID order, as its mission key, sounds and perks name it; the chicken shoots as a rifle
+		Type[] gunClasses = { typeof(RifleGun), typeof(RifleGun), typeof(SoldierGun), typeof(ShotgunGun), typeof(WizardGun), typeof(RifleGun), typeof(PirateGun), typeof(AstronautGun), typeof(SpriteGun), typeof(TeachGun), typeof(RamboGun), typeof(SuperGun) };
 		foreach (GunID id in Enum.GetValues(typeof(GunID)))
 		{
 			if (shootingGuns.Exists(x => x.GunId == id)) continue;
-			RifleGun gun = Child(guns.gameObject, id.ToString()).AddComponent<RifleGun>();
+			ShootingGun gun = (ShootingGun)Child(guns.gameObject, id.ToString()).AddComponent(gunClasses[(int)id]);
 			Set(gun, "gunId", id);
 			Set(gun, "gunParamsKey", id.ToString());
 			shootingGuns.Add(gun);
