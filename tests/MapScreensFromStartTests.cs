@@ -353,4 +353,21 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/TestPopup/OkButton");
 		Assert.Equal(UIScreens.FrontUI, Current());
 	}
+
+	[Fact]
+	public void PhotoWall_AKindsUpgradeTakesItsPriceAndSavesTheGrade_TheDollHouseAnimationGivesBackTheWayOut_EnergyPlusOpensTheEnergyScreen()
+	{
+		OnMap();
+		Profile.Instance.Coins = 5000;
+		TestScene.Play("tap UIManager/MapUI/PhotoWallButton");
+		Assert.Equal(UIScreens.PhotoWallUpgradeUI, Current());
+		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/Kinds/Kind1/0");
+		Assert.Equal(4500, Profile.Instance.Coins);
+		Assert.Equal("{\"100001\":[1,0,0,0]}", CustomPlayerPrefs.GetString(PhotoWallManager.PHOTO_DATAKEY));
+		TestScene.Play("frames 300");
+		TestScene.Play("tap UIManager/NavigationBar/BackButton");
+		Assert.Equal(UIScreens.MapUI, Current());
+		TestScene.Play("tap UIManager/MapUI/EnergyBar/PlusEnergyButton");
+		Assert.Equal(UIScreens.EnergyUI, Current());
+	}
 }

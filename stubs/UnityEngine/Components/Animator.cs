@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Animator (Mecanim) with AnimatorStateInfo, AnimatorControllerParameter(+Type),
 // RuntimeAnimatorController, Avatar and HumanBodyBones. No state machine runs: the animator keeps the parameters that
 // scripts set (a parameter exists once set), the state each layer was told to Play, layer weights and speed.
-// The controller's clips are given in a plain form (AnimatorStateClip, not Unity API, set by prefab data "states" or the
-// host): entering such a state (Play, or SetTrigger / SetBool(true) of its "trigger") raises its clip's animation events
-// on the animator's object as game time passes, and moves the layer's normalizedTime.
+// The controller's clips are given in a plain form (AnimatorStateClip, not Unity API, set by prefab data "states", the
+// host, or a RuntimeAnimatorController .asset's "states"): entering such a state (Play, or SetTrigger / SetBool(true) of
+// its "trigger") raises its clip's animation events on the animator's object as game time passes, and moves the layer's
+// normalizedTime; a state that does not loop is left at its end (its behaviours hear OnStateExit) for its "next" state.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -31,7 +32,13 @@ namespace UnityEngine
 		public float length;
 		public bool loop;
 		public string trigger = "";
+		public string next = "";
 		public AnimationEvent[] events = new AnimationEvent[0];
+		public AnimationClip clip;
+		public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
+
+		internal float Length { get { return clip != null ? clip.length : length; } }
+		internal AnimationEvent[] Events { get { return clip != null ? clip.events : events; } }
 	}
 
 	public struct AnimatorStateInfo
@@ -52,7 +59,9 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips = new AnimationClip[0];
+		[SerializeField] internal List<AnimatorStateClip> states = new List<AnimatorStateClip>();
+
+		public AnimationClip[] animationClips { get { return states.FindAll(s => s.clip != null).ConvertAll(s => s.clip).ToArray(); } }
 	}
 
 	public class Avatar : Object { }
@@ -72,7 +81,9 @@ namespace UnityEngine
 		[SerializeField] List<AnimatorStateClip> states = new List<AnimatorStateClip>();
 		AnimatorStateClip playing;
 		float playedTime;
-		bool entered;
+		bool entered, exited;
+
+		List<AnimatorStateClip> States { get { return runtimeAnimatorController != null && runtimeAnimatorController.states.Count > 0 ? runtimeAnimatorController.states : states; } }
 
 		static readonly List<Animator> s_Playing = new List<Animator>();
 		static Animator() { EngineHost.OnReset += s_Playing.Clear; }
@@ -139,18 +150,18 @@ namespace UnityEngine
 			int dot = stateName.LastIndexOf('.');
 			string full = dot >= 0 ? stateName : (layer <= 0 ? "Base Layer" : "Layer " + layer) + "." + stateName;
 			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = StringToHash(full), shortHash = StringToHash(stateName.Substring(dot + 1)), time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
-			if (layer <= 0) Enter(states.Find(s => s.name == stateName.Substring(dot + 1)), normalizedTime);
+			if (layer <= 0) Enter(States.Find(s => s.name == stateName.Substring(dot + 1)), normalizedTime);
 		}
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			Put(layerStates, layer < 0 ? 0 : layer, new AnimatorStateInfo { full = stateNameHash, shortHash = stateNameHash, time = float.IsInfinity(normalizedTime) ? 0f : normalizedTime }, default(AnimatorStateInfo));
-			if (layer <= 0) Enter(states.Find(s => StringToHash(s.name) == stateNameHash || StringToHash("Base Layer." + s.name) == stateNameHash), normalizedTime);
+			if (layer <= 0) Enter(States.Find(s => StringToHash(s.name) == stateNameHash || StringToHash("Base Layer." + s.name) == stateNameHash), normalizedTime);
 		}
 
 		void EnterByTrigger(int id)
 		{
-			AnimatorStateClip state = states.Find(s => s.trigger.Length > 0 && StringToHash(s.trigger) == id);
+			AnimatorStateClip state = States.Find(s => s.trigger.Length > 0 && StringToHash(s.trigger) == id);
 			if (state == null) return;
 			Play(state.name, 0, 0f);
 		}
@@ -158,13 +169,20 @@ namespace UnityEngine
 		void Enter(AnimatorStateClip state, float normalizedTime)
 		{
 			if (state == null) return;
+			if (playing != null && playing != state && !exited) Exit(playing);
 			playing = state;
-			playedTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * state.length;
+			playedTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * state.Length;
 			entered = true;
+			exited = false;
 			if (!s_Playing.Contains(this)) s_Playing.Add(this);
 			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
-			info.clipLength = state.length;
+			info.clipLength = state.Length;
 			Put(layerStates, 0, info, default(AnimatorStateInfo));
+		}
+
+		void Exit(AnimatorStateClip state)
+		{
+			foreach (StateMachineBehaviour b in state.behaviours) if (b != null) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
 		}
 
 		// the engine's animation pass, after Update: the playing states move on and raise the events they pass
@@ -177,20 +195,26 @@ namespace UnityEngine
 		void Tick(float delta)
 		{
 			AnimatorStateClip state = playing;
+			if (exited) return;
+			float length = state.Length;
 			float from = playedTime, to = playedTime + delta;
-			if (!state.loop) to = Mathf.Min(to, state.length);
+			if (!state.loop) to = Mathf.Min(to, length);
 			bool first = entered;
 			entered = false;
 			playedTime = to;
 			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
-			info.time = state.length > 0f ? to / state.length : 1f;
+			info.time = length > 0f ? to / length : 1f;
 			Put(layerStates, 0, info, default(AnimatorStateInfo));
-			foreach (AnimationEvent e in state.events)
+			foreach (AnimationEvent e in state.Events)
 			{
-				if (!AnimationEvent.Passes(e.time, from, to, state.loop ? state.length : 0f, first)) continue;
+				if (!AnimationEvent.Passes(e.time, from, to, state.loop ? length : 0f, first)) continue;
 				AnimationEvent.Raise(gameObject, e);
 				if (playing != state || this == null) return;
 			}
+			if (state.loop || to < length) return;
+			exited = true;
+			Exit(state);
+			if (playing == state && state.next.Length > 0) Play(state.next, 0, 0f);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return layerIndex < layerStates.Count ? layerStates[layerIndex] : default(AnimatorStateInfo); }
@@ -199,8 +223,13 @@ namespace UnityEngine
 
 		public void SetLayerWeight(int layerIndex, float weight) { while (layerWeights.Count <= layerIndex) layerWeights.Add(layerWeights.Count == 0 ? 1f : 0f); layerWeights[layerIndex] = weight; }
 
-		// No state machine runs here, so no state carries behaviours.
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
+		// the behaviours of the controller's states
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+		{
+			List<T> found = new List<T>();
+			foreach (AnimatorStateClip state in States) foreach (StateMachineBehaviour b in state.behaviours) if (b is T t) found.Add(t);
+			return found.ToArray();
+		}
 
 		public void Update(float deltaTime) { }
 	}

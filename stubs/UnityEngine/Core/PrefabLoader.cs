@@ -19,8 +19,10 @@
 // Inspector wiring: a UnityEvent member (a Button's "onClick"...) takes an array of persistent calls
 //   [ { "target": { "ref": "Path", "component": "TypeName" }, "method": "Name", "argument": 3 } ]
 // (target without "component" = the GameObject; "argument" optional, a value or a { "ref" }). An AnimationClip value may be
-// given in place as { "name": "Show", "length": 0.5, "wrapMode": "Once", "events": [ { "time": 0.2, "functionName": "F" } ] }.
-// .asset format (JSON): { "type": "MyScriptableObject", ...fields as above } → a ScriptableObject.
+// given in place as { "name": "Show", "length": 0.5, "wrapMode": "Once", "events": [ { "time": 0.2, "functionName": "F" } ] },
+// and a ScriptableObject (a state's behaviour) as { "type": "MyBehaviour", ...fields }.
+// .asset format (JSON): { "type": "MyScriptableObject", ...fields as above } → a ScriptableObject; with "type":
+// "RuntimeAnimatorController", an animator controller with its "states" (see Animator.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,19 +50,33 @@ namespace UnityEngine
 			}
 		}
 
-		internal static ScriptableObject LoadAsset(string file, string name, Type requested)
+		internal static Object LoadAsset(string file, string name, Type requested)
 		{
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), s_Options))
 			{
-				JsonElement typeName;
-				Type type = doc.RootElement.TryGetProperty("type", out typeName) ? FindType(typeName.GetString()) : requested;
-				if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type) || !requested.IsAssignableFrom(type)) return null;
-				ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-				so.m_Name = name;
-				SetMembers(so, doc.RootElement, null, file);
-				so.Wake();
-				return so;
+				Object asset = NewAsset(doc.RootElement, requested, null, file);
+				if (asset != null) asset.m_Name = name;
+				return asset;
 			}
+		}
+
+		// a ScriptableObject (or an animator controller) of the entry's "type", with its members set
+		static Object NewAsset(JsonElement e, Type requested, GameObject root, string file)
+		{
+			JsonElement typeName;
+			Type type = e.TryGetProperty("type", out typeName) ? FindType(typeName.GetString()) : requested;
+			if (type == null || type.IsAbstract || !requested.IsAssignableFrom(type)) return null;
+			if (type == typeof(RuntimeAnimatorController) || type == typeof(AnimationClip))
+			{
+				Object o = (Object)Activator.CreateInstance(type, true);
+				SetMembers(o, e, root, file);
+				return o;
+			}
+			if (!typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			SetMembers(so, e, root, file);
+			so.Wake();
+			return so;
 		}
 
 		static GameObject Build(JsonElement e, string defaultName, Transform parent, List<KeyValuePair<object, JsonElement>> pending)
@@ -213,12 +229,8 @@ namespace UnityEngine
 			if (e.ValueKind == JsonValueKind.String) return Resources.Load(e.GetString(), t);
 			JsonElement v;
 			if (e.TryGetProperty("resource", out v)) return Resources.Load(v.GetString(), t);
-			if (t == typeof(AnimationClip) && !e.TryGetProperty("ref", out v))
-			{
-				AnimationClip clip = new AnimationClip();
-				SetMembers(clip, e, root, "clip");
-				return clip;
-			}
+			if ((t == typeof(AnimationClip) || typeof(ScriptableObject).IsAssignableFrom(t)) && !e.TryGetProperty("ref", out v))
+				return NewAsset(e, t, root, "asset");
 			if (!e.TryGetProperty("ref", out v) || root == null) return null;
 			string path = v.GetString().Trim('/');
 			Transform found = path.Length == 0 || path == "." ? root.m_Transform : root.m_Transform.Find(path);

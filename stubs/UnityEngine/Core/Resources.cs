@@ -41,9 +41,9 @@ namespace UnityEngine
 					GameObject go = PrefabLoader.LoadPrefab(file, name);
 					return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
 				}
-				if (ext == ".asset" && !wantsGameObject && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)))
+				if (ext == ".asset" && !wantsGameObject && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(RuntimeAnimatorController)))
 				{
-					ScriptableObject so = PrefabLoader.LoadAsset(file, name, type);
+					Object so = PrefabLoader.LoadAsset(file, name, type);
 					if (so != null) return so;
 				}
 				if (ResourceFiles.IsText(ext) && (type == typeof(Object) || type == typeof(TextAsset)))
