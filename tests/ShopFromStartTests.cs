@@ -53,7 +53,7 @@ public class ShopFromStartTests
 		Play("tap UIManager/StoreUI/BatteriesButton");
 		Assert.Equal(6, Program.Find("UIManager/GiftUI/ViewPort/Gifts").transform.childCount);
 		Play("tap UIManager/GiftUI/ViewPort/Gifts/GiftItem/BuyButton");
-		Assert.Equal(0, GiftManager.Instance.GD.FindAll(x => x.BuyNum > 0).Count);
+		Assert.Empty(GiftManager.Instance.GD.FindAll(x => x.BuyNum > 0));
 		EngineHost.Quit();
 	}
 
