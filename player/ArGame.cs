@@ -1,6 +1,6 @@
 // The AR mini-game: its scene is one root (Prefabs/ARGame/ARGame) that its exits to the map destroy. The main scene's
-// UI root holds the AR button, wired as the inspector wires it: the UI camera off (the exits switch it back on), then
-// the AR scene loaded over the main scene.
+// UI root holds the AR button, shown with the map screen and wired as the inspector wires it: the UI camera off (the
+// exits switch it back on), then the AR scene loaded over the main scene.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -13,5 +13,6 @@ public static partial class Program
 		Button button = Child(manager.gameObject, "ARGameButton").AddComponent<Button>();
 		button.onClick.AddListener(() => manager.UICamera.enabled = false);
 		button.onClick.AddListener(() => SceneManager.LoadScene("ARGame", LoadSceneMode.Additive));
+		manager.OnChangeCurrentScreen += screen => button.gameObject.SetActive(screen == UIScreens.MapUI);
 	}
 }
