@@ -15,13 +15,7 @@ public class GunsFromStartTests : IDisposable
 	[Fact]
 	public void ThePirateCannon_BoughtWithGems_ShootsInARun_ItsBulletDestroysTheTrapThroughThePiratesExtraDamage()
 	{
-		New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		Profile.Instance.IsTutorialCompleted = true;
-		PlayerPrefs.SetInt("Gems", 80);
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		StartOnMap(() => PlayerPrefs.SetInt("Gems", 80));
 		Play("frames 5");
 		Play("tap UIManager/MapUI/HeroesButton");
 		Play("tap UIManager/HeroesUI/Tabs/GunButton");

@@ -17,12 +17,7 @@ public class MapFromStartTests : IDisposable
 	// a start on the map with what earlier sessions saved (the first game's result screen completed the first launch)
 	static void StartOnMapWith(Action<MapData> saved)
 	{
-		TestScene.New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		saved(Profile.Instance.MapData);
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap(() => saved(Profile.Instance.MapData));
 		TestScene.Play("frames 60");
 	}
 

@@ -16,12 +16,7 @@ public class RunFromStartTests : IDisposable
 	// current node's mission
 	static void StartAfterFirstLaunch()
 	{
-		TestScene.New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		Profile.Instance.IsTutorialCompleted = true;
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap();
 	}
 
 	// Challenge on the map, the pre-game screen, then the game screen as the runner sets off

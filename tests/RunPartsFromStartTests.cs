@@ -14,13 +14,7 @@ public class RunPartsFromStartTests : IDisposable
 	// a start of a player past the first launch, with the coins earlier sessions left
 	static void StartOnMap(int coins)
 	{
-		TestScene.New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		Profile.Instance.IsTutorialCompleted = true;
-		Profile.Instance.Coins = coins;
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap(() => Profile.Instance.Coins = coins);
 		TestScene.Play("frames 60");
 	}
 

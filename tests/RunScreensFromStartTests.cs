@@ -17,14 +17,11 @@ public class RunScreensFromStartTests : IDisposable
 	// a start of a player past the first launch, with the gems earlier sessions left
 	static void StartOnMap(int gems = 0, Action saved = null)
 	{
-		TestScene.New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		Profile.Instance.IsTutorialCompleted = true;
-		Profile.Instance.Gems = gems;
-		if (saved != null) saved();
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap(() =>
+		{
+			Profile.Instance.Gems = gems;
+			if (saved != null) saved();
+		});
 		TestScene.Play("frames 5");
 	}
 

@@ -9,12 +9,11 @@ public class ShopFromStartTests
 	// on the map with the first-game guide finished and the currencies a player earned before
 	static void OnMapWith(int coins, int gems)
 	{
-		New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		PlayerPrefs.SetInt("Coins", coins);
-		PlayerPrefs.SetInt("Gems", gems);
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		StartOnMap(() =>
+		{
+			PlayerPrefs.SetInt("Coins", coins);
+			PlayerPrefs.SetInt("Gems", gems);
+		});
 		Play("frames 1");
 	}
 

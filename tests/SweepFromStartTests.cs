@@ -13,12 +13,7 @@ public class SweepFromStartTests : IDisposable
 
 	static void StartOnMap()
 	{
-		TestScene.New();
-		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
-		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
-		Profile.Instance.IsTutorialCompleted = true;
-		EngineHost.Reset();
-		Assert.True(Program.Start(900));
+		TestScene.StartOnMap();
 		TestScene.Play("frames 5");
 	}
 

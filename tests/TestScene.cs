@@ -44,12 +44,15 @@ public static class TestScene
 		Xunit.Assert.True(Program.Start(900));
 	}
 
-	// a start after the first-game guide was finished: MapUI is open
-	public static void StartOnMap()
+	// a start after a first launch played to its end (saved as the first launch's test sees it: FullyComplete, the
+	// tutorial and the first-game guide done), with what earlier sessions saved: MapUI is open
+	public static void StartOnMap(Action saved = null)
 	{
 		New();
 		GuideManager.Instance.SetFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID);
+		Profile.Instance.FirstLaunchState = FirstLaunchStates.FullyComplete;
 		Profile.Instance.IsTutorialCompleted = true;
+		if (saved != null) saved();
 		EngineHost.Reset();
 		Xunit.Assert.True(Program.Start(900));
 	}
