@@ -9,7 +9,7 @@ public static partial class Program
 {
 	static void ArGame(UIManager manager)
 	{
-		EngineHost.RegisterScene("ARGame", () => Object.Instantiate(Resources.Load("Prefabs/ARGame/ARGame")).name = "ARGame");
+		EngineHost.RegisterScene("ARGame", () => Piece("Prefabs/ARGame/ARGame"));
 		Button button = Child(manager.gameObject, "ARGameButton").AddComponent<Button>();
 		button.onClick.AddListener(() => manager.UICamera.enabled = false);
 		button.onClick.AddListener(() => SceneManager.LoadScene("ARGame", LoadSceneMode.Additive));

@@ -7,17 +7,11 @@ public static partial class Program
 {
 	static void FirstLaunch()
 	{
-		FirstLaunchPiece("Prefabs/FirstLaunch/GUIFirstLaunchControl");
-		FirstLaunchPiece("Prefabs/FirstLaunch/TutorialManager");
-		FirstLaunchPiece("Prefabs/UI/TutorialHud", Object.FindObjectOfType<UIManager>().transform);
-		FirstLaunchPiece("Prefabs/FirstLaunch/GuideManager");
-		FirstLaunchPiece("Prefabs/UI/LoadFrontUI", Object.FindObjectOfType<UIManager>().transform);
-	}
-
-	static void FirstLaunchPiece(string path, Transform parent = null)
-	{
-		GameObject template = Resources.Load<GameObject>(path);
-		Object.Instantiate(template, parent).name = template.name;
+		Piece("Prefabs/FirstLaunch/GUIFirstLaunchControl");
+		Piece("Prefabs/FirstLaunch/TutorialManager");
+		Piece("Prefabs/UI/TutorialHud", Object.FindObjectOfType<UIManager>().transform);
+		Piece("Prefabs/FirstLaunch/GuideManager");
+		Piece("Prefabs/UI/LoadFrontUI", Object.FindObjectOfType<UIManager>().transform);
 	}
 
 	// "OnSceneLoaded" to MainNew's objects (the splash loader, which calls its own, excepted)

@@ -8,12 +8,11 @@ public static partial class Program
 {
 	static void Map(UIManager manager, Intro intro)
 	{
-		GameObject map = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Map/GUIMapLevelsControllerNew"));
-		map.name = "GUIMapLevelsControllerNew";
+		GameObject map = Piece("Prefabs/Map/GUIMapLevelsControllerNew");
 		MapNodeRewardControl mapRewards = map.GetComponent<MapNodeRewardControl>();
 		MapNodeRewardControl rewards = manager.gameObject.AddComponent<MapNodeRewardControl>();
-		Set(rewards, "rewardTypes", Get(mapRewards, "rewardTypes"));
-		Set(rewards, "rewardObjects", Get(mapRewards, "rewardObjects"));
+		Set(rewards, "rewardTypes", Get<object>(mapRewards, "rewardTypes"));
+		Set(rewards, "rewardObjects", Get<object>(mapRewards, "rewardObjects"));
 
 		NavigationBarManager bar = manager.navigationBar;
 		Set(bar, "functionScreens", new[] { UIScreens.StoreUI });
@@ -30,12 +29,7 @@ public static partial class Program
 		Set(payTypes.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
 
 		Set(intro, "dollHouseOpen", true);
-		GameObject dollHouse = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Intro/DollhouseUI"), intro.Root.transform, false);
-		dollHouse.name = "DollhouseUI";
+		Piece("Prefabs/Intro/DollhouseUI", intro.Root.transform);
 	}
 
-	static object Get(object target, string field)
-	{
-		return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-	}
 }

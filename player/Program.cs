@@ -143,6 +143,23 @@ public static partial class Program
 		return go;
 	}
 
+	// a scene piece kept as a prefab, named as the scene names it
+	static GameObject Piece(string path, Transform parent = null)
+	{
+		GameObject template = Resources.Load<GameObject>(path);
+		GameObject go = UnityEngine.Object.Instantiate(template, parent);
+		go.name = template.name;
+		return go;
+	}
+
+	static T Get<T>(object target, string field)
+	{
+		Type type = target.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+			type = type.BaseType;
+		return (T)type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
 	// a serialized field, as the scene file sets it
 	static void Set(object target, string field, object value)
 	{

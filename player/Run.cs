@@ -8,9 +8,9 @@ public static partial class Program
 {
 	static void Run()
 	{
-		RunPiece("Prefabs/Level/GameLayer");
-		RunPiece("Prefabs/Run/RunManagers");
-		RunPiece("Prefabs/Run/BuddyBot");
+		Piece("Prefabs/Level/GameLayer");
+		Piece("Prefabs/Run/RunManagers");
+		Piece("Prefabs/Run/BuddyBot");
 		new GameObject("GameManager").AddComponent<GameManager>();
 		new GameObject("TouchManager").AddComponent<TouchManager>();
 		GameObject touch = GameObject.Find("UIManager/TouchButton");
@@ -47,7 +47,7 @@ public static partial class Program
 		actor.horizontalSpeed = 20f;
 		actor.gravity = 60f;
 		actor.forceDownSpeed = 30f;
-		Transform runner = RunPiece("Prefabs/Run/Runner", actor.transform).transform;
+		Transform runner = Piece("Prefabs/Run/Runner", actor.transform).transform;
 		Set(actor, "speedController", runner.GetComponentInChildren<ActorSpeedController>());
 		actor.rootColliders = runner.Find("Colliders");
 		actor.collisionTracker = runner.GetComponentInChildren<BuddyCollisionTracker>();
@@ -88,13 +88,6 @@ public static partial class Program
 		return clip;
 	}
 
-	static GameObject RunPiece(string path, Transform parent = null)
-	{
-		GameObject template = Resources.Load<GameObject>(path);
-		GameObject go = Object.Instantiate(template, parent);
-		go.name = template.name;
-		return go;
-	}
 }
 
 // Unity sends a clip's events to the scripts on its animator's object. The Actor's run clips play on its rig's animator

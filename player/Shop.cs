@@ -107,14 +107,6 @@ public static partial class Program
 			UIManager.Instance.excessiveBlack = Child(UIManager.Instance.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
 	}
 
-	static T Get<T>(object target, string field)
-	{
-		Type type = target.GetType();
-		while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
-			type = type.BaseType;
-		return (T)type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-	}
-
 	static T Offer<T>(GameObject root, string name, OfferType type, OfferEventType eventType, params Type[] conditions) where T : Offer
 	{
 		GameObject go = Child(root, name);

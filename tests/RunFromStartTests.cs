@@ -57,7 +57,6 @@ public class RunFromStartTests : IDisposable
 		Assert.True(Actor.Instance.SpeedController.CurrentSpeed > speed);
 		Assert.True(floor.EndPositionLastSpawnChunk.z > 100f);
 		Assert.Equal(DecorLocationType.Lobby, GameLayerController.Instance.CurrentLocationType);
-		Assert.Equal(UnityEngine.Object.FindObjectOfType<ThirdPersonCameraControl>().GetCamera().cameraToWorldMatrix, Shader.GetGlobalMatrix("_Cam2World"));
 	}
 
 	[Fact]

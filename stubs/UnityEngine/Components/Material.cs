@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
-		public static Matrix4x4 GetGlobalMatrix(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) && v is Matrix4x4 m ? m : Matrix4x4.identity; }
 		public static Vector4 GetGlobalVector(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) && v is Vector4 f ? f : Vector4.zero; }
 	}
 

@@ -36,8 +36,6 @@ namespace UnityEngine.Events
 
 		internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
 		protected void InvokePersistent(object[] values)
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
