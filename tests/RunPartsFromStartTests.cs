@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup, the slide.
+// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup, the slide, a saw's broken
+// parts.
 public class RunPartsFromStartTests : IDisposable
 {
 	public void Dispose()
@@ -69,5 +70,28 @@ public class RunPartsFromStartTests : IDisposable
 		TestScene.Play("swipe down");
 		Assert.True(obstacle.ActualPosition.z < 0f);
 		Assert.False(Actor.Instance.isFullCollided);
+	}
+
+	[Fact]
+	public void HelicopterExplosion_KnocksTheBrokenPartsOfASawNearItLoose()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject saw = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/BuzzSawUp"), chunk.CachedTransform);
+		saw.transform.position = new Vector3(0f, 0f, 40f);
+		saw.GetComponent<HighObstacle>().OnCreateFromPool();
+		saw.GetComponent<HighObstacle>().UpdateView();
+		Helicopter helicopter = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Helicopter"), chunk.CachedTransform).GetComponent<Helicopter>();
+		helicopter.transform.position = new Vector3(0f, 0f, 10f);
+		helicopter.OnCreateFromPool();
+		helicopter.ApplyDamage(100f);
+		Assert.True(saw.GetComponent<HighObstacle>().IsDestroyed);
+		CustomPhysicsObject part = UnityEngine.Object.FindObjectOfType<CustomPhysicsObject>();
+		Vector3 start = part.CachedTransform.position;
+		TestScene.Play("frames 10");
+		Assert.True(part.IsPartMoving);
+		Assert.True(Vector3.Distance(start, part.CachedTransform.position) > 1f);
 	}
 }
