@@ -35,6 +35,12 @@ public static partial class Program
 					new Touch { position = from + direction * 200f, deltaPosition = direction * 200f, phase = TouchPhase.Moved },
 					new Touch { position = from + direction * 200f, phase = TouchPhase.Ended });
 				break;
+			case "drag":
+				GameObject dragged = words.Length > 1 ? Find(words[1]) : null;
+				if (dragged == null) return "player: '" + (words.Length > 1 ? words[1] : "") + "' matched nothing";
+				if (words.Length < 3 || !Directions.TryGetValue(words[2], out direction)) return "player: drag <path> left|right|up|down";
+				if (!UIHost.Drag(dragged, new Vector2(Screen.width / 2f, Screen.height / 2f), direction * 200f, 4)) said = "player: nothing draggable at " + words[1];
+				break;
 			case "touch":
 				Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
 				Touches(new Touch { position = at, phase = TouchPhase.Began }, new Touch { position = at, phase = TouchPhase.Ended });

@@ -181,4 +181,21 @@ public class MapFromStartTests : IDisposable
 		Assert.False(GUIMapLevelsControllerNew.Instance.ZoneControllers[1].IsGateOpened);
 		Assert.Equal(7, Profile.Instance.AvailableNode);
 	}
+
+	[Fact]
+	public void Drag_ScrollsTheMapsCamerasAlongTheMap_TheNodesStarsTurnToThem()
+	{
+		StartOnMapAfterThreeNodes();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		Transform cameras = map.MapCameraControl.transform;
+		Transform stars = map.LevelEntries[0].KeysControl.transform;
+		float z = cameras.localPosition.z;
+		float tilt = stars.eulerAngles.x;
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
+		Assert.Equal(z - 10f, cameras.localPosition.z, 3);
+		Assert.True(stars.eulerAngles.x < tilt - 5f);
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		Assert.Equal(z, cameras.localPosition.z, 3);
+		Assert.Equal(tilt, stars.eulerAngles.x, 1);
+	}
 }

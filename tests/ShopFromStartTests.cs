@@ -192,4 +192,17 @@ public class ShopFromStartTests
 		Assert.Matches(@"^\d\d:\d\d:\d\d$", Label("UIManager/MapUI/OfferButton/Label"));
 		EngineHost.Quit();
 	}
+
+	[Fact]
+	public void Heroes_ADragOnTheCarousel_SnapsItToTheHeroItStopsNearest_AndSwitchesToThatHero()
+	{
+		OnMapWith(0, 0);
+		Play("tap UIManager/MapUI/HeroesButton");
+		Transform strip = Program.Find("UIManager/HeroesUI/Carousel/Content").transform;
+		Assert.Equal(570f, strip.localPosition.x, 1);
+		Play("drag UIManager/HeroesUI/Carousel/Content/BuddyGun left");
+		Assert.Equal(OutfitID.Teach, OutfitViewController.Instance.CurrentOutfitID);
+		Assert.Equal(570f - 2 * 115f, strip.localPosition.x, 1);
+		EngineHost.Quit();
+	}
 }
