@@ -52,6 +52,12 @@ public static partial class Program
 				EngineHost.Frame();
 				Input.SetKey(key, false);
 				break;
+			case "background":
+				EngineHost.Pause(true);
+				return Screens();
+			case "foreground":
+				EngineHost.Pause(false);
+				break;
 			case "frames":
 				int n;
 				if (words.Length < 2 || !int.TryParse(words[1], out n)) return "player: frames <n>";

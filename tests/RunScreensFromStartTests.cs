@@ -171,6 +171,20 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void Background_PausesTheRunInThePausePopup_ItStaysPausedBackInTheForeground()
+	{
+		PlayChallenge();
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		TestScene.Play("background");
+		Assert.Equal(UIScreens.TaskPausePopup, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(GameState.IsPaused, GameStateMachine.Instance.CurrentState);
+		float z = Actor.Instance.PassedDistance;
+		TestScene.Play("foreground");
+		Assert.Equal(UIScreens.TaskPausePopup, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(z, Actor.Instance.PassedDistance);
+	}
+
+	[Fact]
 	public void FatalHit_OpensSaveMe_AFreeReviveAndThenAnAffordableGemReviveResumeTheRun()
 	{
 		PlayChallenge(10);
