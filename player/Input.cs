@@ -8,6 +8,8 @@ public static partial class Program
 {
 	// frames run after each tap, swipe, touch, key or typing, so that what it starts shows
 	const int FramesAfterInput = 30;
+	// frames between the taps of `tap <path> <count>`: six taps a second, as a player taps a device
+	const int FramesBetweenTaps = 5;
 
 	// runs one command; returns what the player prints after it: a line on what it matched and the current screen
 	public static string Command(string line)
@@ -20,7 +22,13 @@ public static partial class Program
 			case "tap":
 				GameObject target = words.Length > 1 ? Find(words[1]) : null;
 				if (target == null) return "player: '" + (words.Length > 1 ? words[1] : "") + "' matched nothing";
-				if (!UIHost.Click(target)) said = "player: nothing clickable at " + words[1];
+				int taps = 1;
+				if (words.Length > 2 && (!int.TryParse(words[2], out taps) || taps < 1)) return "player: tap <path> [count]";
+				for (int i = 0; i < taps && said == null; i++)
+				{
+					if (i > 0) EngineHost.RunFrames(FramesBetweenTaps);
+					if (!UIHost.Click(target)) said = "player: nothing clickable at " + words[1];
+				}
 				break;
 			case "type":
 				GameObject field = words.Length > 1 ? Find(words[1]) : null;

@@ -114,4 +114,26 @@ public class RunFromStartTests : IDisposable
 		RunUntil(() => powerUps.Exists(a => a.IsActived), 300);
 		Assert.False(actor.isFullCollided);
 	}
+
+	[Fact]
+	public void FastTaps_ShootOpenTheChestBehindTheTrainCrossing_OnItsLane()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		TestScene.Play("swipe left");
+		// a shot at what stands in the lane ahead, until the crossing's chest (Medium1) comes near
+		Predicate<LevelComponentObstacle> chest = o => o is TreasureChest && o.ActualPosition.z < 35f;
+		for (int i = 0; i < 300 && !LevelComponentObstacle.AllObstacles.Exists(chest); i++)
+		{
+			bool ahead = LevelComponentObstacle.AllObstacles.Exists(o => !o.IsDestroyed && o.ActualPosition.x == actor.Position.x && o.ActualPosition.z > 0f && o.ActualPosition.z < 20f);
+			TestScene.Play(ahead ? "tap UIManager/TouchButton" : "frames 5");
+		}
+		TreasureChest found = (TreasureChest)LevelComponentObstacle.AllObstacles.Find(chest);
+		Assert.Equal(actor.Position.x, found.ActualPosition.x);
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.ActualPosition.z < found.ActualPosition.z);
+
+		TestScene.Play("tap UIManager/TouchButton 3");
+		Assert.True(found.IsDestroyed);
+		Assert.False(actor.isFullCollided);
+	}
 }
