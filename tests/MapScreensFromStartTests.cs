@@ -71,7 +71,6 @@ public class MapScreensFromStartTests
 		Assert.Equal("That is already your name.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);
 		TestScene.Play("tap UIManager/DialogPopup/OkButton");
 		Assert.Equal(UIScreens.AccountPopup, Current());
-		TestScene.Play("type UIManager/AccountPopup/NameInput Bob");
 		TestScene.Play("type UIManager/AccountPopup/NameInput");
 		TestScene.Play("tap UIManager/AccountPopup/ChangeButton");
 		Assert.Equal("The name can't be empty.", ((DialogPopup)UIManager.Instance.CurrentScreen).content.text);

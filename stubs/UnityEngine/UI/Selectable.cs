@@ -135,7 +135,7 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void ActivateInputField() { m_Focused = true; }
+		public void ActivateInputField() { m_Focused = true; UpdateLabel(); }
 
 		public void DeactivateInputField()
 		{
