@@ -8,6 +8,8 @@ public static partial class Program
 {
 	// frames run after each tap, swipe, touch, key or typing, so that what it starts shows
 	const int FramesAfterInput = 30;
+	// frames between the taps of `tap <path> <count>`: six taps a second, as a player taps a device
+	const int FramesBetweenTaps = 5;
 
 	// runs one command; returns what the player prints after it: a line on what it matched and the current screen
 	public static string Command(string line)
@@ -20,7 +22,13 @@ public static partial class Program
 			case "tap":
 				GameObject target = words.Length > 1 ? Find(words[1]) : null;
 				if (target == null) return "player: '" + (words.Length > 1 ? words[1] : "") + "' matched nothing";
-				if (!UIHost.Click(target)) said = "player: nothing clickable at " + words[1];
+				int taps = 1;
+				if (words.Length > 2 && (!int.TryParse(words[2], out taps) || taps < 1)) return "player: tap <path> [count]";
+				for (int i = 0; i < taps && said == null; i++)
+				{
+					if (i > 0) EngineHost.RunFrames(FramesBetweenTaps);
+					if (!UIHost.Click(target)) said = "player: nothing clickable at " + words[1];
+				}
 				break;
 			case "type":
 				GameObject field = words.Length > 1 ? Find(words[1]) : null;
@@ -35,6 +43,12 @@ public static partial class Program
 					new Touch { position = from + direction * 200f, deltaPosition = direction * 200f, phase = TouchPhase.Moved },
 					new Touch { position = from + direction * 200f, phase = TouchPhase.Ended });
 				break;
+			case "drag":
+				GameObject dragged = words.Length > 1 ? Find(words[1]) : null;
+				if (dragged == null) return "player: '" + (words.Length > 1 ? words[1] : "") + "' matched nothing";
+				if (words.Length < 3 || !Directions.TryGetValue(words[2], out direction)) return "player: drag <path> left|right|up|down";
+				if (!UIHost.Drag(dragged, new Vector2(Screen.width / 2f, Screen.height / 2f), direction * 200f, 4)) said = "player: nothing draggable at " + words[1];
+				break;
 			case "touch":
 				Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
 				Touches(new Touch { position = at, phase = TouchPhase.Began }, new Touch { position = at, phase = TouchPhase.Ended });
@@ -45,6 +59,12 @@ public static partial class Program
 				Input.SetKey(key, true);
 				EngineHost.Frame();
 				Input.SetKey(key, false);
+				break;
+			case "background":
+				EngineHost.Pause(true);
+				return Screens();
+			case "foreground":
+				EngineHost.Pause(false);
 				break;
 			case "frames":
 				int n;
