@@ -167,6 +167,7 @@ public class MapFromStartTests : IDisposable
 		});
 		TestScene.Play("tap UIManager/MapUI/KeysButton");
 		Assert.Null(Program.Find("UIManager/UnlockAreaPopup/NotReady"));
+		Assert.Equal("Collect 12 keys to unlock Area 1", System.Text.RegularExpressions.Regex.Replace(TestScene.Get<Text>(UIManager.Instance.CurrentScreen, "hintText").text, "<[^>]*>", ""));
 		TestScene.Play("tap UIManager/UnlockAreaPopup/Ready/PayButton");
 		TestScene.Play("frames 150");
 		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;

@@ -88,6 +88,7 @@ public class RunScreensFromStartTests : IDisposable
 		Mission mission = MissionManager.Instance.CurrentMission;
 		Assert.Equal(mission.TargetValues[2].ToString(), Label("UIManager/GameStarUI/Mission/Stars/Star3/Target"));
 		Assert.Null(Program.Find("UIManager/GameStarUI/Mission/Tick"));
+		Assert.Equal("Buddy Gun", Label("UIManager/GameStarUI/GunName"));
 		BoosterShopItem multiplier = BoosterManager.Instance.GetBoosterByType(BoosterType.BonusMultiplier);
 		Assert.Equal(multiplier.Price.ToString(), Label("UIManager/GameStarUI/Boosters/BonusMultiplier/Price"));
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/BonusMultiplier/Button");

@@ -65,6 +65,7 @@ public class ShopFromStartTests
 		Play("tap UIManager/BonusesUI/Items/Item0/BuyNode/BuyButton");
 		Assert.Equal(UIScreens.MiniBankPopup, Current);
 		Assert.Equal("coins.1", Program.Find("UIManager/MiniBankPopup/MainPanel/Item").GetComponent<GUIShopItem>().ShopItemInfo.ShopItemID);
+		Assert.Equal("Spend 6 to buy Coin pouch?", Label("UIManager/MiniBankPopup/MainPanel/Tips"));
 
 		Play("tap UIManager/MiniBankPopup/MainPanel/Item/BuyButton");
 		Assert.Equal(UIScreens.BonusesUI, Current);

@@ -17,6 +17,7 @@ public class ShopWeaponsTests
 		TestScene.Set(parser, "gunPriceDatas", Resources.Load<TextAsset>("Data/guns_prices"));
 		TestScene.Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
 		TestScene.Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		TestScene.Set(parser, "cnShopItemPrice", Resources.Load<TextAsset>("Data/cn_shop_prices"));
 	}
 
 	static ShotgunGun CreateShotgun()

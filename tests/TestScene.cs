@@ -96,6 +96,7 @@ public static class TestScene
 		TextParserManager parser = new GameObject("TextParserManager").AddComponent<TextParserManager>();
 		Set(parser, "pricesData", Resources.Load<TextAsset>("Data/prices"));
 		Set(parser, "boosterData", Resources.Load<TextAsset>("Data/boosters"));
+		Set(parser, "cnShopItemPrice", Resources.Load<TextAsset>("Data/cn_shop_prices"));
 		return parser;
 	}
 

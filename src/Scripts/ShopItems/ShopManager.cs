@@ -84,7 +84,12 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager>
     public string GetItemPrice(StoreKitShopItem item)
     {
         LLStoreProduct product = StoreProduct(item.PurchaseID);
-        return product != null ? product.localizedPrice : null;
+        if (product != null)
+        {
+            return product.localizedPrice;
+        }
+        float localPrice = TextParserManager.Instance.GetShopItemData(item.ShopItemID, 0);
+        return localPrice != TextParserManager.Instance.DefauleValue ? localPrice.ToString() : null;
     }
 
     public string GetItemPrice(string shopItemID)
