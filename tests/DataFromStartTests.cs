@@ -138,7 +138,7 @@ public class DataFromStartTests : IDisposable
 		CustomPlayerPrefs.SetString(PhotoWallManager.PHOTO_DATAKEY, "{\"100001\":[2,1,0,3]}", true);
 		photos.GetPhotoGradeData();
 		Assert.Equal(14500, photos.UseUpGradeGold("100001"));
-		Assert.Equal(100, photos.UseUpGradeValue("100001"));
+		Assert.Equal(45, photos.UseUpGradeValue("100001"));
 		Assert.Equal("2,1,0,3", photos.GetGradeString("100001"));
 
 		Assert.Equal(0, photos.TotalRewardCoins);

@@ -370,4 +370,21 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/MapUI/EnergyBar/PlusEnergyButton");
 		Assert.Equal(UIScreens.EnergyUI, Current());
 	}
+
+	[Fact]
+	public void PhotoWall_TheLastUpgradeCompletesTheWall_ItsFreeRoleGivesRambo()
+	{
+		TestScene.StartOnMap(() => CustomPlayerPrefs.SetString(PhotoWallManager.PHOTO_DATAKEY, "{\"100001\":[3,3,3,2]}", true));
+		TestScene.Play("frames 1");
+		Profile.Instance.Coins = 6000;
+		TestScene.Play("tap UIManager/MapUI/PhotoWallButton");
+		Assert.Null(On("PhotoWallUpgradeUI/Reward/GetFreeRole"));
+		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/Kinds/Kind4/3");
+		Assert.Equal(100, PhotoWallManager.Instance.UseUpGradeValue("100001"));
+		Assert.NotNull(On("PhotoWallUpgradeUI/Reward/GetFreeRole"));
+		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/Reward/GetFreeRole");
+		Assert.Equal(UIScreens.GiftRewardScreenUI, Current());
+		TestScene.Play("frames 500");
+		Assert.True(OutfitViewController.Instance.GetHeroOutfitByID(OutfitID.Rambo).IsBought);
+	}
 }
