@@ -167,7 +167,7 @@ public class MapHubPopupsTests : IDisposable
 		MissionManager.Instance.CurrentMission = mission;
 
 		control.Show(null, true, 0f, true);
-		Assert.Equal("<COLOR=\"#666666FF\">TO UNLOCK <COLOR=\"#439A04AA\">10", description.text);
+		Assert.Equal("<COLOR=\"#666666FF\"> TO UNLOCK <COLOR=\"#439A04AA\">10", description.text);
 		Assert.True(pointer.activeSelf);
 		Assert.False(reached.activeSelf);
 

@@ -82,7 +82,7 @@ public class RunMeterMagnetTests : System.IDisposable
 		header.IsHero = false;
 		header.UpdateState();
 		Assert.True(root.activeSelf);
-		Assert.Equal("gun.buddygun.name", label.text);
+		Assert.Equal("Buddy Gun", label.text);
 	}
 
 	[Fact]
