@@ -103,6 +103,35 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void NodeMission_ItsLaneConditionCountsTheJumpsInTheMiddleLaneOnly()
+	{
+		StartOnMap(0, () =>
+		{
+			for (int node = 1; node <= 4; node++)
+				Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, node);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true, true, true, true });
+			Profile.Instance.MapData.AvailableNode = 5;
+			Profile.Instance.MapData.CurrentNode = 5;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node5/levelButton_XXXX");
+		Mission mission = MissionManager.Instance.CurrentMission;
+		Assert.Equal(0, Assert.IsType<MissionConditionTrack>(Assert.Single(mission.Conditions)).Track);
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		TestScene.Play("swipe up");
+		Assert.Equal(1f, mission.CurrentValue);
+		TestScene.Play("frames 30");
+		TestScene.Play("swipe left");
+		TestScene.Play("swipe up");
+		Assert.Equal(1f, mission.CurrentValue);
+		TestScene.Play("frames 30");
+		TestScene.Play("swipe right");
+		TestScene.Play("swipe up");
+		Assert.Equal(2f, mission.CurrentValue);
+	}
+
+	[Fact]
 	public void Pickup_StartsItsAbility_WhoseHudTimerEmptiesAndHidesWithIt()
 	{
 		PlayChallenge();
