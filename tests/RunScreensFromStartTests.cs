@@ -89,6 +89,8 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.Equal(mission.TargetValues[2].ToString(), Label("UIManager/GameStarUI/Mission/Stars/Star3/Target"));
 		Assert.Null(Program.Find("UIManager/GameStarUI/Mission/Tick"));
 		Assert.Equal("Buddy Gun", Label("UIManager/GameStarUI/GunName"));
+		Assert.Equal("icon_star_lobby_disabled", Program.Find("UIManager/GameStarUI/Mission/Stars/Star1").GetComponent<Image>().sprite.name);
+		Assert.Equal("reward_coins", Program.Find("UIManager/GameStarUI/Mission/Reward").GetComponent<Image>().sprite.name);
 		BoosterShopItem multiplier = BoosterManager.Instance.GetBoosterByType(BoosterType.BonusMultiplier);
 		Assert.Equal(multiplier.Price.ToString(), Label("UIManager/GameStarUI/Boosters/BonusMultiplier/Price"));
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/BonusMultiplier/Button");
