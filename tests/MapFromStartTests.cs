@@ -59,6 +59,9 @@ public class MapFromStartTests : IDisposable
 		Assert.Same(map.LevelEntries[2], map.CurrentSelectedEntry);
 		Assert.Equal(new[] { 3, 3, 1 }, map.LevelEntries.GetRange(0, 3).ConvertAll(n => n.KeysControl.CurrentKeys).ToArray());
 		Assert.Null(map.LevelEntries[3].KeysControl);
+		Assert.Equal("MapNode_Girl", map.LevelEntries[6].GetComponentInChildren<MapNodeAnimatedChange>().transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial.name);
+		Assert.Equal(6, map.LevelEntries[0].RoadController.GetComponentInChildren<MapRoadSlicer>().CurrentMesh.triangles.Length);
+		Assert.Empty(map.LevelEntries[2].RoadController.GetComponentInChildren<MapRoadSlicer>().CurrentMesh.triangles);
 		Assert.Equal("3", map.LevelEntries[2].GetComponentInChildren<NodeNumber>().Number.text);
 		Assert.Equal("7", Program.Find("UIManager/MapUI/KeysButton/Count").GetComponent<Text>().text);
 		Assert.All(map.ZoneControllers, zone => Assert.False(zone.IsGateOpened));
@@ -70,6 +73,7 @@ public class MapFromStartTests : IDisposable
 		Assert.True(buddy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"));
 		TestScene.Play("frames 180");
 		Assert.True(buddy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Action"));
+		Assert.True(map.LevelEntries[6].GetComponentInChildren<MapAnimatedObjectsSynchronizer>().GetComponent<Animator>().enabled);
 	}
 
 	[Fact]

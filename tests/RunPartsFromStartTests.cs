@@ -70,4 +70,23 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.True(obstacle.ActualPosition.z < 0f);
 		Assert.False(Actor.Instance.isFullCollided);
 	}
+
+	[Fact]
+	public void BuddyBot_CalledByAHalfHit_TurnsSeeThroughOnASlide_AndBackAfterItsDelay()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		BuddyBotActor bot = SingletonMonoBehaviour<BuddyBotActor>.Instance;
+		bot.Appear(BuddyBotActorAppearType.SideStrafe);
+		Renderer mesh = bot.GetComponentInChildren<SkinnedMeshRenderer>(true);
+		Assert.Equal("BuddyBot_ZWRITE", mesh.material.shader.name);
+		string onSlide = null;
+		Action seen = () => onSlide = mesh.material.shader.name;
+		Actor.SlideEvent += seen;
+		TestScene.Play("swipe down");
+		Actor.SlideEvent -= seen;
+		Assert.Equal("BuddyBot_TRANSPARENT", onSlide);
+		Assert.Equal("BuddyBot_ZWRITE", mesh.material.shader.name);
+	}
 }

@@ -22,7 +22,8 @@
 // given in place as { "name": "Show", "length": 0.5, "wrapMode": "Once", "events": [ { "time": 0.2, "functionName": "F" } ] },
 // and a ScriptableObject (a state's behaviour) as { "type": "MyBehaviour", ...fields }.
 // .asset format (JSON): { "type": "MyScriptableObject", ...fields as above } → a ScriptableObject; with "type":
-// "RuntimeAnimatorController", an animator controller with its "states" (see Animator.cs).
+// "RuntimeAnimatorController", an animator controller with its "states" (see Animator.cs); with "type": "Material" or
+// "Mesh", placeholder art with the members given (a material's "shader", a mesh's "vertices", "triangles", "uv").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ namespace UnityEngine
 			JsonElement typeName;
 			Type type = e.TryGetProperty("type", out typeName) ? FindType(typeName.GetString()) : requested;
 			if (type == null || type.IsAbstract || !requested.IsAssignableFrom(type)) return null;
-			if (type == typeof(RuntimeAnimatorController) || type == typeof(AnimationClip))
+			if (type == typeof(RuntimeAnimatorController) || type == typeof(AnimationClip) || type == typeof(Material) || type == typeof(Mesh))
 			{
 				Object o = (Object)Activator.CreateInstance(type, true);
 				SetMembers(o, e, root, file);

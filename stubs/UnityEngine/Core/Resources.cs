@@ -41,7 +41,7 @@ namespace UnityEngine
 					GameObject go = PrefabLoader.LoadPrefab(file, name);
 					return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
 				}
-				if (ext == ".asset" && !wantsGameObject && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(RuntimeAnimatorController)))
+				if (ext == ".asset" && !wantsGameObject && (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(RuntimeAnimatorController) || type == typeof(Material) || type == typeof(Mesh)))
 				{
 					Object so = PrefabLoader.LoadAsset(file, name, type);
 					if (so != null) return so;
