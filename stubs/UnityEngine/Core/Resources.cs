@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources: loads from every folder named "Resources" under the game's src/ (merged as Unity
 // does). .txt/.json/.csv/.bytes/.xml → TextAsset; .prefab → a GameObject template (see PrefabLoader.cs); .asset → a
-// ScriptableObject. A missing GameObject, component, TextAsset, ScriptableObject or untyped load is null, as in Unity;
-// missing art (textures, sprites, audio clips, materials, fonts, meshes) is a blank placeholder named after the path.
+// ScriptableObject (or a Material or Mesh with the members it gives). A missing GameObject, component, TextAsset,
+// ScriptableObject or untyped load is null, as in Unity; missing art (textures, sprites, audio clips, materials, fonts,
+// meshes) is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
 using System.IO;
