@@ -88,6 +88,9 @@ public class RunScreensFromStartTests : IDisposable
 		Mission mission = MissionManager.Instance.CurrentMission;
 		Assert.Equal(mission.TargetValues[2].ToString(), Label("UIManager/GameStarUI/Mission/Stars/Star3/Target"));
 		Assert.Null(Program.Find("UIManager/GameStarUI/Mission/Tick"));
+		Assert.Equal("Buddy Gun", Label("UIManager/GameStarUI/GunName"));
+		Assert.Equal("icon_star_lobby_disabled", Program.Find("UIManager/GameStarUI/Mission/Stars/Star1").GetComponent<Image>().sprite.name);
+		Assert.Equal("reward_coins", Program.Find("UIManager/GameStarUI/Mission/Reward").GetComponent<Image>().sprite.name);
 		BoosterShopItem multiplier = BoosterManager.Instance.GetBoosterByType(BoosterType.BonusMultiplier);
 		Assert.Equal(multiplier.Price.ToString(), Label("UIManager/GameStarUI/Boosters/BonusMultiplier/Price"));
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/BonusMultiplier/Button");
@@ -99,6 +102,35 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.Play("frames 240");
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(GameModeManager.GameMode.mark, GameModeManager.Instance.gameMode);
+	}
+
+	[Fact]
+	public void NodeMission_ItsLaneConditionCountsTheJumpsInTheMiddleLaneOnly()
+	{
+		StartOnMap(0, () =>
+		{
+			for (int node = 1; node <= 4; node++)
+				Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, node);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true, true, true, true });
+			Profile.Instance.MapData.AvailableNode = 5;
+			Profile.Instance.MapData.CurrentNode = 5;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node5/levelButton_XXXX");
+		Mission mission = MissionManager.Instance.CurrentMission;
+		Assert.Equal(0, Assert.IsType<MissionConditionTrack>(Assert.Single(mission.Conditions)).Track);
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		TestScene.Play("swipe up");
+		Assert.Equal(1f, mission.CurrentValue);
+		TestScene.Play("frames 30");
+		TestScene.Play("swipe left");
+		TestScene.Play("swipe up");
+		Assert.Equal(1f, mission.CurrentValue);
+		TestScene.Play("frames 30");
+		TestScene.Play("swipe right");
+		TestScene.Play("swipe up");
+		Assert.Equal(2f, mission.CurrentValue);
 	}
 
 	[Fact]
