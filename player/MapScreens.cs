@@ -16,7 +16,7 @@ public static partial class Program
 			days.Add("daily.day." + day);
 		Set(daily, "rewardKeys", days);
 		List<DailyRewardConfig> configs = new List<DailyRewardConfig>();
-		foreach (DailyRewardType type in new[] { DailyRewardType.Coins, DailyRewardType.Gems, DailyRewardType.EnergyBooster })
+		foreach (DailyRewardType type in new[] { DailyRewardType.Coins, DailyRewardType.Gems, DailyRewardType.AmmoBooster, DailyRewardType.MultiplierBooster, DailyRewardType.HeadstartBooster, DailyRewardType.EnergyBooster })
 			configs.Add(new DailyRewardConfig { type = type });
 		Set(daily, "rewardsConfig", configs);
 		dailyObject.SetActive(true);

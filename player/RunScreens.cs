@@ -1,8 +1,7 @@
 // The run screens' part of MainNew: the run's abilities under AbilityManager (a prefab: a child per ability, named as
 // its AbilityType), the result screen's 3D scene conditions under BuddyGameOverRenderControl, the revive's rainbow
 // effect, the successful runs that ask for a rating, the pre-game boosters' price keys, the camera's bounds (the
-// pre-game screens reset them), UIManager's dark overlay behind the result screen and the 3D rewards that the node
-// reward popup shows.
+// pre-game screens reset them) and UIManager's dark overlay behind the result screen.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,9 +26,5 @@ public static partial class Program
 		Set(camera, "cameraBoundsController", camera.gameObject.AddComponent<CameraBoundsController>());
 		UIManager ui = UnityEngine.Object.FindObjectOfType<UIManager>();
 		ui.excessiveBlack = Child(ui.gameObject, "ExcessiveBlack").AddComponent<ExcessiveBlack>();
-		MapNodeRewardControl rewards = ui.gameObject.AddComponent<MapNodeRewardControl>();
-		GameObject reward = Resources.Load<GameObject>("Prefabs/UI/Popups/NodeRewardItem");
-		Set(rewards, "rewardTypes", new List<NodeRewardType> { NodeRewardType.Coins, NodeRewardType.Gems, NodeRewardType.Energy });
-		Set(rewards, "rewardObjects", new List<GameObject> { reward, reward, reward });
 	}
 }

@@ -101,6 +101,24 @@ public class MapFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void Node2_ATapShowsItsBoosterRewardInThePopup_GetGivesIt_ThenItsLobbyOpens()
+	{
+		StartOnMapWith(saved =>
+		{
+			saved.SetNodeCompletedStarsForNodeNumber(3, 1);
+			saved.SetNodeCompletedStarsForNodeNumber(3, 2);
+			saved.SaveRewardCollectedInfo(new List<bool> { true });
+			saved.AvailableNode = 3;
+		});
+		int boosters = BoosterManager.Instance.GetBoosterByType(BoosterType.AmmoBonus).AvailableCount;
+		TestScene.Play("tap " + Decor + "Zone1/Node2/levelButton_XXXX");
+		Assert.Equal(UIScreens.NodeRewardPopup, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
+		Assert.Equal(boosters + 1, BoosterManager.Instance.GetBoosterByType(BoosterType.AmmoBonus).AvailableCount);
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
 	public void KeysButtonAndAClosedGate_OpenTheUnlockPopupOfTheCurrentZone()
 	{
 		StartOnMapAfterThreeNodes();
