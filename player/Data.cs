@@ -45,7 +45,8 @@ public static partial class Program
 	}
 
 	// MissionManager holds a mission per map node, the first-launch mission, the achievements and the daily task
-	// missions, each keyed by its description into the mission logic table; the scene keeps the missions' ids
+	// missions, each keyed by its description into the mission logic table; the scene keeps the missions' ids, and an
+	// achievement's text key before and after it is earned
 	static void Missions()
 	{
 		GameObject root = new GameObject("MissionManager");
@@ -65,14 +66,18 @@ public static partial class Program
 		missions.achievements = new Achievement[achievements.Length];
 		GameObject achievementsRoot = Child(root, "Achievements");
 		for (int i = 0; i < achievements.Length; i++)
+		{
 			missions.achievements[i] = MissionObject(achievementsRoot, achievements[i], 2001 + i, achievements[i], false).AddComponent<Achievement>();
+			missions.achievements[i].PreEarnedDescription = missions.achievements[i].EarnedDescription = achievements[i];
+		}
 		string[] tasks = { "task.run.meters", "task.coins", "task.destroy", "task.shoot", "task.jump", "task.switchline" };
 		missions.taskMission = new TaskMission[tasks.Length];
 		GameObject tasksRoot = Child(root, "Tasks");
 		for (int i = 0; i < tasks.Length; i++)
 		{
 			GameObject task = MissionObject(tasksRoot, tasks[i], 3001 + i, tasks[i], true);
-			task.AddComponent<Achievement>();
+			Achievement taskAchievement = task.AddComponent<Achievement>();
+			taskAchievement.PreEarnedDescription = taskAchievement.EarnedDescription = tasks[i];
 			missions.taskMission[i] = task.AddComponent<TaskMission>();
 		}
 		root.SetActive(true);

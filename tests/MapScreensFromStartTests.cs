@@ -140,11 +140,15 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void Achievements_ARowPerAchievement_CloseGoesBackToTheMap()
+	public void Achievements_ARowPerAchievementWithItsTitleAndText_CloseGoesBackToTheMap()
 	{
 		OnMap();
 		TestScene.Play("tap UIManager/MapUI/MapButtons/AchievementButton");
 		Assert.Equal(UIScreens.AchievementsPopup, Current());
+		Assert.Equal("Achievements", On("AchievementsPopup/Title").GetComponent<Text>().text);
+		Transform run = On("AchievementsPopup/Scroll/Content").transform.GetChild(0);
+		Assert.Equal("Marathon", run.Find("Title").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("Run 10000 m", run.Find("Description").GetComponent<tk2dTextMesh>().text);
 		Achievement[] achievements = MissionManager.Instance.achievements;
 		Transform rows = On("AchievementsPopup/Scroll/Content").transform;
 		Assert.Equal(achievements.Length, rows.childCount);

@@ -32,7 +32,7 @@ public class AchievementsPopup : BaseUI
 			GUIAchievementEntryNew row = rows[i];
 			row.gameObject.SetActive(true);
 			string title = achievement.Description.Replace("%tag_target%", achievement.AttachedMission.TargetValues[0].FloatToString());
-			row.Initialize(achievement.AttachedMission.DescriptionKey, title, achievement.Reward, achievement.CurrencyType, achievement.IsCompleted);
+			row.Initialize(LocalisationManager.Instance.GetTextByKey(achievement.AttachedMission.DescriptionKey + ".Title"), title, achievement.Reward, achievement.CurrencyType, achievement.IsCompleted);
 			GameObject getButton = row.transform.Find("GetButton").gameObject;
 			getButton.SetActive(achievement.IsCompleted && !achievement.IsReward);
 			UIEventListener.Get(getButton).onClick = (GameObject go) => achievement.GetReward(OnRewardClosed);
