@@ -66,6 +66,9 @@ public static partial class Program
 		camera.AddComponent<AudioListener>();
 		Set(cameraControl, "aimTransform", Child(rig, "Aim").transform);
 		Set(cameraControl, "gyroControl", rig.AddComponent<GyroController>());
+		Set(cameraControl, "minFollowSpeed", 10f);
+		Set(cameraControl, "maxFollowSpeed", 30f);
+		Set(cameraControl, "smoothCoef", 0.15f);
 		GameObject ui = new GameObject("UIManager");
 		ui.AddComponent<RectTransform>();
 		UIManager manager = ui.AddComponent<UIManager>();
