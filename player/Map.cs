@@ -1,6 +1,6 @@
 // The main scene's map: the map controller with its world, cameras and hints (Prefabs/Map; the decor it loads when the
-// map shows is Prefabs/Map/MapRoot), the node reward objects on UIManager, the navigation bar's store button and pay
-// types, and the lobby's doll house.
+// map shows is Prefabs/Map/MapRoot), the node reward objects on UIManager, the navigation bar's store button, energy
+// icon (where a regained energy flies) and pay types, and the lobby's doll house.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,6 +18,14 @@ public static partial class Program
 		Set(bar, "functionScreens", new[] { UIScreens.StoreUI });
 		Set(bar, "functionMarks", new[] { Child(bar.gameObject, "StoreMark") });
 		Set(bar, "function2Marks", new GameObject[0]);
+		GameObject energy = Child(bar.gameObject, "Energy");
+		energy.AddComponent<Image>();
+		UITweenScale energyTween = energy.AddComponent<UITweenScale>();
+		energyTween.enabled = false;
+		energyTween.from = Vector3.one * 1.3f;
+		energyTween.duration = 0.3f;
+		Set(bar, "energyTransform", energy.transform);
+		Set(bar, "energyTween", energyTween);
 		GameObject payTypes = Child(bar.gameObject, "PayTypeButtonPanel");
 		payTypes.AddComponent<RectTransform>();
 		GameObject[] payButtons = new GameObject[3];

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -299,6 +300,8 @@ public class MapScreensFromStartTests
 		Assert.Equal(full - 1, Mathf.FloorToInt(energy.EnergyAmount));
 		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
 		Assert.Equal((full - 1).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+		// the regained energy flew to the navigation bar's energy icon
+		Assert.Equal(1, On("EnergyAlertPopup").GetComponentsInChildren<Image>().Count(i => i.name.StartsWith("Energy")));
 		start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
 		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
 		TestScene.Play("frames 40");
