@@ -34,7 +34,10 @@ public static partial class Program
 			payButtons[i] = Child(payTypes, ((PayTypeItem.PayType)i).ToString());
 			payButtons[i].AddComponent<Image>();
 		}
-		Set(payTypes.AddComponent<PayTypeItem>(), "m_payTypeButton", payButtons);
+		PayTypeItem payType = payTypes.AddComponent<PayTypeItem>();
+		Set(payType, "m_payTypeButton", payButtons);
+		Set(payType, "m_selectColor", Color.white);
+		Set(payType, "m_normalColor", new Color(0.5f, 0.5f, 0.5f, 1f));
 
 		Set(intro, "dollHouseOpen", true);
 		Piece("Prefabs/Intro/DollhouseUI", intro.Root.transform);

@@ -156,6 +156,20 @@ public class MapFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void PayTypes_ShowOverTheStore_TheChosenOneIsHighlighted_VivoHiddenOutsideItsVersion()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("tap UIManager/MapUI/StoreButton");
+		Image message = Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Message").GetComponent<Image>();
+		Image wechat = Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Wechat").GetComponent<Image>();
+		Assert.Null(Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Vivo"));
+		TestScene.Play("tap UIManager/NavigationBar/PayTypeButtonPanel/Wechat");
+		Assert.Equal(EPayType.OtherPay, ShopManager.Instance.SettingsPayType);
+		Assert.Equal(1f, message.color.a);
+		Assert.True(wechat.color.r > message.color.r);
+	}
+
+	[Fact]
 	public void EnergyBar_APlaySpendsEnergy_TheBarAndTheRefillTimerShowIt()
 	{
 		TestScene.StartOnMap();

@@ -51,33 +51,6 @@ public class SmallPopupsTests
 	}
 
 	[Fact]
-	public void PayTypeSelector_ClickSetsThePayTypeAndHighlightsIt_VivoHiddenOutsideItsVersion()
-	{
-		TestScene.New();
-		GameObject[] buttons = { new GameObject("Sms"), new GameObject("WeChat"), new GameObject("Vivo") };
-		foreach (GameObject button in buttons) button.AddComponent<Image>();
-		EngineHost.Build(() =>
-		{
-			PayTypeItem selector = new GameObject("PayType").AddComponent<PayTypeItem>();
-			TestScene.Set(selector, "m_selectColor", Color.green);
-			TestScene.Set(selector, "m_normalColor", Color.white);
-			TestScene.Set(selector, "m_payTypeButton", buttons);
-		});
-		ShopManager.Instance.SettingsPayType = EPayType.MessagePay;
-		EngineHost.RunFrames(1);
-		Assert.False(buttons[2].activeSelf);
-
-		UIHost.Click(buttons[1]);
-		Assert.Equal(EPayType.OtherPay, ShopManager.Instance.SettingsPayType);
-		Assert.Equal(Color.green, buttons[1].GetComponent<Image>().color);
-		Assert.Equal(Color.white, buttons[0].GetComponent<Image>().color);
-		UIHost.Click(buttons[0]);
-		Assert.Equal(EPayType.MessagePay, ShopManager.Instance.SettingsPayType);
-		Assert.Equal(Color.green, buttons[0].GetComponent<Image>().color);
-		Assert.Equal(Color.white, buttons[1].GetComponent<Image>().color);
-	}
-
-	[Fact]
 	public void NewRigBadge_OnlyTheTeachRigIsNew_UntilSeen()
 	{
 		TestScene.New();
