@@ -98,7 +98,10 @@ public static partial class Program
 		Set(guns, "shootingController", guns.gameObject.AddComponent<ShootingController>());
 		BuddyGameOverRenderControl resultRender = new GameObject("BuddyGameOverRenderControl").AddComponent<BuddyGameOverRenderControl>();
 		resultRender.renderCamera = new GameObject("ResultCamera").AddComponent<Camera>();
-		Set(resultRender, "chunksScroller", Child(resultRender.gameObject, "DecorChunksScroller").AddComponent<DecorChunksScroller>());
+		DecorChunksScroller scroller = Child(resultRender.gameObject, "DecorChunksScroller").AddComponent<DecorChunksScroller>();
+		Set(scroller, "amountOfChunks", 3);
+		Set(scroller, "scrollSpeed", 4f);
+		Set(resultRender, "chunksScroller", scroller);
 		GameObject logo = Child(new GameObject("SuperRunLogoRoot"), "SuperRunLogo");
 		Material logoMaterial = new Material(Shader.Find("Unlit/Transparent"));
 		logo.AddComponent<MeshRenderer>().sharedMaterial = logoMaterial;

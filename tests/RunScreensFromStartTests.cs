@@ -192,6 +192,21 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy()
+	{
+		PlayChallenge();
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		DecorChunksScroller scroller = BuddyGameOverRenderControl.Instance.ChunksScroller;
+		Assert.True(scroller.IsActivated);
+		Chunk[] chunks = scroller.GetComponentsInChildren<Chunk>();
+		Assert.Equal(3, chunks.Length);
+		float x = chunks[0].transform.position.x;
+		TestScene.Play("frames 30");
+		Assert.Equal(x - scroller.ScrollSpeed, chunks[0].transform.position.x, 1);
+	}
+
+	[Fact]
 	public void SaveMeLeftToCloseEndsTheRun_TheResultScreenShowsAndSavesItsScoreAndCoins_NextReplays()
 	{
 		PlayChallenge();
