@@ -263,6 +263,33 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void PassedNodesRun_TheResultScreenTakesAPicture_TheNextResultScreenOffersToShareIt()
+	{
+		StartOnMap(0, () =>
+		{
+			Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(3, 1);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true });
+			Profile.Instance.MapData.AvailableNode = 2;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 60");
+		Assert.True(DRAROLIXScreenShotManager.Instance.HasCapturePicture());
+		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
+
+		TestScene.Play("tap UIManager/GameOverUI/Buttons/Replay");
+		TestScene.Play("frames 240");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 60");
+		Assert.Equal(UIScreens.SharePicturePopup, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
 	public void NodeRun_RevivedUntilItsFirstStar_TheResultLightsTheStarAndSavesIt_ReplayPlaysTheNodeAgain()
 	{
 		StartOnMap(100);
