@@ -265,6 +265,8 @@ public class RunScreensFromStartTests : IDisposable
 	[Fact]
 	public void PassedNodesRun_TheResultScreenTakesAPicture_TheNextResultScreenOffersToShareIt()
 	{
+		// a new program holds no picture of an earlier test's
+		proCore.lastScreenShotTexture = null;
 		StartOnMap(0, () =>
 		{
 			Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(3, 1);
