@@ -51,6 +51,31 @@ public class ArGameFromStartTests
 	}
 
 	[Fact]
+	public void ArGame_LeavesTheMap_BackClosesTheHelpThenPausesTheRound_BackAgainLeadsToTheMap_QuittingInItLogsNoError()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("tap UIManager/ARGameButton");
+		Assert.False(UIManager.Get(UIScreens.MapUI).IsShow);
+		TestScene.Play("key Escape");
+		Assert.Null(Program.Find("ARGame/UI/HelpUI"));
+		TestScene.Play("tap ARGame/UI/RunUI/ShootButton");
+		TestScene.Play("key Escape");
+		Assert.Equal(ARGameController.ARGameState.Pause, ARGameController.Instance.arGameState);
+		TestScene.Play("key Escape");
+		Assert.False(EngineHost.HasQuit);
+		Assert.True(UIManager.Get(UIScreens.MapUI).IsShow);
+		Assert.Null(Program.Find("ARGame"));
+
+		TestScene.Play("tap UIManager/ARGameButton");
+		List<LogType> logged = new List<LogType>();
+		Application.LogCallback log = (message, stack, type) => logged.Add(type);
+		Application.logMessageReceived += log;
+		EngineHost.Quit();
+		Application.logMessageReceived -= log;
+		Assert.DoesNotContain(LogType.Exception, logged);
+	}
+
+	[Fact]
 	public void ArGame_AchievementsCountRoundsAndShotsAcrossStarts_GotoMapLeavesIt()
 	{
 		TestScene.StartOnMap();

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Input with Touch, TouchPhase, KeyCode and Gyroscope. There is no device: nothing is pressed
 // or touched unless the host (the player or a test) says so through the Set* methods at the bottom, which are not Unity
-// API. A press or release reported by the host counts as "Down"/"Up" in the first frame that asks about it.
+// API. A press or release reported by the host counts as "Down"/"Up" in the next frame, as Unity samples input at a
+// frame's start.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,7 +33,6 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		const int Pending = int.MinValue;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
 		static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
@@ -56,9 +56,7 @@ namespace UnityEngine
 		static bool InFrame(Dictionary<KeyCode, int> frames, KeyCode key)
 		{
 			int f;
-			if (!frames.TryGetValue(key, out f)) return false;
-			if (f == Pending) frames[key] = f = Time.frameCount;
-			return f == Time.frameCount;
+			return frames.TryGetValue(key, out f) && f == Time.frameCount;
 		}
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -69,7 +67,7 @@ namespace UnityEngine
 		// Host side (not Unity API).
 		public static void SetKey(KeyCode key, bool down)
 		{
-			if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Pending;
+			if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Time.frameCount + 1;
 		}
 
 		public static void SetMouse(Vector3 position, bool leftButtonDown)
