@@ -105,6 +105,24 @@ public class MapFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void Node2_ATapShowsItsBoosterRewardInThePopup_GetGivesIt_ThenItsLobbyOpens()
+	{
+		StartOnMapWith(saved =>
+		{
+			saved.SetNodeCompletedStarsForNodeNumber(3, 1);
+			saved.SetNodeCompletedStarsForNodeNumber(3, 2);
+			saved.SaveRewardCollectedInfo(new List<bool> { true });
+			saved.AvailableNode = 3;
+		});
+		int boosters = BoosterManager.Instance.GetBoosterByType(BoosterType.AmmoBonus).AvailableCount;
+		TestScene.Play("tap " + Decor + "Zone1/Node2/levelButton_XXXX");
+		Assert.Equal(UIScreens.NodeRewardPopup, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
+		Assert.Equal(boosters + 1, BoosterManager.Instance.GetBoosterByType(BoosterType.AmmoBonus).AvailableCount);
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
 	public void KeysButtonAndAClosedGate_OpenTheUnlockPopupOfTheCurrentZone()
 	{
 		StartOnMapAfterThreeNodes();
@@ -139,6 +157,20 @@ public class MapFromStartTests : IDisposable
 		Assert.Null(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
 		TestScene.Play("tap UIManager/MapUI/MapButtons/ArrowButton");
 		Assert.NotNull(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
+	}
+
+	[Fact]
+	public void PayTypes_ShowOverTheStore_TheChosenOneIsHighlighted_VivoHiddenOutsideItsVersion()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("tap UIManager/MapUI/StoreButton");
+		Image message = Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Message").GetComponent<Image>();
+		Image wechat = Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Wechat").GetComponent<Image>();
+		Assert.Null(Program.Find("UIManager/NavigationBar/PayTypeButtonPanel/Vivo"));
+		TestScene.Play("tap UIManager/NavigationBar/PayTypeButtonPanel/Wechat");
+		Assert.Equal(EPayType.OtherPay, ShopManager.Instance.SettingsPayType);
+		Assert.Equal(1f, message.color.a);
+		Assert.True(wechat.color.r > message.color.r);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -139,11 +140,15 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void Achievements_ARowPerAchievement_CloseGoesBackToTheMap()
+	public void Achievements_ARowPerAchievementWithItsTitleAndText_CloseGoesBackToTheMap()
 	{
 		OnMap();
 		TestScene.Play("tap UIManager/MapUI/MapButtons/AchievementButton");
 		Assert.Equal(UIScreens.AchievementsPopup, Current());
+		Assert.Equal("Achievements", On("AchievementsPopup/Title").GetComponent<Text>().text);
+		Transform run = On("AchievementsPopup/Scroll/Content").transform.GetChild(0);
+		Assert.Equal("Marathon", run.Find("Title").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("Run 10000 m", run.Find("Description").GetComponent<tk2dTextMesh>().text);
 		Achievement[] achievements = MissionManager.Instance.achievements;
 		Transform rows = On("AchievementsPopup/Scroll/Content").transform;
 		Assert.Equal(achievements.Length, rows.childCount);
@@ -294,6 +299,8 @@ public class MapScreensFromStartTests
 		Assert.Equal(full - 1, Mathf.FloorToInt(energy.EnergyAmount));
 		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
 		Assert.Equal((full - 1).ToString(), Label("MapUI/EnergyBar/CurrentValue"));
+		// the regained energy flew to the navigation bar's energy icon
+		Assert.Equal(1, On("EnergyAlertPopup").GetComponentsInChildren<Image>().Count(i => i.name.StartsWith("Energy")));
 		start = new System.DateTime(long.Parse(PlayerPrefs.GetString("energy.timer.start")), System.DateTimeKind.Utc);
 		PlayerPrefs.SetString("energy.timer.start", start.AddSeconds(-600).Ticks.ToString());
 		TestScene.Play("frames 40");

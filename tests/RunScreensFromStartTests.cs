@@ -238,6 +238,21 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy()
+	{
+		PlayChallenge();
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		DecorChunksScroller scroller = BuddyGameOverRenderControl.Instance.ChunksScroller;
+		Assert.True(scroller.IsActivated);
+		Chunk[] chunks = scroller.GetComponentsInChildren<Chunk>();
+		Assert.Equal(3, chunks.Length);
+		float x = chunks[0].transform.position.x;
+		TestScene.Play("frames 30");
+		Assert.Equal(x - scroller.ScrollSpeed, chunks[0].transform.position.x, 1);
+	}
+
+	[Fact]
 	public void SaveMeLeftToCloseEndsTheRun_TheResultScreenShowsAndSavesItsScoreAndCoins_NextReplays()
 	{
 		PlayChallenge();
@@ -291,6 +306,35 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.Play("tap UIManager/DialogPopup/YesButton");
 		Assert.True(RateMeManager.Instance.IsReviewWrited);
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
+	public void PassedNodesRun_TheResultScreenTakesAPicture_TheNextResultScreenOffersToShareIt()
+	{
+		// a new program holds no picture of an earlier test's
+		proCore.lastScreenShotTexture = null;
+		StartOnMap(0, () =>
+		{
+			Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(3, 1);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true });
+			Profile.Instance.MapData.AvailableNode = 2;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 60");
+		Assert.True(DRAROLIXScreenShotManager.Instance.HasCapturePicture());
+		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
+
+		TestScene.Play("tap UIManager/GameOverUI/Buttons/Replay");
+		TestScene.Play("frames 240");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 60");
+		Assert.Equal(UIScreens.SharePicturePopup, UIManager.Instance.CurrentScreen.ID);
 	}
 
 	[Fact]
