@@ -217,7 +217,7 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward()
+	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward_OnceAcrossStarts()
 	{
 		StartOnMap();
 		Achievement achievement = MissionManager.Instance.achievements[0];
@@ -232,6 +232,10 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.Equal(UIScreens.AchievementsPopup, UIManager.Instance.CurrentScreen.ID);
 		Assert.True(achievement.IsReward);
 		Assert.Equal(coins + achievement.Reward, Profile.Instance.Coins);
+
+		TestScene.Restart();
+		TestScene.Play("tap UIManager/MapUI/MapButtons/AchievementButton");
+		Assert.False(Program.Find("UIManager/AchievementsPopup/Scroll/Content").transform.GetChild(0).Find("GetButton").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -46,10 +46,10 @@ public class MissionData : SaveObject
 	/// <value><c>true</c> if this instance is reward; otherwise, <c>false</c>.</value>
 	public bool IsReward {
 		get {
-			return CustomPlayerPrefs.GetBool (ObjectID + REWARD);
+			return CustomPlayerPrefs.GetBool (MissionKey + REWARD);
 		}
 		set {
-			CustomPlayerPrefs.SetBool (ObjectID + REWARD, value, true);
+			CustomPlayerPrefs.SetBool (MissionKey + REWARD, value, true);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class MissionData : SaveObject
 	/// <value><c>true</c> if this instance has reward data; otherwise, <c>false</c>.</value>
 	public bool HasReward {
 		get {
-			return CustomPlayerPrefs.HasKey (ObjectID + REWARD);
+			return CustomPlayerPrefs.HasKey (MissionKey + REWARD);
 		}
 	}
 
