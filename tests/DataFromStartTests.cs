@@ -78,6 +78,19 @@ public class DataFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void DailyTasks_ATaskFinishedInARunCountsTowardsTheTaskLevel()
+	{
+		TestScene.StartOnMap();
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
+		Mission task = TaskManager.Instance.taskMissions[0].Missiondata.AttachedMission;
+		MissionManager.Instance.LogEvent(task.MissionEventType, task.TargetMaxValue, task.ComponentTypes[0]);
+		Assert.True(task.IsComplete);
+		Assert.Equal(1, TaskManager.Instance.CompletedTaskNum);
+	}
+
+	[Fact]
 	public void Voiceovers_AnEventPlaysItsGroupsSoundKeysInTurn_ThenWaitsItsRepeatRate()
 	{
 		TestScene.StartOnMap();
