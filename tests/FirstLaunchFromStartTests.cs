@@ -132,6 +132,19 @@ public class FirstLaunchFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void LeavingTheTutorialRun_GoesBackToFirstLaunchUI_WithoutTheResultScreen()
+	{
+		StartTutorial();
+		RunUntil(() => Message() != null);
+		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
+		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
+		TestScene.Play("tap UIManager/ExitToMapPopup/ExitButton");
+		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Null(UIManager.GetByOpen(UIScreens.GameOverUI));
+		Assert.Equal(FirstLaunchStates.Started, Profile.Instance.FirstLaunchState);
+	}
+
+	[Fact]
 	public void Start_TheLoadingOverlayIsGone_TheTutorialRewardIsTheNodeRewardTablesTutorialGemsWithTheDefaultCount()
 	{
 		TestScene.StartNewInstall();

@@ -27,6 +27,12 @@ public class ExitToMapPopup : BaseUI
             SingletonMonoBehaviour<TutorialManager>.Instance.IsActive = false;
         }
 
+        GameUI gameUi = UIManager.GetByOpen(UIScreens.GameUI) as GameUI;
+        if (gameUi != null && gameUi.IsShow)
+        {
+            gameUi.CloseAndNoOpenPreWind(false);
+        }
+
         if (Profile.Instance.FirstLaunchState < FirstLaunchStates.Story1Complete)
         {
             UIManager.Get(UIScreens.FirstLaunchUI).Open(true);
@@ -42,17 +48,11 @@ public class ExitToMapPopup : BaseUI
             {
                 OnLeavingTutorialAfterComplete();
             }
-        }
 
-        GameUI gameUi = UIManager.GetByOpen(UIScreens.GameUI) as GameUI;
-        if (gameUi != null && gameUi.IsShow)
-        {
-            gameUi.CloseAndNoOpenPreWind(false);
+            GameOverUI gameOver = UIManager.Get(UIScreens.GameOverUI) as GameOverUI;
+            gameOver.IsGameOver = true;
+            gameOver.Open(true);
         }
-
-        GameOverUI gameOver = UIManager.Get(UIScreens.GameOverUI) as GameOverUI;
-        gameOver.IsGameOver = true;
-        gameOver.Open(true);
 
         SingletonMonoBehaviour<ScreenShotManager>.Instance.Hide();
     }
