@@ -98,4 +98,10 @@ public class RunnerRigEvents : MonoBehaviour
 	{
 		Actor.Instance.SendMessage("RunBegan");
 	}
+
+	// the tutorial's fatality (the rig plays it while IsTutorialActive) ends by winding the runner back to the step
+	void ReverseBuddy()
+	{
+		if (Actor.Instance.Animator.GetBool(Actor.Instance.IsTutorialActiveHash)) TutorialManager.Instance.ReverseBuddy();
+	}
 }

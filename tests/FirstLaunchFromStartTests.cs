@@ -132,6 +132,19 @@ public class FirstLaunchFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void AMissedStep_TheFatalityWindsTheRunnerBack_TheStepAsksAgain()
+	{
+		StartTutorial();
+		RunUntil(() => Message() != null);
+		RunUntil(() => Actor.Instance.isFullCollided);
+		Assert.Null(Message());
+		RunUntil(() => !Actor.Instance.isFullCollided && Message() == LocalisationManager.Instance.GetTextByKey("tutorial.left"));
+		Step("tutorial.left", "swipe left");
+		Assert.Equal(-1, Actor.Instance.CurrentTrack);
+		Step("tutorial.right", "swipe right");
+	}
+
+	[Fact]
 	public void LeavingTheTutorialRun_GoesBackToFirstLaunchUI_WithoutTheResultScreen()
 	{
 		StartTutorial();
