@@ -239,6 +239,16 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void TheResultScreen_AsksTheOfferManagerForItsOffer()
+	{
+		PlayChallenge();
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 900);
+		TestScene.Play("frames 5");
+		Assert.NotNull(OfferManager.Instance.CurrentOffer);
+	}
+
+	[Fact]
 	public void ARunEndingAtAListedSuccessfulRun_AsksForARating_YesWritesTheReview()
 	{
 		PlayChallenge(0, () => CustomPlayerPrefs.SetInt("successfulRuns", 3, true));

@@ -31,6 +31,7 @@ public class NewOfferButton : MonoBehaviour
 
     void Start()
     {
+        SingletonMonoBehaviour<OfferManager>.Instance.UIScreenManager_OnScreenWasChangedOldNew();
         functionButtons[0].buttoType = GameOverButtoType.EVENT_OK;
         functionButtons[1].buttoType = GameOverButtoType.EVENT_REPLAY;
         functionButtons[2].buttoType= GameOverButtoType.EVENT_SHARE;
