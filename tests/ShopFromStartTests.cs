@@ -74,6 +74,19 @@ public class ShopFromStartTests
 	}
 
 	[Fact]
+	public void ABoosterUpgrade_RaisesItsLevel_ItsCellShowsTheNextPrice()
+	{
+		OnMapWith(5000, 0);
+		Play("tap UIManager/MapUI/StoreButton");
+		Play("tap UIManager/StoreUI/BoostersButton");
+		Play("tap UIManager/BonusesUI/Items/Item0/BuyNode/BuyButton");
+		Assert.Equal(1, BoosterManager.Instance.GetBoosterByType(BoosterType.Headstart).BoosterLevel);
+		Assert.Equal(4000, Profile.Instance.Coins);
+		Assert.Equal(TextParserManager.Instance.GetPriceTierByKey("perk.price.1").CurrencyAmoount.ToString(), Label("UIManager/BonusesUI/Items/Item0/BuyNode/Price/Label"));
+		EngineHost.Quit();
+	}
+
+	[Fact]
 	public void TheDoubleMiniBank_OpensWhenTheStoreDataAsksForIt_WithTwoPacksCoveringTheNeed()
 	{
 		OnMapWith(0, 0);

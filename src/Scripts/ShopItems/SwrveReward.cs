@@ -36,7 +36,7 @@ public class SwrveReward
                 BoosterType booster = (BoosterType)Enum.Parse(typeof(BoosterType), item.Key);
                 for (int i = 0; i < item.Value; i++)
                 {
-                    BoosterManager.Instance.UpgradeBooster(booster);
+                    ((UpgradableShopItem)ShopManager.Instance.GetShopItemForBooster(booster)).UpgradeConnectedItem();
                 }
             }
             else
