@@ -41,6 +41,20 @@ public class RunPartsFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void AmmoBoosterBoughtInTheLobby_TheRunStartsWithTheBoostedAmmo()
+	{
+		StartOnMap(1000);
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/Boosters/AmmoBonus/Button");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		Assert.True(BoosterManager.Instance.IsBoosterActive(BoosterType.AmmoBonus));
+		Assert.True(gun.TotalShots > TextParserManager.Instance.GetAmmoParams("BuddyGun", GunsParamsEnum.MaxAmmoCount) / gun.Implementation.ammoPerShot);
+		Assert.Equal(gun.TotalShots, gun.ShotsLeft);
+	}
+
+	[Fact]
 	public void AmmoPickup_GivesTheGunItsPickUpAmmo()
 	{
 		StartOnMap(0);

@@ -285,7 +285,7 @@ public abstract class ShootingGun : ReloadableGun, ITreasureChestCoinsMultiplier
     void Actor_ResetToStartEvent()
     {
         isWaitingForEndOfSlide = false;
-        CurrentAmmoCount = MaxAmmoCount * VIPFunctionManager.Instance.DayBullet;
+        CurrentAmmoCount = MaxAmmoWithBonus * VIPFunctionManager.Instance.DayBullet;
         Reload(false, true);
     }
 
