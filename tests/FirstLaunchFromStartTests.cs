@@ -132,6 +132,32 @@ public class FirstLaunchFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void AMissedStep_TheFatalityWindsTheRunnerBack_TheStepAsksAgain()
+	{
+		StartTutorial();
+		RunUntil(() => Message() != null);
+		RunUntil(() => Actor.Instance.isFullCollided);
+		Assert.Null(Message());
+		RunUntil(() => !Actor.Instance.isFullCollided && Message() == LocalisationManager.Instance.GetTextByKey("tutorial.left"));
+		Step("tutorial.left", "swipe left");
+		Assert.Equal(-1, Actor.Instance.CurrentTrack);
+		Step("tutorial.right", "swipe right");
+	}
+
+	[Fact]
+	public void LeavingTheTutorialRun_GoesBackToFirstLaunchUI_WithoutTheResultScreen()
+	{
+		StartTutorial();
+		RunUntil(() => Message() != null);
+		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
+		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
+		TestScene.Play("tap UIManager/ExitToMapPopup/ExitButton");
+		Assert.Equal(UIScreens.FirstLaunchUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Null(UIManager.GetByOpen(UIScreens.GameOverUI));
+		Assert.Equal(FirstLaunchStates.Started, Profile.Instance.FirstLaunchState);
+	}
+
+	[Fact]
 	public void Start_TheLoadingOverlayIsGone_TheTutorialRewardIsTheNodeRewardTablesTutorialGemsWithTheDefaultCount()
 	{
 		TestScene.StartNewInstall();
