@@ -102,7 +102,14 @@ public static partial class Program
 		Set(logo.AddComponent<SuperRunLogo>(), "material", logoMaterial);
 		GameObject intro = new GameObject("Intro");
 		Intro introControl = intro.AddComponent<Intro>();
-		Set(introControl, "gunBuyEffect", Child(intro, "GunBuyEffect"));
+		GunBuyEffectControl gunBuyEffect = Child(intro, "GunBuyEffect").AddComponent<GunBuyEffectControl>();
+		Set(gunBuyEffect, "particleEffects", new ParticleSystem[0]);
+		Set(gunBuyEffect, "animatiors", new Animator[0]);
+		GameObject gunBuyEffectRoot = Child(gunBuyEffect.gameObject, "Root");
+		gunBuyEffectRoot.SetActive(false);
+		Set(gunBuyEffect, "root", gunBuyEffectRoot);
+		Set(gunBuyEffect, "lifeTime", 2f);
+		Set(introControl, "gunBuyEffect", gunBuyEffect);
 		Set(introControl, "root", Child(intro, "Root"));
 		GameObject outfits = new GameObject("OutfitViewController");
 		HeroOutfit buddyOutfit = Child(outfits, "BuddyGun").AddComponent<HeroOutfit>();

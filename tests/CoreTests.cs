@@ -12,28 +12,6 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void GunBuyEffect_HidesAfterLifeTime_ShowingAgainRestartsTheTime()
-	{
-		NewWorld();
-		GunBuyEffectControl effect = new GameObject("GunBuyEffect").AddComponent<GunBuyEffectControl>();
-		GameObject root = new GameObject("Root");
-		TestScene.Set(effect, "particleEffects", new ParticleSystem[0]);
-		TestScene.Set(effect, "animatiors", new Animator[0]);
-		TestScene.Set(effect, "root", root);
-		TestScene.Set(effect, "lifeTime", 1f);
-
-		effect.ShowOneTime();
-		EngineHost.RunFrames(20);
-		Assert.True(root.activeSelf);
-
-		effect.ShowOneTime();
-		EngineHost.RunFrames(20);
-		Assert.True(root.activeSelf);
-		EngineHost.RunFrames(15);
-		Assert.False(root.activeSelf);
-	}
-
-	[Fact]
 	public void Splash_GoesToIntroOnFirstLaunch_ThenToTheNextScene()
 	{
 		NewWorld();

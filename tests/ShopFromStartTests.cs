@@ -146,6 +146,9 @@ public class ShopFromStartTests
 		Assert.Equal(3000, Profile.Instance.Coins);
 		Assert.True(m16.GetPerkByGunLevel(0).IsActive);
 		Assert.Equal("3000", Label("UIManager/UpgradeRolePopup/UpgradeButton/Price/Label"));
+		Assert.True(Program.Find("Intro/GunBuyEffect/Root").activeSelf);
+		Play("frames 60");
+		Assert.Null(Program.Find("Intro/GunBuyEffect/Root"));
 		EngineHost.Quit();
 	}
 

@@ -8,7 +8,7 @@ public class Intro : SingletonMonoBehaviour<Intro>
 	[SerializeField]
 	private GameObject root;
 	[SerializeField]
-	private GameObject gunBuyEffect;
+	private GunBuyEffectControl gunBuyEffect;
 	[SerializeField]
 	private bool dollHouseOpen;
 
@@ -24,12 +24,11 @@ public class Intro : SingletonMonoBehaviour<Intro>
 
 	public void PlayGunBuyEffect()
 	{
-		gunBuyEffect.SetActive(false);
-		gunBuyEffect.SetActive(true);
+		gunBuyEffect.ShowOneTime();
 	}
 
 	public void EffectHide()
 	{
-		gunBuyEffect.SetActive(false);
+		gunBuyEffect.gameObject.SetActive(false);
 	}
 }
