@@ -217,6 +217,21 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ARunBeatingAnEarlierTopScore_EndsInTheNewHighscoreScene_TheCameraAndDecorChunksPlacedAsItSays()
+	{
+		PlayChallenge(0, () => Profile.Instance.TopScore = 1);
+		ResultScenes.BaseResultScene scene = BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.NewHighScoreResultSceneCondition>().ResultScene;
+		// the placement a scene's prefab holds
+		TestScene.Set(scene, "cameraPosition", new Vector3(0f, 2f, -6f));
+		TestScene.Set(scene, "chunkPosition", new Vector3(0f, 0f, 40f));
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		Assert.True(scene.transform.Find("View").gameObject.activeSelf);
+		Assert.Equal(new Vector3(0f, 2f, -6f), BuddyGameOverRenderControl.Instance.renderCamera.transform.localPosition);
+		Assert.Equal(new Vector3(0f, 0f, 40f), BuddyGameOverRenderControl.Instance.ChunksScroller.transform.localPosition);
+	}
+
+	[Fact]
 	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward()
 	{
 		StartOnMap();

@@ -49,6 +49,10 @@ public class BuddyGameOverRenderControl : SingletonMonoBehaviour<BuddyGameOverRe
 			currentScene.character = SingletonMonoBehaviour<Actor>.Instance.RigController.CurrentRig;
 			currentScene.Show();
 			currentScene.PlaySound();
+			renderCamera.transform.localPosition = currentScene.CameraPosition;
+			renderCamera.transform.localEulerAngles = currentScene.CameraRotation;
+			chunksScroller.transform.localPosition = currentScene.ChunkPosition;
+			chunksScroller.transform.localEulerAngles = currentScene.ChunkRotation;
 			chunksScroller.Activate(currentScene.IsDecorScrolling);
 			sceneType = currentScene.ResultSceneType;
 		}

@@ -143,6 +143,8 @@ public class GameOverUI : BaseUI
 			UIEventListener.Get(FightButton).onClick = FightGame;
 		}
 		BuddyGameOverRenderControl.Instance.Hide();
+		PreviousTopScore = Profile.Instance.TopScore;
+		Profile.Instance.GameOver();
 		ResultSceneType rs = BuddyGameOverRenderControl.Instance.Show();
 
 		IsFriendList = false;
@@ -164,8 +166,6 @@ public class GameOverUI : BaseUI
 
     public void GameOver(ResultSceneType rsType)
 	{
-		PreviousTopScore = Profile.Instance.TopScore;
-
 		ShowLittleTitle();
 	
 		UpdateReplayOrFightBackButtonView();
@@ -188,7 +188,6 @@ public class GameOverUI : BaseUI
 			OnGameOverEvent();
 
 		DailyBonusManager.Instance.IsCurrentDailyBonusUpdated();
-		Profile.Instance.GameOver();
 		
 		Actor.Instance.ResetToStart(false);
 		
