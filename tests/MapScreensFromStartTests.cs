@@ -276,6 +276,19 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
+	public void PlayWithoutEnergy_OpensTheFreeEnergyGiftOnce_ThenTheEnergyAlertShows()
+	{
+		TestScene.StartOnMap(() => CustomPlayerPrefs.SetString("energy.amount", "0", true));
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		Assert.Equal(UIScreens.GiftRewardScreenUI, Current());
+		TestScene.Play("frames 500");
+		Assert.Equal(UIScreens.MapUI, Current());
+
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
+	}
+
+	[Fact]
 	public void EnergyAlert_ShowsTheRefillTimerAsItRuns_EnergyRefilledToFullClosesIt_TheMapBarShowsIt()
 	{
 		OnMap();

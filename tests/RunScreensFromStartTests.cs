@@ -164,6 +164,9 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.Equal(UIScreens.TaskPausePopup, UIManager.Instance.CurrentScreen.ID);
 		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
 		TestScene.Play("tap UIManager/ExitToMapPopup/ExitButton");
+		// the session's free energy gift shows over the first result screen
+		Assert.Equal(UIScreens.GiftRewardScreenUI, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.False(UIManager.Get(UIScreens.GameUI).IsShow);
 		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
@@ -259,6 +262,7 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.False(RateMeManager.Instance.IsReviewWrited);
 		TestScene.Play("tap UIManager/DialogPopup/YesButton");
 		Assert.True(RateMeManager.Instance.IsReviewWrited);
+		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 	}
 

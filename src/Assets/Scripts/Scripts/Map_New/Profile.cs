@@ -503,14 +503,13 @@ public class Profile : SingletonMonoBehaviour<Profile>
 		return screen == SaveMeUIScreens;
 	}
 
-	// gives the free energy gift if there is one
+	// gives the free energy gift unless it was had (its reward screen sets HasFreeEnergys)
 	public bool CheckFreeEnergys(Action<bool> callback)
 	{
-		if (!HasFreeEnergys)
+		if (HasFreeEnergys)
 		{
 			return false;
 		}
-		HasFreeEnergys = false;
 		if (callback != null)
 		{
 			callback(true);
