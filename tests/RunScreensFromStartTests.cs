@@ -235,6 +235,23 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ASecondChallengeFromTheMap_EndsInItsResultScreenShown()
+	{
+		PlayChallenge();
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 500");
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		TestScene.Play("swipe left");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		Assert.True(UIManager.Get(UIScreens.GameOverUI).IsShow);
+		Assert.NotNull(Program.Find("UIManager/GameOverUI/Offers/Home"));
+	}
+
+	[Fact]
 	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward()
 	{
 		StartOnMap();

@@ -473,7 +473,7 @@ public class UIManager : MonoBehaviour
 		openedUIs.AddFirst(ui);
 		
 		//Save previous screen to back to later
-		if (currentScreen != null)
+		if (currentScreen != null && currentScreen != ui)
 		{
 			AddWindowToStack(currentScreen);
 
