@@ -119,6 +119,18 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void GoldenRain_ACoinTakenDuringItGoesBackToThePoolAtItsOwnScale()
+	{
+		PlayChallenge();
+		Collect("GoldenRainBonus");
+		Coin coin = Coin.AllCoins[0];
+		Assert.Equal(Vector3.one * AbilityManager.Instance.GoldenRainAbility.CoinScale, coin.anim.transform.localScale);
+		coin.OnTriggerEntered(coin.GetComponentInChildren<Collider>(), Actor.Instance.rootColliders.GetComponentInChildren<Collider>());
+		Assert.True(coin.IsInPool);
+		Assert.Equal(Vector3.one, coin.anim.transform.localScale);
+	}
+
+	[Fact]
 	public void InRunPurchase_GoldenRainOffersAMagnet_BuyingItWithGemsStartsTheMagnet()
 	{
 		PlayChallenge(10);

@@ -66,6 +66,7 @@ public class Coin : LevelComponentCollided, IMagnetizable
 	{
 		base.OnReturnToPool();
 		allCoins.Remove(this);
+		GolderRainCoinReset(0f);
 	}
 
 	private void OnDestroy()
