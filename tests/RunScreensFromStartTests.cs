@@ -151,6 +151,18 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void GoldenRain_ACoinTakenDuringItGoesBackToThePoolAtItsOwnScale()
+	{
+		PlayChallenge();
+		Collect("GoldenRainBonus");
+		Coin coin = Coin.AllCoins[0];
+		Assert.Equal(Vector3.one * AbilityManager.Instance.GoldenRainAbility.CoinScale, coin.anim.transform.localScale);
+		coin.OnTriggerEntered(coin.GetComponentInChildren<Collider>(), Actor.Instance.rootColliders.GetComponentInChildren<Collider>());
+		Assert.True(coin.IsInPool);
+		Assert.Equal(Vector3.one, coin.anim.transform.localScale);
+	}
+
+	[Fact]
 	public void InRunPurchase_GoldenRainOffersAMagnet_BuyingItWithGemsStartsTheMagnet()
 	{
 		PlayChallenge(10);
@@ -196,6 +208,9 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.Equal(UIScreens.TaskPausePopup, UIManager.Instance.CurrentScreen.ID);
 		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
 		TestScene.Play("tap UIManager/ExitToMapPopup/ExitButton");
+		// the session's free energy gift shows over the first result screen
+		Assert.Equal(UIScreens.GiftRewardScreenUI, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.False(UIManager.Get(UIScreens.GameUI).IsShow);
 		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
@@ -278,6 +293,38 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ARunBeatingAnEarlierTopScore_EndsInTheNewHighscoreScene_TheCameraAndDecorChunksPlacedAsItSays()
+	{
+		PlayChallenge(0, () => Profile.Instance.TopScore = 1);
+		ResultScenes.BaseResultScene scene = BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.NewHighScoreResultSceneCondition>().ResultScene;
+		// the placement a scene's prefab holds
+		TestScene.Set(scene, "cameraPosition", new Vector3(0f, 2f, -6f));
+		TestScene.Set(scene, "chunkPosition", new Vector3(0f, 0f, 40f));
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		Assert.True(scene.transform.Find("View").gameObject.activeSelf);
+		Assert.Equal(new Vector3(0f, 2f, -6f), BuddyGameOverRenderControl.Instance.renderCamera.transform.localPosition);
+		Assert.Equal(new Vector3(0f, 0f, 40f), BuddyGameOverRenderControl.Instance.ChunksScroller.transform.localPosition);
+	}
+
+	[Fact]
+	public void ASecondChallengeFromTheMap_EndsInItsResultScreenShown()
+	{
+		PlayChallenge();
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 500");
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		TestScene.Play("swipe left");
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		Assert.True(UIManager.Get(UIScreens.GameOverUI).IsShow);
+		Assert.NotNull(Program.Find("UIManager/GameOverUI/Offers/Home"));
+	}
+
+	[Fact]
 	public void CompletedAchievement_GetOpensTheRewardPopup_WhoseButtonGivesTheReward_OnceAcrossStarts()
 	{
 		StartOnMap();
@@ -319,6 +366,7 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.False(RateMeManager.Instance.IsReviewWrited);
 		TestScene.Play("tap UIManager/DialogPopup/YesButton");
 		Assert.True(RateMeManager.Instance.IsReviewWrited);
+		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 	}
 
