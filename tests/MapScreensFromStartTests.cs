@@ -280,14 +280,16 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void PlayWithoutEnergy_OpensTheFreeEnergyGiftOnce_ThenTheEnergyAlertShows()
+	public void PlayWithoutEnergy_OpensTheFreeEnergyGiftOnce_WhichGivesItsEnergy_ThenTheEnergyAlertShows()
 	{
 		TestScene.StartOnMap(() => CustomPlayerPrefs.SetString("energy.amount", "0", true));
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.GiftRewardScreenUI, Current());
 		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Equal(40f, EnergyManager.Instance.EnergyAmount);
 
+		EnergyManager.Instance.SubEnergyAmount(40);
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
 	}

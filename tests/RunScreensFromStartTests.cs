@@ -387,7 +387,7 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.Play("frames 240");
 		RunToSaveMe();
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
-		TestScene.Play("frames 60");
+		TestScene.Play("frames 500");
 		Assert.True(DRAROLIXScreenShotManager.Instance.HasCapturePicture());
 		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 

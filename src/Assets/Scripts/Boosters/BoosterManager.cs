@@ -52,6 +52,12 @@ public class BoosterManager : SingletonMonoBehaviour<BoosterManager>
 
 	public void AddCount(BoosterType type, int count)
 	{
+		// an energy reward is energy to play with (as EnergysReward gives it)
+		if (type == BoosterType.Energy)
+		{
+			EnergyManager.Instance.AddEnergyAmount(count);
+			return;
+		}
 		GetBoosterByType(type).AvailableCount += count;
 	}
 
