@@ -55,6 +55,7 @@ public class FirstLaunchFromStartTests : IDisposable
 		Assert.Same(tutorialMission, MissionManager.Instance.CurrentMission);
 
 		TestScene.Play("tap GUIFirstLaunchControl/PlayButton");
+		Assert.Null(Program.Find("UIManager/FirstLaunchUI"));
 		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
 		Assert.True(TutorialManager.Instance.IsActive);
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);

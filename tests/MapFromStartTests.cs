@@ -111,7 +111,8 @@ public class MapFromStartTests : IDisposable
 		Assert.Contains("7", TestScene.Get<Text>(popup, "keyCount").text);
 		Assert.Contains("18", TestScene.Get<Text>(popup, "keyCount").text);
 		Assert.Equal("20", TestScene.Get<Text>(popup, "unlockForGems").text);
-		popup.CloseAndNoOpenPreWind(true);
+		TestScene.Play("tap UIManager/UnlockAreaPopup/NotReady/OkButton");
+		Assert.False(popup.gameObject.activeSelf);
 
 		TestScene.Play("tap " + Decor + "Zone1/Gate/Button");
 		Assert.Equal(UIScreens.UnlockAreaPopup, UIManager.Instance.CurrentScreen.ID);
@@ -125,16 +126,18 @@ public class MapFromStartTests : IDisposable
 		Tap("UIManager/MapUI/StoreButton");
 		Assert.Equal(0, UIManager.Instance.navigationBar.FunctionIndex);
 		Assert.True(Asked(UIScreens.StoreUI));
+		Tap("UIManager/NavigationBar/BackButton");
 		Tap("UIManager/MapUI/PhotoWallButton");
 		Assert.True(Asked(UIScreens.PhotoWallUpgradeUI));
-
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		Assert.Equal(GameModeManager.GameMode.endless, GameModeManager.Instance.gameMode);
+		Tap("UIManager/NavigationBar/BackButton");
 
 		TestScene.Play("tap UIManager/MapUI/MapButtons/ArrowButton");
 		Assert.Null(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
 		TestScene.Play("tap UIManager/MapUI/MapButtons/ArrowButton");
 		Assert.NotNull(Program.Find("UIManager/MapUI/MapButtons/SettingsButton"));
+
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		Assert.Equal(GameModeManager.GameMode.endless, GameModeManager.Instance.gameMode);
 	}
 
 	[Fact]

@@ -213,6 +213,7 @@ public class MapScreensFromStartTests
 		Assert.Equal("This code is not valid.", Dialog());
 		TestScene.Play("tap UIManager/DialogPopup/OkButton");
 		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Null(On("DialogPopup"));
 	}
 
 	[Fact]

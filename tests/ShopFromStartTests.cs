@@ -30,6 +30,8 @@ public class ShopFromStartTests
 		OnMapWith(0, 0);
 		Play("tap UIManager/MapUI/StoreButton");
 		Assert.Equal(UIScreens.StoreUI, Current);
+		Play("key Escape");
+		Assert.False(EngineHost.HasQuit);
 
 		Play("tap UIManager/StoreUI/BoostersButton");
 		Assert.Equal(UIScreens.BonusesUI, Current);
@@ -53,6 +55,10 @@ public class ShopFromStartTests
 		Assert.Equal(6, Program.Find("UIManager/GiftUI/ViewPort/Gifts").transform.childCount);
 		Play("tap UIManager/GiftUI/ViewPort/Gifts/GiftItem/BuyButton");
 		Assert.Empty(GiftManager.Instance.GD.FindAll(x => x.BuyNum > 0));
+		Play("tap UIManager/NavigationBar/BackButton");
+		Play("tap UIManager/NavigationBar/BackButton");
+		Assert.Equal(UIScreens.MapUI, Current);
+		Assert.False(EngineHost.HasQuit);
 		EngineHost.Quit();
 	}
 

@@ -32,7 +32,6 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		const int Pending = int.MinValue;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
 		static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
@@ -56,9 +55,7 @@ namespace UnityEngine
 		static bool InFrame(Dictionary<KeyCode, int> frames, KeyCode key)
 		{
 			int f;
-			if (!frames.TryGetValue(key, out f)) return false;
-			if (f == Pending) frames[key] = f = Time.frameCount;
-			return f == Time.frameCount;
+			return frames.TryGetValue(key, out f) && f == Time.frameCount;
 		}
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -66,10 +63,10 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return InFrame(upFrame, key); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-		// Host side (not Unity API).
+		// Host side (not Unity API): a press or release between frames belongs to the next frame only
 		public static void SetKey(KeyCode key, bool down)
 		{
-			if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Pending;
+			if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Time.frameCount + 1;
 		}
 
 		public static void SetMouse(Vector3 position, bool leftButtonDown)
