@@ -70,4 +70,22 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.True(obstacle.ActualPosition.z < 0f);
 		Assert.False(Actor.Instance.isFullCollided);
 	}
+
+	[Fact]
+	public void SwipeIntoATrucksSide_BumpsTheRunnerBackToItsLane()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject truck = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/MonsterTruck"), chunk.CachedTransform);
+		truck.transform.position = new Vector3(-2f, 0f, 20f);
+		LevelComponentObstacle obstacle = truck.GetComponent<LevelComponentObstacle>();
+		obstacle.OnCreateFromPool();
+		for (int i = 0; i < 60 && truck.transform.position.z > 0.5f; i++) TestScene.Play("frames 1");
+		TestScene.Play("swipe left");
+		Assert.Equal(0, Actor.Instance.CurrentTrack);
+		Assert.False(Actor.Instance.isFullCollided);
+	}
+
 }
