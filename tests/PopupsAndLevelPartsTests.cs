@@ -107,28 +107,4 @@ public class PopupsAndLevelPartsTests
 		Assert.NotNull(GameObject.Find("Managers"));
 		Assert.Null(GameObject.Find("SplashOnly"));
 	}
-
-	[Fact]
-	public void PurchaseTrigger_EnteringAsksForItsPurchaseButton()
-	{
-		TestScene.New();
-		InGamePurchaseTrigger trigger = null;
-		EngineHost.Build(() =>
-		{
-			trigger = new GameObject("MagnetOffer").AddComponent<InGamePurchaseTrigger>();
-			TestScene.Set(trigger, "purchaseType", InGamePurchaseType.Magnet);
-		});
-		List<InGamePurchaseType> asked = new List<InGamePurchaseType>();
-		System.Action<InGamePurchaseType> listener = t => asked.Add(t);
-		GamePurchaseButton.OnNeedShowInGamePurchaseButton += listener;
-		try
-		{
-			((ICollisionHandler)trigger).OnTriggerEntered(trigger.gameObject.AddComponent<BoxCollider>(), new GameObject("Player").AddComponent<BoxCollider>());
-			Assert.Equal(new[] { InGamePurchaseType.Magnet }, asked);
-		}
-		finally
-		{
-			GamePurchaseButton.OnNeedShowInGamePurchaseButton -= listener;
-		}
-	}
 }

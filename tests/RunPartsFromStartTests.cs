@@ -88,4 +88,23 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.False(Actor.Instance.isFullCollided);
 	}
 
+	[Fact]
+	public void Hard2_TheAcceleratorsFlightShowsTrails_AfterTheLandingThePurchaseTriggerOffersAmmo_TheFinishFloorCountsTheLanding()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
+		floor.RemoveAllChunks();
+		floor.PlaceChunk(new Vector3(0f, 0f, -5f), Resources.Load<GameObject>("Prefabs/Level/Chunks/Hard2").GetComponent<Chunk>(), true);
+		GamePurchaseButton button = Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>();
+		for (int i = 0; i < 60 && Actor.Instance.Position.y < 3f; i++) TestScene.Play("frames 1");
+		Assert.Equal("Hips", UnityEngine.Object.FindObjectOfType<Trail>().transform.parent.name);
+		Assert.Equal(InGamePurchaseType.None, TestScene.Get<InGamePurchaseType>(button, "currentPurchaseType"));
+
+		TestScene.Play("frames 60");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Trail>());
+		Assert.Equal(InGamePurchaseType.Ammo, TestScene.Get<InGamePurchaseType>(button, "currentPurchaseType"));
+		Assert.True(TestScene.Get<bool>(UnityEngine.Object.FindObjectOfType<Floor>(), "anyCollision"));
+	}
 }
