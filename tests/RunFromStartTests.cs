@@ -114,4 +114,17 @@ public class RunFromStartTests : IDisposable
 		RunUntil(() => powerUps.Exists(a => a.IsActived), 300);
 		Assert.False(actor.isFullCollided);
 	}
+
+	[Fact]
+	public void ATruckAheadInTheRunnersLane_GetsTheTargetLock()
+	{
+		StartAfterFirstLaunch();
+		Challenge();
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject truck = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/MonsterTruck"), chunk.CachedTransform);
+		truck.transform.position = new Vector3(0f, 0f, 10f);
+		truck.GetComponent<LevelComponentObstacle>().OnCreateFromPool();
+		TestScene.Play("frames 1");
+		Assert.Same(truck.transform, TestScene.Get<Transform>(GunViewController.Instance, "targetLock").parent);
+	}
 }

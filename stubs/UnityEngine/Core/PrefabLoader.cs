@@ -20,6 +20,7 @@
 //   [ { "target": { "ref": "Path", "component": "TypeName" }, "method": "Name", "argument": 3 } ]
 // (target without "component" = the GameObject; "argument" optional, a value or a { "ref" }). An AnimationClip value may be
 // given in place as { "name": "Show", "length": 0.5, "wrapMode": "Once", "events": [ { "time": 0.2, "functionName": "F" } ] },
+// a Mesh (blank art of a model's size) as { "name": "Box", "bounds": { "center": [0,1,0], "size": [2,2,2] } },
 // and a ScriptableObject (a state's behaviour) as { "type": "MyBehaviour", ...fields }.
 // .asset format (JSON): { "type": "MyScriptableObject", ...fields as above } → a ScriptableObject; with "type":
 // "RuntimeAnimatorController", an animator controller with its "states" (see Animator.cs).
@@ -66,7 +67,7 @@ namespace UnityEngine
 			JsonElement typeName;
 			Type type = e.TryGetProperty("type", out typeName) ? FindType(typeName.GetString()) : requested;
 			if (type == null || type.IsAbstract || !requested.IsAssignableFrom(type)) return null;
-			if (type == typeof(RuntimeAnimatorController) || type == typeof(AnimationClip))
+			if (type == typeof(RuntimeAnimatorController) || type == typeof(AnimationClip) || type == typeof(Mesh))
 			{
 				Object o = (Object)Activator.CreateInstance(type, true);
 				SetMembers(o, e, root, file);
@@ -229,7 +230,7 @@ namespace UnityEngine
 			if (e.ValueKind == JsonValueKind.String) return Resources.Load(e.GetString(), t);
 			JsonElement v;
 			if (e.TryGetProperty("resource", out v)) return Resources.Load(v.GetString(), t);
-			if ((t == typeof(AnimationClip) || typeof(ScriptableObject).IsAssignableFrom(t)) && !e.TryGetProperty("ref", out v))
+			if ((t == typeof(AnimationClip) || t == typeof(Mesh) || typeof(ScriptableObject).IsAssignableFrom(t)) && !e.TryGetProperty("ref", out v))
 				return NewAsset(e, t, root, "asset");
 			if (!e.TryGetProperty("ref", out v) || root == null) return null;
 			string path = v.GetString().Trim('/');
