@@ -110,6 +110,8 @@ public class ShopFromStartTests
 		Play("tap UIManager/MapUI/HeroesButton");
 		Play("tap UIManager/HeroesUI/ScrollRight");
 		Assert.Equal(OutfitID.M16, OutfitViewController.Instance.CurrentOutfitID);
+		Assert.Equal(1.2f, Program.Find("UIManager/HeroesUI/Carousel/Content/M16").transform.localScale.x, 2);
+		Assert.Equal(0.75f, Program.Find("UIManager/HeroesUI/Carousel/Content/BuddyGun").transform.localScale.x, 2);
 		Assert.Equal("10000", Label("UIManager/HeroesUI/ShopButtons/BuyButton/Get/Price/Label"));
 
 		Play("tap UIManager/HeroesUI/ShopButtons/BuyButton");
@@ -136,6 +138,8 @@ public class ShopFromStartTests
 		Play("tap UIManager/HeroesUI/Tabs/GunButton");
 		Play("tap UIManager/GunsUI/ScrollRight");
 		Assert.Equal(GunID.M16, GunViewController.Instance.CurrentGunID);
+		Assert.Equal(1.1f, Program.Find("UIManager/GunsUI/Carousel/Content/M16").transform.localScale.x, 2);
+		Assert.Equal(0.7f, Program.Find("UIManager/GunsUI/Carousel/Content/BuddyGun").transform.localScale.x, 2);
 
 		Play("tap UIManager/GunsUI/ShopButtons/BuyButton");
 		Assert.Equal("6000", Label("UIManager/BuyGunPopup/BuyButton/Price/Label"));
