@@ -64,8 +64,11 @@ public class RunFromStartTests : IDisposable
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
+		AnimatedOutfit hat = (AnimatedOutfit)actor.RigController.CurrentRig.Outfits[0];
+		Assert.True(hat.View.activeSelf && hat.Animator.enabled);
 		RunUntil(() => actor.isFullCollided);
 		Assert.Equal(ObstacleHitType.Trap, actor.DeathHitType);
+		Assert.False(hat.Animator.enabled);
 		Assert.Equal(0f, actor.SpeedController.CurrentSpeed);
 		Assert.True(Profile.Instance.CurrentCoins > 0);
 		Assert.Equal(0, Profile.Instance.CurrentCoins % CoinTypeControl.ValueByType(CoinType.TypeX1));
