@@ -118,6 +118,18 @@ public class FirstLaunchFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void SlideStep_ASwipeAsideInsteadOfTheSlideHitsTheSawsAcrossTheTrack()
+	{
+		StartTutorial();
+		Step("tutorial.left", "swipe left");
+		Step("tutorial.right", "swipe right");
+		Step("tutorial.jump", "swipe up");
+		Step("tutorial.slide", "swipe left");
+		RunUntil(() => Actor.Instance.isFullCollided, 120);
+		Assert.IsType<HighObstacle>(Actor.Instance.lastCollided);
+	}
+
+	[Fact]
 	public void Pause_HidesTheStepsHint_ResumingShowsItAgain()
 	{
 		StartTutorial();
