@@ -95,7 +95,7 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/MailButton");
 		Assert.Equal(UIScreens.MessageUIPopup, Current());
 		Assert.Empty(LLparseMessageManager.Instance.rewardItemData);
-		Assert.NotNull(On("MessageUIPopup/NoMessage"));
+		Assert.Equal("No messages yet.", Label("MessageUIPopup/NoMessage"));
 		Assert.NotNull(On("MessageUIPopup/Tip"));
 		Assert.Null(On("MessageUIPopup/List/Content/MessageItem"));
 		TestScene.Play("tap UIManager/MessageUIPopup/ReturnButton");
@@ -109,7 +109,7 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/MapUI/MapButtons/RankButton");
 		Assert.Equal(UIScreens.RankPopup, Current());
 		Assert.Empty(LLParseManagerOURS.Instance.RankDatas);
-		Assert.NotNull(On("RankPopup/NoRank"));
+		Assert.Equal("No ranking yet.", Label("RankPopup/NoRank"));
 		Assert.Equal(0, On("RankPopup/Scroll/Content").transform.childCount);
 		Assert.Equal(LLParseManagerOURS.Instance.UserNameStr, Label("RankPopup/SelfRank/Name"));
 		Assert.Equal(Profile.Instance.HighScore.ToString(), Label("RankPopup/SelfRank/Score"));
