@@ -169,6 +169,7 @@ public class MapScreensFromStartTests
 		string word = DailyBonusManager.Instance.CurrentWord;
 		Assert.NotNull(On("DailyBonusPopup/Letters/Cubes/Letter" + word.Length));
 		Assert.Null(On("DailyBonusPopup/Letters/Cubes/Letter" + (word.Length + 1)));
+		Assert.Equal("LetterClosed", On("DailyBonusPopup/Letters/Cubes/Letter1").GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
 		Assert.StartsWith("Time left: ", Label("DailyBonusPopup/Letters/Timer"));
 		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
 		Assert.Equal(UIScreens.MapUI, Current());
@@ -182,6 +183,7 @@ public class MapScreensFromStartTests
 		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
 		Assert.Equal(UIScreens.DailyBonusPopup, Current());
 		Assert.NotNull(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		Assert.Equal("LetterOpened", On("DailyBonusPopup/Letters/Cubes/Letter1").GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
 		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
 		DailyBonusManager.Instance.CheckDailyReward(true);
 		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
