@@ -55,6 +55,7 @@ public class FirstLaunchFromStartTests : IDisposable
 		Assert.Same(tutorialMission, MissionManager.Instance.CurrentMission);
 
 		TestScene.Play("tap GUIFirstLaunchControl/PlayButton");
+		Assert.Null(Program.Find("UIManager/FirstLaunchUI"));
 		Assert.Equal(GameState.IsRunning, GameStateMachine.Instance.CurrentState);
 		Assert.True(TutorialManager.Instance.IsActive);
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
@@ -114,6 +115,18 @@ public class FirstLaunchFromStartTests : IDisposable
 		TestScene.Restart();
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(FirstLaunchStates.FullyComplete, Profile.Instance.FirstLaunchState);
+	}
+
+	[Fact]
+	public void SlideStep_ASwipeAsideInsteadOfTheSlideHitsTheSawsAcrossTheTrack()
+	{
+		StartTutorial();
+		Step("tutorial.left", "swipe left");
+		Step("tutorial.right", "swipe right");
+		Step("tutorial.jump", "swipe up");
+		Step("tutorial.slide", "swipe left");
+		RunUntil(() => Actor.Instance.isFullCollided, 120);
+		Assert.IsType<HighObstacle>(Actor.Instance.lastCollided);
 	}
 
 	[Fact]

@@ -95,7 +95,7 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/SettingsPopup_new/Buttons/MailButton");
 		Assert.Equal(UIScreens.MessageUIPopup, Current());
 		Assert.Empty(LLparseMessageManager.Instance.rewardItemData);
-		Assert.NotNull(On("MessageUIPopup/NoMessage"));
+		Assert.Equal("No messages yet.", Label("MessageUIPopup/NoMessage"));
 		Assert.NotNull(On("MessageUIPopup/Tip"));
 		Assert.Null(On("MessageUIPopup/List/Content/MessageItem"));
 		TestScene.Play("tap UIManager/MessageUIPopup/ReturnButton");
@@ -109,7 +109,7 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/MapUI/MapButtons/RankButton");
 		Assert.Equal(UIScreens.RankPopup, Current());
 		Assert.Empty(LLParseManagerOURS.Instance.RankDatas);
-		Assert.NotNull(On("RankPopup/NoRank"));
+		Assert.Equal("No ranking yet.", Label("RankPopup/NoRank"));
 		Assert.Equal(0, On("RankPopup/Scroll/Content").transform.childCount);
 		Assert.Equal(LLParseManagerOURS.Instance.UserNameStr, Label("RankPopup/SelfRank/Name"));
 		Assert.Equal(Profile.Instance.HighScore.ToString(), Label("RankPopup/SelfRank/Score"));
@@ -173,6 +173,7 @@ public class MapScreensFromStartTests
 		string word = DailyBonusManager.Instance.CurrentWord;
 		Assert.NotNull(On("DailyBonusPopup/Letters/Cubes/Letter" + word.Length));
 		Assert.Null(On("DailyBonusPopup/Letters/Cubes/Letter" + (word.Length + 1)));
+		Assert.Equal("LetterClosed", On("DailyBonusPopup/Letters/Cubes/Letter1").GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
 		Assert.StartsWith("Time left: ", Label("DailyBonusPopup/Letters/Timer"));
 		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
 		Assert.Equal(UIScreens.MapUI, Current());
@@ -186,6 +187,7 @@ public class MapScreensFromStartTests
 		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
 		Assert.Equal(UIScreens.DailyBonusPopup, Current());
 		Assert.NotNull(On("DailyBonusPopup/Days/Day1/CheckMark"));
+		Assert.Equal("LetterOpened", On("DailyBonusPopup/Letters/Cubes/Letter1").GetComponentInChildren<MeshRenderer>().sharedMaterial.name);
 		TestScene.Play("tap UIManager/DailyBonusPopup/DoneButton");
 		DailyBonusManager.Instance.CheckDailyReward(true);
 		Assert.Equal(coins + today.amount, Profile.Instance.Coins);
@@ -217,6 +219,7 @@ public class MapScreensFromStartTests
 		Assert.Equal("This code is not valid.", Dialog());
 		TestScene.Play("tap UIManager/DialogPopup/OkButton");
 		Assert.Equal(UIScreens.MapUI, Current());
+		Assert.Null(On("DialogPopup"));
 	}
 
 	[Fact]

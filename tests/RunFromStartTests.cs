@@ -64,8 +64,11 @@ public class RunFromStartTests : IDisposable
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
+		AnimatedOutfit hat = (AnimatedOutfit)actor.RigController.CurrentRig.Outfits[0];
+		Assert.True(hat.View.activeSelf && hat.Animator.enabled);
 		RunUntil(() => actor.isFullCollided);
 		Assert.Equal(ObstacleHitType.Trap, actor.DeathHitType);
+		Assert.False(hat.Animator.enabled);
 		Assert.Equal(0f, actor.SpeedController.CurrentSpeed);
 		Assert.True(Profile.Instance.CurrentCoins > 0);
 		Assert.Equal(0, Profile.Instance.CurrentCoins % CoinTypeControl.ValueByType(CoinType.TypeX1));
@@ -147,5 +150,18 @@ public class RunFromStartTests : IDisposable
 		TestScene.Play("tap UIManager/TouchButton 3");
 		Assert.True(found.IsDestroyed);
 		Assert.False(actor.isFullCollided);
+	}
+
+	[Fact]
+	public void ATruckAheadInTheRunnersLane_GetsTheTargetLock()
+	{
+		StartAfterFirstLaunch();
+		Challenge();
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject truck = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/MonsterTruck"), chunk.CachedTransform);
+		truck.transform.position = new Vector3(0f, 0f, 10f);
+		truck.GetComponent<LevelComponentObstacle>().OnCreateFromPool();
+		TestScene.Play("frames 1");
+		Assert.Same(truck.transform, TestScene.Get<Transform>(GunViewController.Instance, "targetLock").parent);
 	}
 }

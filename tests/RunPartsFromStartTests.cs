@@ -127,4 +127,41 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.Equal("BuddyBot_TRANSPARENT", onSlide);
 		Assert.Equal("BuddyBot_ZWRITE", mesh.material.shader.name);
 	}
+
+	[Fact]
+	public void SwipeIntoATrucksSide_BumpsTheRunnerBackToItsLane()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject truck = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/MonsterTruck"), chunk.CachedTransform);
+		truck.transform.position = new Vector3(-2f, 0f, 20f);
+		LevelComponentObstacle obstacle = truck.GetComponent<LevelComponentObstacle>();
+		obstacle.OnCreateFromPool();
+		for (int i = 0; i < 60 && truck.transform.position.z > 0.5f; i++) TestScene.Play("frames 1");
+		TestScene.Play("swipe left");
+		Assert.Equal(0, Actor.Instance.CurrentTrack);
+		Assert.False(Actor.Instance.isFullCollided);
+	}
+
+	[Fact]
+	public void Hard2_TheAcceleratorsFlightShowsTrails_AfterTheLandingThePurchaseTriggerOffersAmmo_TheFinishFloorCountsTheLanding()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
+		floor.RemoveAllChunks();
+		floor.PlaceChunk(new Vector3(0f, 0f, -5f), Resources.Load<GameObject>("Prefabs/Level/Chunks/Hard2").GetComponent<Chunk>(), true);
+		GamePurchaseButton button = Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>();
+		for (int i = 0; i < 60 && Actor.Instance.Position.y < 3f; i++) TestScene.Play("frames 1");
+		Assert.Equal("Hips", UnityEngine.Object.FindObjectOfType<Trail>().transform.parent.name);
+		Assert.Equal(InGamePurchaseType.None, TestScene.Get<InGamePurchaseType>(button, "currentPurchaseType"));
+
+		TestScene.Play("frames 60");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Trail>());
+		Assert.Equal(InGamePurchaseType.Ammo, TestScene.Get<InGamePurchaseType>(button, "currentPurchaseType"));
+		Assert.True(TestScene.Get<bool>(UnityEngine.Object.FindObjectOfType<Floor>(), "anyCollision"));
+	}
 }

@@ -30,6 +30,8 @@ public class ShopFromStartTests
 		OnMapWith(0, 0);
 		Play("tap UIManager/MapUI/StoreButton");
 		Assert.Equal(UIScreens.StoreUI, Current);
+		Play("key Escape");
+		Assert.False(EngineHost.HasQuit);
 
 		Play("tap UIManager/StoreUI/BoostersButton");
 		Assert.Equal(UIScreens.BonusesUI, Current);
@@ -53,6 +55,10 @@ public class ShopFromStartTests
 		Assert.Equal(6, Program.Find("UIManager/GiftUI/ViewPort/Gifts").transform.childCount);
 		Play("tap UIManager/GiftUI/ViewPort/Gifts/GiftItem/BuyButton");
 		Assert.Empty(GiftManager.Instance.GD.FindAll(x => x.BuyNum > 0));
+		Play("tap UIManager/NavigationBar/BackButton");
+		Play("tap UIManager/NavigationBar/BackButton");
+		Assert.Equal(UIScreens.MapUI, Current);
+		Assert.False(EngineHost.HasQuit);
 		EngineHost.Quit();
 	}
 
@@ -118,6 +124,8 @@ public class ShopFromStartTests
 		Play("tap UIManager/MapUI/HeroesButton");
 		Play("tap UIManager/HeroesUI/ScrollRight");
 		Assert.Equal(OutfitID.M16, OutfitViewController.Instance.CurrentOutfitID);
+		Assert.Equal(1.2f, Program.Find("UIManager/HeroesUI/Carousel/Content/M16").transform.localScale.x, 2);
+		Assert.Equal(0.75f, Program.Find("UIManager/HeroesUI/Carousel/Content/BuddyGun").transform.localScale.x, 2);
 		Assert.Equal("10000", Label("UIManager/HeroesUI/ShopButtons/BuyButton/Get/Price/Label"));
 
 		Play("tap UIManager/HeroesUI/ShopButtons/BuyButton");
@@ -144,6 +152,8 @@ public class ShopFromStartTests
 		Play("tap UIManager/HeroesUI/Tabs/GunButton");
 		Play("tap UIManager/GunsUI/ScrollRight");
 		Assert.Equal(GunID.M16, GunViewController.Instance.CurrentGunID);
+		Assert.Equal(1.1f, Program.Find("UIManager/GunsUI/Carousel/Content/M16").transform.localScale.x, 2);
+		Assert.Equal(0.7f, Program.Find("UIManager/GunsUI/Carousel/Content/BuddyGun").transform.localScale.x, 2);
 
 		Play("tap UIManager/GunsUI/ShopButtons/BuyButton");
 		Assert.Equal("6000", Label("UIManager/BuyGunPopup/BuyButton/Price/Label"));

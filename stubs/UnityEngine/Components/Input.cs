@@ -64,7 +64,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return InFrame(upFrame, key); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-		// Host side (not Unity API).
+		// Host side (not Unity API): a press or release between frames belongs to the next frame only
 		public static void SetKey(KeyCode key, bool down)
 		{
 			if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Time.frameCount + 1;
