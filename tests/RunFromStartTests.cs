@@ -131,7 +131,7 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void FastTaps_ShootOpenTheChestBehindTheTrainCrossing_OnItsLane()
+	public void FastTaps_ShootDownACarriageOfTheTrainCrossing_ThenOpenTheChestBehindIt()
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
@@ -147,9 +147,10 @@ public class RunFromStartTests : IDisposable
 		Assert.Equal(actor.Position.x, found.ActualPosition.x);
 		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.ActualPosition.z < found.ActualPosition.z);
 
-		TestScene.Play("tap UIManager/TouchButton 3");
+		TestScene.Play("tap UIManager/TouchButton 4");
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.IsDestroyed);
+		TestScene.Play("tap UIManager/TouchButton 4");
 		Assert.True(found.IsDestroyed);
-		Assert.False(actor.isFullCollided);
 	}
 
 	[Fact]
