@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -59,6 +60,7 @@ public class MapFromStartTests : IDisposable
 		Assert.Same(map.LevelEntries[2], map.CurrentSelectedEntry);
 		Assert.Equal(new[] { 3, 3, 1 }, map.LevelEntries.GetRange(0, 3).ConvertAll(n => n.KeysControl.CurrentKeys).ToArray());
 		Assert.Null(map.LevelEntries[3].KeysControl);
+		Assert.Equal(new[] { 3, 1 }, new[] { 0, 2 }.Select(n => map.LevelEntries[n].KeysControl.GetComponentsInChildren<Image>().Count(star => star.sprite.name == "map_star")).ToArray());
 		Assert.Equal("MapNode_Girl", map.LevelEntries[6].GetComponentInChildren<MapNodeAnimatedChange>().transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial.name);
 		Assert.Equal(6, map.LevelEntries[0].RoadController.GetComponentInChildren<MapRoadSlicer>().CurrentMesh.triangles.Length);
 		Assert.Empty(map.LevelEntries[2].RoadController.GetComponentInChildren<MapRoadSlicer>().CurrentMesh.triangles);

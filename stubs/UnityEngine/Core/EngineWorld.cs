@@ -33,6 +33,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		static readonly HashSet<Object> s_Destroying = new HashSet<Object>(ReferenceEqualityComparer.Instance);
+		static readonly HashSet<MonoBehaviour> s_Awaking = new HashSet<MonoBehaviour>(ReferenceEqualityComparer.Instance);
 		sealed class PendingLoad { public string Name; public bool Additive; public AsyncOperation Operation; }
 		static readonly List<PendingLoad> s_PendingLoads = new List<PendingLoad>();
 		static readonly Dictionary<Type, Messages> s_Messages = new Dictionary<Type, Messages>();
@@ -235,10 +236,13 @@ namespace UnityEngine
 			if (active && !mb.m_Awoken && !dying)
 			{
 				mb.m_Awoken = true;
+				s_Awaking.Add(mb);
 				Call(mb, MessagesOf(mb.GetType()).Awake, null);
+				s_Awaking.Remove(mb);
 				if (mb.m_Destroyed) return;
 				active = go.activeInHierarchy;
 			}
+			else if (s_Awaking.Contains(mb)) return;   // OnEnable follows Awake; not a reparenting inside it
 			bool on = active && mb.m_Enabled && mb.m_Awoken && !dying;
 			if (on && !mb.m_EnabledCalled)
 			{
