@@ -116,6 +116,8 @@ public class DataFromStartTests : IDisposable
 		List<string> log = new List<string>();
 		Application.LogCallback listen = (text, trace, type) => log.Add(text);
 		Application.logMessageReceived += listen;
+		// a new program has not resumed yet (an earlier test's background/foreground leaves the static set)
+		DlogManager.dlogPauseInfo = false;
 		EngineHost.Pause(true);
 		EngineHost.Pause(false);
 		EngineHost.Pause(true);
