@@ -307,6 +307,33 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.Equal(new Vector3(0f, 0f, 40f), BuddyGameOverRenderControl.Instance.ChunksScroller.transform.localPosition);
 	}
 
+	// a Challenge run whose runner meets a level piece placed ahead in its lane, left to end in the result screen
+	static ResultScenes.BaseResultScene DieOn(string component)
+	{
+		StartOnMap();
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		GameObject piece = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/" + component), chunk.CachedTransform);
+		piece.transform.position = new Vector3(0f, 0f, 20f);
+		LevelComponentObstacle obstacle = piece.GetComponent<LevelComponentObstacle>();
+		obstacle.OnCreateFromPool();
+		obstacle.UpdateView();
+		RunToSaveMe();
+		Assert.Same(obstacle, Actor.Instance.lastCollided);
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		return BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BaseResultScene>();
+	}
+
+	[Fact]
+	public void ADeathOnASaw_EndsInTheSawDeathScene_TheBuddysLegsCutOff()
+	{
+		Assert.Equal(ResultSceneType.SawDeath, DieOn("BuzzSawLow").ResultSceneType);
+		BuddyRig rig = (BuddyRig)Actor.Instance.RigController.CurrentRig;
+		Assert.True(rig.transform.Find("BuddyLegs/Legs").gameObject.activeSelf);
+		Assert.True(rig.GetComponentInChildren<BuddyTorsoFx>().GetComponent<ParticleSystem>().isPlaying);
+	}
+
 	[Fact]
 	public void ASecondChallengeFromTheMap_EndsInItsResultScreenShown()
 	{
