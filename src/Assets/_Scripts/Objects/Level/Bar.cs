@@ -15,6 +15,12 @@ public class Bar : LevelComponentObstacle
         SpawnCoins();
     }
 
+    protected override void OnPlayerFullCollision(Collider my, Collider other)
+    {
+        base.OnPlayerFullCollision(my, other);
+        SingletonMonoBehaviour<Actor>.Instance.DisplayFullCollision(this, HitType);
+    }
+
     protected void SpawnCoins()
     {
         for (int i = 0; i < spawnCoinsAfterDestroyAmount; i++)
