@@ -19,6 +19,25 @@ public class RunPartsFromStartTests : IDisposable
 		TestScene.Play("frames 60");
 	}
 
+	// a Challenge run from the map
+	static void Challenge()
+	{
+		StartOnMap(0);
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+	}
+
+	// a Challenge run from the map, with a level component of the track's placed in the chunk ahead
+	static T ChallengeWith<T>(string component, Vector3 position) where T : LevelComponentObstacle
+	{
+		Challenge();
+		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
+		T placed = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/" + component), chunk.CachedTransform).GetComponent<T>();
+		placed.transform.position = position;
+		placed.OnCreateFromPool();
+		return placed;
+	}
+
 	[Fact]
 	public void HeadstartBoughtInTheLobby_StartsTheRunInTheCart_ThatRidesThroughTheTrack()
 	{
@@ -58,9 +77,7 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void AmmoPickup_GivesTheGunItsPickUpAmmo()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
+		Challenge();
 		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
 		int shots = gun.ShotsLeft;
 		GameObject ammo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Ammo"));
@@ -71,14 +88,7 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void Slide_PassesUnderAHighSawOnTheTrack()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
-		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
-		GameObject saw = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/BuzzSawUp"), chunk.CachedTransform);
-		saw.transform.position = new Vector3(0f, 0f, 20f);
-		HighObstacle obstacle = saw.GetComponent<HighObstacle>();
-		obstacle.OnCreateFromPool();
+		HighObstacle obstacle = ChallengeWith<HighObstacle>("BuzzSawUp", new Vector3(0f, 0f, 20f));
 		obstacle.UpdateView();
 		for (int i = 0; i < 60 && obstacle.ActualPosition.z > 5f; i++) TestScene.Play("frames 1");
 		TestScene.Play("swipe down");
@@ -89,19 +99,13 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void HelicopterExplosion_KnocksTheBrokenPartsOfASawNearItLoose()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
-		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
-		GameObject saw = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/BuzzSawUp"), chunk.CachedTransform);
-		saw.transform.position = new Vector3(0f, 0f, 40f);
-		saw.GetComponent<HighObstacle>().OnCreateFromPool();
-		saw.GetComponent<HighObstacle>().UpdateView();
-		Helicopter helicopter = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Helicopter"), chunk.CachedTransform).GetComponent<Helicopter>();
+		HighObstacle saw = ChallengeWith<HighObstacle>("BuzzSawUp", new Vector3(0f, 0f, 40f));
+		saw.UpdateView();
+		Helicopter helicopter = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Helicopter"), saw.transform.parent).GetComponent<Helicopter>();
 		helicopter.transform.position = new Vector3(0f, 0f, 10f);
 		helicopter.OnCreateFromPool();
 		helicopter.ApplyDamage(100f);
-		Assert.True(saw.GetComponent<HighObstacle>().IsDestroyed);
+		Assert.True(saw.IsDestroyed);
 		CustomPhysicsObject part = UnityEngine.Object.FindObjectOfType<CustomPhysicsObject>();
 		Vector3 start = part.CachedTransform.position;
 		TestScene.Play("frames 10");
@@ -112,9 +116,7 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void BuddyBot_CalledByAHalfHit_TurnsSeeThroughOnASlide_AndBackAfterItsDelay()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
+		Challenge();
 		BuddyBotActor bot = SingletonMonoBehaviour<BuddyBotActor>.Instance;
 		bot.Appear(BuddyBotActorAppearType.SideStrafe);
 		Renderer mesh = bot.GetComponentInChildren<SkinnedMeshRenderer>(true);
@@ -131,14 +133,7 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void SwipeIntoATrucksSide_BumpsTheRunnerBackToItsLane()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
-		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
-		GameObject truck = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/MonsterTruck"), chunk.CachedTransform);
-		truck.transform.position = new Vector3(-2f, 0f, 20f);
-		LevelComponentObstacle obstacle = truck.GetComponent<LevelComponentObstacle>();
-		obstacle.OnCreateFromPool();
+		LevelComponentObstacle truck = ChallengeWith<LevelComponentObstacle>("MonsterTruck", new Vector3(-2f, 0f, 20f));
 		for (int i = 0; i < 60 && truck.transform.position.z > 0.5f; i++) TestScene.Play("frames 1");
 		TestScene.Play("swipe left");
 		Assert.Equal(0, Actor.Instance.CurrentTrack);
@@ -148,9 +143,7 @@ public class RunPartsFromStartTests : IDisposable
 	[Fact]
 	public void Hard2_TheAcceleratorsFlightShowsTrails_AfterTheLandingThePurchaseTriggerOffersAmmo_TheFinishFloorCountsTheLanding()
 	{
-		StartOnMap(0);
-		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
-		TestScene.Play("frames 130");
+		Challenge();
 		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
 		floor.RemoveAllChunks();
 		floor.PlaceChunk(new Vector3(0f, 0f, -5f), Resources.Load<GameObject>("Prefabs/Level/Chunks/Hard2").GetComponent<Chunk>(), true);
