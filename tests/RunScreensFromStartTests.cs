@@ -134,6 +134,53 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void NodeMission_ItsLobbyConditionCountsTheObstaclesShotInTheLobby()
+	{
+		StartOnMap(0, () =>
+		{
+			Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, 1);
+			Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, 2);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true, true });
+			Profile.Instance.MapData.AvailableNode = 3;
+			Profile.Instance.MapData.CurrentNode = 3;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node3/levelButton_XXXX");
+		Mission mission = MissionManager.Instance.CurrentMission;
+		Assert.Equal(DecorLocationType.Lobby, Assert.IsType<MIssionConditionCurrentDecor>(Assert.Single(mission.Conditions)).AreaType);
+		Assert.EndsWith("obstacles in the lobby", Label("UIManager/GameStarUI/Mission/Description"));
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		RunUntil(() => LevelComponentObstacle.AllObstacles.Exists(o => o is Trap && o.ActualPosition.z < 20f), 300);
+		TestScene.Play("tap UIManager/TouchButton");
+		Assert.True(mission.CurrentValue >= 1f);
+	}
+
+	[Fact]
+	public void NodeMission_ItsComboConditionKeepsTheRunsBestCombo()
+	{
+		StartOnMap(0, () =>
+		{
+			for (int node = 1; node <= 3; node++)
+				Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, node);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true, true, true });
+			Profile.Instance.MapData.AvailableNode = 4;
+			Profile.Instance.MapData.CurrentNode = 4;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node4/levelButton_XXXX");
+		Mission mission = MissionManager.Instance.CurrentMission;
+		Assert.IsType<MissionConditionMultiplayer>(Assert.Single(mission.Conditions));
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		for (int i = 0; i < 40 && MultiplierManager.Instance.Combo < 3; i++) TestScene.Play(i % 2 == 0 ? "tap UIManager/TouchButton" : "frames 10");
+		Assert.Equal(3f, mission.CurrentValue);
+		RunUntil(() => MultiplierManager.Instance.Combo == 0);
+		Assert.Equal(3f, mission.CurrentValue);
+		Assert.Equal(2, mission.EarnStars);
+	}
+
+	[Fact]
 	public void Pickup_StartsItsAbility_WhoseHudTimerEmptiesAndHidesWithIt()
 	{
 		PlayChallenge();
