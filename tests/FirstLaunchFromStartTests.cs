@@ -32,6 +32,13 @@ public class FirstLaunchFromStartTests : IDisposable
 		TestScene.Play(answer);
 	}
 
+	// the README's first launch: after the frames it gives, the step's message shows and the player answers
+	static void Answer(string messageKey, string answer)
+	{
+		Assert.Equal(LocalisationManager.Instance.GetTextByKey(messageKey), Message());
+		TestScene.Play(answer);
+	}
+
 	static Transform Hand()
 	{
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -66,24 +73,28 @@ public class FirstLaunchFromStartTests : IDisposable
 		Chunk first = floor.SpawnedChunks[0];
 		float start = first.transform.position.z;
 
-		RunUntil(() => Message() != null);
+		// played as the README's first launch: its frame counts meet each step's message
+		TestScene.Play("frames 121");
 		Assert.True(first.transform.position.z < start);
 		Assert.NotNull(Program.Find("UIManager/TutorialHud/StrafeLeft"));
-		Step("tutorial.left", "swipe left");
+		Answer("tutorial.left", "swipe left");
 		Assert.Equal(-1, actor.CurrentTrack);
-		Step("tutorial.right", "swipe right");
+		TestScene.Play("frames 7");
+		Answer("tutorial.right", "swipe right");
 		Assert.Equal(0, actor.CurrentTrack);
 		Assert.True(tutorialMission.IsComplete);
 		int jumps = Profile.Instance.ActionsCount;
-		Step("tutorial.jump", "swipe up");
-		Step("tutorial.slide", "swipe down");
+		TestScene.Play("frames 26");
+		Answer("tutorial.jump", "swipe up");
+		TestScene.Play("frames 7");
+		Answer("tutorial.slide", "swipe down");
 		Assert.Equal(jumps + 2, Profile.Instance.ActionsCount);
-		Step("tutorial.coins", "frames 1");
+		TestScene.Play("frames 62");
 		Assert.NotNull(Program.Find("UIManager/GameUI/Coins"));
-		int gems = Profile.Instance.Gems;
-		Step("tutorial.shoot", "tap UIManager/TouchButton");
+		Answer("tutorial.shoot", "tap UIManager/TouchButton");
 		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is Trap && o.IsDestroyed);
-		RunUntil(() => !TutorialManager.Instance.IsActive);
+		int frames = 0;
+		for (; frames < 600 && TutorialManager.Instance.IsActive; frames += 5) TestScene.Play("frames 5");
 		Assert.False(actor.isFullCollided);
 		Assert.Equal(FirstLaunchStates.MissionComplete, Profile.Instance.FirstLaunchState);
 		Assert.True(Profile.Instance.IsTutorialCompleted);
@@ -92,7 +103,8 @@ public class FirstLaunchFromStartTests : IDisposable
 		Assert.NotNull(Program.Find("UIManager/GameUI/Score"));
 
 		// the run goes on over the chunks that follow the first launch, until a trap ends it
-		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1500);
+		TestScene.Play("frames " + (600 - frames));
+		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(ObstacleHitType.Trap, actor.DeathHitType);
 		Assert.True(FirstLaunchSpawner.IsFirstLaunchFlowCompleted);
 		Assert.Equal(FirstLaunchStates.FullyComplete, Profile.Instance.FirstLaunchState);
@@ -100,8 +112,7 @@ public class FirstLaunchFromStartTests : IDisposable
 
 		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
 		Assert.True(UIManager.Get(UIScreens.MapUI).IsShow);
-		if (UIManager.Instance.CurrentScreen.ID == UIScreens.NodeRewardPopup)
-			TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
+		TestScene.Play("tap UIManager/NodeRewardPopup/GetButton");
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Program.Find("UIManager/MapUI/PhotoWallButton").transform, Hand());
 		TestScene.Play("tap UIManager/MapUI/PhotoWallButton");
@@ -111,6 +122,9 @@ public class FirstLaunchFromStartTests : IDisposable
 		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/GuideUpgrade");
 		Assert.True(GuideManager.Instance.IsFinish(GuideManager.Instance.FIRST_GAME_GUIDE_ID));
 		Assert.Null(Hand());
+		TestScene.Play("frames 300");
+		TestScene.Play("tap UIManager/NavigationBar/BackButton");
+		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
 
 		TestScene.Restart();
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
