@@ -218,6 +218,23 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void TheFreeEnergyGiftClosingOverTheResultScreen_LeavesTheRunCountedAndItsCoinsCreditedOnce()
+	{
+		PlayChallenge();
+		RunUntil(() => Profile.Instance.CurrentCoins > 0);
+		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
+		int wallet = Profile.Instance.Coins, runs = Profile.Instance.TotalRunSessions, coins = Profile.Instance.CurrentCoins;
+		int reward = coins + Mathf.CeilToInt(coins * Profile.Instance.CoinNodeBonus);
+		TestScene.Play("tap UIManager/TaskPausePopup/QuitButton");
+		TestScene.Play("tap UIManager/ExitToMapPopup/ExitButton");
+		Assert.Equal(UIScreens.GiftRewardScreenUI, UIManager.Instance.CurrentScreen.ID);
+		TestScene.Play("frames 500");
+		Assert.Equal(UIScreens.GameOverUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.Equal(wallet + reward, Profile.Instance.Coins);
+		Assert.Equal(runs + 1, Profile.Instance.TotalRunSessions);
+	}
+
+	[Fact]
 	public void Background_PausesTheRunInThePausePopup_ItStaysPausedBackInTheForeground()
 	{
 		PlayChallenge();

@@ -66,7 +66,11 @@ public class GameOverUI : BaseUI
 
 	private void ShowThisScreen(BaseUI ui)
 	{
-		InitGameOverUI();
+		if(IsGameOver)
+		{
+			IsGameOver = false;
+			InitGameOverUI();
+		}
 	}
 	private void OnDestroy()
 	{
@@ -438,7 +442,6 @@ public class GameOverUI : BaseUI
 	{
 		SingletonMonoBehaviour<FyberManager>.Instance.ShowInsertAD (InsertADFrom.GameoverUI);
 		MultiplierManager.Instance.InitMultiplierInit();
-		IsGameOver = false;
 		newOfferBuffer.ClearOfferList();
 		ScreenRecordManager.Instance.OverScreenRecord();
 		Profile.Instance.JustStartGame = true;
