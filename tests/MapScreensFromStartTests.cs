@@ -283,7 +283,7 @@ public class MapScreensFromStartTests
 	}
 
 	[Fact]
-	public void PlayWithoutEnergy_OpensTheFreeEnergyGiftOnce_WhichGivesItsEnergy_ThenTheEnergyAlertShows()
+	public void PlayWithoutEnergy_OpensTheFreeEnergyGiftOnce_WhichGivesItsEnergy_ThenTheEnergyAlertShows_AlsoAfterASecondStart()
 	{
 		TestScene.StartOnMap(() => CustomPlayerPrefs.SetString("energy.amount", "0", true));
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
@@ -293,6 +293,7 @@ public class MapScreensFromStartTests
 		Assert.Equal(40f, EnergyManager.Instance.EnergyAmount);
 
 		EnergyManager.Instance.SubEnergyAmount(40);
+		TestScene.Restart();
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.EnergyAlertPopup, Current());
 	}

@@ -22,6 +22,7 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	private const string TUTORIAL_COMPLETED_KEY = "IsTutorialCompleted";
 	private const string CHANGE_NAME_KEY = "HasChangeName";
 	private const string LIVE_ABOUT_POPUP_KEY = "HasShowLiveAboutPopup";
+	private const string FREE_ENERGYS_KEY = "HasFreeEnergys";
 	private const string FIRST_OPEN_KEY = "FirstOpen";
 	private const string FACEBOOK_LAST_USER_ID = "FACEBOOK_LAST_USER_ID";
 
@@ -265,7 +266,11 @@ public class Profile : SingletonMonoBehaviour<Profile>
 	public bool LockNewNode { get; set; }
 	public bool HasVideoSaveMeInRun { get; set; }
 	public int VideoResurrectionNum { get; set; }
-	public bool HasFreeEnergys { get; set; }
+	public bool HasFreeEnergys
+	{
+		get { return CustomPlayerPrefs.GetBool(FREE_ENERGYS_KEY); }
+		set { CustomPlayerPrefs.SetBool(FREE_ENERGYS_KEY, value, true); }
+	}
 	public bool HasRamboReward { get; set; }
 	public bool closeGoogleFunction { get; set; }
 	public bool LockHeroesUI { get; set; }
