@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -291,6 +292,7 @@ public class MapScreensFromStartTests
 		TestScene.Play("frames 500");
 		Assert.Equal(UIScreens.MapUI, Current());
 		Assert.Equal(40f, EnergyManager.Instance.EnergyAmount);
+		Assert.Equal("+40 energy", UIManager.Get(UIScreens.GiftRewardScreenUI).GetComponentInChildren<Text>(true).text);
 
 		EnergyManager.Instance.SubEnergyAmount(40);
 		TestScene.Restart();
@@ -407,9 +409,15 @@ public class MapScreensFromStartTests
 		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/Kinds/Kind4/3");
 		Assert.Equal(100, PhotoWallManager.Instance.UseUpGradeValue("100001"));
 		Assert.NotNull(On("PhotoWallUpgradeUI/Reward/GetFreeRole"));
+		List<string> errors = new List<string>();
+		Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
 		TestScene.Play("tap UIManager/PhotoWallUpgradeUI/Reward/GetFreeRole");
 		Assert.Equal(UIScreens.GiftRewardScreenUI, Current());
 		TestScene.Play("frames 500");
+		Application.logMessageReceived -= log;
 		Assert.True(OutfitViewController.Instance.GetHeroOutfitByID(OutfitID.Rambo).IsBought);
+		Assert.Equal("Rambo joins your team!", UIManager.Get(UIScreens.GiftRewardScreenUI).GetComponentInChildren<Text>(true).text);
+		Assert.DoesNotContain(errors, e => e.StartsWith("No reward config"));
 	}
 }
