@@ -124,6 +124,28 @@ public class MapFromStartTests : IDisposable
 		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
 	}
 
+	// the first launch played as the README gives it: the tutorial run wins node 1, the map gives its reward, the photo
+	// wall's guide ends it
+	[Fact]
+	public void FirstLaunch_Node1sRewardRevealsTheRoadToNode2InThatStart_Node2OpensItsLobbyThenAndAfterARestart()
+	{
+		TestScene.StartNewInstall();
+		foreach (string command in new[] { "tap GUIFirstLaunchControl/PlayButton", "frames 121", "swipe left", "frames 7", "swipe right", "frames 26",
+			"swipe up", "frames 7", "swipe down", "frames 62", "tap UIManager/TouchButton", "frames 400", "tap UIManager/GameOverUI/Offers/Home",
+			"tap UIManager/NodeRewardPopup/GetButton", "tap UIManager/MapUI/PhotoWallButton", "tap UIManager/PhotoWallUpgradeUI/GuideUpgrade", "frames 300",
+			"tap UIManager/NavigationBar/BackButton" })
+			TestScene.Play(command);
+		Assert.True(GUIMapLevelsControllerNew.Instance.LevelEntries[0].IsRoadOpened);
+		Assert.Equal(2, Profile.Instance.CurrentNode);
+		TestScene.Play("tap " + Decor + "Zone1/Node2/levelButton_XXXX");
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+
+		TestScene.Restart();
+		TestScene.Play("frames 60");
+		TestScene.Play("tap " + Decor + "Zone1/Node2/levelButton_XXXX");
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
 	[Fact]
 	public void KeysButtonAndAClosedGate_OpenTheUnlockPopupOfTheCurrentZone()
 	{

@@ -1125,6 +1125,8 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 		levelEntries[rewardNodePosition].DeleteReward();
 		collectedRewards[rewardNodePosition] = true;
 		Profile.Instance.MapData.SaveRewardCollectedInfo(collectedRewards);
+		Profile.Instance.MapData.UpdateMapProgress();
+		RecheckGates();
 	}
 
 	void EnableFingerOnGates(bool enable) {
