@@ -233,11 +233,28 @@ public class MapFromStartTests : IDisposable
 		Transform stars = map.LevelEntries[0].KeysControl.transform;
 		float z = cameras.localPosition.z;
 		float tilt = stars.eulerAngles.x;
-		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
-		Assert.Equal(z - 10f, cameras.localPosition.z, 3);
-		Assert.True(stars.eulerAngles.x < tilt - 5f);
 		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		Assert.Equal(z + 10f, cameras.localPosition.z, 3);
+		Assert.True(stars.eulerAngles.x > tilt + 5f);
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
 		Assert.Equal(z, cameras.localPosition.z, 3);
 		Assert.Equal(tilt, stars.eulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void Drag_FromNode1ReachesTheMapsEnd_NotBelowNode1_TheReviewSignShowsThere()
+	{
+		TestScene.StartOnMap();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		Transform cameras = map.MapCameraControl.transform;
+		Transform review = TestScene.Get<ComingSoonReview>(map, "comingSoon").transform;
+		// a node's camera position is its z less 11 (MapCameraRootController's node offset)
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
+		Assert.Equal(map.LevelEntries[0].CachedTransform.localPosition.z - 11f, cameras.localPosition.z, 3);
+		Assert.Equal(new Vector3(-10000f, 0f, 0f), review.localPosition);
+		for (int i = 0; i < 45; i++)
+			TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		Assert.True(cameras.localPosition.z > map.LevelEntries[52].CachedTransform.localPosition.z - 11f);
+		Assert.Equal(new Vector3(0f, 630f, 0f), review.localPosition);
 	}
 }
