@@ -195,8 +195,8 @@ public class MapFromStartTests : IDisposable
 		Assert.Matches("^(10:00|09:5[0-9])$", TestScene.Get<Text>(map, "timerText").text);
 	}
 
-	[Fact]
-	public void Gate_TheLastNodeOfTheZonePlayed_GemsOpenTheGateAndTheNextZone_ItStaysOpenAfterARestart()
+	// one star on each node of zone 1, the buddy on its last node, gems for its gate
+	static void StartOnMapAtTheGate()
 	{
 		StartOnMapWith(saved =>
 		{
@@ -206,6 +206,12 @@ public class MapFromStartTests : IDisposable
 			saved.CurrentNode = 6;
 			Profile.Instance.Gems = 50;
 		});
+	}
+
+	[Fact]
+	public void Gate_TheLastNodeOfTheZonePlayed_GemsOpenTheGateAndTheNextZone_ItStaysOpenAfterARestart()
+	{
+		StartOnMapAtTheGate();
 		TestScene.Play("tap UIManager/MapUI/KeysButton");
 		Assert.Null(Program.Find("UIManager/UnlockAreaPopup/NotReady"));
 		Assert.Equal("Collect 12 keys to unlock Area 1", System.Text.RegularExpressions.Regex.Replace(TestScene.Get<Text>(UIManager.Instance.CurrentScreen, "hintText").text, "<[^>]*>", ""));
@@ -239,6 +245,21 @@ public class MapFromStartTests : IDisposable
 		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
 		Assert.Equal(z, cameras.localPosition.z, 3);
 		Assert.Equal(tilt, stars.eulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void Zone2_TheGatePaidInPlay_AfterARestartWithNode7Current_ItsButtonShowsAndOpensTheLobby()
+	{
+		StartOnMapAtTheGate();
+		TestScene.Play("tap UIManager/MapUI/KeysButton");
+		TestScene.Play("tap UIManager/UnlockAreaPopup/Ready/PayButton");
+		TestScene.Play("frames 400");
+		Assert.Equal(7, Profile.Instance.CurrentNode);
+
+		TestScene.Restart();
+		TestScene.Play("frames 300");
+		TestScene.Play("tap " + Decor + "Zone2/Node7/levelButton_XXXX");
+		Assert.True(Asked(UIScreens.GameStarUI));
 	}
 
 	[Fact]
