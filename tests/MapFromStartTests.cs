@@ -217,8 +217,8 @@ public class MapFromStartTests : IDisposable
 		Assert.Matches("^(10:00|09:5[0-9])$", TestScene.Get<Text>(map, "timerText").text);
 	}
 
-	[Fact]
-	public void Gate_TheLastNodeOfTheZonePlayed_GemsOpenTheGateAndTheNextZone_ItStaysOpenAfterARestart()
+	// one star on each node of zone 1, the buddy on its last node, gems for its gate
+	static void StartOnMapAtTheGate()
 	{
 		StartOnMapWith(saved =>
 		{
@@ -228,6 +228,12 @@ public class MapFromStartTests : IDisposable
 			saved.CurrentNode = 6;
 			Profile.Instance.Gems = 50;
 		});
+	}
+
+	[Fact]
+	public void Gate_TheLastNodeOfTheZonePlayed_GemsOpenTheGateAndTheNextZone_ItStaysOpenAfterARestart()
+	{
+		StartOnMapAtTheGate();
 		TestScene.Play("tap UIManager/MapUI/KeysButton");
 		Assert.Null(Program.Find("UIManager/UnlockAreaPopup/NotReady"));
 		Assert.Equal("Collect 12 keys to unlock Area 1", System.Text.RegularExpressions.Regex.Replace(TestScene.Get<Text>(UIManager.Instance.CurrentScreen, "hintText").text, "<[^>]*>", ""));
@@ -255,11 +261,43 @@ public class MapFromStartTests : IDisposable
 		Transform stars = map.LevelEntries[0].KeysControl.transform;
 		float z = cameras.localPosition.z;
 		float tilt = stars.eulerAngles.x;
-		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
-		Assert.Equal(z - 10f, cameras.localPosition.z, 3);
-		Assert.True(stars.eulerAngles.x < tilt - 5f);
 		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		Assert.Equal(z + 10f, cameras.localPosition.z, 3);
+		Assert.True(stars.eulerAngles.x > tilt + 5f);
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
 		Assert.Equal(z, cameras.localPosition.z, 3);
 		Assert.Equal(tilt, stars.eulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void Zone2_TheGatePaidInPlay_AfterARestartWithNode7Current_ItsButtonShowsAndOpensTheLobby()
+	{
+		StartOnMapAtTheGate();
+		TestScene.Play("tap UIManager/MapUI/KeysButton");
+		TestScene.Play("tap UIManager/UnlockAreaPopup/Ready/PayButton");
+		TestScene.Play("frames 400");
+		Assert.Equal(7, Profile.Instance.CurrentNode);
+
+		TestScene.Restart();
+		TestScene.Play("frames 300");
+		TestScene.Play("tap " + Decor + "Zone2/Node7/levelButton_XXXX");
+		Assert.True(Asked(UIScreens.GameStarUI));
+	}
+
+	[Fact]
+	public void Drag_FromNode1ReachesTheMapsEnd_NotBelowNode1_TheReviewSignShowsThere()
+	{
+		TestScene.StartOnMap();
+		GUIMapLevelsControllerNew map = GUIMapLevelsControllerNew.Instance;
+		Transform cameras = map.MapCameraControl.transform;
+		Transform review = TestScene.Get<ComingSoonReview>(map, "comingSoon").transform;
+		// a node's camera position is its z less 11 (MapCameraRootController's node offset)
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll up");
+		Assert.Equal(map.LevelEntries[0].CachedTransform.localPosition.z - 11f, cameras.localPosition.z, 3);
+		Assert.Equal(new Vector3(-10000f, 0f, 0f), review.localPosition);
+		for (int i = 0; i < 45; i++)
+			TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		Assert.True(cameras.localPosition.z > map.LevelEntries[52].CachedTransform.localPosition.z - 11f);
+		Assert.Equal(new Vector3(0f, 630f, 0f), review.localPosition);
 	}
 }
