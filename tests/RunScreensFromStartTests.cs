@@ -105,6 +105,26 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ThirdRunsLobby_ShowsAGiftThatCanBeBought_ItsCloseReturnsToTheLobby()
+	{
+		// two runs of earlier sessions counted
+		PlayChallenge(0, () => CustomPlayerPrefs.SetInt("buy.push.number", 2, true));
+		RunToSaveMe();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
+		TestScene.Play("frames 500");
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("frames 120");
+		Assert.Equal(UIScreens.GiftPopup, UIManager.Instance.CurrentScreen.ID);
+		Assert.True(Program.Find("UIManager/GiftPopup/GiftView/Gift-ExclusivePackage").GetComponent<GiftItem>().GDadas.CanBuy);
+		Assert.Equal("Buy Now", Label("UIManager/GiftPopup/GiftView/Gift-ExclusivePackage/BuyButton/Label"));
+		TestScene.Play("tap UIManager/GiftPopup/GiftView/Gift-ExclusivePackage/CloseButton");
+		Assert.Equal(UIScreens.GameStarUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.False(UIManager.Get(UIScreens.GiftPopup).IsShow);
+	}
+
+	[Fact]
 	public void NodeMission_ItsLaneConditionCountsTheJumpsInTheMiddleLaneOnly()
 	{
 		StartOnMap(0, () =>

@@ -20,7 +20,11 @@ public class BuyPushManager : SingletonMonoBehaviour<BuyPushManager>
 		if (CustomPlayerPrefs.GetInt(PUSH_NUMBER_KEY) >= pushInterval)
 		{
 			CustomPlayerPrefs.SetInt(PUSH_NUMBER_KEY, 0, true);
-			UIManager.Get(UIScreens.GiftPopup).Open();
+			GiftDatas gift = GiftManager.Instance.GD.Find(gd => gd.homeIconStatus == 1 && gd.CanBuy);
+			if (gift != null)
+			{
+				UIManager.Instance.OpenGiftPopup(gift);
+			}
 		}
 	}
 }
