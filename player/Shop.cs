@@ -130,6 +130,7 @@ public static partial class Program
 		item.shopItemID = id;
 		item.tier = tier;
 		item.shopTitle = "gui.store." + id;
+		item.ShopDescription = LocalisationManager.Instance.GetTextByKey(item.shopTitle) + ": " + quantity;
 		item.iconName = id;
 		Set(item, "quantity", quantity);
 		return item;

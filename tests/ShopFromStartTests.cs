@@ -63,6 +63,23 @@ public class ShopFromStartTests
 	}
 
 	[Fact]
+	public void Store_TheBoosterAndPackRowsShowTheirDescriptionsOnOpening()
+	{
+		OnMapWith(0, 0);
+		Play("tap UIManager/MapUI/StoreButton");
+		Play("tap UIManager/StoreUI/BoostersButton");
+		Assert.Equal("Dash ahead for 5 seconds at the start", Label("UIManager/BonusesUI/Items/Item0/Description"));
+		Assert.Equal("Score multiplier x2 for the run", Label("UIManager/BonusesUI/Items/Item1/Description"));
+		Play("tap UIManager/NavigationBar/BackButton");
+		Play("tap UIManager/StoreUI/GemsButton");
+		Assert.Equal("Gem pouch: 60", Label("UIManager/GemsUI_new/ViewPort/Content/ShopItem/Description"));
+		Play("tap UIManager/NavigationBar/BackButton");
+		Play("tap UIManager/StoreUI/CoinsButton");
+		Assert.Equal("Coin pouch: 1000", Label("UIManager/CoinsUI_new/ViewPort/Content/ShopItem/Description"));
+		EngineHost.Quit();
+	}
+
+	[Fact]
 	public void AnUpgradeOverTheCoinsHeld_OpensTheMiniBankWithACoinsPack_WhichAnswersUnpaid()
 	{
 		OnMapWith(300, 0);
