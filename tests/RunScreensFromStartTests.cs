@@ -253,7 +253,7 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy()
+	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy_RecyclingItsChunks_ItsCameraFramesTheBuddy()
 	{
 		PlayChallenge();
 		RunToSaveMe();
@@ -265,6 +265,12 @@ public class RunScreensFromStartTests : IDisposable
 		float x = chunks[0].transform.position.x;
 		TestScene.Play("frames 30");
 		Assert.Equal(x - scroller.ScrollSpeed, chunks[0].transform.position.x, 1);
+		Vector3 buddy = BuddyGameOverRenderControl.Instance.renderCamera.WorldToViewportPoint(Actor.Instance.RigController.CurrentRig.transform.position + Vector3.up);
+		Assert.True(buddy.z > 0f && buddy.x > 0f && buddy.x < 1f && buddy.y > 0f && buddy.y < 1f);
+
+		// past two chunks' length the ones behind have come round to the front
+		TestScene.Play("frames 1200");
+		Assert.All(scroller.GetComponentsInChildren<Chunk>(), chunk => Assert.InRange(chunk.transform.position.x, -2f * chunk.ChunkSize, chunk.ChunkSize));
 	}
 
 	[Fact]
