@@ -347,6 +347,33 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void WinningAZonesLastNode_EndsInItsBossFightScene()
+	{
+		StartOnMap(10000, () =>
+		{
+			for (int node = 1; node <= 5; node++)
+				Profile.Instance.MapData.SetNodeCompletedStarsForNodeNumber(1, node);
+			Profile.Instance.MapData.SaveRewardCollectedInfo(new System.Collections.Generic.List<bool> { true, true, true, true, true });
+			Profile.Instance.MapData.AvailableNode = 6;
+			Profile.Instance.MapData.CurrentNode = 6;
+		});
+		TestScene.Play("frames 55");
+		TestScene.Play("drag GUIMapLevelsControllerNew/WorldMap/MapScroll down");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node6/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 240");
+		// the first zone's boss mission counts line switches: the runner dodges from side to side, revived when hit
+		Mission mission = MissionManager.Instance.CurrentMission;
+		for (int swipes = 0; !mission.IsComplete && swipes < 100; swipes++)
+		{
+			if (UIManager.Instance.CurrentScreen.ID == UIScreens.SecondChancePopup) TestScene.Play("tap UIManager/SecondChancePopup/Revive");
+			TestScene.Play(swipes % 2 == 0 ? "swipe left" : "swipe right");
+		}
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 3000);
+		Assert.Equal(ResultSceneType.BossfightSuperBuddy, BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BossFightResultScene>().ResultSceneType);
+	}
+
+	[Fact]
 	public void ASecondChallengeFromTheMap_EndsInItsResultScreenShown()
 	{
 		PlayChallenge();
