@@ -270,7 +270,7 @@ public class MapFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void Zone2_TheGatePaidInPlay_AfterARestartWithNode7Current_ItsButtonShowsAndOpensTheLobby()
+	public void Zone2_TheGatePaidInPlay_AfterARestartWithNode7Current_ItsButtonShowsAndOpensTheLobby_SoDoesNode14sLater()
 	{
 		StartOnMapAtTheGate();
 		TestScene.Play("tap UIManager/MapUI/KeysButton");
@@ -281,6 +281,18 @@ public class MapFromStartTests : IDisposable
 		TestScene.Restart();
 		TestScene.Play("frames 300");
 		TestScene.Play("tap " + Decor + "Zone2/Node7/levelButton_XXXX");
+		Assert.True(Asked(UIScreens.GameStarUI));
+
+		// nodes 7 to 13 won with three stars and their rewards taken, the buddy on node 14
+		MapData saved = Profile.Instance.MapData;
+		for (int node = 7; node <= 13; node++)
+			saved.SetNodeCompletedStarsForNodeNumber(3, node);
+		saved.SaveRewardCollectedInfo(Enumerable.Repeat(true, 13).ToList());
+		saved.AvailableNode = 14;
+		saved.CurrentNode = 14;
+		TestScene.Restart();
+		TestScene.Play("frames 300");
+		TestScene.Play("tap " + Decor + "Zone2/Node14/levelButton_XXXX");
 		Assert.True(Asked(UIScreens.GameStarUI));
 	}
 

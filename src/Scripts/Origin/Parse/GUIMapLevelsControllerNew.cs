@@ -512,6 +512,7 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 		GenerateNodesForZones();
 
 		ChangeCurrentSelectedEntry(Mathf.Max(0, Profile.Instance.CurrentNode - 1));
+		MapCameraControl.SetNextPosition(currentSelectedEntry.CachedTransform.localPosition.z, true);
 
 		Profile.Instance.MapData.UpdateMapProgress();
 		SingletonMonoBehaviour<ChallengeManager>.Instance.UpdateChallenges();
@@ -1149,6 +1150,9 @@ public class GUIMapLevelsControllerNew : SingletonMonoBehaviour<GUIMapLevelsCont
 			nodesPerZone.Add(zoneControllers[i].ZoneEntries.Count);
 
 			zoneControllers[i].CurrentZone = i + 1;
+			if (zoneControllers[i].CurrentZone < Profile.Instance.AvailableZone) {
+				zoneControllers[i].OpenGateAfterDataLoaded();
+			}
 			zoneControllers[i].ZoneKing.KingOfZone = i + 1;
 			
 			zonesRoot.Add(zoneControllers[i].transform);
