@@ -131,7 +131,7 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void FastTaps_ShootDownACarriageOfTheTrainCrossing_ThenOpenTheChestBehindIt()
+	public void FastTaps_HitACarriageOfTheTrainCrossingFirst_ThenOpenTheChestBehindIt()
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
@@ -148,7 +148,8 @@ public class RunFromStartTests : IDisposable
 		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.ActualPosition.z < found.ActualPosition.z);
 
 		TestScene.Play("tap UIManager/TouchButton 4");
-		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.IsDestroyed);
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && TestScene.Get<float>(o, "health") < 100f);
+		Assert.False(found.IsDestroyed);
 		TestScene.Play("tap UIManager/TouchButton 4");
 		Assert.True(found.IsDestroyed);
 	}

@@ -114,11 +114,14 @@ public class RunPartsFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void BuddyBot_CalledByAHalfHit_TurnsSeeThroughOnASlide_AndBackAfterItsDelay()
+	public void HalfHitOnATrucksEdge_LeavesTheRunnerRunningWithTheBotOut_ASlideTurnsItSeeThroughAndBack()
 	{
-		Challenge();
+		// the truck's edge reaches into the middle lane: the runner's Bottom and Body enter it together, one half hit
+		LevelComponentObstacle truck = ChallengeWith<LevelComponentObstacle>("MonsterTruck", new Vector3(-1.2f, 0f, 20f));
+		for (int i = 0; i < 60 && truck.transform.position.z > -3f; i++) TestScene.Play("frames 1");
 		BuddyBotActor bot = SingletonMonoBehaviour<BuddyBotActor>.Instance;
-		bot.Appear(BuddyBotActorAppearType.SideStrafe);
+		Assert.False(Actor.Instance.isFullCollided);
+		Assert.True(bot.IsVisible);
 		Renderer mesh = bot.GetComponentInChildren<SkinnedMeshRenderer>(true);
 		Assert.Equal("BuddyBot_ZWRITE", mesh.material.shader.name);
 		string onSlide = null;

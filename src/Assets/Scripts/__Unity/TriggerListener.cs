@@ -4,6 +4,7 @@ public class TriggerListener : MonoBehaviour
 {
     private Collider myCollider;
     private ICollisionHandler handler;
+    private int contacts;
 
     private Collider MyCollider
     {
@@ -31,6 +32,11 @@ public class TriggerListener : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
+        // the runner's Bottom and Body enter as one contact
+        if (other != null && contacts++ > 0)
+        {
+            return;
+        }
         if (Handler != null)
         {
             Handler.OnTriggerEntered(MyCollider, other);
@@ -47,9 +53,18 @@ public class TriggerListener : MonoBehaviour
 
     public void OnTriggerExit(Collider other)
     {
+        if (other != null && --contacts > 0)
+        {
+            return;
+        }
         if (Handler != null)
         {
             Handler.OnTriggerExited(MyCollider, other);
         }
+    }
+
+    private void OnDisable()
+    {
+        contacts = 0;
     }
 }
