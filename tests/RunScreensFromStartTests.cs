@@ -25,15 +25,15 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.Play("frames 5");
 	}
 
-	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap
-	static void PlayChallenge(int gems = 0, Action saved = null)
+	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap (or not)
+	static void PlayChallenge(int gems = 0, Action saved = null, bool aside = true)
 	{
 		StartOnMap(gems, saved);
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Profile.Instance.Coins.ToString(), Label("UIManager/PreGameUI/Coins"));
 		TestScene.Play("frames 130");
-		TestScene.Play("swipe left");
+		if (aside) TestScene.Play("swipe left");
 	}
 
 	static void RunUntil(Func<bool> done, int frames = 2000)
@@ -255,7 +255,8 @@ public class RunScreensFromStartTests : IDisposable
 	[Fact]
 	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy()
 	{
-		PlayChallenge();
+		// the first trap ends the run: a death with the default scene
+		PlayChallenge(aside: false);
 		RunToSaveMe();
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
 		DecorChunksScroller scroller = BuddyGameOverRenderControl.Instance.ChunksScroller;
@@ -270,7 +271,8 @@ public class RunScreensFromStartTests : IDisposable
 	[Fact]
 	public void SaveMeLeftToCloseEndsTheRun_TheResultScreenShowsAndSavesItsScoreAndCoins_NextReplays()
 	{
-		PlayChallenge();
+		// the first trap ends the run: a death with the default scene
+		PlayChallenge(aside: false);
 		RunToSaveMe();
 		int score = Profile.Instance.CurrentScore, coins = Profile.Instance.CurrentCoins, wallet = Profile.Instance.Coins;
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
