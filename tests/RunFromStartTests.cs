@@ -155,6 +155,18 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void RightLane_MeetsTheCubesOfAnEasyChunk_ADeathOnThemEndsInTheCubesDeathScene()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		TestScene.Play("swipe right");
+		RunUntil(() => actor.isFullCollided);
+		Assert.Equal(LevelComponentType.Cubes, actor.lastCollided.ComponentType);
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1200);
+		Assert.Equal(ResultSceneType.CubesDeath, BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BaseResultScene>().ResultSceneType);
+	}
+
+	[Fact]
 	public void ATruckAheadInTheRunnersLane_GetsTheTargetLock()
 	{
 		StartAfterFirstLaunch();

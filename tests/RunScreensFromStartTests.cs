@@ -337,12 +337,6 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void ADeathOnCubes_EndsInTheCubesDeathScene()
-	{
-		Assert.Equal(ResultSceneType.CubesDeath, DieOn("Cubes").ResultSceneType);
-	}
-
-	[Fact]
 	public void ASecondChallengeFromTheMap_EndsInItsResultScreenShown()
 	{
 		PlayChallenge();
