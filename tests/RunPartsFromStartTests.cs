@@ -28,7 +28,7 @@ public class RunPartsFromStartTests : IDisposable
 	}
 
 	// a Challenge run from the map, with a level component of the track's placed in the chunk ahead
-	static T ChallengeWith<T>(string component, Vector3 position) where T : LevelComponentObstacle
+	static T ChallengeWith<T>(string component, Vector3 position) where T : LevelComponentBase
 	{
 		Challenge();
 		Chunk chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.CachedTransform.position.z > 0f);
@@ -131,6 +131,22 @@ public class RunPartsFromStartTests : IDisposable
 		Actor.SlideEvent -= seen;
 		Assert.Equal("BuddyBot_TRANSPARENT", onSlide);
 		Assert.Equal("BuddyBot_ZWRITE", mesh.material.shader.name);
+	}
+
+	[Fact]
+	public void InRunOffer_WhenItEnds_ItsButtonSlidesOffScreen_ATapThereFindsNothing()
+	{
+		ChallengeWith<BonusBase>("GoldenRainBonus", new Vector3(0f, 0f, 5f));
+		for (int i = 0; i < 60 && Program.Find("UIManager/GameUI/BuyButton/Offset/Buy") == null; i++) TestScene.Play("frames 1");
+		TestScene.Play("swipe left");
+		Transform button = Program.Find("UIManager/GameUI/BuyButton").transform;
+		Assert.Equal(InGamePurchaseType.Magnet, TestScene.Get<InGamePurchaseType>(button.GetComponent<GamePurchaseButton>(), "currentPurchaseType"));
+		Assert.Equal(button.GetComponent<UITweenPosition>().to, button.localPosition);
+
+		for (int i = 0; i < 600 && Program.Find("UIManager/GameUI/BuyButton/Offset/Buy") != null; i++) TestScene.Play("frames 1");
+		Assert.Equal(button.GetComponent<UITweenPosition>().from, button.localPosition);
+		Assert.Contains("matched nothing", Program.Command("tap UIManager/GameUI/BuyButton/Offset/Buy"));
+		Assert.False(AbilityManager.Instance.MagnetAbility.IsActived);
 	}
 
 	[Fact]

@@ -94,6 +94,7 @@ public class GamePurchaseButton : MonoBehaviour
     void Awake()
     {
         objOffset.SetActive(false);
+        tweenPosition.AddOnFinished(CallBack);
     }
 
     private void SetBuyButton()
