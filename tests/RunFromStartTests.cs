@@ -166,6 +166,23 @@ public class RunFromStartTests : IDisposable
 		Assert.Equal(ResultSceneType.CubesDeath, BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BaseResultScene>().ResultSceneType);
 	}
 
+	// a daily task finished in the run, as its mission counts it
+	static void FinishATask()
+	{
+		Mission task = TaskManager.Instance.taskMissions[0].Missiondata.AttachedMission;
+		MissionManager.Instance.LogEvent(task.MissionEventType, task.TargetMaxValue, task.ComponentTypes[0]);
+	}
+
+	[Fact]
+	public void TaskMessage_HiddenAtTheRunsStart_AFinishedTaskShowsItWithItsTick()
+	{
+		StartAfterFirstLaunch();
+		Challenge();
+		Assert.Null(Program.Find("UIManager/GameUI/Messages/Task"));
+		FinishATask();
+		Assert.NotNull(Program.Find("UIManager/GameUI/Messages/Task/Tick"));
+	}
+
 	[Fact]
 	public void ATruckAheadInTheRunnersLane_GetsTheTargetLock()
 	{
