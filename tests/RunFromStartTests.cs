@@ -184,6 +184,23 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ASecondChallenge_AfterTheResultScreensTaskRewardWasLeftForTheMap_StartsNoCoroutineOnItsClosedTasks()
+	{
+		List<string> errors = new List<string>();
+		Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+		StartAfterFirstLaunch();
+		Application.logMessageReceived += log;
+		Challenge();
+		FinishATask();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1500);
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		Challenge();
+		TestScene.Play("frames 300");
+		Application.logMessageReceived -= log;
+		Assert.DoesNotContain(errors, e => e.Contains("Coroutine"));
+	}
+
+	[Fact]
 	public void ATruckAheadInTheRunnersLane_GetsTheTargetLock()
 	{
 		StartAfterFirstLaunch();

@@ -29,7 +29,7 @@ public class TaskGameOver : MonoBehaviour {
 
 		if (false == hasCoinsAmi) {
 			hasCoinsAmi = true;
-			if (gameObject.activeSelf) {
+			if (gameObject.activeInHierarchy) {
 				StartCoroutine (CreateCoinsAni ());	
 			}
 		}
