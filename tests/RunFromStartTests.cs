@@ -131,7 +131,7 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void FastTaps_ShootDownACarriageOfTheTrainCrossing_ThenOpenTheChestBehindIt()
+	public void FastTaps_HitACarriageOfTheTrainCrossingFirst_ThenOpenTheChestBehindIt()
 	{
 		StartAfterFirstLaunch();
 		Actor actor = Challenge();
@@ -148,9 +148,56 @@ public class RunFromStartTests : IDisposable
 		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.ActualPosition.z < found.ActualPosition.z);
 
 		TestScene.Play("tap UIManager/TouchButton 4");
-		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && o.IsDestroyed);
+		Assert.Contains(LevelComponentObstacle.AllObstacles, o => o is TrainCarriage && TestScene.Get<float>(o, "health") < 100f);
+		Assert.False(found.IsDestroyed);
 		TestScene.Play("tap UIManager/TouchButton 4");
 		Assert.True(found.IsDestroyed);
+	}
+
+	[Fact]
+	public void RightLane_MeetsTheCubesOfAnEasyChunk_ADeathOnThemEndsInTheCubesDeathScene()
+	{
+		StartAfterFirstLaunch();
+		Actor actor = Challenge();
+		TestScene.Play("swipe right");
+		RunUntil(() => actor.isFullCollided);
+		Assert.Equal(LevelComponentType.Cubes, actor.lastCollided.ComponentType);
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1200);
+		Assert.Equal(ResultSceneType.CubesDeath, BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BaseResultScene>().ResultSceneType);
+	}
+
+	// a daily task finished in the run, as its mission counts it
+	static void FinishATask()
+	{
+		Mission task = TaskManager.Instance.taskMissions[0].Missiondata.AttachedMission;
+		MissionManager.Instance.LogEvent(task.MissionEventType, task.TargetMaxValue, task.ComponentTypes[0]);
+	}
+
+	[Fact]
+	public void TaskMessage_HiddenAtTheRunsStart_AFinishedTaskShowsItWithItsTick()
+	{
+		StartAfterFirstLaunch();
+		Challenge();
+		Assert.Null(Program.Find("UIManager/GameUI/Messages/Task"));
+		FinishATask();
+		Assert.NotNull(Program.Find("UIManager/GameUI/Messages/Task/Tick"));
+	}
+
+	[Fact]
+	public void ASecondChallenge_AfterTheResultScreensTaskRewardWasLeftForTheMap_StartsNoCoroutineOnItsClosedTasks()
+	{
+		List<string> errors = new List<string>();
+		Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+		StartAfterFirstLaunch();
+		Application.logMessageReceived += log;
+		Challenge();
+		FinishATask();
+		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 1500);
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		Challenge();
+		TestScene.Play("frames 300");
+		Application.logMessageReceived -= log;
+		Assert.DoesNotContain(errors, e => e.Contains("Coroutine"));
 	}
 
 	[Fact]

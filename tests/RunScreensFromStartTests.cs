@@ -25,15 +25,15 @@ public class RunScreensFromStartTests : IDisposable
 		TestScene.Play("frames 5");
 	}
 
-	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap
-	static void PlayChallenge(int gems = 0, Action saved = null)
+	// Challenge through the pre-game screen into the game screen, stepping aside from the track's first trap (or not)
+	static void PlayChallenge(int gems = 0, Action saved = null, bool aside = true)
 	{
 		StartOnMap(gems, saved);
 		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
 		Assert.Equal(UIScreens.PreGameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.Equal(Profile.Instance.Coins.ToString(), Label("UIManager/PreGameUI/Coins"));
 		TestScene.Play("frames 130");
-		TestScene.Play("swipe left");
+		if (aside) TestScene.Play("swipe left");
 	}
 
 	static void RunUntil(Func<bool> done, int frames = 2000)
@@ -339,7 +339,8 @@ public class RunScreensFromStartTests : IDisposable
 	[Fact]
 	public void ResultScreen_ItsSceneScrollsTheRunsDecorBehindTheBuddy_RecyclingItsChunks_ItsCameraFramesTheBuddy()
 	{
-		PlayChallenge();
+		// the first trap ends the run: a death with the default scene
+		PlayChallenge(aside: false);
 		RunToSaveMe();
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
 		DecorChunksScroller scroller = BuddyGameOverRenderControl.Instance.ChunksScroller;
@@ -360,7 +361,8 @@ public class RunScreensFromStartTests : IDisposable
 	[Fact]
 	public void SaveMeLeftToCloseEndsTheRun_TheResultScreenShowsAndSavesItsScoreAndCoins_NextReplays()
 	{
-		PlayChallenge();
+		// the first trap ends the run: a death with the default scene
+		PlayChallenge(aside: false);
 		RunToSaveMe();
 		int score = Profile.Instance.CurrentScore, coins = Profile.Instance.CurrentCoins, wallet = Profile.Instance.Coins;
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 600);
@@ -422,12 +424,6 @@ public class RunScreensFromStartTests : IDisposable
 		BuddyRig rig = (BuddyRig)Actor.Instance.RigController.CurrentRig;
 		Assert.True(rig.transform.Find("BuddyLegs/Legs").gameObject.activeSelf);
 		Assert.True(rig.GetComponentInChildren<BuddyTorsoFx>().GetComponent<ParticleSystem>().isPlaying);
-	}
-
-	[Fact]
-	public void ADeathOnCubes_EndsInTheCubesDeathScene()
-	{
-		Assert.Equal(ResultSceneType.CubesDeath, DieOn("Cubes").ResultSceneType);
 	}
 
 	[Fact]
