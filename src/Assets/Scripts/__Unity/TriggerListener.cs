@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class TriggerListener : MonoBehaviour
 {
     private Collider myCollider;
     private ICollisionHandler handler;
-    private int contacts;
+    private readonly List<Rigidbody> bodiesInside = new List<Rigidbody>();
 
     private Collider MyCollider
     {
@@ -32,10 +33,16 @@ public class TriggerListener : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        // the runner's Bottom and Body enter as one contact
-        if (other != null && contacts++ > 0)
+        // the colliders of one body (the runner's Bottom and Body) enter as one contact
+        if (other != null)
         {
-            return;
+            Rigidbody body = other.GetComponentInParent<Rigidbody>();
+            bool inside = bodiesInside.Contains(body);
+            bodiesInside.Add(body);
+            if (inside)
+            {
+                return;
+            }
         }
         if (Handler != null)
         {
@@ -53,9 +60,14 @@ public class TriggerListener : MonoBehaviour
 
     public void OnTriggerExit(Collider other)
     {
-        if (other != null && --contacts > 0)
+        if (other != null)
         {
-            return;
+            Rigidbody body = other.GetComponentInParent<Rigidbody>();
+            bodiesInside.Remove(body);
+            if (bodiesInside.Contains(body))
+            {
+                return;
+            }
         }
         if (Handler != null)
         {
@@ -65,6 +77,6 @@ public class TriggerListener : MonoBehaviour
 
     private void OnDisable()
     {
-        contacts = 0;
+        bodiesInside.Clear();
     }
 }
