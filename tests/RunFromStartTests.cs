@@ -101,18 +101,6 @@ public class RunFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void Camera_FollowsTheRunnersHeight_UpTheRampTheCartRidesOver()
-	{
-		TestScene.StartOnMap(() => Profile.Instance.Coins = 1000);
-		TestScene.Play("frames 60");
-		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
-		TestScene.Play("tap UIManager/GameStarUI/Boosters/Headstart/Button");
-		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
-		RunUntil(() => Actor.Instance.ActualHeight > 3f, 1800);
-		Assert.True(UnityEngine.Object.FindObjectOfType<ThirdPersonCameraControl>().transform.position.y > 1f);
-	}
-
-	[Fact]
 	public void Tap_ShootsTheFirstGun_ItsBulletDestroysTheTrapAhead_AndThePickupBeyondStartsItsPowerUp()
 	{
 		StartAfterFirstLaunch();

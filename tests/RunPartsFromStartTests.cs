@@ -39,7 +39,7 @@ public class RunPartsFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void HeadstartBoughtInTheLobby_StartsTheRunInTheCart_ThatRidesThroughTheTrack()
+	public void HeadstartBoughtInTheLobby_RidesTheCartForItsBoostersSeconds_ThenTheGunIsBackAndAnObstacleEndsTheRun()
 	{
 		StartOnMap(1000);
 		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
@@ -47,31 +47,45 @@ public class RunPartsFromStartTests : IDisposable
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/Headstart/Button");
 		Assert.Equal(1000 - headstart.Price, Profile.Instance.Coins);
 		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
-		TestScene.Play("frames 240");
+		for (int i = 0; i < 300 && !MarketCarttPowerUp.Instance.IsActivated; i++) TestScene.Play("frames 1");
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
-		Assert.True(MarketCarttPowerUp.Instance.IsActivated);
 		Assert.True(Program.Find("Actor/MarketCart/View").activeSelf);
 		Assert.False(GunViewController.Instance.IsActive);
-		float speed = Actor.Instance.SpeedController.CurrentSpeed;
-		Assert.True(speed > Actor.Instance.SpeedController.StartSpeed);
 
-		TestScene.Play("frames 600");
+		// level 0: its first value in seconds of running
+		int frames = 0;
+		for (; frames < 600 && MarketCarttPowerUp.Instance.IsActivated; frames++)
+		{
+			Assert.True(Actor.Instance.SpeedController.CurrentSpeed > Actor.Instance.SpeedController.StartSpeed);
+			TestScene.Play("frames 1");
+		}
+		Assert.InRange(frames * EngineHost.FrameStep, headstart.BoostValues[0] - 0.1f, headstart.BoostValues[0] + 0.1f);
 		Assert.False(Actor.Instance.isFullCollided);
-		Assert.Equal(speed, Actor.Instance.SpeedController.CurrentSpeed);
+		TestScene.Play("frames 30");
+		Assert.True(GunViewController.Instance.IsActive);
+		for (int i = 0; i < 3000 && !Actor.Instance.isFullCollided; i++) TestScene.Play("frames 1");
+		Assert.True(Actor.Instance.isFullCollided);
 	}
 
 	[Fact]
-	public void AmmoBoosterBoughtInTheLobby_TheRunStartsWithTheBoostedAmmo()
+	public void AmmoBoosterBoughtInTheLobby_TheRunStartsWithTheAmmoItsStoreRowSays()
 	{
 		StartOnMap(1000);
+		TestScene.Play("tap UIManager/MapUI/StoreButton");
+		TestScene.Play("tap UIManager/StoreUI/BoostersButton");
+		string text = Program.Find("UIManager/BonusesUI/Items/Item2/Description").GetComponent<UnityEngine.UI.Text>().text;
+		TestScene.Play("tap UIManager/NavigationBar/BackButton");
+		TestScene.Play("tap UIManager/NavigationBar/BackButton");
 		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
+		int shots = gun.TotalShots;
 		TestScene.Play("tap UIManager/GameStarUI/Boosters/AmmoBonus/Button");
 		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
 		TestScene.Play("frames 240");
-		ShootingGun gun = GunViewController.Instance.CurrentWeapon;
 		Assert.True(BoosterManager.Instance.IsBoosterActive(BoosterType.AmmoBonus));
-		Assert.True(gun.TotalShots > TextParserManager.Instance.GetAmmoParams("BuddyGun", GunsParamsEnum.MaxAmmoCount) / gun.Implementation.ammoPerShot);
 		Assert.Equal(gun.TotalShots, gun.ShotsLeft);
+		int added = (gun.TotalShots - shots) * gun.Implementation.ammoPerShot;
+		Assert.Equal("+" + added + " ammo at the start", text);
 	}
 
 	[Fact]
@@ -160,7 +174,7 @@ public class RunPartsFromStartTests : IDisposable
 	}
 
 	[Fact]
-	public void Hard2_TheAcceleratorsFlightShowsTrails_AfterTheLandingThePurchaseTriggerOffersAmmo_TheFinishFloorCountsTheLanding()
+	public void Hard2_TheAcceleratorsFlightShowsTrails_TheCameraRisesWithIt_AfterTheLandingThePurchaseTriggerOffersAmmo_TheFinishFloorCountsTheLanding()
 	{
 		Challenge();
 		ChunkSpawner floor = GameLayerController.Instance.floorChunkSpawner;
@@ -168,6 +182,7 @@ public class RunPartsFromStartTests : IDisposable
 		floor.PlaceChunk(new Vector3(0f, 0f, -5f), Resources.Load<GameObject>("Prefabs/Level/Chunks/Hard2").GetComponent<Chunk>(), true);
 		GamePurchaseButton button = Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>();
 		for (int i = 0; i < 60 && Actor.Instance.Position.y < 3f; i++) TestScene.Play("frames 1");
+		Assert.True(UnityEngine.Object.FindObjectOfType<ThirdPersonCameraControl>().transform.position.y > 1f);
 		Assert.Equal("Hips", UnityEngine.Object.FindObjectOfType<Trail>().transform.parent.name);
 		Assert.Equal(InGamePurchaseType.None, TestScene.Get<InGamePurchaseType>(button, "currentPurchaseType"));
 

@@ -125,6 +125,19 @@ public class RunScreensFromStartTests : IDisposable
 	}
 
 	[Fact]
+	public void ThirdRunsLobby_LeftAtOnceForTheRun_PushesNoGiftOverTheRun_TheNextLobbyStillCan()
+	{
+		StartOnMap(0, () => CustomPlayerPrefs.SetInt("buy.push.number", 3, true));
+		TestScene.Play("frames 55");
+		TestScene.Play("tap GUIMapLevelsControllerNew/WorldMap/DecorRoot/MapRoot/Zone1/Node1/levelButton_XXXX");
+		TestScene.Play("tap UIManager/GameStarUI/PlayButton");
+		TestScene.Play("frames 300");
+		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
+		Assert.False(UIManager.Get(UIScreens.GiftPopup).IsShow);
+		Assert.Equal(3, CustomPlayerPrefs.GetInt("buy.push.number"));
+	}
+
+	[Fact]
 	public void NodeMission_ItsLaneConditionCountsTheJumpsInTheMiddleLaneOnly()
 	{
 		StartOnMap(0, () =>

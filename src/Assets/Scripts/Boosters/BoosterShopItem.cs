@@ -67,6 +67,7 @@ public class BoosterShopItem : ShopItem
 			if (boosterType == BoosterType.Headstart)
 			{
 				MarketCarttPowerUp.Instance.IsBought = value;
+				MarketCarttPowerUp.Instance.Duration = CurrentBoostValue;
 			}
 		}
 	}

@@ -138,8 +138,10 @@ public class MarketCarttPowerUp : MonoBehaviour
         var distanceToEveryRocket = SingletonMonoBehaviour<GameLayerController>.Instance.floorChunkSpawner.lastSpawnChunk.CachedTransform.position.z / SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartArrows.Length;
         var headStartEndChunkHalfSize = SingletonMonoBehaviour<GameLayerController>.Instance.floorChunkSpawner.lastSpawnChunk.ChunkSize/2;
         SoundsManager.Play("HeadstartFworksEnding", SingletonMonoBehaviour<Actor>.Instance.CachedTransform);
-        while (IsActivated)
+        SingletonMonoBehaviour<Actor>.Instance.SpeedController.SetHeadstartCartSpeed(duration);
+        while (IsActivated && timer < duration)
         {
+            timer += GameStateMachine.Instance.GameDeltaTime;
             var nextRocketPositionDisable = SingletonMonoBehaviour<GameLayerController>.Instance.floorChunkSpawner.lastSpawnChunk.CachedTransform.position.z - headStartEndChunkHalfSize - distanceToEveryRocket * currentRocket;
             if (currentRocket > 0)
                 if (SingletonMonoBehaviour<Actor>.Instance.CachedTransform.position.z > nextRocketPositionDisable)
