@@ -96,21 +96,67 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.False(Actor.Instance.isFullCollided);
 	}
 
-	[Fact]
-	public void HelicopterExplosion_KnocksTheBrokenPartsOfASawNearItLoose()
+	// in the left lane the easy chunks leave the way free up to Medium2, whose helicopter flies in ahead
+	static Chunk RunToTheHelicopterChunk()
 	{
-		HighObstacle saw = ChallengeWith<HighObstacle>("BuzzSawUp", new Vector3(0f, 0f, 40f));
-		saw.UpdateView();
-		Helicopter helicopter = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/Components/Helicopter"), saw.transform.parent).GetComponent<Helicopter>();
-		helicopter.transform.position = new Vector3(0f, 0f, 10f);
-		helicopter.OnCreateFromPool();
-		helicopter.ApplyDamage(100f);
+		TestScene.Play("swipe left");
+		Chunk chunk = null;
+		for (int i = 0; i < 900 && chunk == null; i++)
+		{
+			TestScene.Play("frames 1");
+			chunk = GameLayerController.Instance.floorChunkSpawner.SpawnedChunks.Find(c => c.GetComponentInChildren<Helicopter>() != null);
+		}
+		return chunk;
+	}
+
+	[Fact]
+	public void HelicopterShotDownWhereItSettles_ItsBlastBreaksTheSawAndTrapPassingIt_PushesTheSawsPartsAway_TheScoreBounces()
+	{
+		Challenge();
+		Chunk chunk = RunToTheHelicopterChunk();
+		Helicopter helicopter = chunk.GetComponentInChildren<Helicopter>();
+		// it flies in on the runner's lane: eight shots from when the target lock is on it, the last as it hovers
+		Transform targetLock = TestScene.Get<Transform>(GunViewController.Instance, "targetLock");
+		for (int i = 0; i < 600 && targetLock.parent != helicopter.BulletTarget; i++) TestScene.Play("frames 1");
+		HighObstacle saw = chunk.transform.Find("SawLow").GetComponentInChildren<HighObstacle>();
+		Trap trap = chunk.GetComponentInChildren<Trap>();
+		TweenScale bounce = Program.Find("UIManager/GameUI/Score/Counter").GetComponent<TweenScale>();
+		bool bounced = false, pushedAway = false;
+		// as it blows up: the score bounces, the saw's parts set off away from the blast
+		Action multikill = () =>
+		{
+			bounced = bounce.IsRun;
+			pushedAway = Array.TrueForAll(UnityEngine.Object.FindObjectsOfType<CustomPhysicsObject>(),
+				part => Vector3.Dot(TestScene.Get<Vector3>(part, "mainVelocity"), part.CachedTransform.position - helicopter.ActualPosition) > 0f);
+		};
+		ExplosiveLevelComponent.OnMultikillEvent += multikill;
+		TestScene.Play("tap UIManager/TouchButton 8");
+		ExplosiveLevelComponent.OnMultikillEvent -= multikill;
+		Assert.True(helicopter.IsDestroyed);
 		Assert.True(saw.IsDestroyed);
-		CustomPhysicsObject part = UnityEngine.Object.FindObjectOfType<CustomPhysicsObject>();
-		Vector3 start = part.CachedTransform.position;
-		TestScene.Play("frames 10");
-		Assert.True(part.IsPartMoving);
-		Assert.True(Vector3.Distance(start, part.CachedTransform.position) > 1f);
+		Assert.True(trap.IsDestroyed);
+		Assert.True(bounced);
+		Assert.True(pushedAway);
+		CustomPhysicsObject[] parts = UnityEngine.Object.FindObjectsOfType<CustomPhysicsObject>();
+		Assert.NotEmpty(parts);
+		Assert.All(parts, part => Assert.True(part.IsPartMoving));
+	}
+
+	[Fact]
+	public void AirStrikeOffer_OnTheHelicopterChunk_BoughtWithGems_StartsTheAirStrike()
+	{
+		TestScene.StartOnMap(() => Profile.Instance.Gems = 10);
+		TestScene.Play("frames 60");
+		TestScene.Play("tap UIManager/MapUI/ChallengeButton");
+		TestScene.Play("frames 130");
+		Helicopter helicopter = RunToTheHelicopterChunk().GetComponentInChildren<Helicopter>();
+		for (int i = 0; i < 600 && Program.Find("UIManager/GameUI/BuyButton/Offset/Buy") == null; i++) TestScene.Play("frames 1");
+		Assert.Equal(InGamePurchaseType.Airstrike, TestScene.Get<InGamePurchaseType>(Program.Find("UIManager/GameUI/BuyButton").GetComponent<GamePurchaseButton>(), "currentPurchaseType"));
+		TestScene.Play("tap UIManager/GameUI/BuyButton/Offset/Buy");
+		Assert.True(AbilityManager.Instance.AirStrikeAbility.IsActived);
+		Assert.Equal(10 - TextParserManager.Instance.GetPriceTierByKey("price.buyairstrike").CurrencyAmoount, Profile.Instance.Gems);
+		// its jets bring down the helicopter flying in
+		Assert.True(helicopter.IsDestroyed);
 	}
 
 	[Fact]
