@@ -26,7 +26,7 @@ public class ComponentAnimationEffect : MonoBehaviour
 
     public void StopAni()
     {
-        StopCoroutine(StartEffect());
+        StopAllCoroutines();
     }
 
     private void OnEnable()
