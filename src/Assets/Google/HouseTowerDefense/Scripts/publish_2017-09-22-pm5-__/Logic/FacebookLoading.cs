@@ -72,7 +72,8 @@ public class FacebookLoading : MonoBehaviour
 
     public void HideLoading()
     {
-        LoadingObj.gameObject.SetActive(false);
+        if (LoadingObj)
+            LoadingObj.gameObject.SetActive(false);
     }
 
     void OnEnable()
