@@ -28,7 +28,7 @@ public class TestPopup : BaseUI
 
     private void OnokBtnClick(GameObject go)
     {
-        Close();
+        OnClickYesBtn();
     }
 
     private void OnDialogBtnClick(GameObject go)
