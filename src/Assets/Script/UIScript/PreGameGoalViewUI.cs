@@ -38,8 +38,8 @@ public class PreGameGoalViewUI : MonoBehaviour {
 
 	private string GetHighScoreGoalDescription(string name)
 	{
-		string curText = "<color=\"#666666FF\">" + LocalisationManager.Instance.GetTextByKey(BEAT_HI_SCORE_DESCRIPTION_KEY);
-		curText = curText.Replace("%tag_user%", "<color=\"#0EB0EAAA\">" + name.ToUpper() + "<color=\"#666666FF\">");
+		string curText = "<color=\"#666666FF\">" + LocalisationManager.Instance.GetTextByKey(BEAT_HI_SCORE_DESCRIPTION_KEY) + "</color>";
+		curText = curText.Replace("%tag_user%", "<color=\"#0EB0EAAA\">" + name.ToUpper() + "</color>");
 		return curText;
 	}
 
