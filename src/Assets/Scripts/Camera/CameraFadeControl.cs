@@ -36,7 +36,8 @@ public class CameraFadeControl : MonoBehaviour
         {
 			isFadeActivated = value;
 
-			spriteField.gameObject.SetActive(isFadeActivated);
+			if (spriteField != null)
+				spriteField.gameObject.SetActive(isFadeActivated);
 
 			if (value) 
 				fadeStartTime = Time.realtimeSinceStartup;
