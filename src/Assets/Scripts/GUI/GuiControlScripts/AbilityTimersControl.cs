@@ -58,7 +58,7 @@ public class AbilityTimersControl : SingletonMonoBehaviour<AbilityTimersControl>
 		{
 			foreach(TimerSlot slot in slots)
 			{
-				if (slot.MyTimer.show == true)
+				if (slot.MyTimer != null && slot.MyTimer.show == true)
 				{
 					return false;	
 				}
@@ -73,7 +73,7 @@ public class AbilityTimersControl : SingletonMonoBehaviour<AbilityTimersControl>
 		{
 			foreach(TimerSlot slot in slots)
 			{
-				if (slot.MyTimer.show == false)
+				if (slot.MyTimer != null && slot.MyTimer.show == false)
 				{
 					return false;	
 				}
