@@ -104,7 +104,7 @@ public class GUIAreaKingPopupControl : GUIControl
 
 			if(kings[0] == player  || kingStarsCount <= playerStarsCount)
 			{
-				headerText.text = PLAYER_ON_TOP;
+				headerText.text = LocalisationManager.Instance.GetTextByKey(PLAYER_ON_TOP);
 				kingName.text = player.Name;
 			}
 			if (kingStarsCount > playerStarsCount)
@@ -115,6 +115,7 @@ public class GUIAreaKingPopupControl : GUIControl
 				kingName.text = kings[0].Name;
 			}
 		}
+		if (currentCamera != null) GameObject.Destroy(currentCamera);
 		currentCamera = GameObject.Instantiate(cameraPrefab) as GameObject;
 		rewardCell.RenderCamera = currentCamera.GetComponentInChildren<Camera>();
 		var cel = GameObject.Instantiate(portrait) as GameObject;
