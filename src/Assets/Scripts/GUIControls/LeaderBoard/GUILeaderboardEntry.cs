@@ -38,6 +38,10 @@ public class GUILeaderboardEntry : MonoBehaviour
     private FacebookUser invitableUser;
     private bool isPlayerCell;
     private int zoneUnlockGateID = -1;
+    private bool inviteDefaultsStored;
+    private Color defaultInviteBgdColor;
+    private Color defaultInviteLabelColor;
+    private string defaultInviteLabelText;
     #endregion
 
     #region properties
@@ -204,6 +208,17 @@ public class GUILeaderboardEntry : MonoBehaviour
         layouter.UpdateLayout();
 
         this.invitableUser = facebookUser;
+
+        if (!inviteDefaultsStored)
+        {
+            defaultInviteBgdColor = inviteButtonBgd.color;
+            defaultInviteLabelColor = inviteButtonLabel.color;
+            defaultInviteLabelText = inviteButtonLabel.text;
+            inviteDefaultsStored = true;
+        }
+        inviteButtonBgd.color = defaultInviteBgdColor;
+        inviteButtonLabel.color = defaultInviteLabelColor;
+        inviteButtonLabel.text = defaultInviteLabelText;
 
         if (FacebookManager.InvitedFriends.Exists(delegate(FacebookUser t)
             {
