@@ -134,6 +134,10 @@ public class GUILobbyScreenController : GUIControl
 		TweenScale.SetScale(spriteCopy.gameObject, Vector3.one, SHOW_STAR_TIME);
 		
 		yield return new WaitForSeconds(REDIRECT_TO_MAP_DELAY);
+		
+		sprite.SetSprite("map_star_default");
+		Destroy(spriteCopy.gameObject);
+		tk2dUIManager.Instance.InputEnabled = true;
 	}
 	
 	void UpdateSkipButton()
@@ -145,6 +149,7 @@ public class GUILobbyScreenController : GUIControl
 		} else {
 			PriceTierManager.PriceTier skipPriceTier = SingletonMonoBehaviour<MissionManager>.Instance.MissionSkipPrice;
 			string priceString = skipPriceTier.CurrencyAmoount.ToString();
+			skipButtonRoot.SetActive(true);
 			skipPrice.gameObject.SetActive(true);
 			string spriteName = skipPriceTier.Currency == InGameCurrencyType.Gems ? "gems_store" : "coins_store";
 			skipPrice.PriceIcon.SetSprite(spriteName);
