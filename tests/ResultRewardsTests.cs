@@ -67,6 +67,16 @@ public class ResultRewardsTests
 		Assert.False(rate.CheckSuccessfulRuns());
 	}
 
+	[Fact]
+	public void RateMe_PastListedRunsWithNothingRecorded_AsksForNothing()
+	{
+		TestScene.New();
+		PlayerPrefs.SetInt("successfulRuns", 5);
+		RateMeManager rate = NewRateMe();
+		EngineHost.RunFrames(1);
+		Assert.False(rate.CheckSuccessfulRuns());
+	}
+
 	static RateMeManager NewRateMe()
 	{
 		RateMeManager rate = null;

@@ -515,10 +515,12 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.NotNull(OfferManager.Instance.CurrentOffer);
 	}
 
-	[Fact]
-	public void ARunEndingAtAListedSuccessfulRun_AsksForARating_YesWritesTheReview()
+	[Theory]
+	[InlineData(3)]
+	[InlineData(25)]
+	public void ARunEndingAtAListedSuccessfulRun_AsksForARating_YesWritesTheReview(int successfulRuns)
 	{
-		PlayChallenge(0, () => CustomPlayerPrefs.SetInt("successfulRuns", 3, true));
+		PlayChallenge(0, () => CustomPlayerPrefs.SetInt("successfulRuns", successfulRuns, true));
 		RunToSaveMe();
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.DialogPopup, 900);
 		Assert.Equal(LocalisationManager.Instance.GetTextByKey("gui.rateme.text"), Label("UIManager/DialogPopup/Content"));

@@ -116,11 +116,11 @@ public class RateMeManager : SingletonMonoBehaviour<RateMeManager>
 
         int currentRun = CurrentSuccessfulRuns;
         List<int> runsForShow = SuccessfulRunsForShow;
-        if (runsForShow.Count > 0 && currentRun < runsForShow[runsForShow.Count - 1])
+        if (runsForShow.Count > 0 && currentRun <= runsForShow[runsForShow.Count - 1])
         {
             foreach (int run in runsForShow)
             {
-                if (run == currentRun || currentRun > run && !rateShowedOnSuccesRuns[run])
+                if (run == currentRun || currentRun > run && rateShowedOnSuccesRuns.ContainsKey(run) && !rateShowedOnSuccesRuns[run])
                     return true;
             }
         }
