@@ -51,6 +51,9 @@ public class RunPartsFromStartTests : IDisposable
 		Assert.Equal(UIScreens.GameUI, UIManager.Instance.CurrentScreen.ID);
 		Assert.True(Program.Find("Actor/MarketCart/View").activeSelf);
 		Assert.False(GunViewController.Instance.IsActive);
+		// the cart's first rocket is fired at once: its end shows, the rocket is gone from the cart
+		Assert.NotNull(Program.Find("Actor/MarketCart/View/EndArrow3"));
+		Assert.Null(Program.Find("Actor/MarketCart/View/Arrow3"));
 
 		// level 0: its first value in seconds of running
 		int frames = 0;

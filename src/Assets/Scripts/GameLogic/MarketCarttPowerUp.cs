@@ -149,7 +149,7 @@ public class MarketCarttPowerUp : MonoBehaviour
                     if (SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartEndArrows[currentRocket - 1] != null)
                         SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartEndArrows[currentRocket - 1].SetActive(true);
                     if (SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartArrows[currentRocket - 1] != null)
-                        SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartArrows[currentRocket - 1].SetActive(true);
+                        SingletonMonoBehaviour<Actor>.Instance.MarketCart.MarketCartArrows[currentRocket - 1].SetActive(false);
                     currentRocket--;
                 }
             yield return null;
