@@ -240,6 +240,7 @@ public class ChunkSpawner : MonoBehaviour
             chunk.CachedTransform.position = position + Vector3.forward * chunk.ChunkSize * 0.5f;
             position = chunk.EndPosition + Vector3.up * chunk.HeightCorrection;
             
+            batchInstances.Clear();
             tmBatchObject[] childObjects = chunk.GetComponentsInChildren<tmBatchObject>();
             
             foreach (tmBatchObject child in childObjects)
@@ -327,7 +328,7 @@ public class ChunkSpawner : MonoBehaviour
             {
                 GameObject obj = ObjectPoolHelper.GetGammeObjectFromPool(asset, this.PreAction);
 
-                chunk = obj.GetComponent<Chunk>();
+                chunk = obj != null ? obj.GetComponent<Chunk>() : null;
             }
 
             // Chunk load
