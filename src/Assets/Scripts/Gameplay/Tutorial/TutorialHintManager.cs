@@ -74,12 +74,28 @@ public class TutorialHintsManager : MonoBehaviour
     void OnEnable()
     {
         TutorialHudManager.OnMessageShown += TutorialHudManager_OnMessageShown;
+        if (isDashHintsActivated)
+        {
+            NotificationCenter.Add("OnActivated_" + AbilityType.Dash, DashAbility_OnActivated);
+        }
+        if (isChickenGunHintActivated)
+        {
+            Actor.RunStartedEvent += Actor_ChickenRunStartedEvent;
+        }
     }
 
     void OnDisable()
     {
         gameSessionEnded = true;
         TutorialHudManager.OnMessageShown -= TutorialHudManager_OnMessageShown;
+        if (isDashHintsActivated)
+        {
+            NotificationCenter.Remove("OnActivated_" + AbilityType.Dash, DashAbility_OnActivated);
+        }
+        if (isChickenGunHintActivated)
+        {
+            Actor.RunStartedEvent -= Actor_ChickenRunStartedEvent;
+        }
     }
 
     void Initialize()
