@@ -198,6 +198,11 @@ public class MagnetController : MonoBehaviour
 		});
 	}
 
+	private void OnDestroy()
+	{
+		Unsubscribe();
+	}
+
 	private void Subscribe()
 	{
 		Actor.JumpEvent += Actor_JumpEvent;
