@@ -32,7 +32,11 @@ public class ChunksRandomizer
 		if( possibleToSpawnChunks.Count == 0 )
 		{
 			availableChunks = new List<ChunkResourceLink>(originalChunks);
-			possibleToSpawnChunks = availableChunks;
+			possibleToSpawnChunks = availableChunks.FindAll( c => LockedLevelContentManager.Instance.IsChunkLinkCanBeSpawned( c ) );
+			if( possibleToSpawnChunks.Count == 0 )
+			{
+				possibleToSpawnChunks = availableChunks;
+			}
 		}
 
 		ChunkResourceLink chunk = possibleToSpawnChunks.RandomObject();
