@@ -296,6 +296,21 @@ public class MapFromStartTests : IDisposable
 		Assert.True(Asked(UIScreens.GameStarUI));
 	}
 
+	// the rewards of nodes 4 to 6 left untaken while zone 2 is open and node 7's taken: each node reads its own reward
+	[Fact]
+	public void Rewards_NodesFourToSixUntaken_Node7sTakenRewardStaysTaken_AndOpensNode8()
+	{
+		StartOnMapWith(saved =>
+		{
+			for (int node = 1; node <= 5; node++)
+				saved.SetNodeCompletedStarsForNodeNumber(3, node);
+			saved.SaveRewardCollectedInfo(new List<bool> { true, true, true, false, false, false, true });
+			saved.AvailableZone = 2;
+		});
+		Assert.True(GUIMapLevelsControllerNew.Instance.LevelEntries[6].IsRewardCollected[0]);
+		Assert.Equal(8, Profile.Instance.AvailableNode);
+	}
+
 	[Fact]
 	public void Drag_FromNode1ReachesTheMapsEnd_NotBelowNode1_TheReviewSignShowsThere()
 	{

@@ -451,6 +451,7 @@ public class MapData
 						if (!isRewardCollected)
 						{
 							AvailableNode = (GameSettings.IsAllNodesOnMapOpened) ? MAX_NODE : entry.LevelNumber;
+							rewardIndex += entry.RewardsCount - i;
 							break;
 						}
 
