@@ -6,7 +6,10 @@ public class ShieldUIPopup : MonoBehaviour {
     public static ShieldUIPopup Instance {
         get {
             if (null == instance) {
-                instance = new ShieldUIPopup ();
+                instance = FindObjectOfType<ShieldUIPopup> ();
+                if (null == instance) {
+                    instance = new GameObject ("ShieldUIPopup").AddComponent<ShieldUIPopup> ();
+                }
             }
             return instance;
         }
