@@ -120,9 +120,11 @@ public class PhotoWallUI : BaseUI
 	{
 		if (!isOver) 
 		{
-			timeText.text = timerString(finishDate.Subtract(System.DateTime.Now));
+			TimeSpan leftTime = finishDate.Subtract(System.DateTime.Now);
+			if (leftTime < TimeSpan.Zero) leftTime = TimeSpan.Zero;
+			timeText.text = timerString(leftTime);
 			
-			string leftTimeString = timerString(finishDate.Subtract(System.DateTime.Now));
+			string leftTimeString = timerString(leftTime);
 			if (leftTimeString.Equals(System.TimeSpan.Zero.ToString())) 
 			{
 				isOver = true;
