@@ -188,10 +188,12 @@ public class PhotoWallUpgradeUI : BaseUI
 		{
 			if (ba.ID == UIScreens.MiniBankDoublePopup) 
 			{
+				MiniBankDoublePopup.PuchaseCompleteCallBack -= DoublePriceBuyCallBack;
 				MiniBankDoublePopup.PuchaseCompleteCallBack += DoublePriceBuyCallBack;
 			}
 			else if (ba.ID == UIScreens.MiniBankPopup) 
 			{
+				MiniBankPopup.PuchaseCompleteCallBack -= PriceBuyCallBack;
 				MiniBankPopup.PuchaseCompleteCallBack += PriceBuyCallBack;
 			}
 		}
