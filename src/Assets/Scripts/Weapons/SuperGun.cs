@@ -33,8 +33,16 @@ public class SuperGun : StaticMagicGun
         set
         {
             isMinigunShellsActivated = value;
-            BuddyRig actorRig = SingletonMonoBehaviour<Actor>.Instance.RigController.CurrentRig;
-            actorRig.SwitchShellsEffect(value);
+            Actor actor = SingletonMonoBehaviour<Actor>.InstanceIfExist;
+            if (actor == null)
+            {
+                return;
+            }
+            BuddyRig actorRig = actor.RigController.CurrentRig;
+            if (actorRig != null)
+            {
+                actorRig.SwitchShellsEffect(value);
+            }
         }
     }
 
