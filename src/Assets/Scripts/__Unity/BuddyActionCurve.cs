@@ -77,10 +77,12 @@ public class BuddyActionCurve : MonoBehaviour
 
     public BuddyActionCurve Copy()
     {
-        var result = new BuddyActionCurve();
+        var result = gameObject.AddComponent<BuddyActionCurve>();
         result.xCurve = xCurve;
         result.yCurve = yCurve;
         result.animationTime = animationTime;
+        result.buddySpeed = buddySpeed;
+        result.blendTime = blendTime;
         result.Reset();
 
         return result;
