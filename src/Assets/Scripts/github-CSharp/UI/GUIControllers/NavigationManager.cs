@@ -32,7 +32,7 @@ public class NavigationManager : MonoBehaviour
 
     void HandleTouchMoveEvent(TouchInfo touch)
     {
-        if (UIManager.Instance.CurrentScreen.ID == UIScreens.HeroesUI)
+        if (UIManager.Instance.CurrentScreen != null && UIManager.Instance.CurrentScreen.ID == UIScreens.HeroesUI)
         {
             if (lastTouchToChange == touch)
             {
