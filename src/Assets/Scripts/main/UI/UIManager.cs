@@ -380,7 +380,9 @@ public class UIManager : MonoBehaviour
 
 			prewind.gameObject.SetActive (false);
 
-			CurrentScreen = mPreWindowStack [mPreWindowStack.Count - 1];  
+			if (mPreWindowStack.Count > 0) {
+				CurrentScreen = mPreWindowStack [mPreWindowStack.Count - 1];  
+			}
 		}
 	}
 
@@ -408,6 +410,7 @@ public class UIManager : MonoBehaviour
 				bui.gameObject.SetActive(false);
 
 				UnityEngine.Object.Destroy (bui.gameObject);
+				opendUIMap.Remove (id);
 				mPreWindowStack.RemoveAt(i);
 				break;
 			}
