@@ -77,15 +77,16 @@ public class FriendScrollView : MonoBehaviour
         FriendList = GetUsersToShow(leaderboardType);
         InvitFacebookUser = FacebookManager.InvitableFriends;
         RecTrans.localPosition = new Vector3(RecTrans.localPosition.x,0,0);
-        FirstIndex = FirstIndex>=FriendList.Count?FriendList.Count:FirstIndex;
-        ListRec = new RectTransform[FirstIndex];
-        for (int i = 0; i < FirstIndex; i++)
+        int itemCount = FirstIndex>=FriendList.Count?FriendList.Count:FirstIndex;
+        ListRec = new RectTransform[itemCount];
+        for (int i = 0; i < itemCount; i++)
         {
-            ListRec[i] = GetFiriendItem(FirstIndex - 1 - i +FacebookIndex);
+            ListRec[i] = GetFiriendItem(itemCount - 1 - i +FacebookIndex);
             RecTrans.sizeDelta = new Vector2(0, RecPosNum * (i+1+FacebookIndex));
         }
-        if (RecData.Count <= 0)
+        if (RecData.Count < ListRec.Length)
         {
+            RecData.Clear();
             for (int i = ListRec.Length - 1; i >= 0; i--)
                 RecData.Add(ListRec[i]);
         }
@@ -131,7 +132,7 @@ public class FriendScrollView : MonoBehaviour
         RecPosY = RecTrans.localPosition.y;
         if (RecPosY > RecPosFirst)
         {
-            if (index < FriendList.Count - RecData.Count+InvitFacebookUser.Count && RecPosY >= RecPosNum * (index + 1))
+            while (RecData.Count > 0 && index < FriendList.Count - RecData.Count+InvitFacebookUser.Count && RecPosY >= RecPosNum * (index + 1))
             {
                 RectTransform temp = RecData[0];
                 temp.localPosition = new Vector3(ItemPosX,RecData[RecData.Count-1].localPosition.y-RecPosNum,0);
@@ -144,7 +145,7 @@ public class FriendScrollView : MonoBehaviour
         }
         else if (RecPosY < RecPosFirst)
         {
-            if (index > 0 && RecPosY <= RecPosNum * (index))
+            while (index > 0 && RecPosY <= RecPosNum * (index))
             {
                 RectTransform temp = RecData[RecData.Count-1];
                 temp.localPosition = new Vector3(ItemPosX, RecData[0].localPosition.y+RecPosNum, 0) ;
@@ -207,7 +208,7 @@ public class FriendScrollView : MonoBehaviour
     private RectTransform GetFiriendItem(int _index)
     {
         GameObject tempObj = null;       
-        if (RecData.Count > 0)
+        if (RecData.Count > _index - (IsShowFacebook && !FB.IsLoggedIn ? 1 : 0))
         {
             if (IsShowFacebook && !FB.IsLoggedIn)
                 tempObj = RecData[_index - 1].gameObject;
