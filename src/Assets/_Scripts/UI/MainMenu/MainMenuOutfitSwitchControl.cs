@@ -85,7 +85,11 @@ public class MainMenuOutfitSwitchControl : MonoBehaviour {
         List<OutfitID> newOrder = new List<OutfitID>();
         foreach (string curGunStr in gunOrderFromServer)
         {
-            newOrder.Add((OutfitID)Enum.Parse(typeof(OutfitID), curGunStr));
+            OutfitID parsedGun;
+            if (Enum.TryParse(curGunStr, out parsedGun))
+            {
+                newOrder.Add(parsedGun);
+            }
         }
 
         foreach (OutfitID idGun in scrollOrder)
