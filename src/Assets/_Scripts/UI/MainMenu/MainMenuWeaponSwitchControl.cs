@@ -84,7 +84,10 @@ public class MainMenuWeaponSwitchControl : MonoBehaviour {
 		List<GunID> newOrder = new List<GunID>();
 		foreach (string curGunStr in gunOrderFromServer)
 		{
-			newOrder.Add((GunID)Enum.Parse(typeof(GunID), curGunStr));
+			if (Enum.IsDefined(typeof(GunID), curGunStr))
+			{
+				newOrder.Add((GunID)Enum.Parse(typeof(GunID), curGunStr));
+			}
 		}
 
 		foreach (GunID id in scrollOrder)
@@ -151,10 +154,10 @@ public class MainMenuWeaponSwitchControl : MonoBehaviour {
 			{
 				destackPosition = i;
 			}
-			gunGradeAddition = destackPosition - curPosition;
-			// switch to the weapon by jumping
-			SwitchWeapon(true, -1, 0.01f);
 		}
+		gunGradeAddition = destackPosition - curPosition;
+		// switch to the weapon by jumping
+		SwitchWeapon(true, -1, 0.01f);
 	}
 	
 	// right direction switching button
