@@ -171,7 +171,7 @@ public class GCFriendUser : User
 
     public override int GetZoneStarsCount(int zone, bool updateData = false)
     {
-        if (updateData)
+        if (updateData || !cachedZoneKeys.ContainsKey(zone))
         {
             if (cachedZoneKeys.ContainsKey(zone))
                 cachedZoneKeys.Remove(zone);
