@@ -509,7 +509,7 @@ public class FacebookManager : MonoBehaviour
     public static void AddInvitedFriend(FacebookUser user)
 	{
 		if (!openFacebook) return;
-		invitedFriends.Add(user);
+		InvitedFriends.Add(user);
 		string s = JsonConvert.SerializeObject(invitedFriends);
 		CustomPlayerPrefs.SetString(INVITED_FRIENDS, s);
 
@@ -520,7 +520,7 @@ public class FacebookManager : MonoBehaviour
 	public static void RemoveInviteFrend(string _userName)
 	{
 		if (!openFacebook) return;
-		for (int i = 0; i < invitedFriends.Count; i++)
+		for (int i = 0; i < InvitedFriends.Count; i++)
 		{
 			if (invitedFriends[i].userName.Equals(_userName))
 			{
