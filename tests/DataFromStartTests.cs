@@ -28,6 +28,24 @@ public class DataFromStartTests : IDisposable
 		Assert.Equal(new List<string> { "coins.1", "coins.2", "coins.3", "coins.4", "coins.5", "coins.6" }, data.GetCoinsPurchases());
 	}
 
+	// a device set to German writes a decimal comma; the tables' decimal points still read as points
+	[Fact]
+	public void ConfigDecimals_OnAGermanDevice_TheGunsReloadAndTheOffersWeightKeepTheirFractions()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			TestScene.StartOnMap();
+			Assert.Equal(1.5f, TextParserManager.Instance.GetGunParamByKey(GunID.BuddyGun.ToString(), GunsParamsEnum.ReloadDuration));
+			Assert.Equal(0.3f, TextParserManager.Instance.GetOfferWeight(OfferType.OutfitSupperBuy.ToString() + GunID.Rambo));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
 	[Fact]
 	public void ConfigGunCombat_HitsToKillComeFromTheGunsRow_UnknownObstacleKeepsTheDefault()
 	{

@@ -418,9 +418,9 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
                                     break;
                             }
                         }
-                    }
 
-                    dailyRewards.Add(key, infoObject);
+                        dailyRewards.Add(key, infoObject);
+                    }
                 }
             }
 
@@ -511,9 +511,9 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
                                 obstacles.Add(obstacle);
                             }
                         }
-                    }
 
-                    htk.Add(key, obstacles);
+                        htk.Add(key, obstacles);
+                    }
                 }
             }
 
@@ -601,13 +601,13 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
                                     infoObject.maxAmmoCount = int.Parse(grid[i, j]);
                                     break;
                                 case 2:
-                                    infoObject.reloadDuration = float.Parse(grid[i, j]);
+                                    infoObject.reloadDuration = float.Parse(grid[i, j], System.Globalization.CultureInfo.InvariantCulture);
                                     break;
                                 case 3:
                                     infoObject.clipSize = int.Parse(grid[i, j]);
                                     break;
                                 case 4:
-                                    infoObject.shootDistance = float.Parse(grid[i, j]);
+                                    infoObject.shootDistance = float.Parse(grid[i, j], System.Globalization.CultureInfo.InvariantCulture);
                                     break;
                                 case 5:
                                     infoObject.hudAmmoBuyCount = int.Parse(grid[i, j]);
@@ -620,9 +620,9 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
                                     break;
                             }
                         }
-                    }
 
-                    gunsParams.Add(infoObject.key, infoObject);
+                        gunsParams.Add(infoObject.key, infoObject);
+                    }
                 }
             }
 
@@ -805,7 +805,7 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
     {
         Debug.LogError("--------刷新角色定价:"+outfitId+" - "+priceType+" - "+ priceData);
         PriceData data = SwrveCustomResourceManager.PriceDataFromStrings(priceData, priceType);
-            if (outfitsPriceDatas == null)
+            if (OutfitsPriceDatas == null)
             {
                 outfitsPriceDatas = new Dictionary<string, PriceData>();
             outfitsPriceDatas.Add(outfitId, data);
@@ -841,7 +841,7 @@ public class TextParserManager : SingletonMonoBehaviour<TextParserManager>
                     if (!string.IsNullOrEmpty(grid[0, j]))
                     {
                         string key = grid[0, j];
-                        float value = float.Parse(grid[1, j]);
+                        float value = float.Parse(grid[1, j], System.Globalization.CultureInfo.InvariantCulture);
                         List<OfferReward> rewards = new List<OfferReward>();
                         if (!string.IsNullOrEmpty(grid[2, j]))
                         {
