@@ -35,10 +35,7 @@ public class NeighboursPopup : BaseUI
 			items.Add(item.gameObject);
 		}
 		ScrollTransform.sizeDelta = new Vector2(ScrollTransform.sizeDelta.x, ScrollTransform.sizeDelta.y + (users.Count - 1) * 100);
-		if(users.Count <= 5)
-		{
-			ScrollTransform.GetComponent<UnityEngine.UI.ScrollRect>().enabled = false;
-		}
+		ScrollTransform.GetComponent<UnityEngine.UI.ScrollRect>().enabled = users.Count > 5;
 
 		Title.text = LocalisationManager.Instance.GetTextByKey("gui.navigationbar.title.levelnumber") + _Node;
 	}
