@@ -74,8 +74,8 @@ namespace Voiceovers
 
                 if (!string.IsNullOrEmpty(id))
                 {
-                    float rate = float.Parse(itemsTable[1, rowIndex]);
-                    float probability = float.Parse(itemsTable[2, rowIndex]);
+                    float rate = float.Parse(itemsTable[1, rowIndex], System.Globalization.CultureInfo.InvariantCulture);
+                    float probability = float.Parse(itemsTable[2, rowIndex], System.Globalization.CultureInfo.InvariantCulture);
 
                     List<string> itemsNames = new List<string>();
                     for (int columnIndex = 3; columnIndex < itemsTable.GetUpperBound(0); columnIndex++)
