@@ -48,8 +48,10 @@ public class MayhemHudTests
 		Assert.True(bounce.enabled);
 		Assert.Equal(UITweener.Style.PingPong, bounce.style);
 		NotificationCenter.Invoke("OnStopped_" + AbilityType.Dash);
-		Assert.False(bounce.enabled);
+		Assert.True(bounce.enabled);
 		Assert.Equal(UITweener.Style.Once, bounce.style);
+		EngineHost.RunFrames(70);
+		Assert.False(bounce.enabled);
 
 		MayhemMeterManager.Instance.RemoveAllMayhemPoints();
 		EngineHost.RunFrames(1);

@@ -64,9 +64,7 @@ public class MayhemControl : MonoBehaviour
     void DashAbility_OnStopped()
     {
         mayhemColorTween.PlayForward();
-        mayhemColorTween.enabled = false;
         iconBounce.PlayForward();
-        iconBounce.enabled = false;
         iconBounce.style = UITweener.Style.Once;
     }
     #endregion Events handlers_______________________________________________
