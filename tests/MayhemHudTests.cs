@@ -58,5 +58,14 @@ public class MayhemHudTests
 		Assert.Equal(0f, progress.Progress);
 		Assert.Equal(10f, bar.rectTransform.sizeDelta.y, 3);
 		Assert.Equal(10f, overlay.rectTransform.sizeDelta.y, 3);
+		Assert.False(bar.gameObject.activeSelf);
+		Assert.False(overlay.gameObject.activeSelf);
+
+		// more than the meter holds fills the bar to the top
+		TestScene.Set(MayhemMeterManager.Instance, "mayhemAmount", MayhemMeterManager.Instance.CurrentRunRageValue * 1.5f);
+		EngineHost.RunFrames(60);
+		Assert.Equal(1f, progress.Progress);
+		Assert.True(bar.gameObject.activeSelf);
+		Assert.Equal(200f, bar.rectTransform.sizeDelta.y, 3);
 	}
 }

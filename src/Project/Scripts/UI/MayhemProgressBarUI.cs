@@ -63,7 +63,7 @@ public class MayhemProgressBarUI : MonoBehaviour
             }
             else if (value > 1)
             {
-                progress = 1;
+                Progress = 1;
             }
             else
             {
@@ -161,6 +161,7 @@ public class MayhemProgressBarUI : MonoBehaviour
         if (Progress > float.Epsilon)
         {
             overlayProgressBar.gameObject.SetActive(true);
+            isShown = true;
         }
 
         yield return new WaitForSeconds(mayhemPointsAnimDelay);
@@ -176,6 +177,7 @@ public class MayhemProgressBarUI : MonoBehaviour
         if (Progress > float.Epsilon)
         {
             progressBar.gameObject.SetActive(true);
+            isShown = true;
         }
 
         yield return null;
