@@ -140,6 +140,12 @@ public class MapScreenController : GUIControl
 
 	private void OnDisable()
 	{
+		UIEventListener.Get(keysButton.gameObject).onClick -= OpenUnlockScreen;
+		UIEventListener.Get(settingsButton.gameObject).onClick -= OpenSettingsClicked;
+		UIEventListener.Get(friendsButton.gameObject).onClick -= OpenFriendsList;
+		UIEventListener.Get(friendsButton.gameObject).onClick -= OpenFriendsList;
+		UIEventListener.Get(openInboxBtn.gameObject).onClick -= OpenChallengeBox;
+		UIEventListener.Get(loginBtn.gameObject).onClick -= LoginFacebook;
 		ChallengeManager.ChallengesUpdatedEvent -= ShowChallengesButton;
 		FacebookManager.OnLoginSuccessEvent -= ShowChallengesButton;
 		FacebookManager.OnLogoutEvent -= ShowChallengesButton;
