@@ -137,7 +137,8 @@ public class ListItemScrollView : MonoBehaviour
                 _rectTran.localPosition = new Vector3(303, -40 + -100 * (GetStartIndex(StartIndex) + i), 0);    
             }else if (maxlistItems - ItemNum > 0)
             {
-                transView.localPosition = new Vector3(transView.localPosition.x, transView.localPosition.y + 100 * (maxlistItems - 9), transView.localPosition.z);
+                if (i == 0)
+                    transView.localPosition = new Vector3(transView.localPosition.x, transView.localPosition.y + 100 * (maxlistItems - 9), transView.localPosition.z);
                 _rectTran.localPosition = new Vector3(303, -40 + -100 * (maxlistItems - ItemNum + i), 0);
             }else
             {
@@ -202,6 +203,6 @@ public class ListItemScrollView : MonoBehaviour
             index = _start - 3;
         }
 
-        return 0;
+        return index;
     }
 }
