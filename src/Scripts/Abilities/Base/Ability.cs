@@ -88,6 +88,7 @@ public abstract class Ability : MonoBehaviour
 
         set
         {
+            this.isAbilityPrefsLoaded = true;
             if (this.level != value)
             {
                 this.level = value;
@@ -98,8 +99,6 @@ public abstract class Ability : MonoBehaviour
 
                 this.CheckUpgradeLevel();
             }
-
-            this.isAbilityPrefsLoaded = true;
         }
     }
 
@@ -184,7 +183,7 @@ public abstract class Ability : MonoBehaviour
                     this.Resume();
                 }
             }
-            else
+            else if (!this.IsActived)
             {
                 this.isPaused = false;
             }
