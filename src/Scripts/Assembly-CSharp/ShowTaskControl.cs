@@ -84,6 +84,7 @@ public class ShowTaskControl : MonoBehaviour
 		spriteCopy.sprite = ResourcesSpriteManager.Instance.GetSpriteByName(ResourcesSpriteManager.SpriteType.Task, "map_star_default");
 		TweenScale.SetScale(spriteCopy.gameObject, Vector3.one, SHOW_STAR_TIME);
 		yield return new WaitForSeconds(REDIRECT_TO_MAP_DELAY);
+		tk2dUIManager.Instance.InputEnabled = true;
 	}
 
 	private void UpdateMissionInfo()
