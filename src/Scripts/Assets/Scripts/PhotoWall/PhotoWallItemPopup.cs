@@ -141,8 +141,10 @@ public class PhotoWallItemPopup : BaseUI
 		
 		if (ba != null) {
 			if (ba.ID == UIScreens.MiniBankDoublePopup) {
+				MiniBankDoublePopup.PuchaseCompleteCallBack -= DoublePriceBuyCallBack;
 				MiniBankDoublePopup.PuchaseCompleteCallBack += DoublePriceBuyCallBack;
 			} else if (ba.ID == UIScreens.MiniBankPopup) {
+				MiniBankPopup.PuchaseCompleteCallBack -= PriceBuyCallBack;
 				MiniBankPopup.PuchaseCompleteCallBack += PriceBuyCallBack;
 			}
 		}
@@ -213,6 +215,7 @@ public class PhotoWallItemPopup : BaseUI
 			objExpend.SetActive (true);
 			textButton.text = LocalisationManager.Instance.GetTextByKey (OneKey);
 			upgradeButton.color = colorEnable;
+			upgradeButton.gameObject.GetComponent<UIEventListener>().enabled = true;
 			imageSlider.fillAmount = progress;
 			progressText.text = (int)(progress * 100) + lN;
 		}
@@ -234,12 +237,12 @@ public class PhotoWallItemPopup : BaseUI
 
 	private bool GetFinishDate ()
 	{
-		if (!string.IsNullOrEmpty (CustomPlayerPrefs.GetString ("photoTime" + PhotoWallManager.Instance.SelectPhotoID))) {
+		if (!string.IsNullOrEmpty (CustomPlayerPrefs.GetString ("photoTime" + PhotoWallManager.Instance.CurrentPhotoID))) {
 			
-			DateTime date = DateTime.Parse (CustomPlayerPrefs.GetString ("photoTime" + PhotoWallManager.Instance.SelectPhotoID));
+			DateTime date = DateTime.Parse (CustomPlayerPrefs.GetString ("photoTime" + PhotoWallManager.Instance.CurrentPhotoID));
 			
 			
-			FinishDate = date.AddMinutes (PhotoWallManager.Instance.PwRewardTime (PhotoWallManager.Instance.SelectPhotoID));
+			FinishDate = date.AddMinutes (PhotoWallManager.Instance.PwRewardTime (PhotoWallManager.Instance.CurrentPhotoID));
 			if (FinishDate.Subtract (DateTime.Now) >= TimeSpan.Zero) {
 				isOver = false;
 				return false;
