@@ -237,6 +237,7 @@ public class BuddyRig : CharacterRig
 
     public void SetGunByID(GunID gunId)
     {
+        if (gunObj != null) Destroy(gunObj);
         gunObj = SingletonMonoBehaviour<Actor>.Instance.GunsCreator.CreateGunForID(gunId, gunObject.transform);
 
         SetMuzzles(gunObj);
