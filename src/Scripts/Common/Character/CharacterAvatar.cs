@@ -51,7 +51,8 @@ public class CharacterAvatar : MonoBehaviour
 	public Transform GetBoneTransform(HumanBodyBones humanBoneId)
 	{		
 		BoneTransform boneTransform;
-		boneMap.TryGetValue(humanBoneId, out boneTransform);
+		if (!boneMap.TryGetValue(humanBoneId, out boneTransform))
+			return null;
 		return boneTransform.transform;
 	}
 }
