@@ -123,6 +123,7 @@ public class LevelComponentsPrefabsData : ScriptableObject
             }
 
             this.handledPools.Clear();
+            this.componentsMap = null;
             Resources.UnloadUnusedAssets();
         }
     }
