@@ -464,6 +464,11 @@ public class RunScreensFromStartTests : IDisposable
 		}
 		RunUntil(() => UIManager.Instance.CurrentScreen.ID == UIScreens.GameOverUI, 3000);
 		Assert.Equal(ResultSceneType.BossfightSuperBuddy, BuddyGameOverRenderControl.Instance.GetComponentInChildren<ResultScenes.BossFightResultScene>().ResultSceneType);
+		// home resets the boss mission, so a replay of the node counts its events again
+		Assert.True(mission.IsComplete);
+		TestScene.Play("frames 500");
+		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
+		Assert.False(mission.IsComplete);
 	}
 
 	[Fact]

@@ -524,6 +524,7 @@ public class Mission : MonoBehaviour
     {
         ResetMission();
         IsComplete = completedMission;
+        DataContainer.MissionData.Complete = completedMission;
     }
 
     public void ResetMissionTask(bool completedMission)
