@@ -327,6 +327,17 @@ public class LLParseManager : SingletonMonoBehaviour<LLParseManager>
             if (users[1].IsExistUserPrefsForCurrentDevice())
             {
                 CustomPlayerPrefs.SetString("FACEBOOK_LAST_USER_ID", string.Empty, true);
+                LoginInBackground(null, (LLParseCallbackResult callback) => 
+                    {
+                        if (callback.Result != null)
+                        {
+                            succeededCallback(Json.Deserialize<LLParseUser>(callback.Result));
+                        }
+                        else
+                        {
+                            failedCallback(callback.Error);
+                        }
+                    });
             }
             else
             {
@@ -732,7 +743,7 @@ public class LLParseManager : SingletonMonoBehaviour<LLParseManager>
         Debug.LogError(CurrentUser);
         Debug.LogError(UnityEngine.Social.localUser.authenticated);
         
-        if (CurrentUser.GCObjectID != null && UnityEngine.Social.localUser.authenticated)
+        if (CurrentUser != null && CurrentUser.GCObjectID != null && UnityEngine.Social.localUser.authenticated)
         {
             UnLinkFacebookUserInBackground(delegate (LLParseCallbackResult result) 
                 {
