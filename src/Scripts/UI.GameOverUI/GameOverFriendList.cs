@@ -114,9 +114,9 @@ public class GameOverFriendList : MonoBehaviour
     {
         foreach(var v in fLists)
         {
-            if (v.IsActive)
+            if (!v.IsActive)
             {
-                v.Player = player;
+                AddFriendItems(player, fLists.IndexOf(v));
                 return;
             }
         }
