@@ -48,7 +48,7 @@ public class GiftRewardScreenUI : BaseUI
 			{
 				if(freeEnergy && ledScene[i] == UIScreens.BuyHeroPopup)
 				{
-					return;
+					continue;
 				}
 				UIManager.Get(ledScene[i]).Open(false);
 			}
