@@ -47,6 +47,11 @@ public class ButtonManager : MonoBehaviour, IPointerClickHandler
     /// </summary>
     [SerializeField]
     private float delayActiveTime = 0.5f;
+    /// <summary>
+    /// Переключать ли режим игры на бесконечный при нажатии.
+    /// </summary>
+    [SerializeField]
+    private bool setEndlessMode = false;
 
     /// <summary>
     /// Обработка включения.
@@ -125,7 +130,10 @@ public class ButtonManager : MonoBehaviour, IPointerClickHandler
 
         StartCoroutine(OpenListener());
 
-        GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
+        if (setEndlessMode)
+        {
+            GameModeManager.Instance.gameMode = GameModeManager.GameMode.endless;
+        }
 
         if (!string.IsNullOrEmpty(eventName))
         {
