@@ -225,6 +225,8 @@ public class AcceleratorFxControl : MonoBehaviour
 
     private void Hide()
     {
+        IsFadeableEffectsShown = false;
+
         if (particles != null && particles.Count > 0)
         {
             foreach (ParticleSystem particle in particles)
