@@ -112,6 +112,7 @@ public class FeedbackPopup : BaseUI
 
     private void FeedBackError()
     {
+        IsSend = false;
         DialogObj.Show(1);
     }
 
