@@ -355,7 +355,7 @@ public class GUILevelEntryNew : MonoBehaviour
             }
             user.LoadAvatar((texture =>
 {
-    if (texture != null)
+    if (texture != null && neighbourInfo != null)
     {
         NeighbourInfo.FriendsFaceRenderer.sprite = Sprite.Create((Texture2D)texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
     }
@@ -427,6 +427,7 @@ public class GUILevelEntryNew : MonoBehaviour
     {
         if (keysControl != null)
         {
+            keysControl.selectionLevel -= CheckInSceneByEulerAngles;
             keysControl.transform.parent = null;
             ObjectPoolHelper.ReturnToPool(keysControl.gameObject);
             keysControl = null;
