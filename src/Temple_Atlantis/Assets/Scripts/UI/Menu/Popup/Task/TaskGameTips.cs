@@ -87,4 +87,9 @@ public class TaskGameTips : MonoBehaviour
             m_tween.ResetToBeginning();
         }
     }
+
+    private void OnDestroy()
+    {
+        TaskManager.OnTaskUpdateEvent -= OnTaskUpdateEvent;
+    }
 }
