@@ -11,6 +11,7 @@ public class RunScreensFromStartTests : IDisposable
 	public void Dispose()
 	{
 		AbilityManager.Instance.StopAbilities();
+		IAPManager.AnswersPaid = false;
 		EngineHost.Quit();
 	}
 
@@ -295,6 +296,26 @@ public class RunScreensFromStartTests : IDisposable
 		Assert.False(UIManager.Get(UIScreens.GameUI).IsShow);
 		TestScene.Play("tap UIManager/GameOverUI/Offers/Home");
 		Assert.Equal(UIScreens.MapUI, UIManager.Instance.CurrentScreen.ID);
+	}
+
+	[Fact]
+	public void PausedTasksUpdate_PaidThroughAMiniBankClosedTwiceBefore_ChangesTheTaskOnceForOnePrice()
+	{
+		PlayChallenge(0, () => Profile.Instance.Coins = 0);
+		TestScene.Play("tap UIManager/GameUI/Pause/PauseButton");
+		TestScene.Play("tap UIManager/TaskPausePopup/Tasks/Task1/Update");
+		Assert.Equal("200", Label("UIManager/TaskPausePopup/Tasks/Task1/Update/Price/Label"));
+		for (int closed = 0; closed < 2; closed++)
+		{
+			TestScene.Play("tap UIManager/TaskPausePopup/Tasks/Task1/Update");
+			Assert.Equal(UIScreens.MiniBankPopup, UIManager.Instance.CurrentScreen.ID);
+			TestScene.Play("tap UIManager/MiniBankPopup/MainPanel/CloseButton");
+		}
+		TestScene.Play("tap UIManager/TaskPausePopup/Tasks/Task1/Update");
+		IAPManager.AnswersPaid = true;
+		TestScene.Play("tap UIManager/MiniBankPopup/MainPanel/Item/BuyButton");
+		Assert.Equal(800, Profile.Instance.Coins);
+		Assert.Equal("500", Label("UIManager/TaskPausePopup/Tasks/Task1/Update/Price/Label"));
 	}
 
 	[Fact]

@@ -135,9 +135,11 @@ public class TaskItem : MonoBehaviour
 	void SetBuyCallBack(BaseUI ba){
 		if (null != ba) {
 			if (ba.ID == UIScreens.MiniBankDoublePopup) {
+				MiniBankDoublePopup.PuchaseCompleteCallBack -= DoublePriceBuyCallBack;
 				MiniBankDoublePopup.PuchaseCompleteCallBack += DoublePriceBuyCallBack;
 
 			} else if (ba.ID == UIScreens.MiniBankPopup) {
+				MiniBankPopup.PuchaseCompleteCallBack -= PriceBuyCallBack;
 				MiniBankPopup.PuchaseCompleteCallBack += PriceBuyCallBack;
 			}
 		}
