@@ -27,6 +27,11 @@ public class PauseTask : MonoBehaviour
 
 	}
 
+	void OnDestroy(){
+		MiniBankDoublePopup.PuchaseCompleteCallBack -= DoublePriceBuyCallBack;
+		MiniBankPopup.PuchaseCompleteCallBack -= PriceBuyCallBack;
+	}
+
 	void OnEnable(){
 		textlevel.text = TaskManager.Instance.TaskLevel+"-"+TaskManager.Instance.CompletedTaskNum;
        
@@ -154,9 +159,11 @@ public class PauseTask : MonoBehaviour
 	void SetBuyCallBack(BaseUI ba){
 		if (null != ba) {
 			if (ba.ID == UIScreens.MiniBankDoublePopup) {
+				MiniBankDoublePopup.PuchaseCompleteCallBack -= DoublePriceBuyCallBack;
 				MiniBankDoublePopup.PuchaseCompleteCallBack += DoublePriceBuyCallBack;
 			
 			} else if (ba.ID == UIScreens.MiniBankPopup) {
+				MiniBankPopup.PuchaseCompleteCallBack -= PriceBuyCallBack;
 				MiniBankPopup.PuchaseCompleteCallBack += PriceBuyCallBack;
 			}
 		}
