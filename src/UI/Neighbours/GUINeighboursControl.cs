@@ -92,7 +92,7 @@ public class GUINeighboursControl : GUIControl, IScrollViewData
 
         scrollView.ResetData(true);
 
-        int totalEntries = SingletonMonoBehaviour<LeaderboardManager>.Instance.GetNeighbours(CurrentNode, true).Count;
+        int totalEntries = GetCellsCount();
 
         contentSetter.ShowEntries = totalEntries > MAX_ENTRIES_TO_SHOW ? MAX_ENTRIES_TO_SHOW : totalEntries;
         contentSetter.TotalEntries = totalEntries;
