@@ -233,8 +233,9 @@ public class GUIPriceWithIcon : GUIControl, ILayoutCellHandler
 			case TextAnchor.MiddleCenter:
 			default:
 				{
-					float offsetDirection = Mathf.Sign(priceIcon.transform.localPosition.x);
-					iconTransform.localPosition = new Vector3(textBorder.size.x * 0.5f + iconBorders.size.x * 0.6f * offsetDirection, 0, 0);
+					float offsetDirection = priceIcon != null ? Mathf.Sign(priceIcon.transform.localPosition.x) : 1f;
+					if (priceIcon != null)
+						iconTransform.localPosition = new Vector3(textBorder.size.x * 0.5f + iconBorders.size.x * 0.6f * offsetDirection, 0, 0);
 					priceLabel.transform.localPosition = new Vector3(iconBorders.size.x * 0.15f * offsetDirection - 1f, 0, 0);	// For offset
 				}
 				break;
