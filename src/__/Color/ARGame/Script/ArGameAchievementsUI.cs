@@ -59,6 +59,10 @@ public class ArGameAchievementsUI : MonoBehaviour
                             }
                         }
                     }
+                    else
+                    {
+                        continue;
+                    }
 
                     if (this.achievementsData.ContainsKey(key))
                     {
