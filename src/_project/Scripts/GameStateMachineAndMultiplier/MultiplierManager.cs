@@ -93,7 +93,7 @@ public class MultiplierManager : SingletonMonoBehaviour<MultiplierManager>
 		}
 		set
 		{
-			int newMultiplier = Mathf.Max(value, SessionMultiplier);
+			int newMultiplier = Mathf.Max(Mathf.Min(value, maxMultiplier), SessionMultiplier);
 			if (newMultiplier != currentMultiplier)
 			{
 				if (newMultiplier > currentMultiplier)
