@@ -127,7 +127,7 @@ public class GameOverScrollView : MonoBehaviour {
             }
             else
             {
-                transView.localPosition = new Vector3(transView.localPosition.x, transView.localPosition.y + 100 * (PlayerInfoList.Count - 2), transView.localPosition.z);
+                if (i == 0) transView.localPosition = new Vector3(transView.localPosition.x, transView.localPosition.y + 100 * (PlayerInfoList.Count - 2), transView.localPosition.z);
                 itemTrans.localPosition = new Vector3(260, -40 + (-100 * (PlayerInfoList.Count - ItemNum + i)), 0);
             }
 
@@ -136,7 +136,7 @@ public class GameOverScrollView : MonoBehaviour {
             if (GetStartIndex(StartIndex) + i >= PlayerInfoList.Count)
             {
                 item.gameObject.SetActive(false);
-                item.SetFriendItem((GetStartIndex(StartIndex) + i + 1) + string.Empty, PlayerInfoList[Mathf.Abs(PlayerInfoList.Count - (GetStartIndex(StartIndex) + i))]);
+                item.SetFriendItem((GetStartIndex(StartIndex) + i + 1) + string.Empty, PlayerInfoList[(GetStartIndex(StartIndex) + i) % PlayerInfoList.Count]);
             }
             else
             {
