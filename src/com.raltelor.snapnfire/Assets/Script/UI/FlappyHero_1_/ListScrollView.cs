@@ -145,7 +145,7 @@ public class ListScrollView : MonoBehaviour {
             }
             else if ((PlayerInfoList.Count - ItemNum) > 0)
             {               
-                transView.localPosition = new Vector3(transView.localPosition.x, transView.localPosition.y + 100 * (PlayerInfoList.Count - (ItemNum-1)), transView.localPosition.z);
+                transView.localPosition = new Vector3(transView.localPosition.x, FirstPosView.y + 100 * GetStartIndex(StartIndex) + 100 * (PlayerInfoList.Count - (ItemNum-1)), transView.localPosition.z);
                 itemTrans.localPosition = new Vector3(303, -40 + (-100 * (PlayerInfoList.Count - ItemNum + i)), 0);
             }
             else{
@@ -165,7 +165,10 @@ public class ListScrollView : MonoBehaviour {
                         temp = 0;
                     }
                     item.gameObject.SetActive(false);
-                    item.SetFriendItem((GetStartIndex(StartIndex) + i + (1 - indexFb)) + string.Empty, PlayerInfoList[temp]);
+                    if (PlayerInfoList.Count > 0)
+                    {
+                        item.SetFriendItem((GetStartIndex(StartIndex) + i + (1 - indexFb)) + string.Empty, PlayerInfoList[temp]);
+                    }
                 }
             }
             else
