@@ -89,7 +89,7 @@ public class LLParseFriendManager : MonoBehaviour
 		netRequest.url = GenericNetworkManager.ServerUrl + "/game/recommondNodeFriends";
 		netRequest.printResult = true;
 
-		this.nodeFriendCallBack += action;
+		this.nodeFriendCallBack = action;
 
 		this.friendNode = _availableNode;
 		
