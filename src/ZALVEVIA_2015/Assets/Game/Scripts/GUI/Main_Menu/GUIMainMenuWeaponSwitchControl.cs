@@ -139,7 +139,10 @@ public class GUIMainMenuWeaponSwitchControl : GUIControl
 
         foreach (string enumString in orderList)
         {
-            newOrder.Add((GunID)(int)Enum.Parse(typeof(GunID), enumString));
+            if (Enum.IsDefined(typeof(GunID), enumString))
+            {
+                newOrder.Add((GunID)(int)Enum.Parse(typeof(GunID), enumString));
+            }
         }
             
         foreach (GunID existingGunId in scrollOrder)
@@ -220,11 +223,11 @@ public class GUIMainMenuWeaponSwitchControl : GUIControl
             {
                 lastComingSoonGunNumber = i;
             }
-
-            gunGradeAddition = lastComingSoonGunNumber - currentGunNumber;
-
-            SwitchWeapon(true,0,0.01f);
         }
+
+        gunGradeAddition = lastComingSoonGunNumber - currentGunNumber;
+
+        SwitchWeapon(true,0,0.01f);
 		
 	}
 
