@@ -145,7 +145,7 @@ public static partial class Program
 		Shop();
 		Run();
 		FirstLaunch();
-		Sweep();
+		ClickSoundsAndRoleCamera();
 		RunParts();
 	}
 

@@ -1,4 +1,4 @@
-// The run's remaining scene parts: the Actor's market cart (its view and rockets) and the full-screen speed effect
+// The run's scene parts for the headstart: the Actor's market cart (its view and rockets) and the full-screen speed effect
 // that the headstart cart shows.
 using UnityEngine;
 

@@ -36,7 +36,7 @@ public class MapFromStartTests : IDisposable
 		});
 	}
 
-	// the screen opened, or UIManager asked for its prefab (one that no helper has shipped yet)
+	// the screen opened, or UIManager asked for its prefab (one whose prefab is not under Resources)
 	bool Asked(UIScreens screen)
 	{
 		return UIManager.GetByOpen(screen) != null && UIManager.GetByOpen(screen).IsShow || log.Contains("not find path = " + UIManager.GetEnumDes(screen));
@@ -204,7 +204,7 @@ public class MapFromStartTests : IDisposable
 	public void EnergyBar_APlaySpendsEnergy_TheBarAndTheRefillTimerShowIt()
 	{
 		TestScene.StartOnMap();
-		// the first gun, which the run's issue gives at the start
+		// the first gun, which GunViewController.Initialize gives while it is not bought
 		GunViewController.Instance.GetGunByID(GunID.BuddyGun).GunPurchased(null);
 		TestScene.Play("frames 30");
 		MapUI map = (MapUI)UIManager.Instance.CurrentScreen;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The run's remaining parts, from the start: the headstart booster's cart, the ammo pickup, the slide, a saw's broken
+// The run's parts, from the start: the headstart booster's cart, the ammo pickup, the slide, a saw's broken
 // parts.
 public class RunPartsFromStartTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Program
 {
-	static void Sweep()
+	static void ClickSoundsAndRoleCamera()
 	{
 		new GameObject("UISoundsHandler").AddComponent<UISoundsHandler>();
 		GameObject role = new GameObject("RoleCamera");

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The main scene's parts that no area held, from the start: the buttons' click sounds and the role camera.
-public class SweepFromStartTests : IDisposable
+public class ClickSoundsAndRoleCameraFromStartTests : IDisposable
 {
 	public void Dispose()
 	{
