@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class RunObstaclesMoreTests : IDisposable
+public class ExitToMapAndHighObstacleTests : IDisposable
 {
 	public void Dispose()
 	{

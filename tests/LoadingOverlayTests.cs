@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PortScreensTests
+public class LoadingOverlayTests
 {
 	[Fact]
 	public void LoadingOverlay_ShowsLoadingText_ThenRemovesItsParentAfterFourTenths()
