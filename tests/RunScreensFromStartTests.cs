@@ -455,7 +455,7 @@ public class RunScreensFromStartTests : IDisposable
 	public void ADeathOnASaw_EndsInTheSawDeathScene_TheBuddysLegsCutOff()
 	{
 		Assert.Equal(ResultSceneType.SawDeath, DieOn("BuzzSawLow").ResultSceneType);
-		BuddyRig rig = (BuddyRig)Actor.Instance.RigController.CurrentRig;
+		BuddyRig rig = Actor.Instance.RigController.CurrentRig;
 		Assert.True(rig.transform.Find("BuddyLegs/Legs").gameObject.activeSelf);
 		Assert.True(rig.GetComponentInChildren<BuddyTorsoFx>().GetComponent<ParticleSystem>().isPlaying);
 	}

@@ -47,7 +47,7 @@ namespace UnityEngine
 					{
 						System.Type pt = ps[0].ParameterType;
 						args = new object[] { pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(int) ? e.intParameter
-							: pt == typeof(AnimationEvent) ? e : pt.IsEnum ? System.Enum.ToObject(pt, e.intParameter) : (object)e.objectReferenceParameter };
+							: pt == typeof(AnimationEvent) ? e : pt.IsEnum ? System.Enum.ToObject(pt, e.intParameter) : e.objectReferenceParameter };
 					}
 					received = true;
 					EngineWorld.Call(mb, m, args);
