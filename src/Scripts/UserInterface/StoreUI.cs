@@ -52,7 +52,7 @@ public class StoreUI : BaseUI
 
     private void ClosePopup(GameObject obj)
     {
-        ((BaseUI)UIManager.Instance.GetPreWindow()).Open(true);
+        UIManager.Instance.GetPreWindow().Open(true);
         UIManager.Instance.RemoveAtStack();
         SoundsManager.Play("NavigationBack");
     }

@@ -13,7 +13,7 @@ public class LettersItem : MonoBehaviour
 
     private MeshRenderer latterMat;
 
-    private char letters = (char)('@');
+    private char letters = '@';
 
     private void Awake ()
     {

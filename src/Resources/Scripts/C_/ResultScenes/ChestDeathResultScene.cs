@@ -34,13 +34,13 @@ namespace ResultScenes
                 if (value)
                 {
                     animator.SetTrigger(ShowResultSceneHash);
-                    ((UnityEngine.Behaviour)animator).enabled = true;
+                    animator.enabled = true;
 
 					View.SetActive(true);
                 }
                 else
                 {
-                    ((UnityEngine.Behaviour)animator).enabled = false;
+                    animator.enabled = false;
 
 					View.SetActive(false);
 

@@ -32,7 +32,7 @@ namespace ResultScenes
                 {
                     animator.SetTrigger(ShowResultSceneHash);
                 }
-	            ((UnityEngine.Behaviour)animator).enabled = value;
+	            animator.enabled = value;
 	            view.SetActive(value);
 	        }
 	    }

@@ -303,7 +303,7 @@ public class MiniBankShopItemInfo
     {
         if (connectedShopItem is StoreKitShopItem)
         {
-            StoreKitShopItem item = (StoreKitShopItem)connectedShopItem;
+            StoreKitShopItem item = connectedShopItem;
             if (item.IsGemsUI)
             {
                 price.IsIconHidden = true;
