@@ -29,14 +29,15 @@ public class PreGameBoosterByAd : MonoBehaviour
 		{
 			GameStateMachine.Instance.CurrentState = GameState.IsRunning;
 			
-			if (preGameBoosters.Length == 0) 
+			PreGameBooster[] unusedBoosters = System.Array.FindAll(preGameBoosters, booster => !booster.BoosterInfo.IsBoosterActivated);
+			if (unusedBoosters.Length == 0) 
 			{
 				return;
 			}
 			
-			int index = Random.Range(0, preGameBoosters.Length);
+			int index = Random.Range(0, unusedBoosters.Length);
 			
-			preGameBoosters[index].BuyByAD();
+			unusedBoosters[index].BuyByAD();
 		});
 	}
 
