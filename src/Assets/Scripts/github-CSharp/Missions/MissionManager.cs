@@ -147,8 +147,8 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
     #region Level Chore Methods
     public void OnLoad()
     {
-        this.LoadMissions();
         this.BuildMissionsForNodes();
+        this.LoadMissions();
         this.SetupMissionSet();
         this.LoadAchievements();
         this.LoadTaskAchievements();
