@@ -125,10 +125,10 @@ public class MainMenuWeaponSwitchControl : MonoBehaviour {
                 if (scrollOrder [i] == GunViewController.Instance.LastSelectedGun) {
 					destackPosition = i;
 				}
-				gunGradeAddition = destackPosition - curPosition;
-				// switch to the weapon by jumping
-				SwitchWeapon(true, -1, 0.01f);
 			}
+			gunGradeAddition = destackPosition - curPosition;
+			// switch to the weapon by jumping
+			SwitchWeapon(true, -1, 0.01f);
 		}
 	}
 	public void ScrollToComingSoonWeapon() {

@@ -188,12 +188,11 @@ public class GUIMainMenuWeaponSwitchControl : GUIControl
                 {
                     lastSelectedGunNumber = i;
                 }
-
-                gunGradeAddition = lastSelectedGunNumber - lastCurrentGunNumber;
-
-                SwitchWeapon(true,0,1f);
-
             }
+
+            gunGradeAddition = lastSelectedGunNumber - lastCurrentGunNumber;
+
+            SwitchWeapon(true,0,1f);
 
 		}
 	}
