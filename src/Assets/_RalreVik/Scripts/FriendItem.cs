@@ -190,12 +190,12 @@ public class FriendItem : BaseUI
             RankInivte.gameObject.SetActive(false);
         } 
         Texture texture = null;
+        attachedUser = user as LeaderboardUser;
         user.LoadAvatar((Texture Texture) =>
         {
             if (Texture != null)
                 texture = Texture;
             ShowFriendIcon(texture);
-            attachedUser = user as LeaderboardUser;
         });       
     }
     public void IniteNewFriendItem(string index,NewFriendUser user) 

@@ -30,12 +30,11 @@ public class SendChallengeUI : BaseUI {
 	        if(Texture != null)
 	        {
                 texture = (Texture2D)Texture;
+                Rect rect = new Rect(UserIconSprite.sprite.textureRect.position , new Vector2(texture.width, texture.height));
+                Sprite avatarSprite = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
+                UserIconSprite.sprite = avatarSprite;
 	        }
 	    });
-
-	    Rect rect = new Rect(UserIconSprite.sprite.textureRect.position , new Vector2(texture.width, texture.height));
-        Sprite avatarSprite = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
-        UserIconSprite.sprite = avatarSprite;
 
         UserName.text = user.Name;
         UserTopScore.text = user.TopScore + string.Empty;
