@@ -2,11 +2,8 @@ using UnityEngine;
 
 public class ChickenRig : BuddyRig
 {
-    [SerializeField]
-    private Animator hat;
-
     public Animator Hat
     {
-        get { return hat; }
+        get { return base.Hat; }
     }
 }

@@ -2,11 +2,8 @@ using UnityEngine;
 
 public class RailgunRig : BuddyRig
 {
-    [SerializeField]
-    private GameObject jetpackFX;
-
     public GameObject JetpackFX
     {
-        get { return jetpackFX; }
+        get { return base.JetpackFX; }
     }
 }
