@@ -94,6 +94,7 @@ public class ParseStatistics : MonoBehaviour
 						prefs.MaxNode = Profile.Instance.AvailableNode;
 						prefs.MaxZone = Profile.Instance.AvailableZone;
 						prefs.PrefZoneKeys = Profile.Instance.MapData.NodeStars;
+						prefs.NodesScores = Json.Serialize (Profile.Instance.MapData.NodesScores);
 						prefs.Missions = MissionManager.Instance.SerializeMissions ();
 						prefs.Achievements = MissionManager.Instance.SerializeAchievements ();
 						prefs.Guns = GunViewController.Instance.SerializeGuns ();
