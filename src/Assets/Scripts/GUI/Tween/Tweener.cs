@@ -102,6 +102,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 	{
 		direction = dir;
 		delay = startDelay;
+		timedCallbackTime -= elapsed;
 		elapsed = 0f;
 		enabled = true;
 	}
