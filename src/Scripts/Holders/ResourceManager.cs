@@ -11,37 +11,43 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
     {
         string path = string.IsNullOrEmpty(folder) ? resourceName : folder + "/" + resourceName;
         UnityEngine.Object resource;
-        if (loadedResources.TryGetValue(resourceName, out resource))
+        if (loadedResources.TryGetValue(path, out resource))
         {
             onLoaded(resource);
         }
         else if (async)
         {
-            StartCoroutine(LoadAsync(resourceName, path, onLoaded));
+            StartCoroutine(LoadAsync(path, onLoaded));
         }
         else
         {
-            Loaded(resourceName, Resources.Load(path), onLoaded);
+            Loaded(path, Resources.Load(path), onLoaded);
         }
     }
 
     public void UnloadResource(string resourceName)
     {
-        loadedResources.Remove(resourceName);
+        foreach (string path in new List<string>(loadedResources.Keys))
+        {
+            if (path == resourceName || path.EndsWith("/" + resourceName))
+            {
+                loadedResources.Remove(path);
+            }
+        }
     }
 
-    private IEnumerator LoadAsync(string resourceName, string path, Action<UnityEngine.Object> onLoaded)
+    private IEnumerator LoadAsync(string path, Action<UnityEngine.Object> onLoaded)
     {
         ResourceRequest request = Resources.LoadAsync(path);
         yield return request;
-        Loaded(resourceName, request.asset, onLoaded);
+        Loaded(path, request.asset, onLoaded);
     }
 
-    private void Loaded(string resourceName, UnityEngine.Object resource, Action<UnityEngine.Object> onLoaded)
+    private void Loaded(string path, UnityEngine.Object resource, Action<UnityEngine.Object> onLoaded)
     {
         if (resource != null)
         {
-            loadedResources[resourceName] = resource;
+            loadedResources[path] = resource;
         }
         onLoaded(resource);
     }
